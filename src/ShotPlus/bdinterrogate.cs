@@ -63,7 +63,7 @@ namespace Galmevo.ShotPlus
 				bool bRequestLicence;
 				if (!dlgProtection.CheckProtection(out bRequestLicence, false))
 				{
-					return true;
+					return false;
 				}
 
 				SPFeatures.SPVariant variantOld = SPFeatures.Variant;

@@ -18,7 +18,7 @@ namespace Galmevo.Utils
 			TimeStamp = DateTime.Now;
 		}
 
-		public BDAlert( BDAlertType alertType, string title, string message, object subject )
+		public BDAlert( BDAlertType alertType, string title, string message, object subject = null )
 		{
 			AlertType = alertType;
 			Title = title;

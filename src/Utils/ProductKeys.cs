@@ -486,7 +486,7 @@ namespace Galmevo.Utils
             
             try
             {
-                Adapa.Utils.Aes ac = new Adapa.Utils.Aes(Aes.KeySize.Bits256, BDInstallationID.AesKey(oldFile));
+                Adapa.Utils.Aes ac = new Adapa.Utils.Aes(Aes.KeySize.Key256, BDInstallationID.AesKey(oldFile));
                 System.IO.MemoryStream sa = new System.IO.MemoryStream();
                 ac.InvCipherStream(key_stream, sa);
                 sa.Position = 0;
@@ -650,7 +650,7 @@ namespace Galmevo.Utils
                     // Saving always uses AesKey(true) and always writes the .dat name. So a .dat
                     // file written here decrypts under the same key that LoadFile chooses for
                     // .dat.
-                    Adapa.Utils.Aes aes_cipher = new Adapa.Utils.Aes(Aes.KeySize.Bits256, BDInstallationID.AesKey(true));
+                    Adapa.Utils.Aes aes_cipher = new Adapa.Utils.Aes(Aes.KeySize.Key256, BDInstallationID.AesKey(true));
                     System.IO.MemoryStream outputstream = new System.IO.MemoryStream();
                     aes_cipher.CipherStream(sb, outputstream);
                     outputstream.Position = 0;

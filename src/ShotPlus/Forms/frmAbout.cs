@@ -9,12 +9,10 @@ using NotificationMgr = Adapa.WinForms.NotificationMgr;
 using Galmevo.Utils;
 using Galmevo.ShotPlus.Components;
 using Galmevo.ShotPlus.Properties;
-using Galmevo.EVLibrary;
 using DevExpress.XtraEditors;
 using Cosmos.Authentication;
 using Galmevo.SPCommon.Cosmos;
 using Galmevo.SPCosmos.Client;
-using Cosmos.XApi;
 
 namespace Galmevo.ShotPlus.Forms
 {

@@ -9,7 +9,6 @@ using DevExpress.LookAndFeel;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Container;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Drawing;
 using DevExpress.XtraEditors.Repository;
@@ -229,7 +228,7 @@ namespace Galmevo.ShotPlus.Forms
                     // be filled here first. Without this, old pixels show through the button.
                     e.Appearance.FillRectangle(e.Cache, e.Bounds);
                     String At = StrResources.stManageProductKeysActivate;
-                    if (status == BDProductInstallKeyStatus.Active) At=StrResources.stManageProductKeysRelease ; 
+                    if (status == BDProductInstallKeyStatus.Activated) At=StrResources.stManageProductKeysRelease ; 
                     DrawButton(e, At );
                     e.Handled = true;
                     return;
@@ -388,7 +387,7 @@ namespace Galmevo.ShotPlus.Forms
             if (RowHandle == GridControl.InvalidRowHandle)
                 return;
             int iResult = 0;
-            if (ProductKeys[gridView1.GetDataSourceRowIndex(RowHandle)].GetStatus() == BDProductInstallKeyStatus.Active)
+            if (ProductKeys[gridView1.GetDataSourceRowIndex(RowHandle)].GetStatus() == BDProductInstallKeyStatus.Activated)
             {
                 if (!InternetConnection.Instance.UseInternet)
                 {
