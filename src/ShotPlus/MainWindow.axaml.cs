@@ -20,9 +20,7 @@ using Galmevo.SPCommon.Classes;
 using Galmevo.SPCommon.Reporting;
 using Galmevo.SPCommon.Reporting.SurveyAssessment;
 using Galmevo.SPCommon.Tools;
-using Galmevo.SPCommon.Vibration;
 using Galmevo.Utils;
-using Galmevo.WinForms;
 namespace Galmevo.ShotPlus
 {
     public partial class SPMainForm : XtraForm, ISynchronizeInvoke, INotifyObserver, IProgressStatusControl, IHasToolManager

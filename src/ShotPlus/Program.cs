@@ -1,12 +1,9 @@
 using Adapa.Utils.IO;
 using Adapa.WinForms;
-using Cosmos.Authentication;
-using Cosmos.Products.Contracts;
 using DevExpress.UserSkins;
 using DevExpress.XtraEditors;
 using Fis.Updater;
 using Galmevo.RMLibrary.Classes;
-using Galmevo.RMLibrary.Forms;
 using Galmevo.ShotPlus.Forms;
 using Galmevo.ShotPlus.Properties;
 using Galmevo.SPCommon.Cosmos;
@@ -15,7 +12,6 @@ using Galmevo.Utils;
 using SHOTPlus;
 using SHOTPlus.Services;
 using SHOTPlus.Shared;
-using SHOTPlus.Utils;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -146,6 +142,13 @@ namespace Galmevo.ShotPlus
             }
 
             AppUtils.LogInfo("Running web service initialise...");
+
+            Task<UpdateCheckResult> checkUpdateTask = CreateCheckForUpdatesTask(!InternetConnection.Instance.UseInternet);
+            while (!CheckProtectionIsValid(out bool retry))
+                if (!retry)
+                    return;
+            if (checkUpdateTask != null && checkUpdateTask.Result.UpdateAvailable && CheckReadinessForUpdate())
+                RunUpdater();
 
             try
             {

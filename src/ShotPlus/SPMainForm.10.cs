@@ -7,44 +7,17 @@ using System.Windows.Forms;
 using Adapa.WinForms;
 using Adapa.Utils.IO;
 
-using Galmevo.Shared;
 using Galmevo.EVLibrary;
 using Galmevo.SPCommon;
 
 using Galmevo.SPCommon.Forms;
-using Galmevo.SPCommon.Properties;
 using Galmevo.ShotPlus.Properties;
-using Galmevo.ShotPlus.Tools;
-using Galmevo.ShotPlus.Compatibility;
-using Galmevo.ShotPlus.Reports;
-using Galmevo.ShotPlus.Views;
 
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.Data.Filtering;
-using DevExpress.XtraBars.Docking;
-using DevExpress.Utils;
-using Adapa.WinForms.Extensions;
 using Galmevo.SPCommon.Classes;
-using HD;
-using DevExpress.Data;
 using Galmevo.CommonDesign;
-using Galmevo.Utils;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
-using DevExpress.Printing;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.XtraReports.UI;
-using System.Net.Http;
-using System.Drawing.Imaging;
-using DevExpress.XtraBars.Alerter;
-using Fis.Updater;
-using Galmevo.GalmevoUtils;
 namespace Galmevo.ShotPlus
 {
     public partial class SPMainForm : XtraForm, ISynchronizeInvoke, INotifyObserver, IProgressStatusControl, IHasToolManager

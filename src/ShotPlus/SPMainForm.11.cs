@@ -1,63 +1,24 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Management;
 using System.Windows.Forms;
-using Adapa.Utils;
 using Adapa.WinForms;
-using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
 #if _USE_REPORTS
-using DevExpress.XtraReports.UI;
 #endif
 using Galmevo.CommonDesign;
-using Galmevo.CommonDesign.Dialogs;
 using Galmevo.EVLibrary;
-using Galmevo.EVLibrary.Forms;
-using Galmevo.FisUpdater;
-using Galmevo.GalmevoLoggerResources;
-using Galmevo.ReportImpl;
 using Galmevo.ShotPlus.Properties;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
-using Galmevo.SPCommon.Dialogs;
-using Galmevo.SPCommon.EBSBlastDesigner;
-using Galmevo.SPCommon.EBSBlastDesigner.EditSystem.Forms;
 using Galmevo.SPCommon.Forms;
-using Galmevo.SPCommon.Forms.Edit;
-using Galmevo.SPCommon.PackageManager;
-using Galmevo.SPCommon.ResourceWarningWindow;
-using Galmevo.SPCommon.SharePoint;
-using Galmevo.SPCommon.Views;
-using Galmevo.SPReporting;
 using Galmevo.Utils;
-using ShotPlus.Forms;
-using REF = Galmevo.Shared.ResourceExportFileName;
 
 namespace Galmevo.ShotPlus
 {
     public partial class SPMainForm : XtraForm, System.ComponentModel.ISynchronizeInvoke, INotifyObserver, IProgressStatusControl, IHasToolManager
     {
-        #region Windows
-        private frmTimingCalculation _BurdenReliefWindow = null;
-        private frmTimingCalculation _FirstMovementWindow = null;
-        private frmTimingCalculation _TimingContourWindow = null;
-        private frmQuantitiesCalculation _QuantitiesCalculationWindow = null;
-        private frmDashboard _DashboardCalculationWindow = null;
-        private frmTimingOverlap _TimingOverlapWindow = null;
-        private frmVisualiseTiming _VisualiseTimingWindow = null;
-        private frmEBSFiringSummary _EBSFiringSummaryWindow = null;
-        private frmEBSFieldReport _EBSFieldReportWindow = null;
-        #endregion
-
-        private SPBlast _Project = null;
-
-        private DockPanel dockISPalette;
-        private EVOpenGLControl glControl1;
-        public SPCommon.Forms.ucISPalette ucISPalette1;
-        private DockPanel dockEBSHoleView;
-
 
         private void ProcessIsolatedData()
         {

@@ -1,83 +1,27 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Linq;
-using System.Management;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ActiproSoftware.Text.Implementation;
-using Adapa.GPSNet;
-using Adapa.Utils;
 using Adapa.WinForms;
-using C5;
 using Cosmos.Products.Contracts;
-using DevExpress.Data.Helpers;
 using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraSplashScreen;
-using DevExpress.XtraTab;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using Microsoft.Win32;
 using Galmevo.CommonDesign;
-using Galmevo.DrillBasit;
 using Galmevo.EVLibrary;
-using Galmevo.Explomin.Classes;
-using Galmevo.Explomin.Forms;
-using Galmevo.Fis;
-using Galmevo.Fis.Dialogs;
-using Galmevo.Fis.Enums;
-using Galmevo.GalmevoProt;
-using Galmevo.GalmevoUtils;
-using Galmevo.GalmevoWinForms;
-using Galmevo.PrintMgrAPI;
 using Galmevo.RMLibrary;
-using Galmevo.ShotPlus.Cosmos.XApi;
-using Galmevo.ShotPlus.Enums;
-using Galmevo.ShotPlus.Forms;
-using Galmevo.ShotPlus.ProtHub;
 using Galmevo.ShotPlus.Properties;
-using Galmevo.ShotPlus.Resources;
-using Galmevo.ShotPlus.Services;
 using Galmevo.SPCommon;
-using Galmevo.SPCommon.Classes;
-using Galmevo.SPCommon.Cosmos.XApi;
-using Galmevo.SPCommon.Data;
-using Galmevo.SPCommon.Data.State;
-using Galmevo.SPCommon.Deprecation;
-using Galmevo.SPCommon.Entities;
-using Galmevo.SPCommon.EvLibrary;
-using Galmevo.SPCommon.Exceptions;
 using Galmevo.SPCommon.Exports;
 using Galmevo.SPCommon.Forms;
 using Galmevo.SPCommon.Imports;
-using Galmevo.SPCommon.Libraries;
-using Galmevo.SPCommon.Mrr;
-using Galmevo.SPCommon.Protocol;
-using Galmevo.SPCommon.Report;
-using Galmevo.SPCommon.Tools;
-using Galmevo.SPCommon.Utils;
-using Galmevo.SPReporting;
-using Galmevo.SPReporting.Forms;
 using Galmevo.Utils;
-using Shotplus;
-using SHOTPlus.Ser;
-using SHOTPlus.Ser.Devices;
-using SHOTPlus.Ser.External;
-using SHOTPlus.Ser.Utils;
 using SHOTPlus.Services;
-using Application = System.Windows.Forms.Application;
-using Color = System.Drawing.Color;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;
-using Point = System.Drawing.Point;
-using Rectangle = System.Drawing.Rectangle;
 
 namespace Galmevo.ShotPlus
 {
@@ -714,7 +658,7 @@ namespace Galmevo.ShotPlus
             if (_Project.BlastHeader.CosmosSettings == null
                 || _Project.BlastHeader.CosmosSettings.PlanID == Guid.Empty)
             {
-                XtraMessageBox.Show(Galmevo.ShotPlus.Properties.StrResources.stNoteBlastIqMissingIdentifiers);
+                XtraMessageBox.Show(Galmevo.ShotPlus.Properties.StrResources.stBlastIQMissingIdentifiers);
                 return;
             }
 
@@ -740,6 +684,13 @@ namespace Galmevo.ShotPlus
                     }
                 }
             }
+        }
+
+        private string GetSiteAndPlanInformationForNotes()
+        {
+            // The cloud site and plan that the notes belong to, one per line.
+            var settings = _Project.BlastHeader.CosmosSettings;
+            return $"{settings.SiteName}{Environment.NewLine}{settings.PlanName}";
         }
 
         private async void mnuBlastIQBlastProperties_ItemClick(object sender, ItemClickEventArgs e)

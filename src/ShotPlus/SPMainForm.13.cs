@@ -7,13 +7,10 @@ using Adapa.WinForms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using Galmevo.EVLibrary;
-using Galmevo.EVLibrary.Forms;
 using Galmevo.Protection;
 using Galmevo.ShotPlus.Properties;
 using Galmevo.SPCommon;
-using Galmevo.SPCommon.Cosmos.XApi;
 using Galmevo.SPCommon.Forms;
-using Galmevo.SPCommon.Vibration;
 using Galmevo.Utils;
 
 namespace Galmevo.ShotPlus

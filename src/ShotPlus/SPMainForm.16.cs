@@ -3,22 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using Galmevo.EVLibrary;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
 using Galmevo.ShotPlus.Properties;
 using DevExpress.XtraEditors;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraBars;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
 
-using System.Security.Cryptography;
 using System.ComponentModel;
-using DevExpress.Utils;
-using System.Security;
-using System.Runtime.Remoting.Metadata.W3cXsd2001;
-using DevExpress.XtraRichEdit.Fields;
 using Adapa.WinForms;
 
 namespace Galmevo.ShotPlus {

@@ -2,38 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Drawing.Printing;
-using System.Management;
 using System.Windows.Forms;
 
-using Adapa.UI;
-using Adapa.Solution;
-using Adapa.Utils;
 using Adapa.WinForms;
 using Galmevo.ShotPlus.Properties;
-using Galmevo.RMLibrary;
 using Galmevo.EVLibrary;
 using Galmevo.CommonDesign;
-using Galmevo.CommonDesign.BlastContext;
+using static Galmevo.CommonDesign.BlastContext;
 using Galmevo.SPCommon;
-using Galmevo.SPCommon.AVM;
 using Galmevo.SPCommon.Blis;
-using Galmevo.Utils.BlueBlisWebService;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraPrinting;
-using Galmevo.ShotPlus.Forms;
 
-using Fis;
 using Galmevo.SPCommon.Cosmos;
 using Cosmos.Authentication;
-using Cosmos.XApi;
-using Galmevo.SPCommon.Vibration;
-using DevExpress.Skins;
 using Galmevo.SPCommon.Forms;
-using Galmevo.SPCommon.Cosmos.CSharp;
-using Galmevo.SPCommon.Cosmos.CSharp.SPClasses;
-using SHOTPlus.Shared;
 using Winforms = Galmevo.WinForms.Classes;
 
 #pragma warning disable IDE1006 // Naming Styles

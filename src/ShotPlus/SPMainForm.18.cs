@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
 using Adapa.WinForms;
-using Galmevo.EVLibrary;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
-using Fis.Updater;
 using DevExpress.XtraEditors;
 
 namespace Galmevo.ShotPlus

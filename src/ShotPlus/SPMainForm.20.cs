@@ -3,20 +3,10 @@ using System;
 namespace Galmevo.ShotPlus
 {
     using System.Windows.Forms;
-    using System.Drawing.Printing;
     using System.ComponentModel;
-    using System.Diagnostics.CodeAnalysis;
     using System.Runtime.InteropServices;
-    using System.Collections.Generic;
 
-    using DevExpress.Data.Browsing;
     using DevExpress.XtraBars;
-    using DevExpress.XtraEditors;
-    using DevExpress.XtraPrinting;
-    using DevExpress.XtraBars.Docking;
-    using DevExpress.XtraPrinting.Preview;
-    using DevExpress.XtraRichEdit;
-    using DevExpress.Utils;
 
     /// <summary>
     /// The main application form. 

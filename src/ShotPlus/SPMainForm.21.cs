@@ -5,7 +5,6 @@ using Adapa.Utils.IO;
 using Adapa.WinForms;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using Galmevo.SPCommon.Cosmos;
 using Galmevo.CommonDesign;
 using Galmevo.SPCommon.Classes;
 using Galmevo.ShotPlus.Properties;
@@ -43,7 +42,7 @@ namespace Galmevo.ShotPlus
 
                 // Completion is checked inside ContinueWith, so a faulted dialog task does not
                 // rethrow here; only a clean true result marks the design changed for undo.
-                await XApi.frmManageCosmosPlanNotes.ExecuteAsync(this, _Project).ContinueWith(t => {
+                await Galmevo.SPCommon.Cosmos.XApi.frmManageCosmosPlanNotes.ExecuteAsync(this, _Project).ContinueWith(t => {
                     if (t.Exception == null && t.Result) {
                         UndoStateChanged();
                     }

@@ -1,36 +1,11 @@
 namespace Galmevo.ShotPlus {
-    using Galmevo.MSG;
-    using Calnoza;
-    using DevExpress.Utils;
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
-    using Galmevo.ShotPlus.Controller;
-    using Galmevo.SPCommon;
-    using Galmevo.SPCommon.Alerts.Dependency.Interface;
-    using Galmevo.ShotPlus.Views;
-    using Galmevo.Programmability.Assemblies.Components;
-    using Calnoza.GalmevoUtils;
     using System;
-    using System.Collections.Generic;
     using System.Windows.Forms;
-    using DevExpress.XtraBars.Localization;
-    using Galmevo.ShotPlus.Utilities.TransferUnit;
-    using Controls;
-    using Calnoza.Utilities;
-    using System.Runtime.Versioning;
-    using Controllers;
-    using Calnoza.WinForms;
-    using Calnoza.Utils;
-    using Galmevo.ShotPlus.Shared;
-    using Galmevo.MinVol;
-    using Galmevo.SPCommon.Rig;
+    using Adapa.WinForms;
     using Galmevo.SPCommon.Classes;
-    using Galmevo.SPCommon.Commands;
-    using Galmevo.SPCommon.Model;
-    using Galmevo.SPCommon.Message;
-    using Galmevo.SPCommon.Properties;
-    using Galmevo.Orcom.Library;
-    public partial class SPMainForm : DevExpress.XtraEditors.XtraForm, System.ComponentModel.ISynchronizeInvoke, Calnoza.WinForms.INotifyObserver, Calnoza.WinForms.IProgressStatusControl, Galmevo.SPCommon.Classes.IHasToolManager {
+    public partial class SPMainForm : DevExpress.XtraEditors.XtraForm, System.ComponentModel.ISynchronizeInvoke, Adapa.WinForms.INotifyObserver, Adapa.WinForms.IProgressStatusControl, Galmevo.SPCommon.Classes.IHasToolManager {
         private void InitializeComponentPart6() {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Galmevo.ShotPlus.SPMainForm));
             resources.ApplyResources(this.mnuToolsTiesFlipTies, "mnuToolsTiesFlipTies");

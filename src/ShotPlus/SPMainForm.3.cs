@@ -9,26 +9,15 @@ using DevExpress.XtraBars;
 using System.IO;
 using System.Text;
 using System.Reflection;
-using Adapa;
-using Adapa.Forms;
-using Adapa.Utils;
 using Adapa.Utils.IO;
 using Galmevo.EVLibrary;
-using Adapa.Licensing;
 using Adapa.WinForms;
-using Adapa.WinForms.Miscellaneous;
 using Galmevo.Utils;
-using Galmevo.Cosmos.Products;
-using Galmevo.Cosmos.Products.Model.Legacy;
 using Galmevo.CommonDesign;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
 using Galmevo.SPCommon.Forms;
-using Galmevo.ShotPlus.Forms;
-using SPDataPoint3d = Galmevo.SPCommon.SPDataPoint3D;
 using DevExpress.XtraBars.Docking;
-using DevExpress.XtraPrinting;
-using DevExpress.Export;
 
 namespace Galmevo.ShotPlus
 {

@@ -1,15 +1,11 @@
 namespace Galmevo.ShotPlus
 {
     using System;
-    using System.Collections.Generic;
     using System.Windows.Forms;
 
     using DevExpress.XtraEditors;
 
-    using Galmevo.SPCommon.Classes;
-    using Galmevo.SPCommon.Controls;
 
-    using SHOTPlus.Shared.Classes;
 
     public partial class SPMainForm
     {

@@ -3,32 +3,20 @@ using DevExpress.XtraEditors.Repository;
 using System;
 using System.Text;
 using System.Linq;
-using OpenTK;
 using Galmevo.Utils;
 using Galmevo.EVLibrary;
-using Galmevo.EVLibrary.EVOpenGL;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
-using Adapa.Utils;
 using Adapa.Utils.IO;
 using Adapa.WinForms;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraEditors.Mask;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using Galmevo.ShotPlus.Properties;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
 using Galmevo.SPCommon.Forms;
-using DevExpress.XtraEditors.Controls;
-using Galmevo.Licensing;
 using System.Reflection;
-using System.Management;
-using Galmevo.SPCommon.Classes.Selector;
-using DevExpress.Data.Export;
 using System.Diagnostics;
-using Galmevo.SPReporting.PlanPrint;
 
 namespace Galmevo.ShotPlus
 {

@@ -1,38 +1,15 @@
-using Adapa.Utils;
 using Adapa.WinForms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraRichEdit;
-using Fis.Updater;
-using Galmevo.CommonDesign;
-using Galmevo.CommonDesign.Products;
-using Galmevo.Cosmos.RemoteAccess;
-using Galmevo.Ebs.Common.Exporter;
 using Galmevo.EVLibrary;
-using Galmevo.EVLibrary.Skyscan;
-using Galmevo.GLView;
-using Galmevo.OpenGL;
-using Galmevo.Ping.General;
-using Galmevo.RMLibrary;
-using Galmevo.ShotPlus.Tools;
 using Galmevo.SPCommon;
-using Galmevo.SPCommon.BlastQ.Cosmos;
-using Galmevo.SPCommon.BlastQ.Cosmos.Syncronize;
 using Galmevo.SPCommon.Classes;
 using Galmevo.SPCommon.Cosmos;
-using Galmevo.SPCommon.Storage;
-using Galmevo.SPCommon.SurpacPlus;
-using Galmevo.SPCommon.SurpacPlus.Services;
-using Galmevo.SPReporting.ValueObjects;
 using Galmevo.Utils;
-using Galmevo.Utils.Exceptions;
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using System.Resources;
 using System.Windows.Forms;
-using CommonStrings = Galmevo.ShotPlus.Properties.StrCommon;
 using BarItem = DevExpress.XtraBars.BarItem;
 
 namespace Galmevo.ShotPlus

@@ -1,4 +1,3 @@
-using Galmevo.ShotPlus.Controls.ToolControls;
 
 namespace Galmevo.ShotPlus
 {

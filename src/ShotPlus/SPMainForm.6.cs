@@ -1,4 +1,3 @@
-using Adapa.Utils;
 using Adapa.WinForms;
 using System;
 using System.Collections.Generic;
@@ -7,10 +6,6 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Versioning;
-using System.Security.Policy;
-using System.Text;
 using System.Windows.Forms;
 
 using Galmevo.EVLibrary;
@@ -18,48 +13,25 @@ using Galmevo.RMLibrary;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
 using Galmevo.Utils;
-using Galmevo.WinForms;
 
 using Galmevo.ShotPlus.Forms;
 
-using DevExpress.Utils;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraPrinting;
 
 using SHOTPlus.Services;
 
-using Cosmos.Authentication;
-using DevExpress.XtraGrid;
-using DevExpress.XtraRichEdit;
-using System.Web.Services;
-using GalmevoProt;
-using Adapa.WinForms.Classes;
-using Adapa.WinForms.Forms;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using Cosmos.Products.Contracts;
-using GalmevoWinForms;
-using C5;
-using System.Management;
 using Galmevo.ShotPlus.Properties;
-using Cosmos.Security.Contracts;
-using System.Net.Mail;
-using Galmevo.EVLibrary.Library;
 
 namespace Galmevo.ShotPlus
 {
     using CommonDesign;
     using EVLibrary;
-    using Galmevo.CommonDesign.Forms;
     using Galmevo.SPCommon;
     using SHOTPlus.Shared;
     using Adapa.WinForms;
-    using Galmevo.EVLibrary.Library;
-	using OpenTK.Input;
 
     public partial class SPMainForm : XtraForm, ISynchronizeInvoke, INotifyObserver, IProgressStatusControl, IHasToolManager
     {

@@ -10,7 +10,6 @@ using System.Diagnostics;
 using System.Linq;
 
 
-using DevExpress.Utils;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 
@@ -19,58 +18,29 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraPrinting;
 
 
-using DevExpress.XtraBars.Docking2010.Views;
-using DevExpress.XtraBars.Localization;
-using DevExpress.XtraGrid.Columns;
 
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraSplashScreen;
 
-using DevExpress.Utils.Svg;
 
 
 using Adapa.Utils;
 using Adapa.Utils.IO;
 using Adapa.WinForms;
 
-using Galmevo;
 using Galmevo.CommonDesign;
-using Galmevo.CommonDesign.Filters;
 using Galmevo.CommonDesign.Forms;
-using Galmevo.CommonDesign.UnitCosting;
 using Galmevo.EVLibrary;
-using Galmevo.EVLibrary.Forms;
-using Galmevo.EVLibrary.SnapPoint;
-using Galmevo.ISPalette;
-using Galmevo.SHOTPlus.Shared;
-using Galmevo.SHOTPlus.Shared.Cosmos;
-using Galmevo.SHOTPlus.Shared.DataModels;
-using Galmevo.SHOTPlus.Shared.EV;
-using Galmevo.ShotPlus.Forms;
 using Galmevo.ShotPlus.Properties;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
 using Galmevo.SPCommon.Cosmos;
-using Galmevo.SPCommon.CosmosClient;
 using Galmevo.SPCommon.Forms;
-using Galmevo.SPCosmos;
-using Galmevo.SPReporting;
-using Galmevo.SPReporting.Forms;
-using Galmevo.tbExportService;
 
-using System.Diagnostics.CodeAnalysis;
 
 using System.Runtime.InteropServices;
-using DevExpress.LookAndFeel;
-using DevExpress.Skins;
 using Galmevo.Utils.Forms;
 using System.Web.Services.Description;
-using DevExpress.XtraRichEdit.Services;
-using DevExpress.Data.Mask;
-using System.Management;
 using System.Text.RegularExpressions;
 using Galmevo.Utils;
-using Galmevo.ShotPlus.Dialogs;
 
 namespace Galmevo.ShotPlus
 {
@@ -901,9 +871,6 @@ namespace Galmevo.ShotPlus
                 AppUtils.LogSession("Failed to find OpenGL extensions");
             }
         }
-
-        List<Galmevo.SPCommon.Forms.DuplicateItem> _Duplicates;
-        List<BaseHole> _Sorted;
 
         bool CheckForDuplicateIDs()
         {

@@ -1,32 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Printing;
-using System.Drawing.Text;
 using System.Linq;
 using System.Windows.Forms;
-using System.Web;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using Adapa.Utils;
 using Adapa.WinForms;
-using Cosmos;
 
 using Galmevo.CommonDesign;
-using Galmevo.DataStore;
 using Galmevo.EVLibrary;
-using Galmevo.ISAPI;
-using Galmevo.GalmevoDesign;
-using Galmevo.GalmevoDesign.Exceptions;
 using Galmevo.SPCommon;
 using Galmevo.SPCommon.Classes;
-using Galmevo.SPCommon.Edit;
 using Galmevo.SPCommon.Forms;
-using Galmevo.SPCommon.PrintRender;
-using ORICAENGINE = Galmevo.GALMEVO_Engine;
-using ORICAUTILS = Galmevo.GALMEVO_Utils;
 using Galmevo.Utils;
 
 namespace Galmevo.ShotPlus
@@ -197,6 +183,16 @@ namespace Galmevo.ShotPlus
         private void mnuEditDelete_ItemClick(object sender, ItemClickEventArgs e)
         {
             RemoveItems(() => _Project.Delete(true));
+        }
+
+        private void mnuEditCut_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            // Copy then delete, inside the confirmed removal, so the clipboard holds what is deleted.
+            RemoveItems(() =>
+            {
+                _Project.Copy();
+                _Project.Delete(true);
+            });
         }
 
         private void popupMenuUndo_ItemClick(object sender, ItemClickEventArgs e)

@@ -1,29 +1,13 @@
 namespace Galmevo.ShotPlus
 {
-    using System.Collections.Generic;
     using System.Windows.Forms;
     using DevExpress.LookAndFeel;
     using DevExpress.Utils;
-    using DevExpress.Utils.Menu;
     using DevExpress.XtraBars;
-    using DevExpress.XtraBars.Controls;
     using DevExpress.XtraBars.Docking;
-    using DevExpress.XtraBars.Docking2010;
-    using DevExpress.XtraBars.Ribbon;
     using DevExpress.XtraEditors;
-    using DevExpress.XtraEditors.ButtonPanel;
-    using DevExpress.XtraEditors.Controls;
     using DevExpress.XtraEditors.Repository;
-    using DevExpress.XtraGrid;
-    using DevExpress.XtraGrid.Columns;
-    using DevExpress.XtraGrid.Views;
-    using DevExpress.XtraGrid.Views.BandedGrid.ViewInfo;
-    using DevExpress.XtraGrid.Views.Grid;
-    using DevExpress.XtraGrid.Views.Layout;
     using DevExpress.XtraPrinting;
-    using DevExpress.XtraRichEdit;
-    using DevExpress.XtraRichEdit.API.Native;
-    using DevExpress.XtraTab;
 
     partial class SPMainForm
     {

@@ -5,23 +5,13 @@ using System.Windows.Forms;
 
 using Adapa.WinForms;
 
-using DevExpress.XtraPrinting;
 
-using Exports;
 
-using Galmevo.CommonDesign;
-using Galmevo.CommonDesign.Classes;
 using Galmevo.EVLibrary;
-using Galmevo.EVLibrary.Forms;
-using Galmevo.EVLibrary.Import;
-using Galmevo.Exports;
-using Galmevo.Exports.Shp;
 using Galmevo.ShotPlus.Properties;
 using Galmevo.SPCommon;
-using Galmevo.SPCommon.Exports;
 using Galmevo.SPCommon.Exports.DXF;
 using Galmevo.SPCommon.Exports.KML;
-using Galmevo.SPCommon.Exports.LAS;
 using Galmevo.SPCommon.Exports.ProfileLogs;
 using Galmevo.SPCommon.Forms;
 using Galmevo.SPCommon.Imports;
@@ -33,7 +23,6 @@ using Galmevo.SPCommon.Imports.Rhino;
 using Galmevo.SPCommon.IREDES;
 using Galmevo.Utils;
 
-using Printing;
 
 namespace Galmevo.ShotPlus
 {

@@ -23,7 +23,6 @@ using Galmevo.SPCommon.Classes;
 using Galmevo.SPCommon.Forms;
 using Galmevo.SPCommon.Reporting.SurveyAssessment;
 using Galmevo.SPCommon.Tools;
-using Galmevo.SPCommon.Vibration;
 
 namespace Galmevo.ShotPlus
 {

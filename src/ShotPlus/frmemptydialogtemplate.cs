@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Adapa.WinForms;
-using Galmevo.Utils;
 
 namespace Galmevo.ShotPlus
 {

@@ -1,6 +1,4 @@
-using System.Windows.Forms;
 using Adapa.WinForms;
-using Galmevo.Utils;
 using Galmevo.ShotPlus;
 using Galmevo.ShotPlus.Forms;
 

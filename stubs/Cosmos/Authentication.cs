@@ -16,6 +16,16 @@ namespace Cosmos.Authentication
         public string AccessToken { get; set; }
     }
 
+    /// <summary>
+    /// The cloud could not be reached.
+    /// </summary>
+    public class CosmosUnreachableException : Exception
+    {
+        public CosmosUnreachableException(string message, Exception innerException = null) : base(message, innerException)
+        {
+        }
+    }
+
     public class CosmosAuthenticator
     {
         public static CosmosAuthenticator Instance { get; } = new CosmosAuthenticator();
@@ -43,6 +53,12 @@ namespace Cosmos.Authentication
         public void LogOff()
         {
             ActiveLogin = null;
+        }
+
+        public Task Logout()
+        {
+            LogOff();
+            return Task.CompletedTask;
         }
 
         /// <summary>

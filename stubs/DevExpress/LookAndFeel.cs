@@ -1,4 +1,5 @@
-// Stand-in for the DevExpress library built on WinForms: look-and-feel settings and the painters they choose (DevExpress.LookAndFeel).
+// Stand-in for the DevExpress library built on WinForms: look-and-feel settings, the painters they choose and skin registration (DevExpress.LookAndFeel, DevExpress.UserSkins).
+using System.ComponentModel;
 using DevExpress.XtraEditors.Drawing;
 
 namespace DevExpress.LookAndFeel
@@ -35,9 +36,31 @@ namespace DevExpress.LookAndFeel
 
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
 
+        /// <summary>
+        /// The name of the skin chosen; controls are drawn by WinForms whatever it is.
+        /// </summary>
+        public string SkinName { get; set; } = "";
+
         public UserLookAndFeel ActiveLookAndFeel => this == _default ? this : _default;
 
         public ActiveLookAndFeelStyle ActiveStyle => (ActiveLookAndFeelStyle)ActiveLookAndFeel.Style;
+    }
+
+    /// <summary>
+    /// The application's look and feel as a component of a form: its LookAndFeel is the Default.
+    /// </summary>
+    public class DefaultLookAndFeel : Component
+    {
+        public DefaultLookAndFeel()
+        {
+        }
+
+        public DefaultLookAndFeel(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        public UserLookAndFeel LookAndFeel => UserLookAndFeel.Default;
     }
 
     /// <summary>
@@ -58,6 +81,20 @@ namespace DevExpress.LookAndFeel
         public static BaseLookAndFeelPainters GetPainter(ActiveLookAndFeelStyle style)
         {
             return new BaseLookAndFeelPainters(style);
+        }
+    }
+}
+
+namespace DevExpress.UserSkins
+{
+    public static class BonusSkins
+    {
+        /// <summary>
+        /// Makes the extra skins available. The stand-in draws every control with WinForms, so
+        /// no skin has anything to load.
+        /// </summary>
+        public static void Register()
+        {
         }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the DevExpress library built on WinForms: appearance, formatting, drawing and menu helpers (DevExpress.Utils.*).
+// Stand-in for the DevExpress library built on WinForms: appearance, formatting, drawing, tooltip, layout-upgrade and menu helpers (DevExpress.Utils.*).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils.Drawing;
@@ -246,6 +247,40 @@ namespace DevExpress.Utils
         {
             Changed?.Invoke(this, EventArgs.Empty);
         }
+    }
+
+    public delegate void LayoutUpgradeEventHandler(object sender, LayoutUpgradeEventArgs e);
+
+    public class LayoutUpgradeEventArgs : EventArgs
+    {
+        public LayoutUpgradeEventArgs(string previousVersion)
+        {
+            PreviousVersion = previousVersion;
+        }
+
+        /// <summary>
+        /// The layout version the restored layout was saved under.
+        /// </summary>
+        public string PreviousVersion { get; }
+    }
+
+    /// <summary>
+    /// Tooltip settings: how long a tip stays and whether it stays while hovered.
+    /// </summary>
+    public class ToolTipController : Component
+    {
+        public ToolTipController()
+        {
+        }
+
+        public ToolTipController(IContainer container)
+        {
+            container.Add(this);
+        }
+
+        public int AutoPopDelay { get; set; } = 5000;
+
+        public bool KeepWhileHovered { get; set; }
     }
 
     public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -25,6 +26,23 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; }
 
         public FormIconOptions IconOptions { get; }
+
+        /// <summary>
+        /// Shortcut handlers of the bar managers on this form; one that takes the keys returns true.
+        /// </summary>
+        internal List<Func<Keys, bool>> ShortcutHandlers { get; } = new List<Func<Keys, bool>>();
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            foreach (var handler in ShortcutHandlers.ToArray())
+            {
+                if (handler(keyData))
+                {
+                    return true;
+                }
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
     }
 
     public class FormIconOptions
@@ -40,6 +58,12 @@ namespace DevExpress.XtraEditors
         {
             get => _form.ShowIcon;
             set => _form.ShowIcon = value;
+        }
+
+        public Icon Icon
+        {
+            get => _form.Icon;
+            set => _form.Icon = value;
         }
     }
 
@@ -61,6 +85,21 @@ namespace DevExpress.XtraEditors
             return MessageBox.Show(text, caption, buttons, icon);
         }
 
+        public static DialogResult Show(IWin32Window owner, string text)
+        {
+            return MessageBox.Show(owner, text);
+        }
+
+        public static DialogResult Show(string text, string caption)
+        {
+            return MessageBox.Show(text, caption);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
+        {
+            return MessageBox.Show(text, caption, buttons);
+        }
+
         public static DialogResult Show(IWin32Window owner, string text, string caption)
         {
             return MessageBox.Show(owner, text, caption);
@@ -70,10 +109,236 @@ namespace DevExpress.XtraEditors
         {
             return MessageBox.Show(owner, text, caption, buttons, icon);
         }
+
+        /// <summary>
+        /// Shows the box the arguments describe: their buttons become the nearest MessageBoxButtons
+        /// and their icon, when it is a system icon, the matching MessageBoxIcon.
+        /// </summary>
+        public static DialogResult Show(XtraMessageBoxArgs args)
+        {
+            var buttons = new HashSet<DialogResult>(args.Buttons ?? new[] { DialogResult.OK });
+            MessageBoxButtons kind = buttons.Contains(DialogResult.Abort) ? MessageBoxButtons.AbortRetryIgnore
+                : buttons.Contains(DialogResult.Retry) ? MessageBoxButtons.RetryCancel
+                : buttons.Contains(DialogResult.Yes) ? (buttons.Contains(DialogResult.Cancel) ? MessageBoxButtons.YesNoCancel : MessageBoxButtons.YesNo)
+                : buttons.Contains(DialogResult.Cancel) ? MessageBoxButtons.OKCancel : MessageBoxButtons.OK;
+            MessageBoxIcon icon = args.Icon == null ? MessageBoxIcon.None
+                : args.Icon == SystemIcons.Error || args.Icon == SystemIcons.Hand ? MessageBoxIcon.Error
+                : args.Icon == SystemIcons.Warning || args.Icon == SystemIcons.Exclamation ? MessageBoxIcon.Warning
+                : args.Icon == SystemIcons.Question ? MessageBoxIcon.Question : MessageBoxIcon.Information;
+            MessageBoxDefaultButton defaultButton = args.DefaultButtonIndex == 1 ? MessageBoxDefaultButton.Button2
+                : args.DefaultButtonIndex == 2 ? MessageBoxDefaultButton.Button3 : MessageBoxDefaultButton.Button1;
+            return MessageBox.Show(args.Owner, args.Text, args.Caption, kind, icon, defaultButton);
+        }
+    }
+
+    /// <summary>
+    /// What a message box shows: owner, text, caption, buttons, icon and default button.
+    /// </summary>
+    public class XtraMessageBoxArgs
+    {
+        public XtraMessageBoxArgs()
+        {
+        }
+
+        public XtraMessageBoxArgs(IWin32Window owner, string text, string caption, DialogResult[] buttons, Icon icon, int defaultButtonIndex)
+        {
+            Owner = owner;
+            Text = text;
+            Caption = caption;
+            Buttons = buttons;
+            Icon = icon;
+            DefaultButtonIndex = defaultButtonIndex;
+        }
+
+        public IWin32Window Owner { get; set; }
+
+        public string Text { get; set; } = "";
+
+        public string Caption { get; set; } = "";
+
+        public DialogResult[] Buttons { get; set; } = { DialogResult.OK };
+
+        public Icon Icon { get; set; }
+
+        public int DefaultButtonIndex { get; set; }
+    }
+
+    public enum ImageLocation
+    {
+        Default,
+        TopLeft,
+        TopCenter,
+        TopRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        BottomLeft,
+        BottomCenter,
+        BottomRight
+    }
+
+    public class SimpleButtonImageOptions
+    {
+        private readonly Button _button;
+        private ImageLocation _location;
+
+        internal SimpleButtonImageOptions(Button button)
+        {
+            _button = button;
+        }
+
+        public Image Image
+        {
+            get => _button.Image;
+            set => _button.Image = value;
+        }
+
+        public ImageLocation Location
+        {
+            get => _location;
+            set
+            {
+                _location = value;
+                _button.ImageAlign = value == ImageLocation.Default ? ContentAlignment.MiddleLeft : (ContentAlignment)Enum.Parse(typeof(ContentAlignment), value.ToString());
+            }
+        }
     }
 
     public class SimpleButton : Button
     {
+        public SimpleButton()
+        {
+            ImageOptions = new SimpleButtonImageOptions(this);
+        }
+
+        public SimpleButtonImageOptions ImageOptions { get; }
+    }
+
+    /// <summary>
+    /// A drop-down list of the installed font families.
+    /// </summary>
+    public class FontEdit : ComboBox
+    {
+        public FontEdit()
+        {
+            Properties = new RepositoryItemFontEdit();
+            Properties.SetOwner(this);
+        }
+
+        public RepositoryItemFontEdit Properties { get; }
+    }
+
+    public class ListBoxControl : ListBox, ISupportInitialize
+    {
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+
+    /// <summary>
+    /// A numeric editor. Its Properties give the range, step and display format; a value set
+    /// outside the range is brought into it.
+    /// </summary>
+    public class SpinEdit : NumericUpDown
+    {
+        public SpinEdit()
+        {
+            Properties = new RepositoryItemSpinEdit();
+            Properties.SetOwner(this);
+            ValueChanged += (s, e) => EditValueChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public event EventHandler EditValueChanged;
+
+        public RepositoryItemSpinEdit Properties { get; }
+
+        public XtraBars.BarManager MenuManager { get; set; }
+
+        public new decimal Value
+        {
+            get => base.Value;
+            set => base.Value = Math.Max(Minimum, Math.Min(Maximum, value));
+        }
+    }
+
+    /// <summary>
+    /// A group of radio buttons, one per item of Properties.Items, laid out in Properties.Columns
+    /// columns (0: all in one row). SelectedIndex is the checked one.
+    /// </summary>
+    public class RadioGroup : TableLayoutPanel
+    {
+        private int _selectedIndex = -1;
+        private bool _rebuilding;
+
+        public RadioGroup()
+        {
+            AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            Properties = new RepositoryItemRadioGroup(Rebuild);
+            Properties.SetOwner(this);
+        }
+
+        public event EventHandler SelectedIndexChanged;
+
+        public RepositoryItemRadioGroup Properties { get; }
+
+        public XtraBars.BarManager MenuManager { get; set; }
+
+        public int SelectedIndex
+        {
+            get => _selectedIndex;
+            set
+            {
+                if (value < -1 || value >= Properties.Items.Count || value == _selectedIndex)
+                {
+                    return;
+                }
+                _selectedIndex = value;
+                var buttons = Controls.OfType<RadioButton>().ToList();
+                for (int i = 0; i < buttons.Count; i++)
+                {
+                    buttons[i].Checked = i == value;
+                }
+                SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private void Rebuild()
+        {
+            _rebuilding = true;
+            SuspendLayout();
+            foreach (Control old in Controls.Cast<Control>().ToArray())
+            {
+                Controls.Remove(old);
+                old.Dispose();
+            }
+            int count = Properties.Items.Count;
+            ColumnCount = Math.Max(1, Properties.Columns > 0 ? Properties.Columns : count);
+            RowCount = Math.Max(1, (count + ColumnCount - 1) / ColumnCount);
+            for (int i = 0; i < count; i++)
+            {
+                int index = i;
+                var button = new RadioButton { Text = Properties.Items[i].Description, AutoSize = true, Checked = i == _selectedIndex };
+                button.CheckedChanged += (s, e) =>
+                {
+                    if (!_rebuilding && button.Checked)
+                    {
+                        SelectedIndex = index;
+                    }
+                };
+                Controls.Add(button, i % ColumnCount, i / ColumnCount);
+            }
+            if (_selectedIndex >= count)
+            {
+                _selectedIndex = -1;
+            }
+            ResumeLayout();
+            _rebuilding = false;
+        }
     }
 
     /// <summary>
@@ -330,11 +595,84 @@ namespace DevExpress.XtraEditors.Controls
         Combo
     }
 
+    public enum TextEditStyles
+    {
+        Standard,
+        DisableTextEditor,
+        HideTextEditor
+    }
+
+    public enum EditValueChangedFiringMode
+    {
+        Default,
+        Buffered
+    }
+
+    public enum ProgressViewStyle
+    {
+        Broken,
+        Solid
+    }
+
+    public class RadioGroupItem
+    {
+        public RadioGroupItem(object value, string description)
+        {
+            Value = value;
+            Description = description;
+        }
+
+        public object Value { get; set; }
+
+        public string Description { get; set; }
+    }
+
+    public class RadioGroupItemCollection : Collection<RadioGroupItem>
+    {
+        private readonly Action _changed;
+
+        internal RadioGroupItemCollection(Action changed)
+        {
+            _changed = changed;
+        }
+
+        public void AddRange(RadioGroupItem[] items)
+        {
+            foreach (var item in items)
+            {
+                Items.Add(item);
+            }
+            _changed?.Invoke();
+        }
+
+        protected override void InsertItem(int index, RadioGroupItem item)
+        {
+            base.InsertItem(index, item);
+            _changed?.Invoke();
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            base.RemoveItem(index);
+            _changed?.Invoke();
+        }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            _changed?.Invoke();
+        }
+    }
+
     /// <summary>
     /// A button of a button editor, also used as the template when painting a button.
     /// </summary>
     public class EditorButton
     {
+        public EditorButton()
+        {
+        }
+
         public EditorButton(ButtonPredefines kind)
         {
             Kind = kind;

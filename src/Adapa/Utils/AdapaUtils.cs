@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -19,23 +20,41 @@ namespace Adapa.Utils
             return path + Path.DirectorySeparatorChar;
         }
 
+        // The path shortened to at most n characters: the start of its folder, "...", and its file name.
+        public static string LimitFilePathToNChars(string path, int n)
+        {
+            if (string.IsNullOrEmpty(path) || path.Length <= n)
+            {
+                return path;
+            }
+            string name = Path.GetFileName(path);
+            int keep = n - name.Length - 4;
+            if (keep <= 0)
+            {
+                return name.Length <= n ? name : "..." + name.Substring(name.Length - n + 3);
+            }
+            return path.Substring(0, keep) + "..." + Path.DirectorySeparatorChar + name;
+        }
+
+        // The text with every character that a file name may not hold replaced by replacement.
+        public static string MakeSafeFilename(this string text, char replacement)
+        {
+            char[] invalid = Path.GetInvalidFileNameChars().Concat(new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }).ToArray();
+            var result = new StringBuilder(text.Length);
+            foreach (char c in text)
+            {
+                result.Append(Array.IndexOf(invalid, c) >= 0 ? replacement : c);
+            }
+            return result.ToString();
+        }
+
         public static string CommaSeparated(this IEnumerable<string> strings)
         {
             return string.Join(",", strings);
         }
     }
 
-    public static class Utilities
-    {
-        public static void CopyStream(Stream source, Stream destination)
-        {
-            source.CopyTo(destination);
-        }
-    }
-
-    /// <summary>
-    /// Sorts objects by one or more of their properties, given as "Name ASC, Other DESC".
-    /// </summary>
+    // Sorts objects by one or more of their properties, given as "Name ASC, Other DESC".
     public class DynamicComparer<T> : IComparer<T>
     {
         private readonly List<Tuple<PropertyInfo, bool>> _Fields = new List<Tuple<PropertyInfo, bool>>();
@@ -69,9 +88,7 @@ namespace Adapa.Utils
         }
     }
 
-    /// <summary>
-    /// A list of "name=value" strings, kept as text with one string a line.
-    /// </summary>
+    // A list of "name=value" strings, kept as text with one string a line.
     public class StringList : IEnumerable<string>
     {
         private readonly List<string> _Strings = new List<string>();
@@ -133,9 +150,7 @@ namespace Adapa.Utils
         }
     }
 
-    /// <summary>
-    /// AES (Rijndael, 128-bit blocks) over streams with the given key; data is zero-filled to whole blocks.
-    /// </summary>
+    // AES (Rijndael, 128-bit blocks) over streams with the given key; data is zero-filled to whole blocks.
     public class Aes
     {
         public enum KeySize { Key128 = 16, Key192 = 24, Key256 = 32 }
@@ -209,10 +224,7 @@ namespace Adapa.Utils
         }
     }
 
-    /// <summary>
-    /// The security identifier of the user that runs a process. Where the platform has no Windows SID,
-    /// a SID of the same shape is built from the machine's identity and the user.
-    /// </summary>
+    // The security identifier of the user that runs a process. Where the platform has no Windows SID, a SID of the same shape is built from the machine's identity and the user.
     public static class WinSID
     {
         public static string GetProcessSIDString(IntPtr processHandle)

@@ -6,9 +6,7 @@ using System.Windows.Forms;
 
 namespace Adapa.WinForms
 {
-    /// <summary>
-    /// A settings page that a module shows in the settings dialog; the page is a Control.
-    /// </summary>
+    // A settings page that a module shows in the settings dialog; the page is a Control.
     public interface IModuleAppSettingsPage
     {
         void SaveSettings();
@@ -20,18 +18,14 @@ namespace Adapa.WinForms
         public object DataContainer;
     }
 
-    /// <summary>
-    /// A module with settings pages.
-    /// </summary>
+    // A module with settings pages.
     public interface IModuleAppSettings
     {
         IModuleAppSettingsPage CreateSettingsPage(string name);
         ModuleAppSettingsItem[] GetSettingPageNames();
     }
 
-    /// <summary>
-    /// Keeps the registered modules and shows their pages in one settings dialog.
-    /// </summary>
+    // Keeps the registered modules and shows their pages in one settings dialog.
     public static class AppSettingsMgr
     {
         private static readonly List<IModuleAppSettings> _Modules = new List<IModuleAppSettings> { WebServiceConnector.Instance };
@@ -44,7 +38,25 @@ namespace Adapa.WinForms
             }
         }
 
+        // Drops the modules whose pages edit data of the open project (pages with a DataContainer).
+        public static void DeRegisterDataModules()
+        {
+            _Modules.RemoveAll(m => m.GetSettingPageNames().Any(p => p.DataContainer != null));
+        }
+
+        // Shows the program's settings pages.
         public static DialogResult EditSettings(string caption, bool isDefaultSettings = false, string startPage = null)
+        {
+            return EditPages(caption, startPage, false);
+        }
+
+        // Shows the pages that edit data of the open project.
+        public static DialogResult EditDataCaption(string caption)
+        {
+            return EditPages(caption, null, true);
+        }
+
+        private static DialogResult EditPages(string caption, string startPage, bool dataPages)
         {
             using (var form = new Form())
             {
@@ -67,7 +79,7 @@ namespace Adapa.WinForms
                 var pages = new Dictionary<string, Tuple<IModuleAppSettings, IModuleAppSettingsPage>>();
                 foreach (IModuleAppSettings module in _Modules)
                 {
-                    foreach (ModuleAppSettingsItem item in module.GetSettingPageNames())
+                    foreach (ModuleAppSettingsItem item in module.GetSettingPageNames().Where(p => (p.DataContainer != null) == dataPages))
                     {
                         pages[item.PageName] = Tuple.Create<IModuleAppSettings, IModuleAppSettingsPage>(module, null);
                         list.Items.Add(item.PageName);
@@ -108,9 +120,7 @@ namespace Adapa.WinForms
         }
     }
 
-    /// <summary>
-    /// The server of the program's web services and the internet settings, with their settings page.
-    /// </summary>
+    // The server of the program's web services and the internet settings, with their settings page.
     public class WebServiceConnector : IModuleAppSettings
     {
         public const string OPTION_PAGE = "WebServiceConnector";

@@ -1,19 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Adapa.Utils;
+using Adapa.Utils.IO;
 
 namespace Adapa.WinForms
 {
     public enum ServerConnectionStatus { None, Connect, Contacting, Connected, ConnectError, Error }
 
-    public enum LogLevel { Error, Info, Debug }
-
-    /// <summary>
-    /// Implemented by the main window: shows status text and progress.
-    /// </summary>
+    // Implemented by the main window: shows status text and progress.
     public interface IProgressStatusControl
     {
         void SetProgress(double progress);
@@ -21,9 +19,7 @@ namespace Adapa.WinForms
         void SetStatusSimple(string status);
     }
 
-    /// <summary>
-    /// Application services: start-up, folders, logging, preference stores, splash screen and status.
-    /// </summary>
+    // Application services: start-up, folders, logging, preference stores, splash screen and status.
     public static class AppUtils
     {
         public enum CompileConfiguration { Debug, Release, Development, PD }
@@ -34,7 +30,7 @@ namespace Adapa.WinForms
         private static Form _SplashForm;
         private static string _SplashStatus = "";
 
-        public static string ApplicationName { get; private set; } = "Adapa";
+        public static string ApplicationName { get; set; } = "Adapa";
         public static CompileConfiguration AppCompileConfiguration { get; private set; } = CompileConfiguration.Release;
         public static TestConfiguration AppTestConfiguration { get; private set; } = TestConfiguration.None;
         public static string[] CmdLineParams { get; private set; } = new string[0];
@@ -46,21 +42,35 @@ namespace Adapa.WinForms
         public static PreferenceStore UserData { get; private set; }
         public static PreferenceStore MachineData { get; private set; }
 
+        // View preferences that the plan view reads: the mouse wheel zooms the other way round, and the view rotates in 3D.
+        public static bool ReverseMouseWheelZoom { get; set; }
+        public static bool Full3DRotate { get; set; } = true;
+
         public static void Start(string[] args, string applicationName, CompileConfiguration configuration, TestConfiguration testConfiguration)
         {
             ApplicationName = applicationName;
             CmdLineParams = args ?? new string[0];
             AppCompileConfiguration = configuration;
             AppTestConfiguration = testConfiguration;
-            UserData = new PreferenceStore(Path.Combine(AppDataFolder(), "UserData.xml"));
-            MachineData = new PreferenceStore(Path.Combine(MachineAppDataFolder(), "MachineData.xml"));
+            ReadPreferences();
             DiagnosticLevel = configuration == CompileConfiguration.Release ? LogLevel.Info : LogLevel.Debug;
             LogSession("Session started " + DateTime.Now + " " + applicationName + " " + string.Join(" ", CmdLineParams));
         }
 
-        /// <summary>
-        /// The user's folder for this program's read/write data.
-        /// </summary>
+        // Reads the user's and the machine's preferences from their files.
+        public static void ReadPreferences()
+        {
+            UserData = new PreferenceStore(Path.Combine(AppDataFolder(), "UserData.xml"));
+            MachineData = new PreferenceStore(Path.Combine(MachineAppDataFolder(), "MachineData.xml"));
+        }
+
+        public static void SavePreferences()
+        {
+            UserData?.Save();
+            MachineData?.Save();
+        }
+
+        // The user's folder for this program's read/write data.
         public static string AppDataFolder()
         {
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ApplicationName);
@@ -68,9 +78,7 @@ namespace Adapa.WinForms
             return folder;
         }
 
-        /// <summary>
-        /// The folder for data shared by every user of this machine.
-        /// </summary>
+        // The folder for data shared by every user of this machine.
         public static string MachineAppDataFolder()
         {
             string root = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
@@ -111,9 +119,7 @@ namespace Adapa.WinForms
             Directory.CreateDirectory(UserDocFolder());
         }
 
-        /// <summary>
-        /// Copies the example files shipped beside the program into the user's document folder, once.
-        /// </summary>
+        // Copies the example files shipped beside the program into the user's document folder, once.
         public static void CopyExampleFiles()
         {
             string source = Path.Combine(ExePath(), "Examples");
@@ -133,9 +139,7 @@ namespace Adapa.WinForms
             }
         }
 
-        /// <summary>
-        /// The program's folder, with a trailing delimiter.
-        /// </summary>
+        // The program's folder, with a trailing delimiter.
         public static string ExePath()
         {
             return AdapaUtils.IncludeTrailingPathDelimiter(AppDomain.CurrentDomain.BaseDirectory);
@@ -184,6 +188,11 @@ namespace Adapa.WinForms
         public static void LogError(string message)
         {
             Log("ERROR", message);
+        }
+
+        public static void LogError(string message, Exception exception)
+        {
+            Log("ERROR", message + " " + exception);
         }
 
         public static void LogException(Exception exception, bool show = false)
@@ -247,9 +256,7 @@ namespace Adapa.WinForms
             _SplashForm = null;
         }
 
-        /// <summary>
-        /// The status line of the splash screen: its Text, where a splash form shows its status there.
-        /// </summary>
+        // The status line of the splash screen: its Text, where a splash form shows its status there.
         public static string SplashStatus
         {
             get { return _SplashStatus; }
@@ -268,9 +275,18 @@ namespace Adapa.WinForms
 
     public static class AdapaWinUtils
     {
-        /// <summary>
-        /// A subfolder of the machine's (or, with roaming, the user's) application data folder.
-        /// </summary>
+        // Moves the window that holds control (a floating panel's own window) so that it lies wholly on a screen.
+        public static void MakeFullyVisible(this Control control)
+        {
+            Control window = control.TopLevelControl ?? control;
+            Rectangle area = Screen.FromRectangle(window.Bounds).WorkingArea;
+            var bounds = new Rectangle(window.Location, new Size(Math.Min(window.Width, area.Width), Math.Min(window.Height, area.Height)));
+            bounds.X = Math.Max(area.Left, Math.Min(bounds.X, area.Right - bounds.Width));
+            bounds.Y = Math.Max(area.Top, Math.Min(bounds.Y, area.Bottom - bounds.Height));
+            window.Bounds = bounds;
+        }
+
+        // A subfolder of the machine's (or, with roaming, the user's) application data folder.
         public static string AppDataFolder(string subFolder, bool roaming)
         {
             string root = roaming ? AppUtils.AppDataFolder() : AppUtils.MachineAppDataFolder();

@@ -9,9 +9,7 @@ namespace Adapa.WinForms
 
     public enum ProxyCredentialType2 { None, Default, Custom }
 
-    /// <summary>
-    /// The proxy that web service calls go through, as the user set it in the settings.
-    /// </summary>
+    // The proxy that web service calls go through, as the user set it in the settings.
     public class ProxyCredentials
     {
         public ProxyCredentialType ProxyAccessType { get; set; } = ProxyCredentialType.System;
@@ -27,9 +25,7 @@ namespace Adapa.WinForms
         }
     }
 
-    /// <summary>
-    /// Whether the program may use the internet, and how it reaches its web services.
-    /// </summary>
+    // Whether the program may use the internet, and how it reaches its web services.
     public class InternetConnection
     {
         private static readonly InternetConnection _Instance = new InternetConnection();
@@ -78,9 +74,7 @@ namespace Adapa.WinForms
             }
         }
 
-        /// <summary>
-        /// Gives a web service client the proxy of the settings.
-        /// </summary>
+        // Gives a web service client the proxy of the settings.
         public static void SetProxy(HttpWebClientProtocol service)
         {
             ProxyCredentials credentials = Instance.ProxyCredentials;
@@ -105,9 +99,7 @@ namespace Adapa.WinForms
             }
         }
 
-        /// <summary>
-        /// Points a web service client at location on server, with the proxy and timeout of the settings.
-        /// </summary>
+        // Points a web service client at location on server, with the proxy and timeout of the settings.
         public static void SetConnection(HttpWebClientProtocol service, string server, string location, bool useHttps)
         {
             service.Url = (useHttps ? "https://" : "http://") + server + "/" + location;
@@ -115,10 +107,7 @@ namespace Adapa.WinForms
             SetProxy(service);
         }
 
-        /// <summary>
-        /// True, with a message for the user, where the exception says that the service could not be reached or
-        /// answered with a fault.
-        /// </summary>
+        // True, with a message for the user, where the exception says that the service could not be reached or answered with a fault.
         public static bool CheckServiceException(Exception exception, out string message)
         {
             for (Exception e = exception; e != null; e = e.InnerException)

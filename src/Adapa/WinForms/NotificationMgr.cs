@@ -4,9 +4,7 @@ using System.ComponentModel;
 
 namespace Adapa.WinForms
 {
-    /// <summary>
-    /// The base of every message that NotificationMgr hands to its observers.
-    /// </summary>
+    // The base of every message that NotificationMgr hands to its observers.
     public class NotificationMessage
     {
     }
@@ -16,16 +14,12 @@ namespace Adapa.WinForms
         void Notification(NotificationMessage anObject);
     }
 
-    /// <summary>
-    /// The settings were changed.
-    /// </summary>
+    // The settings were changed.
     public class NotifyPreferencesUpdated : NotificationMessage
     {
     }
 
-    /// <summary>
-    /// A message for the user that the main window shows as a pop-up.
-    /// </summary>
+    // A message for the user that the main window shows as a pop-up.
     public class NotificationInformDave : NotificationMessage
     {
         public NotificationInformDave(string informMessage)
@@ -36,9 +30,7 @@ namespace Adapa.WinForms
         public string InformMessage { get; }
     }
 
-    /// <summary>
-    /// Hands notifications to the registered observers: Send at once, Post later on the UI thread.
-    /// </summary>
+    // Hands notifications to the registered observers: Send at once, Post later on the UI thread.
     public static class NotificationMgr
     {
         private static readonly List<INotifyObserver> _Observers = new List<INotifyObserver>();
@@ -47,6 +39,16 @@ namespace Adapa.WinForms
         public static void Initialize(ISynchronizeInvoke synchronizer)
         {
             _Synchronizer = synchronizer;
+        }
+
+        // Ends the delivery of notifications: every observer is dropped and nothing more is posted to the UI thread.
+        public static void ShutDown()
+        {
+            lock (_Observers)
+            {
+                _Observers.Clear();
+            }
+            _Synchronizer = null;
         }
 
         public static void RegisterObserver(INotifyObserver observer)

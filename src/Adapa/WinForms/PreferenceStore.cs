@@ -7,10 +7,7 @@ using System.Xml.Serialization;
 
 namespace Adapa.WinForms
 {
-    /// <summary>
-    /// A tree of preferences kept in an XML file; a path such as "CEIP/en/Crc" names an element. Every change is
-    /// written to the file at once.
-    /// </summary>
+    // A tree of preferences kept in an XML file; a path such as "CEIP/en/Crc" names an element. Every change is written to the file at once.
     public class PreferenceStore
     {
         private readonly string _FileName;
@@ -46,9 +43,7 @@ namespace Adapa.WinForms
             _Root = root;
         }
 
-        /// <summary>
-        /// The branch at path, made when missing; its paths are read relative to it.
-        /// </summary>
+        // The branch at path, made when missing; its paths are read relative to it.
         public PreferenceStore NavigatePath(string path)
         {
             return string.IsNullOrEmpty(path) ? this : new PreferenceStore(this, Find(path, true));
@@ -80,9 +75,12 @@ namespace Adapa.WinForms
             return Find(path, false) != null;
         }
 
-        /// <summary>
-        /// The value at path; throws when there is none.
-        /// </summary>
+        public bool DoesPathExist(string path)
+        {
+            return Exists(path);
+        }
+
+        // The value at path; throws when there is none.
         public string asString(string path)
         {
             XmlElement node = Find(path, false);
@@ -117,9 +115,81 @@ namespace Adapa.WinForms
             return bool.TryParse(asString(path, null), out result) ? result : defaultValue;
         }
 
+        // The values at path; each throws when there is none.
+        public bool asBool(string path)
+        {
+            return bool.Parse(asString(path));
+        }
+
+        public int asInteger(string path)
+        {
+            return int.Parse(asString(path), NumberStyles.Integer, CultureInfo.InvariantCulture);
+        }
+
+        public double asDouble(string path)
+        {
+            return double.Parse(asString(path), NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        // The value at path as a member of the enum type; defaultValue where there is none or it names no member.
+        public object asEnum(string path, Type enumType, object defaultValue = null)
+        {
+            if (defaultValue == null)
+            {
+                return Enum.Parse(enumType, asString(path));
+            }
+            string value = asString(path, null);
+            return value != null && Enum.IsDefined(enumType, value) ? Enum.Parse(enumType, value) : defaultValue;
+        }
+
+        // The value at path as an object of type (written by SetValue as XML); null where there is none.
+        public object asObject(string path, Type type)
+        {
+            XmlElement node = Find(path, false);
+            if (node == null || !node.HasChildNodes || node.FirstChild.NodeType != XmlNodeType.Element)
+            {
+                return null;
+            }
+            try
+            {
+                using (var reader = new XmlNodeReader(node.FirstChild))
+                {
+                    return new XmlSerializer(type).Deserialize(reader);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
+        public string[] asStringArray(string path)
+        {
+            return (string[])asObject(path, typeof(string[])) ?? new string[0];
+        }
+
+        public void SetDouble(string path, double value)
+        {
+            SetValue(path, value);
+        }
+
+        // Sets the value at path: an array is kept as XML, anything else as its text.
         public void SetValue(string path, object value)
         {
-            Find(path, true).InnerText = Convert.ToString(value, CultureInfo.InvariantCulture);
+            XmlElement node = Find(path, true);
+            if (value is Array)
+            {
+                var text = new StringWriter(CultureInfo.InvariantCulture);
+                new XmlSerializer(value.GetType()).Serialize(text, value);
+                var document = new XmlDocument();
+                document.LoadXml(text.ToString());
+                node.RemoveAll();
+                node.AppendChild(_Document.ImportNode(document.DocumentElement, true));
+            }
+            else
+            {
+                node.InnerText = Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
             Save();
         }
 
@@ -128,9 +198,7 @@ namespace Adapa.WinForms
             SetValue(path, value);
         }
 
-        /// <summary>
-        /// Sets the value only where the path holds none yet.
-        /// </summary>
+        // Sets the value only where the path holds none yet.
         public void SetDefault(string path, string value)
         {
             if (!Exists(path))
@@ -139,9 +207,7 @@ namespace Adapa.WinForms
             }
         }
 
-        /// <summary>
-        /// Removes every value below this branch.
-        /// </summary>
+        // Removes every value below this branch.
         public void Clear()
         {
             _Root.RemoveAll();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
@@ -7,9 +9,7 @@ using System.Windows.Forms;
 
 namespace Adapa.WinForms
 {
-    /// <summary>
-    /// A form that the translation check can show and hide.
-    /// </summary>
+    // A form that the translation check can show and hide.
     public interface IFormTranslationCheck
     {
         int GetNumTranslationViews();
@@ -21,9 +21,7 @@ namespace Adapa.WinForms
 
     public enum UIPrefsFormResize { FormPosition, SizeAndPosition, rfsXandY }
 
-    /// <summary>
-    /// Remembers a form's position (and size) in the user's preferences.
-    /// </summary>
+    // Remembers a form's position (and size) in the user's preferences.
     public class UserInterfacePrefsMgr
     {
         private readonly Form _Form;
@@ -85,7 +83,7 @@ namespace Adapa.WinForms
 
     public class MessageBoxEnhButton
     {
-        public MessageBoxEnhButton(string caption, int result, string hint, bool isDefault = false, bool isCancel = false)
+        public MessageBoxEnhButton(string caption, int result, string hint = "", bool isDefault = false, bool isCancel = false)
         {
             Caption = caption;
             Result = result;
@@ -101,10 +99,7 @@ namespace Adapa.WinForms
         public bool IsCancel { get; }
     }
 
-    /// <summary>
-    /// A message box with buttons of the caller's own; Show returns the Result of the button clicked, or that of
-    /// the cancel button when the box is closed.
-    /// </summary>
+    // A message box with buttons of the caller's own; Show returns the Result of the button clicked, or that of the cancel button when the box is closed.
     public static class MessageBoxEnh
     {
         public static int Show(string text)
@@ -155,9 +150,7 @@ namespace Adapa.WinForms
         }
     }
 
-    /// <summary>
-    /// The language of the user interface, kept in the user's preferences.
-    /// </summary>
+    // The language of the user interface, kept in the user's preferences.
     public static class LocalizationMgr
     {
         private static string _ApplicationName;
@@ -167,9 +160,28 @@ namespace Adapa.WinForms
             _ApplicationName = applicationName;
         }
 
+        // The language of the user interface; setting it keeps it in the preferences.
         public static string CurrentCultureName
         {
             get { return Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName; }
+            set
+            {
+                Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo(value);
+                AppUtils.UserData.SetValue("General/Language", value);
+            }
+        }
+
+        // Applies the resources again to every control inside control, each under its name.
+        public static void RefreshControlResources(ComponentResourceManager resources, Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (!string.IsNullOrEmpty(child.Name))
+                {
+                    resources.ApplyResources(child, child.Name);
+                }
+                RefreshControlResources(resources, child);
+            }
         }
 
         public static string CurrentCultureDisplayName
@@ -177,9 +189,7 @@ namespace Adapa.WinForms
             get { return Thread.CurrentThread.CurrentUICulture.DisplayName; }
         }
 
-        /// <summary>
-        /// Sets the UI culture to the language of the preferences, where one is set.
-        /// </summary>
+        // Sets the UI culture to the language of the preferences, where one is set.
         public static void SetLanguage()
         {
             string language = AppUtils.UserData.asString("General/Language", "");
@@ -190,22 +200,153 @@ namespace Adapa.WinForms
         }
     }
 
-    /// <summary>
-    /// The display units (metric or imperial) of the user's preferences.
-    /// </summary>
+    // The kinds of quantity that UnitsMgr converts; the names after the first of each kind are other names of it.
+    public enum UnitType
+    {
+        Length,
+        utDistance = Length,
+        Metres = Length,
+        Metric = Length,
+        Area,
+        UT_AREA = Area
+    }
+
+    // The display units (metric or imperial) of the user's preferences. Values are held in metric units and converted for display.
     public static class UnitsMgr
     {
+        private const double FeetPerMetre = 1.0 / 0.3048;
+
         public static bool IsMetric { get; private set; } = true;
+
+        // Imperial lengths are shown in feet and inches.
+        public static bool ImperialFeetAndInches { get; private set; }
 
         public static void Initialize()
         {
             IsMetric = AppUtils.UserData.asBool("Units/Metric", true);
+            ImperialFeetAndInches = AppUtils.UserData.asBool("Units/ImperialFeetAndInches", false);
+        }
+
+        public static void SetUnits(bool metric)
+        {
+            IsMetric = metric;
+            AppUtils.UserData.SetValue("Units/Metric", metric);
+        }
+
+        public static void SetImperialFeetAndInches(bool feetAndInches)
+        {
+            ImperialFeetAndInches = feetAndInches;
+            AppUtils.UserData.SetValue("Units/ImperialFeetAndInches", feetAndInches);
+        }
+
+        private static double Factor(UnitType type)
+        {
+            if (IsMetric)
+            {
+                return 1.0;
+            }
+            return type == UnitType.Area ? FeetPerMetre * FeetPerMetre : FeetPerMetre;
+        }
+
+        // A metric value in the display units.
+        public static double Convert(double value, UnitType type)
+        {
+            return value * Factor(type);
+        }
+
+        // A value in the display units back in metric units.
+        public static double ConvertExternal(double value, UnitType type)
+        {
+            return value / Factor(type);
+        }
+
+        public static string UnitsName(UnitType type)
+        {
+            if (type == UnitType.Area)
+            {
+                return IsMetric ? "m²" : "ft²";
+            }
+            return IsMetric ? "m" : "ft";
+        }
+
+        // A metric value shown in the display units with the units' name.
+        public static string DisplayStrWithUnits(double value, UnitType type, string format)
+        {
+            double converted = Convert(value, type);
+            if (!IsMetric && ImperialFeetAndInches && type == UnitType.Length)
+            {
+                double feet = Math.Truncate(converted);
+                double inches = Math.Abs(converted - feet) * 12.0;
+                return string.Format("{0}' {1:f1}\"", feet, inches);
+            }
+            return converted.ToString(format) + " " + UnitsName(type);
         }
     }
 
-    /// <summary>
-    /// The user's details, kept in the user's preferences.
-    /// </summary>
+    // Named classes of numeric edit fields (decimals, range, step), and the display of coordinates.
+    public static class UIEditControlsMgr
+    {
+        public class NumEditUIClass
+        {
+            public int MetricDecimals;
+            public int ImperialDecimals;
+            public double Minimum;
+            public double Maximum;
+            public double Increment;
+            public bool ConvertUnits;
+        }
+
+        private static readonly Dictionary<string, NumEditUIClass> _NumEditClasses = new Dictionary<string, NumEditUIClass>();
+
+        public static void AddNumEditUIClass(string name, int metricDecimals, int imperialDecimals, double minimum, double maximum, double increment, bool convertUnits)
+        {
+            _NumEditClasses[name] = new NumEditUIClass
+            {
+                MetricDecimals = metricDecimals,
+                ImperialDecimals = imperialDecimals,
+                Minimum = minimum,
+                Maximum = maximum,
+                Increment = increment,
+                ConvertUnits = convertUnits
+            };
+        }
+
+        public static NumEditUIClass GetNumEditUIClass(string name)
+        {
+            NumEditUIClass result;
+            return _NumEditClasses.TryGetValue(name, out result) ? result : null;
+        }
+
+        // The coordinates in the display units as text, also shown in target where one is given.
+        public static string ShowCoords(Control target, double x, double y, double z)
+        {
+            string text = string.Format("X: {0:f2}  Y: {1:f2}  Z: {2:f2} {3}", UnitsMgr.Convert(x, UnitType.Length), UnitsMgr.Convert(y, UnitType.Length), UnitsMgr.Convert(z, UnitType.Length), UnitsMgr.UnitsName(UnitType.Length));
+            if (target != null)
+            {
+                target.Text = text;
+            }
+            return text;
+        }
+    }
+
+    // Shows the wait cursor until disposed.
+    public sealed class Hourglass : IDisposable
+    {
+        private readonly Cursor _Previous;
+
+        public Hourglass()
+        {
+            _Previous = Cursor.Current;
+            Cursor.Current = Cursors.WaitCursor;
+        }
+
+        public void Dispose()
+        {
+            Cursor.Current = _Previous;
+        }
+    }
+
+    // The user's details, kept in the user's preferences.
     public static class UserProfile
     {
         private static string Get(string name)

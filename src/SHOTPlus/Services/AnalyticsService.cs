@@ -13,19 +13,23 @@ namespace SHOTPlus.Services
 
         public string UserID { get; set; }
 
-        /// <summary>
-        /// The user's consent (customer experience programme): without it nothing is tracked.
-        /// </summary>
+        // The session of this run of the program.
+        public string SessionID { get; } = Guid.NewGuid().ToString();
+
+        // The user's consent (customer experience programme): without it nothing is tracked.
         public bool Enabled
         {
-            get { return AppUtils.UserData != null && AppUtils.UserData.asBool("AcceptedCEIP", false); }
+            get { return _Enabled ?? (AppUtils.UserData != null && AppUtils.UserData.asBool("AcceptedCEIP", false)); }
+            set { _Enabled = value; }
         }
+
+        private bool? _Enabled;
 
         private void Track(string name, IDictionary<string, string> properties)
         {
             if (Enabled)
             {
-                AppUtils.LogInfo("Telemetry " + name + " user " + UserID + " " + string.Join(", ", properties.Select(p => p.Key + "=" + p.Value)));
+                AppUtils.LogInfo("Telemetry " + name + " user " + UserID + " session " + SessionID + " " + string.Join(", ", (properties ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value)));
             }
         }
 
@@ -34,7 +38,34 @@ namespace SHOTPlus.Services
             Track("FormView", new Dictionary<string, string> { { "Form", form.GetType().Name } });
         }
 
-        public void TrackException(Exception exception, IDictionary<string, string> properties)
+        public void TrackEvent(string name, IDictionary<string, string> properties = null, IDictionary<string, double> metrics = null)
+        {
+            var all = new Dictionary<string, string>(properties ?? new Dictionary<string, string>());
+            foreach (var metric in metrics ?? new Dictionary<string, double>())
+            {
+                all[metric.Key] = metric.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            }
+            Track("Event " + name, all);
+        }
+
+        // A click on a menu or toolbar item of form.
+        public void TrackItemClick(Form form, string itemName, Type itemType)
+        {
+            Track("ItemClick", new Dictionary<string, string> { { "Form", form.GetType().Name }, { "Item", itemName }, { "ItemType", itemType.Name } });
+        }
+
+        public void TrackSystemInfo()
+        {
+            Track("SystemInfo", new Dictionary<string, string>
+            {
+                { "OS", Environment.OSVersion.ToString() },
+                { "Runtime", System.Runtime.InteropServices.RuntimeInformation.FrameworkDescription },
+                { "Processors", Environment.ProcessorCount.ToString() },
+                { "Culture", System.Globalization.CultureInfo.CurrentCulture.Name }
+            });
+        }
+
+        public void TrackException(Exception exception, IDictionary<string, string> properties = null)
         {
             Track("Exception " + exception.GetType().Name + ": " + exception.Message, properties);
         }

@@ -8,16 +8,10 @@ using Cosmos.Authentication;
 using DevExpress.XtraEditors;
 using Galmevo.SPCosmos.Api;
 using Galmevo.SPCosmos.Client;
+using Galmevo.Utils;
 
 namespace Galmevo.SPCommon.Cosmos
 {
-    /// <summary>
-    /// The licence was changed.
-    /// </summary>
-    public class NotificationLicenceChanged : NotificationMessage
-    {
-    }
-
     public class CosmosLicenceDetails
     {
         public string IssuedTo { get; set; }
@@ -30,9 +24,7 @@ namespace Galmevo.SPCommon.Cosmos
         public DateTime SiteLicenseExpiryDate { get; set; }
     }
 
-    /// <summary>
-    /// A BlastIQ licence, as its file holds it.
-    /// </summary>
+    // A BlastIQ licence, as its file holds it.
     public class CosmosLicence
     {
         public CosmosLicenceDetails LicenseDetails { get; set; } = new CosmosLicenceDetails();
@@ -52,18 +44,16 @@ namespace Galmevo.SPCommon.Cosmos
         public string Message { get; }
     }
 
-    public static class CosmosConfiguration
-    {
-        public static Uri DesktopLicensingApiUri()
-        {
-            return new Uri(Galmevo.ShotPlus.Properties.Settings.Default.CosmosServer);
-        }
-    }
-
     public static class CosmosHandleException
     {
-        public static void HandleException(Exception exception, bool show, string message, IWin32Window owner)
+        // Logs the exception of a BlastIQ operation (with the site and plan it concerned, where given) and, with show, tells the user.
+        public static void HandleException(Exception exception, bool show, string message, IWin32Window owner,
+            string siteId = null, string siteName = null, string planId = null, string planName = null)
         {
+            if (siteId != null || siteName != null || planId != null || planName != null)
+            {
+                AppUtils.LogError(string.Format("{0}: site {1} {2}, plan {3} {4}", message, siteId, siteName, planId, planName));
+            }
             AppUtils.LogException(exception);
             if (show)
             {
@@ -72,13 +62,13 @@ namespace Galmevo.SPCommon.Cosmos
         }
     }
 
-    /// <summary>
-    /// The BlastIQ licence of this installation: its file, and the licence service that issues, renews, checks and
-    /// releases it.
-    /// </summary>
+    // The BlastIQ licence of this installation: its file, and the licence service that issues, renews, checks and releases it.
     public class CosmosLicenceMgr
     {
         public const int EXPIRES_SOON_DAYS = 30;
+
+        // Days before its expiry from which the user is offered to renew the licence.
+        public const int WARNING_DAYS = 7;
 
         public static CosmosLicenceMgr Instance { get; } = new CosmosLicenceMgr();
 
@@ -145,9 +135,7 @@ namespace Galmevo.SPCommon.Cosmos
             return Task.Run(() => call(CreateApi())).GetAwaiter().GetResult();
         }
 
-        /// <summary>
-        /// Asks the licence service whether the licence still stands.
-        /// </summary>
+        // Asks the licence service whether the licence still stands.
         public bool VerifyLicenceWithServer()
         {
             CosmosLicence licence = GetCurrentLicence();
@@ -168,10 +156,7 @@ namespace Galmevo.SPCommon.Cosmos
             }
         }
 
-        /// <summary>
-        /// Signs in and asks the licence service for a licence for this installation; the licence file is written
-        /// with what the service answers.
-        /// </summary>
+        // Signs in and asks the licence service for a licence for this installation; the licence file is written with what the service answers.
         public static bool RequestLicence()
         {
             LoginResult login = CosmosAuthenticator.Instance.AuthenticateWithUserLogin(AppUtils.MainForm).GetAwaiter().GetResult();
@@ -199,9 +184,7 @@ namespace Galmevo.SPCommon.Cosmos
             }
         }
 
-        /// <summary>
-        /// Asks the licence service to renew the licence; terminate is set where no licence remains.
-        /// </summary>
+        // Asks the licence service to renew the licence; terminate is set where no licence remains.
         public static void RenewLicence(IWin32Window owner, bool showMessages, out bool terminate)
         {
             terminate = false;
@@ -226,9 +209,28 @@ namespace Galmevo.SPCommon.Cosmos
             }
         }
 
-        /// <summary>
-        /// Renews the licence without asking or telling the user.
-        /// </summary>
+        // Where the BlastIQ licence expires within days days, offers the user (once a session) to renew it.
+        public static void CheckForRenewLicence(IWin32Window owner, int days)
+        {
+            CosmosLicence licence = UsingLegacyProductKey || Instance.HasWarnedLicenceExpiry ? null : GetCurrentLicence();
+            if (licence == null)
+            {
+                return;
+            }
+            DateTime expiry = licence.LicenseDetails.ExpiryDate;
+            if ((expiry.Date - DateTime.UtcNow.Date).TotalDays >= days)
+            {
+                return;
+            }
+            Instance.HasWarnedLicenceExpiry = true;
+            if (XtraMessageBox.Show(owner, string.Format("The licence expires on {0:d}. Renew it now?", expiry), AppUtils.ApplicationName,
+                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                RenewLicence(owner, true, out bool terminate);
+            }
+        }
+
+        // Renews the licence without asking or telling the user.
         public static void SilentRenewActivation()
         {
             if (GetCurrentLicence() != null && CosmosAuthenticator.Instance.ActiveLogin != null)

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Windows.Forms;
 using Adapa.WinForms;
@@ -20,6 +19,10 @@ namespace Galmevo.Utils.Forms
         public bool NoSplashForm { get; set; }
 
         private readonly LabelControl _Message = new LabelControl();
+        private readonly FlowLayoutPanel _Buttons;
+
+        /// <summary>Set by ShowStatus when the user asked for a BlastIQ licence instead.</summary>
+        public bool RequestBlastIqLicence { get; private set; }
 
         public frmProtectionDlg()
         {
@@ -31,7 +34,7 @@ namespace Galmevo.Utils.Forms
             ClientSize = new System.Drawing.Size(440, 140);
             _Message.Dock = DockStyle.Fill;
             _Message.Padding = new Padding(12);
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
+            var buttons = _Buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
             var close = new SimpleButton { Name = "btnClose", Text = "Close", DialogResult = DialogResult.Cancel };
             var keys = new SimpleButton { Name = "btnProductKeys", Text = "Product keys...", DialogResult = DialogResult.Retry, AutoSize = true };
             buttons.Controls.Add(close);
@@ -83,6 +86,40 @@ namespace Galmevo.Utils.Forms
                     return false;
                 }
                 frmProductKeyMgr.Execute(this, out bool terminate);
+            }
+        }
+
+        /// <summary>
+        /// Help > Activation: shows which product of SearchIDs is activated, if any; the user may open the product key
+        /// manager, or ask for a BlastIQ licence instead (RequestBlastIqLicence).
+        /// </summary>
+        public void ShowStatus()
+        {
+            RequestBlastIqLicence = false;
+            var request = new SimpleButton { Name = "btnRequestLicence", Text = "Request BlastIQ licence...", DialogResult = DialogResult.Yes, AutoSize = true };
+            _Buttons.Controls.Add(request);
+            try
+            {
+                while (true)
+                {
+                    string found = FindActivatedProduct();
+                    _Message.Text = found != null
+                        ? "The product key of " + found + " is activated on this installation."
+                        : "No activated product key was found for this program (" + string.Join(", ", SearchIDs) + ").";
+                    DialogResult result = ShowDialog(AppUtils.MainForm);
+                    if (result == DialogResult.Retry)
+                    {
+                        frmProductKeyMgr.Execute(this, out bool terminate);
+                        continue;
+                    }
+                    RequestBlastIqLicence = result == DialogResult.Yes;
+                    return;
+                }
+            }
+            finally
+            {
+                _Buttons.Controls.Remove(request);
+                request.Dispose();
             }
         }
 

@@ -1,0 +1,18 @@
+using Galmevo.SPCommon;
+
+namespace Galmevo.CommonDesign.Controls
+{
+    public partial class LoadingChart
+    {
+        /// <summary>Takes what to show from the project's loading chart preferences.</summary>
+        public void SetOptions(LoadingChartPrefs prefs)
+        {
+            if (prefs == null)
+                return;
+            DepthPosition = prefs.ShowDepths ? LoadDiaShowPosition.LHS : LoadDiaShowPosition.None;
+            ShowExpl = prefs.ShowProducts;
+            InterceptPosition = prefs.ShowStrata ? LoadDiaShowPosition.Stem : LoadDiaShowPosition.None;
+            Invalidate();
+        }
+    }
+}

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace Galmevo.SPCommon.Forms
+{
+    /// <summary>BlastIQ > Export drill plan: sends the project to the cloud as a plan of a site, and links the project to it.</summary>
+    public class frmExportPlan2 : SPDialogBase
+    {
+        private readonly TextBox _Name;
+        private readonly TextBox _Site;
+
+        public frmExportPlan2(SPBlast project)
+            : base("Export plan to BlastIQ")
+        {
+            CosmosSettings settings = project.BlastHeader.CosmosSettings;
+            _Name = AddTextBox("Plan name", settings?.PlanName ?? project.FileHeader.Title);
+            _Site = AddTextBox("Site", settings?.SiteName ?? project.BlastHeader.Location);
+            BtnOK.Text = "Export";
+        }
+
+        public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
+        {
+            if (project == null || !await CloudPlans.SignInAsync(owner))
+                return false;
+            using (frmExportPlan2 dlg = new frmExportPlan2(project))
+            {
+                if (!dlg.RunDialog(owner) || string.IsNullOrWhiteSpace(dlg._Name.Text))
+                    return false;
+                CosmosSettings settings = project.BlastHeader.CosmosSettings ?? new CosmosSettings();
+                if (settings.PlanID == Guid.Empty)
+                    settings.PlanID = Guid.NewGuid();
+                if (settings.SiteID == Guid.Empty || settings.SiteName != dlg._Site.Text.Trim())
+                    settings.SiteID = SiteId(dlg._Site.Text.Trim());
+                settings.PlanName = dlg._Name.Text.Trim();
+                settings.SiteName = dlg._Site.Text.Trim();
+                project.BlastHeader.CosmosSettings = settings;
+                CloudPlans.Save(new CloudPlans.PlanInfo { ID = settings.PlanID, Name = settings.PlanName, SiteID = settings.SiteID, SiteName = settings.SiteName, Uploaded = DateTime.Now }, project.SaveFileShort());
+                project.IsDirty = true;
+                MessageBox.Show(owner, "The plan " + settings.PlanName + " was exported.", dlg.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return true;
+            }
+        }
+
+        /// <summary>The ID of a site by its name: the one of an existing plan of that site, else a new one.</summary>
+        internal static Guid SiteId(string siteName)
+        {
+            CloudPlans.PlanInfo same = CloudPlans.List().FirstOrDefault(p => string.Equals(p.SiteName, siteName, StringComparison.OrdinalIgnoreCase) && p.SiteID != Guid.Empty);
+            return same != null ? same.SiteID : Guid.NewGuid();
+        }
+    }
+
+    /// <summary>The list of the cloud's plans to pick from.</summary>
+    public class frmPickCloudPlan : SPDialogBase
+    {
+        protected readonly ListBox List;
+
+        public frmPickCloudPlan(string caption, List<CloudPlans.PlanInfo> plans)
+            : base(caption)
+        {
+            List = AddRow(new ListBox { Width = 420, Height = 220 });
+            List.Items.AddRange(plans.Cast<object>().ToArray());
+            if (plans.Count > 0)
+                List.SelectedIndex = 0;
+            List.DoubleClick += (s, e) => DialogResult = DialogResult.OK;
+            BtnOK.Enabled = plans.Count > 0;
+        }
+
+        public CloudPlans.PlanInfo SelectedPlan
+        {
+            get { return List.SelectedItem as CloudPlans.PlanInfo; }
+        }
+    }
+
+    /// <summary>BlastIQ > Import drill plan: adds the entities of a plan of the cloud to the project (as one undoable step).</summary>
+    public class frmImportPlan2 : frmPickCloudPlan
+    {
+        public frmImportPlan2(List<CloudPlans.PlanInfo> plans)
+            : base("Import plan from BlastIQ", plans)
+        {
+            BtnOK.Text = "Import";
+        }
+
+        public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
+        {
+            if (project == null || !await CloudPlans.SignInAsync(owner))
+                return false;
+            using (frmImportPlan2 dlg = new frmImportPlan2(CloudPlans.List()))
+            {
+                if (!dlg.RunDialog(owner) || dlg.SelectedPlan == null)
+                    return false;
+                SPBlast plan = CloudPlans.Read(dlg.SelectedPlan.ID);
+                project.Merge(plan);
+                if (project.BlastHeader.CosmosSettings == null)
+                    project.BlastHeader.CosmosSettings = plan.BlastHeader.CosmosSettings;
+                project.SetModified();
+                project.RefreshViews();
+                return true;
+            }
+        }
+    }
+
+    /// <summary>BlastIQ > Blast management: the plans in the cloud; plans can be deleted, and the project linked to one.</summary>
+    public class frmBlastManagement : frmPickCloudPlan
+    {
+        private readonly SPBlast _Project;
+        private bool _Linked;
+
+        public frmBlastManagement(SPBlast project, List<CloudPlans.PlanInfo> plans)
+            : base("Blast management", plans)
+        {
+            _Project = project;
+            MakeCloseOnly();
+            FlowLayoutPanel buttons = AddRow(new FlowLayoutPanel { AutoSize = true });
+            Button link = new Button { Text = "Link project to plan", AutoSize = true };
+            link.Click += (s, e) => Link();
+            Button delete = new Button { Text = "Delete plan", AutoSize = true };
+            delete.Click += (s, e) => DeletePlan();
+            buttons.Controls.AddRange(new Control[] { link, delete });
+        }
+
+        private void Link()
+        {
+            CloudPlans.PlanInfo plan = SelectedPlan;
+            if (plan == null)
+                return;
+            _Project.BlastHeader.CosmosSettings = new CosmosSettings { PlanID = plan.ID, PlanName = plan.Name, SiteID = plan.SiteID, SiteName = plan.SiteName, AvmDomainID = _Project.BlastHeader.CosmosSettings?.AvmDomainID };
+            _Project.IsDirty = true;
+            _Linked = true;
+        }
+
+        private void DeletePlan()
+        {
+            CloudPlans.PlanInfo plan = SelectedPlan;
+            if (plan == null || MessageBox.Show(this, "Delete the plan " + plan.Name + " from BlastIQ?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
+            CloudPlans.Delete(plan.ID);
+            List.Items.Remove(plan);
+        }
+
+        /// <summary>Returns true when the project was linked to a plan.</summary>
+        public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
+        {
+            if (project == null || !await CloudPlans.SignInAsync(owner))
+                return false;
+            using (frmBlastManagement dlg = new frmBlastManagement(project, CloudPlans.List()))
+            {
+                dlg.ShowDialog(owner);
+                return dlg._Linked;
+            }
+        }
+    }
+
+    /// <summary>BlastIQ > Move holes between plans: moves the selected holes of the project into another plan of the cloud (removed here, added there).</summary>
+    public class frmMoveHolesBetweenPlansWizard2 : frmPickCloudPlan
+    {
+        public frmMoveHolesBetweenPlansWizard2(List<CloudPlans.PlanInfo> plans, int holes)
+            : base("Move holes to another plan", plans)
+        {
+            AddText(holes + " selected holes will be moved to the plan picked.");
+            BtnOK.Text = "Move";
+            BtnOK.Enabled = BtnOK.Enabled && holes > 0;
+        }
+
+        public static bool Execute(IWin32Window owner, SPBlast project)
+        {
+            if (project == null)
+                return false;
+            List<Galmevo.CommonDesign.BaseHole> holes = project.Holes().Where(h => h.Selected).ToList();
+            Guid current = project.BlastHeader.CosmosSettings?.PlanID ?? Guid.Empty;
+            using (frmMoveHolesBetweenPlansWizard2 dlg = new frmMoveHolesBetweenPlansWizard2(CloudPlans.List().Where(p => p.ID != current).ToList(), holes.Count))
+            {
+                if (!dlg.RunDialog(owner) || dlg.SelectedPlan == null)
+                    return false;
+                SPBlast target = CloudPlans.Read(dlg.SelectedPlan.ID);
+                SPBlast moving = new SPBlast(false);
+                foreach (Galmevo.CommonDesign.BaseHole hole in holes)
+                    moving.AddEntity(hole.Clone(), false);
+                target.Merge(moving);
+                CloudPlans.Save(dlg.SelectedPlan, target.SaveFileShort());
+                project.UndoManager.BeginTransaction("Move holes to plan " + dlg.SelectedPlan.Name);
+                foreach (Galmevo.CommonDesign.BaseHole hole in holes)
+                {
+                    project.UndoManager.MarkForDeleteUndo(hole);
+                    project.RemoveEntity(hole);
+                }
+                project.UndoManager.CommitTransaction();
+                project.SetModified();
+                project.RefreshViews();
+                return true;
+            }
+        }
+    }
+}

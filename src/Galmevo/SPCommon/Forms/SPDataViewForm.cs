@@ -1,0 +1,147 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using Galmevo.EVLibrary;
+
+namespace Galmevo.SPCommon.Forms
+{
+    /// <summary>
+    /// The frame of the floating tables (quantities, dashboard, costs ...): a grid filled from the project, refreshed whenever the project refreshes its views, with copy and export.
+    /// Closing by the user hides the window, so the main window can show it again.
+    /// </summary>
+    public abstract class SPDataViewForm : Form, IBlastView
+    {
+        private IEntityOwner _DataOwner;
+
+        protected SPDataViewForm(string caption)
+        {
+            Text = caption;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            Size = new Size(480, 400);
+            Location = new Point(Math.Max(0, Screen.PrimaryScreen.WorkingArea.Right - Width - 60), Screen.PrimaryScreen.WorkingArea.Top + 120);
+            Grid = new DataGridView
+            {
+                Dock = DockStyle.Fill,
+                ReadOnly = true,
+                AllowUserToAddRows = false,
+                AllowUserToDeleteRows = false,
+                RowHeadersVisible = false,
+                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells,
+                SelectionMode = DataGridViewSelectionMode.FullRowSelect
+            };
+            TopStrip = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(2) };
+            Button refresh = new Button { Text = "Refresh", AutoSize = true };
+            refresh.Click += (s, e) => RefreshView();
+            Button copy = new Button { Text = "Copy", AutoSize = true };
+            copy.Click += (s, e) => Clipboard.SetText(ToText("\t"));
+            Button export = new Button { Text = "Export...", AutoSize = true };
+            export.Click += (s, e) => ExportCsv();
+            TopStrip.Controls.AddRange(new Control[] { refresh, copy, export });
+            Controls.Add(Grid);
+            Controls.Add(TopStrip);
+        }
+
+        protected DataGridView Grid { get; }
+
+        protected FlowLayoutPanel TopStrip { get; }
+
+        /// <summary>The object attached to the project to be told of changes: the form itself.</summary>
+        public SPDataViewForm DataViewer
+        {
+            get { return this; }
+        }
+
+        public virtual IEntityOwner DataOwner
+        {
+            get { return _DataOwner; }
+            set
+            {
+                _DataOwner = value;
+                RefreshView();
+            }
+        }
+
+        /// <summary>Called when the view is attached to a project: shows it.</summary>
+        public void AttachProject(SPBaseBlast project)
+        {
+            DataOwner = project;
+        }
+
+        /// <summary>The project shown, or null.</summary>
+        public SPBaseBlast Project
+        {
+            get { return DataOwner as SPBaseBlast; }
+        }
+
+        /// <summary>The object attached to the project as its plan-less view: the form itself.</summary>
+        public SPDataViewForm Viewer
+        {
+            get { return this; }
+        }
+
+        /// <summary>Fills the grid again from the data.</summary>
+        public void RefreshView()
+        {
+            Grid.SuspendLayout();
+            Grid.Rows.Clear();
+            Grid.Columns.Clear();
+            if (_DataOwner != null)
+                FillGrid(_DataOwner);
+            Grid.ResumeLayout();
+        }
+
+        protected abstract void FillGrid(IEntityOwner owner);
+
+        protected void SetColumns(params string[] captions)
+        {
+            foreach (string caption in captions)
+                Grid.Columns.Add(caption.Replace(" ", ""), caption);
+        }
+
+        protected void AddRow(params object[] values)
+        {
+            Grid.Rows.Add(values);
+        }
+
+        /// <summary>The grid as text, one line per row, with a header line.</summary>
+        public string ToText(string separator)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int c = 0; c < Grid.Columns.Count; c++)
+                sb.Append(c == 0 ? "" : separator).Append(Grid.Columns[c].HeaderText);
+            sb.AppendLine();
+            foreach (DataGridViewRow row in Grid.Rows)
+            {
+                for (int c = 0; c < Grid.Columns.Count; c++)
+                    sb.Append(c == 0 ? "" : separator).Append(Convert.ToString(row.Cells[c].Value));
+                sb.AppendLine();
+            }
+            return sb.ToString();
+        }
+
+        private void ExportCsv()
+        {
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = "CSV files (*.csv)|*.csv|All files (*.*)|*.*";
+                dlg.DefaultExt = "csv";
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    File.WriteAllText(dlg.FileName, ToText(","));
+            }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+                return;
+            }
+            base.OnFormClosing(e);
+        }
+    }
+}

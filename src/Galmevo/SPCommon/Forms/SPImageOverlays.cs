@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Adapa.WinForms;
+
+namespace Galmevo.SPCommon.Forms
+{
+    /// <summary>
+    /// The pictures laid under a project's plan (aerial photos, GeoTIFFs): each an image file stretched over a world rectangle.
+    /// They are kept per project (by the blast's ID) in the user's ImageOverlays folder.
+    /// </summary>
+    public static class SPImageOverlays
+    {
+        public class ImageOverlay
+        {
+            public string FileName;
+            public double MinX, MinY, MaxX, MaxY;
+        }
+
+        private static readonly Dictionary<string, Image> _Images = new Dictionary<string, Image>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<Guid, List<ImageOverlay>> _Overlays = new Dictionary<Guid, List<ImageOverlay>>();
+
+        private static string FileOf(SPBaseBlast project)
+        {
+            return Path.Combine(AppUtils.GetAppDataSubfolder("ImageOverlays"), project.BlastHeader.Guid.ToString("D") + ".xml");
+        }
+
+        /// <summary>The overlays of a project (read once, then kept).</summary>
+        public static List<ImageOverlay> For(SPBaseBlast project)
+        {
+            if (project == null)
+                return new List<ImageOverlay>();
+            List<ImageOverlay> overlays;
+            if (!_Overlays.TryGetValue(project.BlastHeader.Guid, out overlays))
+            {
+                overlays = Read(FileOf(project));
+                _Overlays[project.BlastHeader.Guid] = overlays;
+            }
+            return overlays;
+        }
+
+        private static List<ImageOverlay> Read(string file)
+        {
+            if (!File.Exists(file))
+                return new List<ImageOverlay>();
+            try
+            {
+                return XElement.Load(file).Elements("Image").Select(e => new ImageOverlay
+                {
+                    FileName = (string)e.Attribute("File"),
+                    MinX = (double)e.Attribute("MinX"),
+                    MinY = (double)e.Attribute("MinY"),
+                    MaxX = (double)e.Attribute("MaxX"),
+                    MaxY = (double)e.Attribute("MaxY")
+                }).ToList();
+            }
+            catch (Exception ex) when (ex is System.Xml.XmlException || ex is FormatException || ex is ArgumentNullException)
+            {
+                AppUtils.LogError("Image overlays not read: " + file + ": " + ex.Message);
+                return new List<ImageOverlay>();
+            }
+        }
+
+        public static void Add(SPBaseBlast project, ImageOverlay overlay)
+        {
+            List<ImageOverlay> overlays = For(project);
+            overlays.Add(overlay);
+            // Kept in memory by For, written to the file here.
+            new XElement("ImageOverlays", overlays.Select(o => new XElement("Image", new XAttribute("File", o.FileName),
+                new XAttribute("MinX", o.MinX), new XAttribute("MinY", o.MinY), new XAttribute("MaxX", o.MaxX), new XAttribute("MaxY", o.MaxY)))).Save(FileOf(project));
+        }
+
+        /// <summary>The image of a file, read once; null when it cannot be read.</summary>
+        public static Image ImageOf(string fileName)
+        {
+            Image image;
+            if (_Images.TryGetValue(fileName, out image))
+                return image;
+            try
+            {
+                using (Image file = Image.FromFile(fileName))
+                    image = new Bitmap(file);
+            }
+            catch (Exception ex) when (ex is IOException || ex is OutOfMemoryException || ex is ArgumentException)
+            {
+                AppUtils.LogError("Image not read: " + fileName + ": " + ex.Message);
+                image = null;
+            }
+            _Images[fileName] = image;
+            return image;
+        }
+
+        /// <summary>
+        /// The world rectangle of an image from its world file (.tfw, .jgw, .pgw, .wld beside it: pixel size X, rotation, rotation, pixel size Y, top-left X, top-left Y); null when there is none.
+        /// </summary>
+        public static ImageOverlay FromWorldFile(string imageFile, Size pixels)
+        {
+            string ext = Path.GetExtension(imageFile).TrimStart('.');
+            string[] candidates = ext.Length >= 2
+                ? new[] { ext.Substring(0, 1) + ext.Substring(ext.Length - 1) + "w", ext + "w", "wld" }
+                : new[] { "wld" };
+            foreach (string candidate in candidates)
+            {
+                string world = Path.ChangeExtension(imageFile, candidate);
+                if (!File.Exists(world))
+                    continue;
+                double[] v = File.ReadAllLines(world).Where(l => l.Trim().Length > 0).Take(6)
+                    .Select(l => double.Parse(l.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture)).ToArray();
+                if (v.Length < 6)
+                    continue;
+                double x0 = v[4] - v[0] / 2.0, y0 = v[5] - v[3] / 2.0;
+                double x1 = x0 + v[0] * pixels.Width, y1 = y0 + v[3] * pixels.Height;
+                return new ImageOverlay { FileName = imageFile, MinX = Math.Min(x0, x1), MaxX = Math.Max(x0, x1), MinY = Math.Min(y0, y1), MaxY = Math.Max(y0, y1) };
+            }
+            return null;
+        }
+
+        /// <summary>The world rectangle of a GeoTIFF from its tie point (tag 33922) and pixel scale (tag 33550); null when the tags are missing.</summary>
+        public static ImageOverlay FromGeoTiffTags(string imageFile, Image image)
+        {
+            System.Drawing.Imaging.PropertyItem scale = image.PropertyItems.FirstOrDefault(p => p.Id == 33550);
+            System.Drawing.Imaging.PropertyItem tie = image.PropertyItems.FirstOrDefault(p => p.Id == 33922);
+            if (scale == null || tie == null || scale.Value.Length < 16 || tie.Value.Length < 48)
+                return null;
+            double sx = BitConverter.ToDouble(scale.Value, 0), sy = BitConverter.ToDouble(scale.Value, 8);
+            double i = BitConverter.ToDouble(tie.Value, 0), j = BitConverter.ToDouble(tie.Value, 8);
+            double x = BitConverter.ToDouble(tie.Value, 24), y = BitConverter.ToDouble(tie.Value, 32);
+            double left = x - i * sx, top = y + j * sy;
+            return new ImageOverlay { FileName = imageFile, MinX = left, MaxX = left + sx * image.Width, MaxY = top, MinY = top - sy * image.Height };
+        }
+    }
+}

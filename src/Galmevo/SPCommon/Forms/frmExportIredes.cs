@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Galmevo.CommonDesign;
+
+namespace Galmevo.SPCommon.Forms
+{
+    /// <summary>File > Export > IREDES: writes the holes (all or the selected ones) as an IREDES drill plan.</summary>
+    public class frmExportIredes : SPDialogBase
+    {
+        private readonly TextBox _PlanName;
+        private readonly CheckBox _SelectedOnly;
+
+        public frmExportIredes(string planName, bool anySelected)
+            : base("Export IREDES drill plan")
+        {
+            _PlanName = AddTextBox("Plan name", planName);
+            _SelectedOnly = AddCheck("Selected holes only", anySelected);
+        }
+
+        public static void Execute(IWin32Window owner, SPBlast project)
+        {
+            if (project == null)
+                return;
+            using (frmExportIredes dlg = new frmExportIredes(project.FileHeader.Title, project.Holes().Any(h => h.Selected)))
+            {
+                if (!dlg.RunDialog(owner))
+                    return;
+                using (SaveFileDialog save = new SaveFileDialog { Filter = "IREDES files (*.xml)|*.xml|All files (*.*)|*.*", DefaultExt = "xml" })
+                {
+                    if (save.ShowDialog(owner) != DialogResult.OK)
+                        return;
+                    List<BaseHole> holes = project.Holes().Where(h => !dlg._SelectedOnly.Checked || h.Selected).OrderBy(h => h.HoleID).ToList();
+                    IredesFile.WritePlan(save.FileName, dlg._PlanName.Text, holes);
+                    MessageBox.Show(owner, holes.Count + " holes written to " + save.FileName, dlg.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+            }
+        }
+    }
+
+    /// <summary>Shared steps of the IREDES imports: pick the file, read it, report.</summary>
+    internal static class IredesImport
+    {
+        public static string PickFile(IWin32Window owner)
+        {
+            using (OpenFileDialog open = new OpenFileDialog { Filter = "IREDES files (*.xml)|*.xml|All files (*.*)|*.*" })
+                return open.ShowDialog(owner) == DialogResult.OK ? open.FileName : null;
+        }
+
+        /// <summary>Puts each measured log into the energy log of the hole of the same ID; returns the holes updated.</summary>
+        public static int ApplyLogs(SPBlast project, Dictionary<string, List<Tuple<double, double>>> logs, string description)
+        {
+            int count = 0;
+            project.UndoManager.BeginTransaction(description);
+            foreach (KeyValuePair<string, List<Tuple<double, double>>> log in logs)
+            {
+                SPHole hole = project.FindHoleByID(log.Key) as SPHole;
+                if (hole == null)
+                    continue;
+                project.UndoManager.MarkForEditUndo(hole);
+                hole.SpecificEnergy.Clear();
+                hole.SpecificEnergy.AddRange(log.Value.Select(v => v.Item2));
+                count++;
+            }
+            project.UndoManager.CommitTransaction();
+            if (count > 0)
+            {
+                project.SetModified();
+                project.RefreshViews();
+            }
+            return count;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Galmevo.EVLibrary;
+
+namespace Galmevo.SPCommon.Forms
+{
+    /// <summary>
+    /// View > Overview: the whole project with the part that the main view shows outlined; a click centres the main view there.
+    /// </summary>
+    public class frmOverviewWindow : SPFloatingViewForm
+    {
+        private PointF[] _MainViewCorners;
+
+        public frmOverviewWindow()
+            : base("Overview")
+        {
+            Size = new Size(300, 260);
+            Viewer.ShowAxes = false;
+            Viewer.MouseClick += Viewer_MouseClick;
+        }
+
+        /// <summary>Follows the main view: keeps the world corners of what it shows.</summary>
+        public void SetViewportProperties(EVOpenGLControl mainView)
+        {
+            if (mainView == null || mainView.IsDisposed)
+                return;
+            Size s = mainView.ClientSize;
+            _MainViewCorners = new[]
+            {
+                mainView.ScreenToWorldF(0, 0), mainView.ScreenToWorldF(s.Width, 0),
+                mainView.ScreenToWorldF(s.Width, s.Height), mainView.ScreenToWorldF(0, s.Height)
+            };
+            if (Viewer.DataOwner == null && mainView.DataOwner != null)
+                Viewer.DataOwner = mainView.DataOwner;
+            Viewer.InvalidateView();
+        }
+
+        public override void RefreshView()
+        {
+            Viewer.ZoomAll();
+        }
+
+        private void Viewer_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (_ParentWindow == null || e.Button != MouseButtons.Left)
+                return;
+            double[] w = Viewer.ScreenToWorld(e.X, e.Y);
+            _ParentWindow.CentreOn(w[0], w[1]);
+        }
+
+        protected override void DrawOverlay(EVOpenGLControl view)
+        {
+            if (_MainViewCorners == null)
+                return;
+            view.DrawPolylineWorld(_MainViewCorners, Color.Red, 2f, System.Drawing.Drawing2D.DashStyle.Solid, true);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Galmevo.SPCommon.Forms;
+
+namespace Galmevo.SPCommon.Imports.Carlson
+{
+    /// <summary>
+    /// File > Import > Carlson boretrak (DRL): reads the drilled holes of a Carlson drill log as delimited text (hole ID, collar X, Y, Z, toe X, Y, Z) and adds or moves the holes.
+    /// </summary>
+    public class frmImportCarlsonFiles : SPImportPreviewDlg
+    {
+        public frmImportCarlsonFiles()
+            : base("Import Carlson drill log")
+        {
+        }
+
+        public static bool Execute(IWin32Window owner, SPBlast project)
+        {
+            if (project == null)
+                return false;
+            string fileName = PickFile(owner, "Carlson drill logs (*.drl;*.csv;*.txt)|*.drl;*.csv;*.txt|All files (*.*)|*.*");
+            if (fileName == null)
+                return false;
+            int rejected;
+            List<HoleTextFile.HoleRecord> holes = HoleTextFile.Read(fileName, HoleTextFile.ParseColumns("ID,X,Y,Z,ToeX,ToeY,ToeZ"), ',', 1, out rejected);
+            using (frmImportCarlsonFiles dlg = new frmImportCarlsonFiles())
+            {
+                if (!dlg.PreviewHoles(owner, fileName, holes))
+                    return false;
+            }
+            return HoleTextFile.AddToProject(project, holes, null) > 0;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Galmevo.SPCommon.Forms;
+
+namespace Galmevo.SPCommon.Imports.LAS
+{
+    /// <summary>File > Import > LAS files: reads the profile (gamma) logs of holes from LAS files, one hole a file.</summary>
+    public class frmImportLasFiles : SPImportPreviewDlg
+    {
+        public frmImportLasFiles()
+            : base("Import LAS files")
+        {
+        }
+
+        public static bool Execute(IWin32Window owner, SPBlast project)
+        {
+            if (project == null)
+                return false;
+            string[] files;
+            using (OpenFileDialog open = new OpenFileDialog { Filter = "LAS files (*.las)|*.las|All files (*.*)|*.*", Multiselect = true })
+            {
+                if (open.ShowDialog(owner) != DialogResult.OK)
+                    return false;
+                files = open.FileNames;
+            }
+            Dictionary<string, List<Tuple<double, double>>> logs = new Dictionary<string, List<Tuple<double, double>>>(StringComparer.OrdinalIgnoreCase);
+            foreach (string file in files)
+            {
+                Tuple<string, List<Tuple<double, double>>> log = LasLogFile.Read(file);
+                logs[log.Item1] = log.Item2;
+            }
+            using (frmImportLasFiles dlg = new frmImportLasFiles())
+            {
+                if (!dlg.PreviewLogs(owner, files.Length == 1 ? files[0] : files.Length + " files", logs))
+                    return false;
+            }
+            int count = 0;
+            project.UndoManager.BeginTransaction("Import LAS files");
+            foreach (KeyValuePair<string, List<Tuple<double, double>>> log in logs)
+            {
+                SPHole hole = project.FindHoleByID(log.Key) as SPHole;
+                if (hole == null)
+                    continue;
+                project.UndoManager.MarkForEditUndo(hole);
+                hole.SPGammaLog.Clear();
+                hole.SPGammaLog.AddRange(log.Value.Select(v => v.Item2));
+                count++;
+            }
+            project.UndoManager.CommitTransaction();
+            project.SetModified();
+            project.RefreshViews();
+            MessageBox.Show(owner, count + " holes given profile logs.", "Import LAS files", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return count > 0;
+        }
+    }
+}
