@@ -1,6 +1,5 @@
 // Catches unhandled exceptions: logs them, passes them to Program.ReportException and tells the user.
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using Adapa.WinForms;
 
@@ -22,8 +21,7 @@ namespace SHOTPlus
             AppUtils.LogError(_Application + " unhandled exception: " + exception);
             try
             {
-                // The program's own reporter, found by name: it lives in the program beside this class.
-                typeof(ErrorReporting).Assembly.GetType("Galmevo.ShotPlus.Program")?.GetMethod("ReportException", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(null, new object[] { exception });
+                Galmevo.ShotPlus.Program.ReportException(exception);
             }
             catch (Exception e)
             {

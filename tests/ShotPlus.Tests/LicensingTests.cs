@@ -181,6 +181,7 @@ namespace ShotPlus.Tests
         {
             string file = Path.Combine(AppUtils.ExePath(), "CEIP", "CEIP.en.rtf");
             string original = File.ReadAllText(file);
+            AppUtils.UserData.SetInteger("CEIP/en/Crc", 0);
             try
             {
                 TestSession.RunSta(() =>

@@ -15,7 +15,6 @@ namespace Galmevo.EVLibrary
         private IEntityOwner _DataOwner;
         private readonly List<BaseEntity> _ExtraObjects = new List<BaseEntity>();
 
-        /// <summary>What the view draws: the project, or a scratch owner.</summary>
         public IEntityOwner DataOwner
         {
             get { return _DataOwner; }
@@ -26,19 +25,15 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Entities drawn besides those of the data owner (previews of tools, sections ...).</summary>
         public List<BaseEntity> ExtraObjects
         {
             get { return _ExtraObjects; }
         }
 
-        /// <summary>Which entities of the data owner the view shows (null: all visible ones).</summary>
         public Func<BaseEntity, bool> EntityFilter { get; set; }
 
-        /// <summary>A colour that replaces the layer colour of an entity (null result: the layer colour).</summary>
         public Func<BaseEntity, Color?> EntityColorOverride { get; set; }
 
-        /// <summary>The entities the view shows: the visible entities of its data owner and the extra ones.</summary>
         public IList<BaseEntity> ViewObjects
         {
             get
@@ -51,7 +46,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>World point that the project's coordinates are measured from (shown in the status bar).</summary>
         public T3DVector Origin { get; } = new T3DVector();
 
         partial void DrawDataCore(Graphics g)
@@ -87,7 +81,6 @@ namespace Galmevo.EVLibrary
             if (custom.HasValue)
                 return custom.Value;
             Color c = entity.Layer?.Color ?? DrawColor;
-            // A layer colour equal to the background would vanish.
             if (c.ToArgb() == BackColor.ToArgb())
                 return DrawColor;
             return c;
@@ -104,7 +97,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws one entity in plan.</summary>
         protected virtual void DrawEntity(Graphics g, BaseEntity entity)
         {
             Color color = EntityColor(entity);
@@ -158,7 +150,6 @@ namespace Galmevo.EVLibrary
                 DrawCircleWorld(p.X, p.Y, PixelsToWorld(1), faded, true);
         }
 
-        /// <summary>Draws a world polyline given as vectors during a paint (double precision all the way to the screen).</summary>
         public void DrawPolylineWorld(IEnumerable<T3DVector> points, Color color, float width, DashStyle style, bool closed)
         {
             if (CurrentGraphics == null || points == null)
@@ -176,7 +167,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws a world polyline during a paint (after-render callbacks).</summary>
         public void DrawPolyline(List<T3DVector> coords, int width, Color color, BaseLayer.LayerLineStyle style)
         {
             if (coords == null)
@@ -184,13 +174,11 @@ namespace Galmevo.EVLibrary
             DrawPolylineWorld(coords, color, Math.Max(1, width), DashOf(style), false);
         }
 
-        /// <summary>The current view (centre, scale, rotation), which maps world points to the screen.</summary>
         public EVViewport GetTransform()
         {
             return _Viewport.Clone();
         }
 
-        /// <summary>Fits a world box into the view.</summary>
         public void ZoomAll(T3DRectPrism box)
         {
             if (box == null || box.IsEmpty)
@@ -201,21 +189,18 @@ namespace Galmevo.EVLibrary
             ZoomToBox(box.Min.X, box.Min.Y, box.Max.X, box.Max.Y);
         }
 
-        /// <summary>Centres the view on a world point, keeping the scale.</summary>
         public void ZoomTo(T3DVector point)
         {
             if (point != null)
                 CentreOn(point.X, point.Y);
         }
 
-        /// <summary>World point under a client pixel, at elevation 0.</summary>
         public T3DVector ScreenToWorldVector(Point pixel)
         {
             double[] w = ScreenToWorld(pixel.X, pixel.Y);
             return new T3DVector(w[0], w[1], 0.0);
         }
 
-        /// <summary>The nearest visible entity within a number of pixels of a client pixel, or null.</summary>
         public BaseEntity EntityAt(Point pixel, int tolerancePixels)
         {
             BaseEntity best = null;
@@ -241,7 +226,6 @@ namespace Galmevo.EVLibrary
             return best;
         }
 
-        /// <summary>The visible entities with a point inside a client rectangle.</summary>
         public List<BaseEntity> EntitiesIn(Rectangle pixels)
         {
             return ViewObjects.Where(e => e.GetPoints().Any(p => p != null && pixels.Contains(Point.Round(WorldToScreen(p.X, p.Y))))).ToList();
@@ -258,7 +242,6 @@ namespace Galmevo.EVLibrary
             return Math.Sqrt(cx * cx + cy * cy);
         }
 
-        /// <summary>The mouse position in world coordinates, relative to the origin, for the status bar.</summary>
         public string MousePositionText()
         {
             return string.Format(CultureInfo.CurrentCulture, "{0:0.00}, {1:0.00}", MouseWorldX - Origin.X, MouseWorldY - Origin.Y);

@@ -17,7 +17,6 @@ namespace Galmevo.EVLibrary
                 Image image = SPImageOverlays.ImageOf(overlay.FileName);
                 if (image == null)
                     continue;
-                // The corners in screen pixels: top-left, top-right, bottom-left (what DrawImage takes).
                 PointF[] corners =
                 {
                     WorldToScreen(overlay.MinX, overlay.MaxY), WorldToScreen(overlay.MaxX, overlay.MaxY), WorldToScreen(overlay.MinX, overlay.MinY)

@@ -4,17 +4,18 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using OpenTK.Graphics;
 
 namespace Galmevo.EVLibrary
 {
-    /// <summary>How the grid is drawn.</summary>
+    // How the grid is drawn.
     public enum EVGridMode
     {
         Lines,
         Dots
     }
 
-    /// <summary>Grid spacing, in the order of the grid spacing radio group.</summary>
+    // Grid spacing, in the order of the grid spacing radio group.
     public enum EVGridDimension
     {
         Automatic,
@@ -29,12 +30,11 @@ namespace Galmevo.EVLibrary
 
     public delegate void ViewportChangedDelegate(EVOpenGLControl glControl);
 
-    /// <summary>The plan grid of a view.</summary>
+    // The plan grid of a view.
     public class EVGrid
     {
         public EVGridDimension GridDimension { get; set; } = EVGridDimension.Automatic;
 
-        /// <summary>Spacing in world units: the fixed one, or for Automatic about a tenth of the visible width, rounded to 1, 2 or 5 times a power of ten.</summary>
         public double Spacing(double visibleWidth)
         {
             switch (GridDimension)
@@ -58,18 +58,16 @@ namespace Galmevo.EVLibrary
         }
     }
 
-    /// <summary>The view of a plan control: the world point at the centre, the scale (pixels per world unit) and the rotation of the up direction.</summary>
+    // The view of a plan control: the world point at the centre, the scale (pixels per world unit) and the rotation of the up direction.
     [Serializable]
     public class EVViewport
     {
         public double CentreX { get; set; }
         public double CentreY { get; set; }
         public double Scale { get; set; } = 1.0;
-        /// <summary>Angle (radians, anticlockwise from east) of the world direction shown as up on the screen.</summary>
         public double UpAngle { get; set; } = Math.PI / 2.0;
         public bool Perspective { get; set; }
 
-        /// <summary>The world direction shown as up on the screen, as a unit vector in plan.</summary>
         public T3DVector EyeUpVector
         {
             get { return new T3DVector(Math.Cos(UpAngle), Math.Sin(UpAngle), 0.0); }
@@ -99,38 +97,6 @@ namespace Galmevo.EVLibrary
         }
     }
 
-    /// <summary>The colour format of the drawing surface.</summary>
-    public class EVColorFormat
-    {
-        public EVColorFormat(int bitsPerPixel)
-        {
-            BitsPerPixel = bitsPerPixel;
-        }
-
-        public int BitsPerPixel { get; private set; }
-    }
-
-    /// <summary>The buffers of the drawing surface.</summary>
-    public class EVGraphicsMode
-    {
-        public EVGraphicsMode(EVColorFormat colorFormat, int depth, int stencil)
-        {
-            ColorFormat = colorFormat;
-            Depth = depth;
-            Stencil = stencil;
-        }
-
-        public EVColorFormat ColorFormat { get; private set; }
-        public int Depth { get; private set; }
-        public int Stencil { get; private set; }
-    }
-
-    /// <summary>The drawing context of a plan control: a 32-bit GDI+ surface without depth or stencil buffers.</summary>
-    public class EVRenderContext
-    {
-        public EVGraphicsMode GraphicsMode { get; } = new EVGraphicsMode(new EVColorFormat(32), 0, 0);
-    }
-
     public partial class EVOpenGLControl : UserControl
     {
         private const double FencePadding = 1.0;
@@ -154,11 +120,9 @@ namespace Galmevo.EVLibrary
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             BackColor = Color.White;
             GridObject = new EVGrid();
-            Context = new EVRenderContext();
             ViewCursor = Cursors.Default;
         }
 
-        #region Properties
         public bool AllowTabSelected { get; set; }
         public EVGridMode GridMode { get; set; }
         public bool ShowAxes { get; set; }
@@ -170,8 +134,42 @@ namespace Galmevo.EVLibrary
         public string UniqueID { get; set; }
         public float MinimumZoomSize { get; set; } = 1.0f;
         public EVGrid GridObject { get; private set; }
-        public EVRenderContext Context { get; private set; }
-        /// <summary>Supplies the bitmaps that symbols are drawn with.</summary>
+
+        // The OpenGL context that the program's OpenGL queries run against, made once on a hidden window (the view itself draws with GDI+); null where OpenGL is missing.
+        public IGraphicsContext Context
+        {
+            get { return _GLContext; }
+        }
+
+        private static IGraphicsContext _GLContext;
+        private static OpenTK.NativeWindow _GLWindow;
+
+        protected override void OnLoad(EventArgs e)
+        {
+            if (_GLWindow == null)
+            {
+                try
+                {
+                    _GLWindow = new OpenTK.NativeWindow();
+                    GraphicsContext context = new GraphicsContext(GraphicsMode.Default, _GLWindow.WindowInfo);
+                    context.MakeCurrent(_GLWindow.WindowInfo);
+                    context.LoadAll();
+                    _GLContext = context;
+                }
+                catch (Exception ex)
+                {
+                    Adapa.WinForms.AppUtils.LogError("No OpenGL context: " + ex.Message);
+                    // Without OpenGL, OpenTK's entry points are loaded with a glGetString that answers NULL, as GL does with no context.
+                    var handle = new OpenTK.ContextHandle(new IntPtr(1));
+                    new GraphicsContext(handle, name => name == "glGetString" ? System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_NoGetString) : IntPtr.Zero, () => handle).LoadAll();
+                }
+            }
+            base.OnLoad(e);
+        }
+
+        [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+        private delegate IntPtr GetStringProc(int name);
+        private static readonly GetStringProc _NoGetString = name => IntPtr.Zero;
         public object TextureProvider { get; set; }
 
         public Cursor ViewCursor
@@ -208,28 +206,23 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Colour for lines and text that stands out on the background.</summary>
         public Color DrawColor
         {
             get { return _BlackBackground ? Color.White : Color.Black; }
         }
 
-        /// <summary>Scale applied to text sizes.</summary>
         public float FontScale
         {
             get { return _FontScale; }
         }
 
-        /// <summary>The graphics being drawn on during a paint; null outside a paint.</summary>
         public Graphics CurrentGraphics
         {
             get { return _Graphics; }
         }
 
-        /// <summary>The last mouse position in world coordinates (single precision, for drawing).</summary>
         public PointF MouseWorld { get; private set; }
 
-        /// <summary>The last mouse position in world coordinates.</summary>
         public double MouseWorldX { get; private set; }
 
         public double MouseWorldY { get; private set; }
@@ -241,10 +234,7 @@ namespace Galmevo.EVLibrary
             MouseWorldY = w[1];
             MouseWorld = new PointF((float)w[0], (float)w[1]);
         }
-        #endregion
 
-        #region Coordinates
-        /// <summary>Maps a world point to a client pixel.</summary>
         public PointF WorldToScreen(double x, double y)
         {
             double dx = x - _Viewport.CentreX;
@@ -255,14 +245,12 @@ namespace Galmevo.EVLibrary
             return new PointF((float)(ClientSize.Width / 2.0 + rx * _Viewport.Scale), (float)(ClientSize.Height / 2.0 - ry * _Viewport.Scale));
         }
 
-        /// <summary>Maps a client pixel to a world point (x, y).</summary>
         public PointF ScreenToWorldF(float px, float py)
         {
             double[] w = ScreenToWorld(px, py);
             return new PointF((float)w[0], (float)w[1]);
         }
 
-        /// <summary>Maps a client pixel to world coordinates, returned as {x, y}.</summary>
         public double[] ScreenToWorld(double px, double py)
         {
             double scale = _Viewport.Scale <= 0.0 ? 1.0 : _Viewport.Scale;
@@ -274,22 +262,17 @@ namespace Galmevo.EVLibrary
             return new double[] { _Viewport.CentreX + dx, _Viewport.CentreY + dy };
         }
 
-        /// <summary>World distance covered by a number of pixels.</summary>
         public double PixelsToWorld(double pixels)
         {
             return _Viewport.Scale <= 0.0 ? pixels : pixels / _Viewport.Scale;
         }
-        #endregion
 
-        #region View commands
-        /// <summary>Fits the world box (minX, minY)-(maxX, maxY) into the view.</summary>
         public void ZoomToBox(double minX, double minY, double maxX, double maxY)
         {
             if (double.IsNaN(minX) || double.IsNaN(maxX) || minX > maxX || minY > maxY)
                 return;
             double width = Math.Max(maxX - minX, MinimumZoomSize);
             double height = Math.Max(maxY - minY, MinimumZoomSize);
-            // Rotated views need the box's extent along the screen axes.
             double rot = Math.PI / 2.0 - _Viewport.UpAngle;
             double w = Math.Abs(width * Math.Cos(rot)) + Math.Abs(height * Math.Sin(rot));
             double h = Math.Abs(width * Math.Sin(rot)) + Math.Abs(height * Math.Cos(rot));
@@ -302,7 +285,6 @@ namespace Galmevo.EVLibrary
             Invalidate();
         }
 
-        /// <summary>Fits everything the view shows.</summary>
         public void ZoomAll()
         {
             double minX, minY, maxX, maxY;
@@ -312,7 +294,6 @@ namespace Galmevo.EVLibrary
                 Invalidate();
         }
 
-        /// <summary>Centres the view on a world point, keeping the scale.</summary>
         public void CentreOn(double x, double y)
         {
             _Viewport.CentreX = x;
@@ -321,7 +302,6 @@ namespace Galmevo.EVLibrary
             Invalidate();
         }
 
-        /// <summary>Zooms by a factor about a client pixel, which stays over the same world point.</summary>
         public void ZoomAt(double factor, Point pixel)
         {
             if (factor <= 0.0)
@@ -347,7 +327,6 @@ namespace Galmevo.EVLibrary
             ZoomAt(0.8, new Point(ClientSize.Width / 2, ClientSize.Height / 2));
         }
 
-        /// <summary>Moves the view by a number of pixels.</summary>
         public void Pan(int dxPixels, int dyPixels)
         {
             double[] a = ScreenToWorld(0, 0);
@@ -358,13 +337,11 @@ namespace Galmevo.EVLibrary
             Invalidate();
         }
 
-        /// <summary>Keeps the current view so that it can be restored by PopTransformer.</summary>
         public void PushTransformer()
         {
             _Transformers.Push(_Viewport.Clone());
         }
 
-        /// <summary>Restores the last view kept by PushTransformer; false when none is kept.</summary>
         public bool PopTransformer()
         {
             if (_Transformers.Count == 0)
@@ -375,7 +352,6 @@ namespace Galmevo.EVLibrary
             return true;
         }
 
-        /// <summary>Plan view looking along a bearing (radians clockwise from north): the bearing points up.</summary>
         public void SetViewPlanSliceDir(double bearing)
         {
             _Viewport.UpAngle = Math.PI / 2.0 - bearing;
@@ -384,13 +360,11 @@ namespace Galmevo.EVLibrary
             Invalidate();
         }
 
-        /// <summary>Plan view with north up.</summary>
         public void SetViewPlanDown()
         {
             SetViewPlanSliceDir(0.0);
         }
 
-        /// <summary>Plan view keeping the current rotation.</summary>
         public void SetViewPlanSkew()
         {
             _Viewport.Perspective = false;
@@ -398,7 +372,6 @@ namespace Galmevo.EVLibrary
             Invalidate();
         }
 
-        /// <summary>Ctrl+1..5: the first use keeps the current view under the index, later uses return to it.</summary>
         public void SetViewByIndex(int index)
         {
             EVViewport saved;
@@ -415,13 +388,7 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Forgets the kept view under an index.</summary>
-        public void ClearViewByIndex(int index)
-        {
-            _SavedViews.Remove(index);
-        }
 
-        /// <summary>Back to a plan view with north up, fitted to the data.</summary>
         public void ResetView(bool perspective)
         {
             _Transformers.Clear();
@@ -483,7 +450,6 @@ namespace Galmevo.EVLibrary
             RefreshViewImmediate();
         }
 
-        /// <summary>Draws the view now.</summary>
         public void DoPaint()
         {
             if (IsHandleCreated && Visible)
@@ -494,10 +460,7 @@ namespace Galmevo.EVLibrary
         {
             _ViewportChanged?.Invoke(this);
         }
-        #endregion
 
-        #region Pictures
-        /// <summary>The view as a bitmap of its client size.</summary>
         public Bitmap GetScreenBitmap()
         {
             int w = Math.Max(ClientSize.Width, 1);
@@ -510,7 +473,6 @@ namespace Galmevo.EVLibrary
             return bitmap;
         }
 
-        /// <summary>A 128 pixel wide picture of the view.</summary>
         public Bitmap GetThumbnail()
         {
             using (Bitmap full = GetScreenBitmap())
@@ -535,7 +497,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws the grid of a view into a printed rectangle.</summary>
         public void PrintGrid(Graphics gr, RectangleF rect, EVOpenGLControl view)
         {
             EVOpenGLControl source = view ?? this;
@@ -549,23 +510,19 @@ namespace Galmevo.EVLibrary
             gr.Restore(state);
         }
 
-        /// <summary>Draws the north arrow into the top right of a printed rectangle.</summary>
         public void PrintAxes(Graphics gr, RectangleF rect, bool blackAndWhite, int logoHeight, bool showNorth)
         {
             float size = Math.Min(rect.Width, rect.Height) / 12f;
             PointF centre = new PointF(rect.Right - size * 1.5f, rect.Top + logoHeight + size * 1.5f);
             DrawNorthArrow(gr, centre, size, blackAndWhite ? Color.Black : Color.Red, Color.Black, showNorth);
         }
-        #endregion
 
-        #region Drawing
         protected override void OnPaint(PaintEventArgs e)
         {
             Render(e.Graphics, ClientRectangle);
             base.OnPaint(e);
         }
 
-        /// <summary>Draws background, grid, the data, the after-render callbacks and the axes.</summary>
         protected virtual void Render(Graphics g, Rectangle bounds)
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
@@ -590,13 +547,10 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws the view's data; the model part of the control fills this in.</summary>
         partial void DrawDataCore(Graphics g);
 
-        /// <summary>Draws what lies under the data (pictures of the site).</summary>
         partial void DrawBackgroundCore(Graphics g);
 
-        /// <summary>Extent of the view's data; the model part of the control fills this in.</summary>
         partial void GetExtentsCore(ref bool found, ref double minX, ref double minY, ref double maxX, ref double maxY);
 
         private void DrawData(Graphics g)
@@ -604,7 +558,6 @@ namespace Galmevo.EVLibrary
             DrawDataCore(g);
         }
 
-        /// <summary>World extent of the data; false when there is none.</summary>
         public bool GetExtents(out double minX, out double minY, out double maxX, out double maxY)
         {
             bool found = false;
@@ -614,7 +567,6 @@ namespace Galmevo.EVLibrary
             return found;
         }
 
-        /// <summary>True when some data lies outside the fence that the view can draw accurately.</summary>
         public bool DataExceedance
         {
             get
@@ -644,7 +596,6 @@ namespace Galmevo.EVLibrary
                 maxY = Math.Max(maxY, c[1]);
             }
             double spacing = GridObject.Spacing(maxX - minX);
-            // Too fine a grid would be a solid block: skip it.
             if ((maxX - minX) / spacing > 400 || (maxY - minY) / spacing > 400)
                 return;
             using (Pen pen = new Pen(color))
@@ -687,7 +638,6 @@ namespace Galmevo.EVLibrary
 
         private void DrawNorthArrow(Graphics g, PointF centre, float size, Color arrowColor, Color textColor, bool showNorth)
         {
-            // Screen direction of world north.
             PointF a = WorldToScreen(_Viewport.CentreX, _Viewport.CentreY);
             PointF b = WorldToScreen(_Viewport.CentreX, _Viewport.CentreY + PixelsToWorld(100));
             double angle = Math.Atan2(b.Y - a.Y, b.X - a.X);
@@ -708,7 +658,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws a world line during a paint.</summary>
         public void DrawLineWorld(double x1, double y1, double x2, double y2, Color color, float width)
         {
             if (_Graphics == null)
@@ -719,7 +668,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws a world polyline during a paint; style is a GDI+ dash style.</summary>
         public void DrawPolylineWorld(IList<PointF> points, Color color, float width, DashStyle style, bool closed)
         {
             if (_Graphics == null || points == null || points.Count < 2)
@@ -737,7 +685,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws a circle of a world radius (or at least 2 pixels) during a paint.</summary>
         public void DrawCircleWorld(double x, double y, double radius, Color color, bool filled)
         {
             if (_Graphics == null)
@@ -760,7 +707,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws text at a world point during a paint, offset by pixels.</summary>
         public void DrawTextWorld(string text, double x, double y, Color color, float size, float offsetX, float offsetY)
         {
             if (_Graphics == null || string.IsNullOrEmpty(text))
@@ -773,22 +719,6 @@ namespace Galmevo.EVLibrary
             }
         }
 
-        /// <summary>Draws text at a pixel position during a paint (legends and overlays).</summary>
-        public void DrawTextScreen(string text, float x, float y, Color color, float size)
-        {
-            if (_Graphics == null || string.IsNullOrEmpty(text))
-                return;
-            using (Font font = new Font(Font.FontFamily, Math.Max(1f, size * _FontScale)))
-            using (SolidBrush brush = new SolidBrush(color))
-            {
-                _Graphics.DrawString(text, font, brush, x, y);
-            }
-        }
-        #endregion
-
-        #region Mouse
-        /// <summary>Raised with the world position whenever the mouse moves over the view.</summary>
-        public event EventHandler MouseWorldChanged;
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
@@ -797,20 +727,19 @@ namespace Galmevo.EVLibrary
             _Panning = e.Button == MouseButtons.Middle;
             SetMouse(e.X, e.Y);
             base.OnMouseDown(e);
-            ToolMouseDown(e);
+            ToolMouseDownCore(e);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
             SetMouse(e.X, e.Y);
-            MouseWorldChanged?.Invoke(this, EventArgs.Empty);
             if (_Panning)
             {
                 Pan(e.X - _MouseDownPoint.X, e.Y - _MouseDownPoint.Y);
                 _MouseDownPoint = e.Location;
             }
             base.OnMouseMove(e);
-            ToolMouseMove(e);
+            ToolMouseMoveCore(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
@@ -818,7 +747,7 @@ namespace Galmevo.EVLibrary
             SetMouse(e.X, e.Y);
             _Panning = false;
             base.OnMouseUp(e);
-            ToolMouseUp(e);
+            ToolMouseUpCore(e);
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)
@@ -832,46 +761,19 @@ namespace Galmevo.EVLibrary
         {
             SetMouse(e.X, e.Y);
             base.OnMouseDoubleClick(e);
-            ToolMouseDoubleClick(e);
+            ToolMouseDoubleClickCore(e);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            ToolKeyDown(e);
+            ToolKeyDownCore(e);
         }
 
-        /// <summary>Hands the mouse and keys to the current tool; the model part of the control fills these in.</summary>
         partial void ToolMouseDownCore(MouseEventArgs e);
         partial void ToolMouseMoveCore(MouseEventArgs e);
         partial void ToolMouseUpCore(MouseEventArgs e);
         partial void ToolMouseDoubleClickCore(MouseEventArgs e);
         partial void ToolKeyDownCore(KeyEventArgs e);
-
-        private void ToolMouseDown(MouseEventArgs e)
-        {
-            ToolMouseDownCore(e);
-        }
-
-        private void ToolMouseMove(MouseEventArgs e)
-        {
-            ToolMouseMoveCore(e);
-        }
-
-        private void ToolMouseUp(MouseEventArgs e)
-        {
-            ToolMouseUpCore(e);
-        }
-
-        private void ToolMouseDoubleClick(MouseEventArgs e)
-        {
-            ToolMouseDoubleClickCore(e);
-        }
-
-        private void ToolKeyDown(KeyEventArgs e)
-        {
-            ToolKeyDownCore(e);
-        }
-        #endregion
     }
 }

@@ -4,9 +4,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.RMLibrary
 {
-    /// <summary>
-    /// Picks a product of the pick lists for surface use: an initiation product (or, unless pyrotechnics only, an explosive); returns its ID and name.
-    /// </summary>
+    // Picks a product of the pick lists for surface use: an initiation product (or, unless pyrotechnics only, an explosive); returns its ID and name.
     public class frmSelectSurfaceProduct : SPDialogBase
     {
         private readonly ListBox _List;
@@ -27,7 +25,6 @@ namespace Galmevo.RMLibrary
             _List.DoubleClick += (s, e) => DialogResult = DialogResult.OK;
         }
 
-        /// <summary>Returns false when cancelled; selected is "ID: name" of the product picked (empty when none).</summary>
         public static bool Execute(IWin32Window owner, RMPickLists pickLists, bool explosivesToo, bool pyrotechnicsOnly, out string selected)
         {
             using (frmSelectSurfaceProduct dlg = new frmSelectSurfaceProduct(pickLists, explosivesToo, pyrotechnicsOnly))

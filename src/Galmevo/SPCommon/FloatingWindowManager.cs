@@ -5,24 +5,19 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon
 {
-    /// <summary>
-    /// Keeps the floating views and tool windows that the main window opens, so that they can be listed, shown and closed together.
-    /// </summary>
+    // Keeps the floating views and tool windows that the main window opens, so that they can be listed, shown and closed together.
     public static class FloatingWindowManager
     {
         private static readonly List<Form> _Windows = new List<Form>();
 
-        /// <summary>Raised whenever a window is added, closed, shown or hidden.</summary>
         public static event EventHandler WindowsChanged;
 
-        /// <summary>Starts with no windows.</summary>
         public static void Initialize()
         {
             _Windows.Clear();
             OnWindowsChanged();
         }
 
-        /// <summary>The windows kept, in the order they were added.</summary>
         public static IList<Form> Windows
         {
             get { return _Windows.AsReadOnly(); }
@@ -49,7 +44,6 @@ namespace Galmevo.SPCommon
             OnWindowsChanged();
         }
 
-        /// <summary>Closes and forgets every window.</summary>
         public static void CloseAllForms()
         {
             foreach (Form window in _Windows.ToList())
@@ -81,7 +75,6 @@ namespace Galmevo.SPCommon
                 window.Hide();
         }
 
-        /// <summary>Tiles the visible windows beside each other in a row across the screen they are on.</summary>
         public static void ArrangeWindows()
         {
             List<Form> visible = _Windows.Where(w => !w.IsDisposed && w.Visible).ToList();
@@ -98,7 +91,6 @@ namespace Galmevo.SPCommon
 
         private static void Window_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // Views hide on close when the user closes them; one that is really closed is forgotten.
             RemoveWindow(sender as Form);
         }
 

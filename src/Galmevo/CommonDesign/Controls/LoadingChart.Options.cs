@@ -4,7 +4,6 @@ namespace Galmevo.CommonDesign.Controls
 {
     public partial class LoadingChart
     {
-        /// <summary>Takes what to show from the project's loading chart preferences.</summary>
         public void SetOptions(LoadingChartPrefs prefs)
         {
             if (prefs == null)

@@ -8,7 +8,7 @@ using Galmevo.RMLibrary;
 
 namespace Galmevo.CommonDesign.Controls
 {
-    /// <summary>Where a column of figures is drawn beside the hole in the loading chart.</summary>
+    // Where a column of figures is drawn beside the hole in the loading chart.
     public enum LoadDiaShowPosition
     {
         None,
@@ -17,9 +17,7 @@ namespace Galmevo.CommonDesign.Controls
         RHS
     }
 
-    /// <summary>
-    /// The loading chart: draws one hole as a column from collar to toe with its decks coloured by product, and the depths, products, hole ID, diameter and charge mass beside it.
-    /// </summary>
+    // The loading chart: draws one hole as a column from collar to toe with its decks coloured by product, and the depths, products, hole ID, diameter and charge mass beside it.
     public partial class LoadingChart : Control
     {
         private static readonly Color StemmingColor = Color.FromArgb(170, 160, 140);
@@ -51,8 +49,6 @@ namespace Galmevo.CommonDesign.Controls
             container?.Add(this);
         }
 
-        #region Properties
-        /// <summary>The hole drawn; null draws an empty chart.</summary>
         public BaseHole Loading
         {
             get { return _Hole; }
@@ -65,7 +61,6 @@ namespace Galmevo.CommonDesign.Controls
         }
 
         public string HoleID { get; set; }
-        /// <summary>Names of the initiators actually loaded, shown beside the hole when ShowActual is on.</summary>
         public List<string> ActualInitiators { get; set; }
         public LoadDiaShowPosition DepthPosition { get; set; }
         public LoadDiaShowPosition ExplDataPosition { get; set; }
@@ -74,7 +69,6 @@ namespace Galmevo.CommonDesign.Controls
         public LoadDiaShowPosition RLPosition { get; set; }
         public bool DrawCollar { get; set; }
         public bool DrawToe { get; set; }
-        /// <summary>Length of the hole drawn above the collar (a stand pipe or collar extension).</summary>
         public double ExternalLength { get; set; }
         public bool Printing { get; set; }
         public bool Reporting { get; set; }
@@ -88,19 +82,15 @@ namespace Galmevo.CommonDesign.Controls
         public bool ShowIS { get; set; }
         public bool ShowPF { get; set; }
         public bool ShowWater { get; set; }
-        /// <summary>Depth of water standing in the hole, from the toe up.</summary>
         public double WaterAmt { get; set; }
         public double WetSides { get; set; }
-        /// <summary>Colours of the strata (horizons), in horizon order.</summary>
         public IList<Color> StrataColors { get; set; }
-        #endregion
 
         public BaseHole GetHoleData()
         {
             return _Hole;
         }
 
-        /// <summary>A steady colour for a product, from its ID.</summary>
         public static Color ProductColor(RMResource product)
         {
             if (product == null)
@@ -122,7 +112,6 @@ namespace Galmevo.CommonDesign.Controls
             Draw(e.Graphics, ClientRectangle);
         }
 
-        /// <summary>Draws the chart into a rectangle (screen, print or report).</summary>
         public void Draw(Graphics g, Rectangle bounds)
         {
             using (SolidBrush back = new SolidBrush(BackColor))
@@ -153,7 +142,6 @@ namespace Galmevo.CommonDesign.Controls
                     g.DrawString(caption, font, text, bounds.Left + 4, bounds.Top + 4);
                 }
 
-                // Empty hole, then the decks over it.
                 using (SolidBrush air = new SolidBrush(AirColor))
                     g.FillRectangle(air, columnLeft, y(0), columnWidth, y(length) - y(0));
                 foreach (HoleLoadingDeck deck in _Hole.Loading.Decks)

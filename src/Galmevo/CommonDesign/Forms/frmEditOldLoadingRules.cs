@@ -8,10 +8,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.CommonDesign.Forms
 {
-    /// <summary>
-    /// Tools > Loading rules: the project's loading rules, one a row (hole type, product ID and name, density, stemming length); a hole type of -1 applies to every type.
-    /// With a sample hole given, the charge the first rule puts in it is shown.
-    /// </summary>
+    // Tools > Loading rules: the project's loading rules, one a row (hole type, product ID and name, density, stemming length); a hole type of -1 applies to every type. With a sample hole given, the charge the first rule puts in it is shown.
     public class frmEditOldLoadingRules : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -38,7 +35,6 @@ namespace Galmevo.CommonDesign.Forms
             _Sample.Visible = showSample && sampleLength > 0.0 && sampleDiameter > 0.0;
             _Grid.CellValueChanged += (s, e) => ShowSample();
             ShowSample();
-            // Rows can be added only once the columns are there.
             _Grid.AllowUserToAddRows = true;
             _Grid.AllowUserToDeleteRows = true;
         }
@@ -66,7 +62,6 @@ namespace Galmevo.CommonDesign.Forms
             _Sample.Text = string.Format(CultureInfo.CurrentCulture, "A {0:0.0} m hole of {1:0} mm ({3:0.0} m of water) gets {2:0.0} kg.", _SampleLength, _SampleDiameter, charge, _SampleWater);
         }
 
-        /// <summary>Returns true when the rules were changed (as one undoable step of the undo manager given).</summary>
         public static bool Execute(IWin32Window owner, SPLoadingRules rules, UndoManager undo, bool showSample, double sampleLength, double sampleDiameter, double sampleWater)
         {
             if (rules == null)

@@ -7,9 +7,7 @@ using Galmevo.SPCommon;
 
 namespace Galmevo.EVLibrary.Forms
 {
-    /// <summary>
-    /// The layer manager panel: the project's layers with their visibility, lock, colour and entity count; a change redraws the project.
-    /// </summary>
+    // The layer manager panel: the project's layers with their visibility, lock, colour and entity count; a change redraws the project.
     public partial class ucLayerManager : UserControl, IBlastView
     {
         private readonly DataGridView _Grid;
@@ -42,7 +40,6 @@ namespace Galmevo.EVLibrary.Forms
             Size = new Size(240, 220);
         }
 
-        /// <summary>The project whose layers are shown.</summary>
         public SPBaseBlast DataOwner
         {
             get { return _DataOwner; }
@@ -53,10 +50,8 @@ namespace Galmevo.EVLibrary.Forms
             }
         }
 
-        /// <summary>The tools of the main view: a locked or hidden layer ends the current edit.</summary>
         public ToolManager ToolManager { get; set; }
 
-        /// <summary>Names this panel in the saved layout.</summary>
         public string UniqueID { get; set; }
 
         public void AttachProject(SPBaseBlast project)
@@ -105,7 +100,6 @@ namespace Galmevo.EVLibrary.Forms
                     layer.Name = Convert.ToString(value);
                     break;
             }
-            // The project redraws its views, this one included, after the grid has finished the edit.
             if (IsHandleCreated)
                 BeginInvoke(new Action(LayersChanged));
             else

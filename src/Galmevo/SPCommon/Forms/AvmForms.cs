@@ -9,9 +9,7 @@ using Galmevo.SPCommon.Blis;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The vibration-model (AVM) jobs sent to the cloud: each job's folder holds job.xml with its ID, file, domain, when it was sent and its status.
-    /// </summary>
+    // The vibration-model (AVM) jobs sent to the cloud: each job's folder holds job.xml with its ID, file, domain, when it was sent and its status.
     public class frmAvmJobStatus : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -70,7 +68,6 @@ namespace Galmevo.SPCommon.Forms
             Fill();
         }
 
-        /// <summary>The jobs of a site (the jobs in the cloud folder).</summary>
         public static void Execute(IWin32Window owner, SPAvmServerMgr manager, string siteGlobalId)
         {
             using (frmAvmJobStatus dlg = new frmAvmJobStatus("Vibration model jobs"))
@@ -78,7 +75,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > AVM > Job queue: the vibration-model jobs and their status.</summary>
+    // BlastIQ > AVM > Job queue: the vibration-model jobs and their status.
     public class frmCosmosAvmJobStatus : frmAvmJobStatus
     {
         public frmCosmosAvmJobStatus()
@@ -86,7 +83,6 @@ namespace Galmevo.SPCommon.Forms
         {
         }
 
-        /// <summary>Nothing of the project changes: returns false.</summary>
         public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
         {
             if (project == null || !await CloudPlans.SignInAsync(owner))
@@ -97,7 +93,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > AVM > Select domain: picks the vibration domain of the project; its site law and boundary come into the project.</summary>
+    // BlastIQ > AVM > Select domain: picks the vibration domain of the project; its site law and boundary come into the project.
     public static class frmCosmosAvmSelectDomain
     {
         public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
@@ -127,7 +123,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > AVM > Submit job: sends the project and a picture of the plan to the vibration model of its domain.</summary>
+    // BlastIQ > AVM > Submit job: sends the project and a picture of the plan to the vibration model of its domain.
     public class frmCosmosAvmSubmitJob : SPDialogBase
     {
         public frmCosmosAvmSubmitJob(SPBlast project)

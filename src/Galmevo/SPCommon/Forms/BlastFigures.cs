@@ -6,12 +6,9 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The figures of a set of holes that the calculation windows show: drilling, explosive per product, the volume broken and the charge firing together.
-    /// </summary>
+    // The figures of a set of holes that the calculation windows show: drilling, explosive per product, the volume broken and the charge firing together.
     public class BlastFigures
     {
-        /// <summary>Holes firing within this many ms of each other count as firing together (the usual 8 ms window).</summary>
         public const double DefaultWindowMs = 8.0;
 
         public BlastFigures(IEnumerable<BaseHole> holes)
@@ -36,12 +33,10 @@ namespace Galmevo.SPCommon.Forms
         public double Area { get; }
         public double BenchHeight { get; }
         public double Volume { get; }
-        /// <summary>kg of explosive per m³ broken.</summary>
         public double PowderFactor { get; }
         public double FirstFiring { get; }
         public double LastFiring { get; }
 
-        /// <summary>Explosive (kg) and decked length (m) of each product, by product name.</summary>
         public List<Tuple<string, double, double>> ProductTotals()
         {
             return Holes.SelectMany(h => h.Loading.Decks.Where(d => d.Explosive != null).Select(d => new { Name = d.Explosive.Name, Mass = d.Mass(h.Diameter), d.Length }))
@@ -51,10 +46,6 @@ namespace Galmevo.SPCommon.Forms
                 .ToList();
         }
 
-        /// <summary>
-        /// The holes that fire together: for each hole, the holes firing from its time to its time plus the window, with their number and charge (kg).
-        /// Ordered by firing time.
-        /// </summary>
         public List<Tuple<double, int, double>> FiringWindows(double windowMs)
         {
             List<BaseHole> ordered = Holes.OrderBy(h => h.FiringTime).ToList();
@@ -76,14 +67,12 @@ namespace Galmevo.SPCommon.Forms
             return windows;
         }
 
-        /// <summary>The largest charge firing within one window (kg).</summary>
         public double MaxInstantaneousCharge(double windowMs)
         {
             List<Tuple<double, int, double>> windows = FiringWindows(windowMs);
             return windows.Count == 0 ? 0.0 : windows.Max(w => w.Item3);
         }
 
-        /// <summary>Peak particle velocity (mm/s) at a distance (m) from a charge (kg): K * (D / sqrt(W))^-B.</summary>
         public static double PeakParticleVelocity(double k, double b, double distance, double charge)
         {
             if (charge <= 0.0 || distance <= 0.0)

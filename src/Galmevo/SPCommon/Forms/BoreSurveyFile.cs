@@ -8,10 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Borehole surveys as delimited text: "hole ID, depth, azimuth, inclination" lines (degrees; inclination from vertical),
-    /// turned into the hole's drilled toe by adding up each interval along the direction measured at its bottom.
-    /// </summary>
+    // Borehole surveys as delimited text: "hole ID, depth, azimuth, inclination" lines (degrees; inclination from vertical), turned into the hole's drilled toe by adding up each interval along the direction measured at its bottom.
     public static class BoreSurveyFile
     {
         public static Dictionary<string, List<double[]>> Read(string fileName, int skipLines)
@@ -37,7 +34,6 @@ namespace Galmevo.SPCommon.Forms
             return surveys;
         }
 
-        /// <summary>The point at the last station, starting from the collar.</summary>
         public static T3DVector EndPoint(T3DVector collar, List<double[]> stations)
         {
             double x = collar.X, y = collar.Y, z = collar.Z, previous = 0.0;
@@ -53,7 +49,6 @@ namespace Galmevo.SPCommon.Forms
             return new T3DVector(x, y, z);
         }
 
-        /// <summary>Moves the toe of each surveyed hole of the project to its surveyed end, as one undoable step; returns the holes updated.</summary>
         public static int Apply(SPBlast project, Dictionary<string, List<double[]>> surveys, string description)
         {
             int count = 0;

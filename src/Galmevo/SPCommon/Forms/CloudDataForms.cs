@@ -12,9 +12,7 @@ using Galmevo.SPCommon.Blis;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// BlastIQ > Set site and resources: the products the plan's site uses; the ticked ones are returned as the products the project may use.
-    /// </summary>
+    // BlastIQ > Set site and resources: the products the plan's site uses; the ticked ones are returned as the products the project may use.
     public class frmGetAvailableResourcesFromCosmos : SPDialogBase
     {
         public enum DownloadOptions
@@ -35,7 +33,6 @@ namespace Galmevo.SPCommon.Forms
             BtnOK.Enabled = products.Count > 0;
         }
 
-        /// <summary>Item1: true when the user accepted; Item2: the product codes (IDs) ticked.</summary>
         public static async Task<Tuple<bool, List<string>>> ExecuteAsync(IWin32Window owner, SPBlast project, DownloadOptions options)
         {
             CosmosSettings settings = project?.BlastHeader.CosmosSettings;
@@ -62,10 +59,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>
-    /// BlastIQ > Import fired hole positions: the positions the holes were actually drilled at, as the plan's position file in the cloud gives them
-    /// (hole ID, X, Y, Z, toe X, Y, Z a line); the holes of the project are moved there.
-    /// </summary>
+    // BlastIQ > Import fired hole positions: the positions the holes were actually drilled at, as the plan's position file in the cloud gives them (hole ID, X, Y, Z, toe X, Y, Z a line); the holes of the project are moved there.
     public class frmImportHolePositions2 : SPImportPreviewDlg
     {
         public frmImportHolePositions2()
@@ -101,7 +95,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>The common steps of the history imports: the plan's history file in the cloud, read as CSV lines after a header.</summary>
+    // The common steps of the history imports: the plan's history file in the cloud, read as CSV lines after a header.
     public abstract class CloudHistoryImport : SPDialogBase
     {
         protected CloudHistoryImport(string caption, string file, List<string[]> rows, string[] columns)
@@ -137,7 +131,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > Import hole histories: adds the history records of the plan's holes (time, source, description) to the holes' histories.</summary>
+    // BlastIQ > Import hole histories: adds the history records of the plan's holes (time, source, description) to the holes' histories.
     public class frmImportHoleHistories : CloudHistoryImport
     {
         public frmImportHoleHistories(string file, List<string[]> rows)
@@ -176,7 +170,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > Import deck histories: the decks each hole had at each recorded time, added to the holes' histories.</summary>
+    // BlastIQ > Import deck histories: the decks each hole had at each recorded time, added to the holes' histories.
     public class frmImportDeckHistories : CloudHistoryImport
     {
         public frmImportDeckHistories(string file, List<string[]> rows)
@@ -206,7 +200,6 @@ namespace Galmevo.SPCommon.Forms
                 SPHole hole = project.FindHoleByID(group.Key.Hole) as SPHole;
                 if (hole == null)
                     continue;
-                // The hole as it was: its current state with the recorded decks.
                 SPHole then = new SPHole();
                 then.ReadXml(hole.ToXml());
                 then.Loading.Decks.Clear();

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>BlastIQ > Export drill plan: sends the project to the cloud as a plan of a site, and links the project to it.</summary>
+    // BlastIQ > Export drill plan: sends the project to the cloud as a plan of a site, and links the project to it.
     public class frmExportPlan2 : SPDialogBase
     {
         private readonly TextBox _Name;
@@ -44,7 +44,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>The ID of a site by its name: the one of an existing plan of that site, else a new one.</summary>
         internal static Guid SiteId(string siteName)
         {
             CloudPlans.PlanInfo same = CloudPlans.List().FirstOrDefault(p => string.Equals(p.SiteName, siteName, StringComparison.OrdinalIgnoreCase) && p.SiteID != Guid.Empty);
@@ -52,7 +51,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>The list of the cloud's plans to pick from.</summary>
+    // The list of the cloud's plans to pick from.
     public class frmPickCloudPlan : SPDialogBase
     {
         protected readonly ListBox List;
@@ -74,7 +73,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > Import drill plan: adds the entities of a plan of the cloud to the project (as one undoable step).</summary>
+    // BlastIQ > Import drill plan: adds the entities of a plan of the cloud to the project (as one undoable step).
     public class frmImportPlan2 : frmPickCloudPlan
     {
         public frmImportPlan2(List<CloudPlans.PlanInfo> plans)
@@ -102,7 +101,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > Blast management: the plans in the cloud; plans can be deleted, and the project linked to one.</summary>
+    // BlastIQ > Blast management: the plans in the cloud; plans can be deleted, and the project linked to one.
     public class frmBlastManagement : frmPickCloudPlan
     {
         private readonly SPBlast _Project;
@@ -140,7 +139,6 @@ namespace Galmevo.SPCommon.Forms
             List.Items.Remove(plan);
         }
 
-        /// <summary>Returns true when the project was linked to a plan.</summary>
         public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
         {
             if (project == null || !await CloudPlans.SignInAsync(owner))
@@ -153,7 +151,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>BlastIQ > Move holes between plans: moves the selected holes of the project into another plan of the cloud (removed here, added there).</summary>
+    // BlastIQ > Move holes between plans: moves the selected holes of the project into another plan of the cloud (removed here, added there).
     public class frmMoveHolesBetweenPlansWizard2 : frmPickCloudPlan
     {
         public frmMoveHolesBetweenPlansWizard2(List<CloudPlans.PlanInfo> plans, int holes)

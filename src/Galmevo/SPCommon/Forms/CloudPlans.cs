@@ -9,9 +9,7 @@ using Galmevo.SPCommon.Blis;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The plans kept in the BlastIQ cloud folder: each plan a project file named by its ID with a small description beside it (name, site, when sent).
-    /// </summary>
+    // The plans kept in the BlastIQ cloud folder: each plan a project file named by its ID with a small description beside it (name, site, when sent).
     public static class CloudPlans
     {
         public class PlanInfo
@@ -83,7 +81,6 @@ namespace Galmevo.SPCommon.Forms
             File.Delete(InfoFile(id));
         }
 
-        /// <summary>Reads a plan as a project of its own.</summary>
         public static SPBlast Read(Guid id)
         {
             SPBlast plan = new SPBlast(false);
@@ -92,7 +89,6 @@ namespace Galmevo.SPCommon.Forms
             return plan;
         }
 
-        /// <summary>Signs in to the cloud (asking the user when not signed in); false when the user gave up.</summary>
         public static async Task<bool> SignInAsync(IWin32Window owner)
         {
             try

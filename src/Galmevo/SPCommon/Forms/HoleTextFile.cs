@@ -9,10 +9,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Delimited text of holes, one hole a line, in the columns the user names (ID, X, Y, Z, ToeX, ToeY, ToeZ, Length, Angle, Bearing, Diameter, Delay).
-    /// Numbers use the invariant culture.
-    /// </summary>
+    // Delimited text of holes, one hole a line, in the columns the user names (ID, X, Y, Z, ToeX, ToeY, ToeZ, Length, Angle, Bearing, Diameter, Delay). Numbers use the invariant culture.
     public static class HoleTextFile
     {
         public static readonly string[] AllColumns = { "ID", "X", "Y", "Z", "ToeX", "ToeY", "ToeZ", "Length", "Angle", "Bearing", "Diameter", "Delay" };
@@ -49,7 +46,6 @@ namespace Galmevo.SPCommon.Forms
             return value.ToString("0.###", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Writes the holes; returns the number written.</summary>
         public static int Write(string fileName, IEnumerable<BaseHole> holes, string[] columns, char delimiter, bool header)
         {
             StringBuilder sb = new StringBuilder();
@@ -65,7 +61,6 @@ namespace Galmevo.SPCommon.Forms
             return count;
         }
 
-        /// <summary>One hole read from a line: its ID, collar and toe, diameter (NaN when not given) and delay (NaN when not given).</summary>
         public class HoleRecord
         {
             public string ID;
@@ -75,10 +70,6 @@ namespace Galmevo.SPCommon.Forms
             public double Delay = double.NaN;
         }
 
-        /// <summary>
-        /// Reads the lines after the header lines; a line that lacks a collar is counted as rejected.
-        /// The toe comes from ToeX/ToeY/ToeZ when given, else from Length, Angle (from vertical) and Bearing.
-        /// </summary>
         public static List<HoleRecord> Read(string fileName, string[] columns, char delimiter, int skipLines, out int rejected)
         {
             List<HoleRecord> records = new List<HoleRecord>();
@@ -132,7 +123,6 @@ namespace Galmevo.SPCommon.Forms
             return values.TryGetValue(column, out text) && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         }
 
-        /// <summary>Adds the records to the project as holes, as one undoable step; holes with an ID already used are updated instead.</summary>
         public static int AddToProject(SPBlast project, List<HoleRecord> records, SPHole template)
         {
             project.UndoManager.BeginTransaction("Import holes");

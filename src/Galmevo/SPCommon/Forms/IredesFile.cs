@@ -8,10 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// IREDES drill plans and logs as XML: each hole an element "Hole" with "HoleName", "StartPoint" and "EndPoint" (PointX, PointY, PointZ),
-    /// and in logs "MWD" records with "Depth" and a measured value.
-    /// </summary>
+    // IREDES drill plans and logs as XML: each hole an element "Hole" with "HoleName", "StartPoint" and "EndPoint" (PointX, PointY, PointZ), and in logs "MWD" records with "Depth" and a measured value.
     public static class IredesFile
     {
         private static XElement Child(XElement e, string name)
@@ -34,7 +31,6 @@ namespace Galmevo.SPCommon.Forms
             return double.IsNaN(x) || double.IsNaN(y) ? null : new T3DVector(x, y, double.IsNaN(z) ? 0.0 : z);
         }
 
-        /// <summary>The holes of a plan or quality log.</summary>
         public static List<HoleTextFile.HoleRecord> ReadHoles(string fileName)
         {
             XDocument doc = XDocument.Load(fileName);
@@ -51,7 +47,6 @@ namespace Galmevo.SPCommon.Forms
             return holes;
         }
 
-        /// <summary>The measured values down each hole of a log: hole name to (depth, value) pairs.</summary>
         public static Dictionary<string, List<Tuple<double, double>>> ReadLogs(string fileName)
         {
             XDocument doc = XDocument.Load(fileName);
@@ -76,7 +71,6 @@ namespace Galmevo.SPCommon.Forms
             return logs;
         }
 
-        /// <summary>Writes a drill plan of the holes.</summary>
         public static void WritePlan(string fileName, string planName, IEnumerable<BaseHole> holes)
         {
             Func<T3DVector, XElement[]> point = p => new[]

@@ -7,9 +7,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Wavefront OBJ meshes: "v x y z" vertices and "f a b c ..." faces (1-based, "a/t/n" forms allowed, polygons fanned into triangles).
-    /// </summary>
+    // Wavefront OBJ meshes: "v x y z" vertices and "f a b c ..." faces (1-based, "a/t/n" forms allowed, polygons fanned into triangles).
     public static class ObjMeshFile
     {
         public static EVDelaunay Read(string fileName, bool swapYZ)

@@ -2,10 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// A text entry dialog with context: the information it is about and the history of earlier entries above a box for the new text (a memo when DisplayMemo is on).
-    /// Used for the notes of a cloud plan.
-    /// </summary>
+    // A text entry dialog with context: the information it is about and the history of earlier entries above a box for the new text (a memo when DisplayMemo is on). Used for the notes of a cloud plan.
     public class OptionsDlg : SPDialogBase
     {
         private readonly TextBox _Information;
@@ -20,7 +17,6 @@ namespace Galmevo.SPCommon.Forms
             _Value = AddRow(new TextBox { Width = 460 });
         }
 
-        /// <summary>The new text is a multi-line memo rather than one line.</summary>
         public bool DisplayMemo
         {
             get { return _Value.Multiline; }
@@ -53,7 +49,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>The text entered.</summary>
         public string Value
         {
             get { return _Value.Text; }

@@ -8,9 +8,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// LAS log files: the hole is named by the WELL line of the ~W section, and the ~A section holds "depth value" rows (the first curve after depth).
-    /// </summary>
+    // LAS log files: the hole is named by the WELL line of the ~W section, and the ~A section holds "depth value" rows (the first curve after depth).
     public static class LasLogFile
     {
         public static Tuple<string, List<Tuple<double, double>>> Read(string fileName)
@@ -35,7 +33,6 @@ namespace Galmevo.SPCommon.Forms
                     int colon = line.IndexOf(':');
                     int dot = line.IndexOf('.');
                     string data = dot >= 0 ? (colon > dot ? line.Substring(dot + 1, colon - dot - 1) : line.Substring(dot + 1)).Trim() : "";
-                    // The unit follows the dot without a space; the value follows it.
                     int space = data.IndexOf(' ');
                     string value = space >= 0 ? data.Substring(space + 1).Trim() : data;
                     if (mnemonic == "WELL" && value.Length > 0)
@@ -56,7 +53,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>Tools > Holes > Clear profile logs: removes the profile (gamma) logs of all or the selected holes, as one undoable step.</summary>
+    // Tools > Holes > Clear profile logs: removes the profile (gamma) logs of all or the selected holes, as one undoable step.
     public class frmClearProfileLogsDlg : SPDialogBase
     {
         private readonly SPBlast _Project;
@@ -92,9 +89,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>
-    /// Tools > Holes > Profile logging: the profile (gamma) log of one hole, editable as one value a line.
-    /// </summary>
+    // Tools > Holes > Profile logging: the profile (gamma) log of one hole, editable as one value a line.
     public class frmGammaLogDlg : SPDialogBase
     {
         private readonly TextBox _Values;
@@ -107,7 +102,6 @@ namespace Galmevo.SPCommon.Forms
             _Values.Text = string.Join(Environment.NewLine, hole.SPGammaLog.Select(v => v.ToString(CultureInfo.CurrentCulture)));
         }
 
-        /// <summary>OK when the log was changed, Cancel otherwise.</summary>
         public static DialogResult Execute(IWin32Window owner, SPBlast project, BaseHole hole, bool editable)
         {
             SPHole spHole = hole as SPHole;

@@ -7,10 +7,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The frame of the floating tables (quantities, dashboard, costs ...): a grid filled from the project, refreshed whenever the project refreshes its views, with copy and export.
-    /// Closing by the user hides the window, so the main window can show it again.
-    /// </summary>
+    // The frame of the floating tables (quantities, dashboard, costs ...): a grid filled from the project, refreshed whenever the project refreshes its views, with copy and export. Closing by the user hides the window, so the main window can show it again.
     public abstract class SPDataViewForm : Form, IBlastView
     {
         private IEntityOwner _DataOwner;
@@ -48,7 +45,6 @@ namespace Galmevo.SPCommon.Forms
 
         protected FlowLayoutPanel TopStrip { get; }
 
-        /// <summary>The object attached to the project to be told of changes: the form itself.</summary>
         public SPDataViewForm DataViewer
         {
             get { return this; }
@@ -64,25 +60,21 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Called when the view is attached to a project: shows it.</summary>
         public void AttachProject(SPBaseBlast project)
         {
             DataOwner = project;
         }
 
-        /// <summary>The project shown, or null.</summary>
         public SPBaseBlast Project
         {
             get { return DataOwner as SPBaseBlast; }
         }
 
-        /// <summary>The object attached to the project as its plan-less view: the form itself.</summary>
         public SPDataViewForm Viewer
         {
             get { return this; }
         }
 
-        /// <summary>Fills the grid again from the data.</summary>
         public void RefreshView()
         {
             Grid.SuspendLayout();
@@ -106,7 +98,6 @@ namespace Galmevo.SPCommon.Forms
             Grid.Rows.Add(values);
         }
 
-        /// <summary>The grid as text, one line per row, with a header line.</summary>
         public string ToText(string separator)
         {
             StringBuilder sb = new StringBuilder();

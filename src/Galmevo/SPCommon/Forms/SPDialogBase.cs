@@ -5,9 +5,7 @@ using Adapa.WinForms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The common frame of the small dialogs: a column of labelled fields above OK and Cancel.
-    /// </summary>
+    // The common frame of the small dialogs: a column of labelled fields above OK and Cancel.
     public class SPDialogBase : Form
     {
         private readonly TableLayoutPanel _Fields;
@@ -51,7 +49,6 @@ namespace Galmevo.SPCommon.Forms
 
         protected Button BtnCancel { get; }
 
-        /// <summary>Adds a control with a caption on its left.</summary>
         protected T AddField<T>(string caption, T control) where T : Control
         {
             int row = _Fields.RowCount++;
@@ -64,7 +61,6 @@ namespace Galmevo.SPCommon.Forms
             return control;
         }
 
-        /// <summary>Adds a control over the whole width.</summary>
         protected T AddRow<T>(T control) where T : Control
         {
             return AddField(null, control);
@@ -113,7 +109,6 @@ namespace Galmevo.SPCommon.Forms
             return AddField(caption, combo);
         }
 
-        /// <summary>Adds a grid that fills a fixed area.</summary>
         protected DataGridView AddGrid(int width, int height)
         {
             DataGridView grid = new DataGridView
@@ -128,7 +123,6 @@ namespace Galmevo.SPCommon.Forms
             return AddRow(grid);
         }
 
-        /// <summary>Hides Cancel and names OK "Close", for dialogs that only show.</summary>
         protected void MakeCloseOnly()
         {
             BtnCancel.Visible = false;
@@ -161,7 +155,6 @@ namespace Galmevo.SPCommon.Forms
             AppUtils.UserData?.SetValue(path, value);
         }
 
-        /// <summary>Shows the dialog; true when the user pressed OK.</summary>
         public bool RunDialog(IWin32Window owner)
         {
             return ShowDialog(owner) == DialogResult.OK;

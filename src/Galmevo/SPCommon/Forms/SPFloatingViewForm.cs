@@ -6,15 +6,11 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The frame of the floating plan views: a plan control (Viewer) showing the project's data, a strip for the view's own controls above it, and a status line below.
-    /// Closing by the user hides the window, so the main window can show it again.
-    /// </summary>
+    // The frame of the floating plan views: a plan control (Viewer) showing the project's data, a strip for the view's own controls above it, and a status line below. Closing by the user hides the window, so the main window can show it again.
     public class SPFloatingViewForm : Form, IBlastView, INotifyObserver
     {
         private IEntityOwner _DataOwner;
 
-        /// <summary>The main window's view that this one follows.</summary>
         public EVOpenGLControl _ParentWindow;
 
         public SPFloatingViewForm()
@@ -40,7 +36,6 @@ namespace Galmevo.SPCommon.Forms
             NotificationMgr.RegisterObserver(this);
         }
 
-        /// <summary>Follows the project: when it refreshes its views, this one is recomputed.</summary>
         public virtual void Notification(NotificationMessage anObject)
         {
             if (anObject is NotifyOwnerRefreshed && !IsDisposed && DataOwner != null)
@@ -54,14 +49,12 @@ namespace Galmevo.SPCommon.Forms
             base.Dispose(disposing);
         }
 
-        /// <summary>The plan control of the view.</summary>
         public EVOpenGLControl Viewer { get; }
 
         protected FlowLayoutPanel TopStrip { get; }
 
         protected Label StatusLabel { get; }
 
-        /// <summary>The project shown.</summary>
         public virtual IEntityOwner DataOwner
         {
             get { return _DataOwner; }
@@ -73,19 +66,16 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Called when the view is attached to a project: shows it.</summary>
         public void AttachProject(SPBaseBlast project)
         {
             DataOwner = project;
         }
 
-        /// <summary>The project shown, or null.</summary>
         public SPBaseBlast Project
         {
             get { return DataOwner as SPBaseBlast; }
         }
 
-        /// <summary>Sets the view up for the data: a plan view fitted to it.</summary>
         public virtual void InitialiseView()
         {
             Viewer.ResetView(false);
@@ -101,13 +91,11 @@ namespace Galmevo.SPCommon.Forms
             Viewer.InvalidateView();
         }
 
-        /// <summary>Recomputes what the view shows from the data, then redraws.</summary>
         public virtual void RefreshView()
         {
             Viewer.InvalidateView();
         }
 
-        /// <summary>Draws what the view adds over the data (legends, labels).</summary>
         protected virtual void DrawOverlay(EVOpenGLControl view)
         {
         }
@@ -139,7 +127,6 @@ namespace Galmevo.SPCommon.Forms
             base.OnFormClosing(e);
         }
 
-        /// <summary>A colour running from blue (0) through green to red (1).</summary>
         public static Color RampColor(double fraction)
         {
             if (double.IsNaN(fraction))

@@ -9,10 +9,7 @@ using Adapa.WinForms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The pictures laid under a project's plan (aerial photos, GeoTIFFs): each an image file stretched over a world rectangle.
-    /// They are kept per project (by the blast's ID) in the user's ImageOverlays folder.
-    /// </summary>
+    // The pictures laid under a project's plan (aerial photos, GeoTIFFs): each an image file stretched over a world rectangle. They are kept per project (by the blast's ID) in the user's ImageOverlays folder.
     public static class SPImageOverlays
     {
         public class ImageOverlay
@@ -29,7 +26,6 @@ namespace Galmevo.SPCommon.Forms
             return Path.Combine(AppUtils.GetAppDataSubfolder("ImageOverlays"), project.BlastHeader.Guid.ToString("D") + ".xml");
         }
 
-        /// <summary>The overlays of a project (read once, then kept).</summary>
         public static List<ImageOverlay> For(SPBaseBlast project)
         {
             if (project == null)
@@ -69,12 +65,10 @@ namespace Galmevo.SPCommon.Forms
         {
             List<ImageOverlay> overlays = For(project);
             overlays.Add(overlay);
-            // Kept in memory by For, written to the file here.
             new XElement("ImageOverlays", overlays.Select(o => new XElement("Image", new XAttribute("File", o.FileName),
                 new XAttribute("MinX", o.MinX), new XAttribute("MinY", o.MinY), new XAttribute("MaxX", o.MaxX), new XAttribute("MaxY", o.MaxY)))).Save(FileOf(project));
         }
 
-        /// <summary>The image of a file, read once; null when it cannot be read.</summary>
         public static Image ImageOf(string fileName)
         {
             Image image;
@@ -94,9 +88,6 @@ namespace Galmevo.SPCommon.Forms
             return image;
         }
 
-        /// <summary>
-        /// The world rectangle of an image from its world file (.tfw, .jgw, .pgw, .wld beside it: pixel size X, rotation, rotation, pixel size Y, top-left X, top-left Y); null when there is none.
-        /// </summary>
         public static ImageOverlay FromWorldFile(string imageFile, Size pixels)
         {
             string ext = Path.GetExtension(imageFile).TrimStart('.');
@@ -119,7 +110,6 @@ namespace Galmevo.SPCommon.Forms
             return null;
         }
 
-        /// <summary>The world rectangle of a GeoTIFF from its tie point (tag 33922) and pixel scale (tag 33550); null when the tags are missing.</summary>
         public static ImageOverlay FromGeoTiffTags(string imageFile, Image image)
         {
             System.Drawing.Imaging.PropertyItem scale = image.PropertyItems.FirstOrDefault(p => p.Id == 33550);

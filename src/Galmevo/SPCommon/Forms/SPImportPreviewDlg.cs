@@ -6,9 +6,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The frame of the file imports: shows what was read from the file (holes or logs) before it goes into the project.
-    /// </summary>
+    // The frame of the file imports: shows what was read from the file (holes or logs) before it goes into the project.
     public class SPImportPreviewDlg : SPDialogBase
     {
         public SPImportPreviewDlg()
@@ -21,7 +19,6 @@ namespace Galmevo.SPCommon.Forms
         {
         }
 
-        /// <summary>Shows holes read; returns true when the user wants them imported.</summary>
         protected bool PreviewHoles(IWin32Window owner, string fileName, List<HoleTextFile.HoleRecord> holes)
         {
             AddText(string.Format(CultureInfo.CurrentCulture, "{0} holes read from {1}.", holes.Count, fileName));
@@ -36,7 +33,6 @@ namespace Galmevo.SPCommon.Forms
             return RunDialog(owner);
         }
 
-        /// <summary>Shows logs read; returns true when the user wants them imported.</summary>
         protected bool PreviewLogs(IWin32Window owner, string fileName, Dictionary<string, List<Tuple<double, double>>> logs)
         {
             AddText(string.Format(CultureInfo.CurrentCulture, "Logs of {0} holes read from {1}.", logs.Count, fileName));

@@ -7,9 +7,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// A plain printed report: a title, header lines and a table of columns, laid out over as many pages as needed and shown in a print preview.
-    /// </summary>
+    // A plain printed report: a title, header lines and a table of columns, laid out over as many pages as needed and shown in a print preview.
     public class SPTextReport
     {
         public SPTextReport(string title)
@@ -24,10 +22,8 @@ namespace Galmevo.SPCommon.Forms
         public List<string> Header { get; }
         public List<string> Columns { get; }
         public List<string[]> Rows { get; }
-        /// <summary>A picture drawn on the first page below the header (the plan), or null.</summary>
         public Image Picture { get; set; }
 
-        /// <summary>A print document that draws the report.</summary>
         public PrintDocument CreateDocument()
         {
             PrintDocument document = new PrintDocument { DocumentName = Title };
@@ -94,7 +90,6 @@ namespace Galmevo.SPCommon.Forms
                 preview.ShowDialog(owner);
         }
 
-        /// <summary>The standard header lines of a project: title, mine, location, customer, author.</summary>
         public void AddProjectHeader(SPBlast project)
         {
             Header.Add("Project: " + project.FileHeader.Title);

@@ -8,7 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>The common steps of the strata exports: pick the holes and the file, write the text.</summary>
+    // The common steps of the strata exports: pick the holes and the file, write the text.
     public abstract class StrataExportDlg : SPDialogBase
     {
         protected readonly CheckBox SelectedOnly;
@@ -51,7 +51,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>File > Export > Strata positions: the position (X, Y, Z) where each hole meets each stratum.</summary>
+    // File > Export > Strata positions: the position (X, Y, Z) where each hole meets each stratum.
     public class frmExportStrataIntercepts : StrataExportDlg
     {
         public frmExportStrataIntercepts(bool anySelected)
@@ -82,7 +82,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>File > Export > Strata depths: each hole with the depth of each stratum along it, one hole a line.</summary>
+    // File > Export > Strata depths: each hole with the depth of each stratum along it, one hole a line.
     public class frmExportStrataDepths : StrataExportDlg
     {
         public frmExportStrataDepths(bool anySelected)

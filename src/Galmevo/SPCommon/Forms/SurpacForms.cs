@@ -10,9 +10,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Surpac string files (.str): a header line, an axis line, then records "string number, Y, X, Z, description"; a record with string number 0 ends a segment.
-    /// </summary>
+    // Surpac string files (.str): a header line, an axis line, then records "string number, Y, X, Z, description"; a record with string number 0 ends a segment.
     public static class SurpacStringFile
     {
         public static List<List<T3DVector>> Read(string fileName, out List<int> stringNumbers)
@@ -78,7 +76,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>File > Import > Surpac: reads the strings of a Surpac string file as lines (closed when the first and last points meet).</summary>
+    // File > Import > Surpac: reads the strings of a Surpac string file as lines (closed when the first and last points meet).
     public class frmSurpacImportDialog : SPDialogBase
     {
         private readonly CheckBox _Polygons;
@@ -127,7 +125,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>File > Export > Surpac: writes the lines (string 1) and the holes (string 2, collar to toe) as a Surpac string file.</summary>
+    // File > Export > Surpac: writes the lines (string 1) and the holes (string 2, collar to toe) as a Surpac string file.
     public class frmExportSurpacDlg : SPDialogBase
     {
         private readonly CheckBox _Lines;

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// File > Import > Image overlay: lays a picture under the plan, stretched over the world rectangle its world file gives, or the one entered here.
-    /// </summary>
+    // File > Import > Image overlay: lays a picture under the plan, stretched over the world rectangle its world file gives, or the one entered here.
     public class frmAddImageClassDlg : SPDialogBase
     {
         private readonly NumericUpDown _MinX;
@@ -66,7 +64,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>File > Import > GeoTIFF: lays a GeoTIFF under the plan at the position its tags (or world file) give.</summary>
+    // File > Import > GeoTIFF: lays a GeoTIFF under the plan at the position its tags (or world file) give.
     public class frmAddGeoTiffDlg : frmAddImageClassDlg
     {
         public frmAddGeoTiffDlg(string fileName, Size pixels, SPImageOverlays.ImageOverlay placed)

@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks whether a command works on all items or on the selected ones only.
-    /// </summary>
+    // Asks whether a command works on all items or on the selected ones only.
     public class frmAllOrSelectedDlg : SPDialogBase
     {
         private readonly RadioButton _All;
@@ -22,7 +20,6 @@ namespace Galmevo.SPCommon.Forms
             get { return _All.Checked; }
         }
 
-        /// <summary>Returns false when cancelled; all is true for all items, false for the selected ones.</summary>
         public static bool Execute(IWin32Window owner, out bool all, string caption, string itemsName, bool defaultToAll = false)
         {
             using (frmAllOrSelectedDlg dlg = new frmAllOrSelectedDlg(caption, itemsName, defaultToAll))

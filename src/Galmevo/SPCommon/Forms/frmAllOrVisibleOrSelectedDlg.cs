@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks whether a command works on all items, the visible ones or the selected ones, and optionally a yes/no option of the command.
-    /// </summary>
+    // Asks whether a command works on all items, the visible ones or the selected ones, and optionally a yes/no option of the command.
     public class frmAllOrVisibleOrSelectedDlg : SPDialogBase
     {
         private readonly RadioButton _All;
@@ -38,7 +36,6 @@ namespace Galmevo.SPCommon.Forms
             return Execute(owner, out selection, out option, caption, itemsName, null, initial, false);
         }
 
-        /// <summary>Returns false when cancelled; option is the answer to optionCaption (false when not shown).</summary>
         public static bool Execute(IWin32Window owner, out ItemSelection selection, out bool option, string caption, string itemsName, string optionCaption, ItemSelection initial, bool showOption)
         {
             using (frmAllOrVisibleOrSelectedDlg dlg = new frmAllOrVisibleOrSelectedDlg(caption, itemsName, optionCaption, initial, showOption))

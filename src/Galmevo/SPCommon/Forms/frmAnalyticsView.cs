@@ -6,9 +6,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Exceptions: lists the holes that need attention (no ID, repeated ID, no length, no explosive) and marks them in red in the plan.
-    /// </summary>
+    // Calculations > Exceptions: lists the holes that need attention (no ID, repeated ID, no length, no explosive) and marks them in red in the plan.
     public class frmAnalyticsView : SPFloatingViewForm
     {
         private readonly ListBox _List;
@@ -41,7 +39,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>The exceptions of every hole that has any.</summary>
         public static Dictionary<BaseHole, string> FindExceptions(IEnumerable<BaseHole> holes)
         {
             List<BaseHole> list = holes.ToList();

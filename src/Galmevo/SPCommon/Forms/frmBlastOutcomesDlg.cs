@@ -8,10 +8,7 @@ using Adapa.WinForms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Edit > Blast outcomes: what the blast gave (when fired, fragmentation, flyrock, vibration and airblast measured, muckpile, comments),
-    /// kept per blast (by its ID) in the user's BlastOutcomes folder.
-    /// </summary>
+    // Edit > Blast outcomes: what the blast gave (when fired, fragmentation, flyrock, vibration and airblast measured, muckpile, comments), kept per blast (by its ID) in the user's BlastOutcomes folder.
     public class frmBlastOutcomesDlg : SPDialogBase
     {
         private static readonly string[] Ratings = { "", "Good", "Fair", "Poor" };
@@ -48,7 +45,6 @@ namespace Galmevo.SPCommon.Forms
             return Path.Combine(AppUtils.GetAppDataSubfolder("BlastOutcomes"), project.BlastHeader.Guid.ToString("D") + ".xml");
         }
 
-        /// <summary>The outcomes recorded for a blast, by name.</summary>
         public static Dictionary<string, string> Read(SPBaseBlast project)
         {
             string file = FileOf(project);

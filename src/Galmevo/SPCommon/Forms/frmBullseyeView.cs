@@ -9,9 +9,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Bullseye: every hole's direction on a polar chart; the centre is vertical, the rings are 10 degrees apart and north is up.
-    /// </summary>
+    // View > Bullseye: every hole's direction on a polar chart; the centre is vertical, the rings are 10 degrees apart and north is up.
     public class frmBullseyeView : Form, Adapa.WinForms.INotifyObserver
     {
         private IEntityOwner _Blast;
@@ -28,7 +26,6 @@ namespace Galmevo.SPCommon.Forms
             Adapa.WinForms.NotificationMgr.RegisterObserver(this);
         }
 
-        /// <summary>Redraws when the project refreshes its views.</summary>
         public void Notification(Adapa.WinForms.NotificationMessage anObject)
         {
             if (anObject is NotifyOwnerRefreshed && !IsDisposed)

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Tools > Clear actuals: clears what was recorded in the field (hole states, snapshots, incomplete-actual flags, temperatures) from all or the selected holes, as one undoable step.
-    /// </summary>
+    // Tools > Clear actuals: clears what was recorded in the field (hole states, snapshots, incomplete-actual flags, temperatures) from all or the selected holes, as one undoable step.
     public class frmClearActualOptionsDlg : SPDialogBase
     {
         private readonly SPBlast _Project;

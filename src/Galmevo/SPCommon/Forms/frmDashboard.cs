@@ -5,9 +5,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Dashboard: the key figures of the blast at a glance.
-    /// </summary>
+    // Calculations > Dashboard: the key figures of the blast at a glance.
     public class frmDashboard : SPDataViewForm
     {
         public frmDashboard()

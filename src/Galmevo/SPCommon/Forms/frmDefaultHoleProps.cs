@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks for the properties that holes created by an import get: diameter, hole type and material type.
-    /// </summary>
+    // Asks for the properties that holes created by an import get: diameter, hole type and material type.
     public class frmDefaultHoleProps : SPDialogBase
     {
         private readonly NumericUpDown _Diameter;
@@ -19,7 +17,6 @@ namespace Galmevo.SPCommon.Forms
             _Material = AddNumber("Material type", PrefInteger("DefaultHole/Material", 0), 0, 1000, 0);
         }
 
-        /// <summary>Returns false when cancelled; defaultHoleProps is a hole carrying the properties (a template, not in any project).</summary>
         public static bool Execute(IWin32Window owner, out SPHole defaultHoleProps, bool askMaterial)
         {
             using (frmDefaultHoleProps dlg = new frmDefaultHoleProps())

@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Edit > Design data: the design settings of the project (strata timing, offsets, reapplying loading rules, reload support of the blaster).
-    /// </summary>
+    // Edit > Design data: the design settings of the project (strata timing, offsets, reapplying loading rules, reload support of the blaster).
     public class frmDesignData : SPDialogBase
     {
         private readonly CheckBox _StrataTiming;
@@ -21,7 +19,6 @@ namespace Galmevo.SPCommon.Forms
             _Reload = AddCheck("The blaster supports reloading the plan", data.SupportIkonReload);
         }
 
-        /// <summary>Returns true when the settings were changed.</summary>
         public static bool Execute(IWin32Window owner, SPBlast project)
         {
             if (project == null)

@@ -5,9 +5,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Field report: each hole as loaded in the field: its delay, charge, decks and whether it is empty.
-    /// </summary>
+    // Calculations > Field report: each hole as loaded in the field: its delay, charge, decks and whether it is empty.
     public class frmEBSFieldReport : SPDataViewForm
     {
         public frmEBSFieldReport()

@@ -5,12 +5,9 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Loggers (firing summary): every hole in firing order with its delay, the interval after the previous hole and the number of holes firing at the same time.
-    /// </summary>
+    // Calculations > Loggers (firing summary): every hole in firing order with its delay, the interval after the previous hole and the number of holes firing at the same time.
     public class frmEBSFiringSummary : SPDataViewForm
     {
-        /// <summary>Set once the summary has been shown after a relabelling, so that it is not offered again.</summary>
         public bool _ShownOnce;
 
         public frmEBSFiringSummary()

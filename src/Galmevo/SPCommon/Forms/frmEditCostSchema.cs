@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Edit > Resource cost scheme: the cost of each product (per kg or unit, by product ID) and of drilling (per metre).
-    /// </summary>
+    // Edit > Resource cost scheme: the cost of each product (per kg or unit, by product ID) and of drilling (per metre).
     public class frmEditCostSchema : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -26,11 +24,9 @@ namespace Galmevo.SPCommon.Forms
                 costs.ProductCosts.TryGetValue(rid, out cost);
                 _Grid.Rows.Add(rid, cost.ToString("0.##", CultureInfo.CurrentCulture));
             }
-            // Rows can be added only once the columns are there.
             _Grid.AllowUserToAddRows = true;
         }
 
-        /// <summary>Returns true when the costs were saved.</summary>
         public static bool Execute(IWin32Window owner, ResourceCostMgr costs)
         {
             if (costs == null)

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Edits the title, description and author of a project and the mine, location, customer and comment of its blast; a new project may start from a template file.
-    /// </summary>
+    // Edits the title, description and author of a project and the mine, location, customer and comment of its blast; a new project may start from a template file.
     public class frmEditProjectHeader : SPDialogBase
     {
         private readonly TextBox _Title;
@@ -55,7 +53,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Returns false when cancelled, leaving the values unchanged.</summary>
         public static bool Execute(IWin32Window owner, ref string title, ref string description, ref string author, ref string mine, ref string location, ref string customer, ref string comment, out string templateFile, bool savingTemplate = false, bool hideTemplate = false)
         {
             using (frmEditProjectHeader dlg = new frmEditProjectHeader(title, description, author, mine, location, customer, comment, savingTemplate, hideTemplate))

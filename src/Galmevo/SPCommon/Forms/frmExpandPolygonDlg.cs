@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks how far to expand the selected polygons, how many points round each corner, and whether the result is drawn as lines.
-    /// </summary>
+    // Asks how far to expand the selected polygons, how many points round each corner, and whether the result is drawn as lines.
     public class frmExpandPolygonDlg : SPDialogBase
     {
         private readonly NumericUpDown _Distance;

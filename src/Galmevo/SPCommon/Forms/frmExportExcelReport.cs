@@ -7,9 +7,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// File > Export > Load sheet: the holes in loading order with their decks (product, top, bottom, charge) as a CSV sheet that a spreadsheet opens.
-    /// </summary>
+    // File > Export > Load sheet: the holes in loading order with their decks (product, top, bottom, charge) as a CSV sheet that a spreadsheet opens.
     public class frmExportExcelReport : SPDialogBase
     {
         private readonly CheckBox _SelectedOnly;

@@ -6,7 +6,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>File > Export > IREDES: writes the holes (all or the selected ones) as an IREDES drill plan.</summary>
+    // File > Export > IREDES: writes the holes (all or the selected ones) as an IREDES drill plan.
     public class frmExportIredes : SPDialogBase
     {
         private readonly TextBox _PlanName;
@@ -39,7 +39,7 @@ namespace Galmevo.SPCommon.Forms
         }
     }
 
-    /// <summary>Shared steps of the IREDES imports: pick the file, read it, report.</summary>
+    // Shared steps of the IREDES imports: pick the file, read it, report.
     internal static class IredesImport
     {
         public static string PickFile(IWin32Window owner)
@@ -48,7 +48,6 @@ namespace Galmevo.SPCommon.Forms
                 return open.ShowDialog(owner) == DialogResult.OK ? open.FileName : null;
         }
 
-        /// <summary>Puts each measured log into the energy log of the hole of the same ID; returns the holes updated.</summary>
         public static int ApplyLogs(SPBlast project, Dictionary<string, List<Tuple<double, double>>> logs, string description)
         {
             int count = 0;

@@ -5,9 +5,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The modeless find dialog for electronic initiators: finds holes by the ID of an initiator, of a wireless booster or of a wireless receiver (the mode).
-    /// </summary>
+    // The modeless find dialog for electronic initiators: finds holes by the ID of an initiator, of a wireless booster or of a wireless receiver (the mode).
     public class frmFindHoleByEBSInitIDDlg : frmFindHoleByIDDlg
     {
         private FindHoleMode _Mode = FindHoleMode.ByEBSInitID;

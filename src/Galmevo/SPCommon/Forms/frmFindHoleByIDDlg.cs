@@ -7,12 +7,10 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>Reports a find: the text searched, whether wildcards were on, the number of matches and which one was selected (null: all were).</summary>
+    // Reports a find: the text searched, whether wildcards were on, the number of matches and which one was selected (null: all were).
     public delegate void FindHoleResultDelegate(string criteria, bool wildcardsAllowed, int numMatches, int? matchIndex);
 
-    /// <summary>
-    /// The modeless find dialog: a text to look for, with * and ? wildcards; Find next selects the next matching hole, Find all selects every one.
-    /// </summary>
+    // The modeless find dialog: a text to look for, with * and ? wildcards; Find next selects the next matching hole, Find all selects every one.
     public class frmFindHoleByIDDlg : SPDialogBase
     {
         private readonly TextBox _Criteria;
@@ -41,7 +39,6 @@ namespace Galmevo.SPCommon.Forms
             get { return _Project; }
         }
 
-        /// <summary>Shows the dialog for a project; afterFind is told of each find.</summary>
         public void Show(IWin32Window owner, SPBlast project, FindHoleResultDelegate afterFind, Tuple<string, bool> initialCriteria)
         {
             _Project = project;
@@ -55,7 +52,6 @@ namespace Galmevo.SPCommon.Forms
             _Criteria.Focus();
         }
 
-        /// <summary>True when a text matches the criteria (whole text, case-insensitive, * and ? as wildcards when allowed).</summary>
         public static bool Matches(string text, string criteria, bool wildcards)
         {
             text = text ?? "";

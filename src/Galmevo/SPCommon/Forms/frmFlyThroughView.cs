@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Fly through: turns the plan of the project slowly round its centre, at a speed the user sets.
-    /// </summary>
+    // View > Fly through: turns the plan of the project slowly round its centre, at a speed the user sets.
     public class frmFlyThroughView : SPFloatingViewForm
     {
         private readonly Timer _Timer;

@@ -10,11 +10,7 @@ using Galmevo.RMLibrary.Classes;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Fragmentation map: the mean fragment size of each hole by the Kuz-Ram relation,
-    /// x50 (cm) = A * K^-0.8 * Q^(1/6) * (115 / RWS)^(19/30), with K the powder factor of the hole (its charge over the rock it breaks: the square of the distance to its nearest neighbour times the bench height)
-    /// and Q its charge; the holes are coloured from fine (blue) to coarse (red).
-    /// </summary>
+    // Calculations > Fragmentation map: the mean fragment size of each hole by the Kuz-Ram relation, x50 (cm) = A * K^-0.8 * Q^(1/6) * (115 / RWS)^(19/30), with K the powder factor of the hole (its charge over the rock it breaks: the square of the distance to its nearest neighbour times the bench height) and Q its charge; the holes are coloured from fine (blue) to coarse (red).
     public class frmFragmentationMap : Form
     {
         private readonly SPBlast _Project;
@@ -56,7 +52,6 @@ namespace Galmevo.SPCommon.Forms
             _Rock.SelectedIndexChanged += (s, e) =>
             {
                 RMRockClass rock = _Rock.SelectedItem as RMRockClass;
-                // A rock factor from strength: about 7 for medium rock (100 MPa), more for stronger rock.
                 if (rock != null && rock.CompressiveStrength > 0.0)
                     _RockFactor.Value = (decimal)Math.Max(0.5, Math.Min(22.0, 0.7 * Math.Sqrt(rock.CompressiveStrength)));
             };
@@ -70,7 +65,6 @@ namespace Galmevo.SPCommon.Forms
             };
         }
 
-        /// <summary>Mean fragment size (cm) by Kuz-Ram.</summary>
         public static double KuzRamX50(double rockFactor, double powderFactor, double charge, double rws)
         {
             if (powderFactor <= 0.0 || charge <= 0.0 || rws <= 0.0)

@@ -4,9 +4,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks which layer the entities a command generates go on: the current layer, an existing one, or a new one named here.
-    /// </summary>
+    // Asks which layer the entities a command generates go on: the current layer, an existing one, or a new one named here.
     public class frmGeneratedEntitiesDlg : SPDialogBase
     {
         private readonly RadioButton _Current;
@@ -26,7 +24,6 @@ namespace Galmevo.SPCommon.Forms
             _NewName = AddTextBox("New layer", "Generated");
         }
 
-        /// <summary>Returns false when cancelled; newLayer is the chosen or created layer (null with currentLayer true).</summary>
         public static bool Execute(IWin32Window owner, BaseLayerManager layerManager, out ILayer newLayer, out bool currentLayer)
         {
             using (frmGeneratedEntitiesDlg dlg = new frmGeneratedEntitiesDlg(layerManager))

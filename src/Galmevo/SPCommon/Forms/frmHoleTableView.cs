@@ -10,9 +10,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Table: the holes of the project in a table (ID, collar, length, angle or dip, bearing, diameter); edits change the holes.
-    /// </summary>
+    // View > Table: the holes of the project in a table (ID, collar, length, angle or dip, bearing, diameter); edits change the holes.
     public class frmHoleTableView : Form, IBlastView, INotifyObserver
     {
         private readonly DataGridView _Grid;
@@ -44,7 +42,6 @@ namespace Galmevo.SPCommon.Forms
             NotificationMgr.RegisterObserver(this);
         }
 
-        /// <summary>Shows the dip (from horizontal) instead of the angle from vertical.</summary>
         public bool DipView
         {
             get { return _DipView; }
@@ -70,7 +67,6 @@ namespace Galmevo.SPCommon.Forms
             DataOwner = project;
         }
 
-        /// <summary>No edits (a read-only project).</summary>
         public void SetReadOnlyMode()
         {
             _Grid.ReadOnly = true;

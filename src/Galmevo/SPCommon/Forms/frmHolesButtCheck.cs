@@ -8,10 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Tools > Holes > Butt check: finds holes whose path passes closer than a distance to the toe of another hole (a butt left in the ground),
-    /// lists them and selects them in the plan.
-    /// </summary>
+    // Tools > Holes > Butt check: finds holes whose path passes closer than a distance to the toe of another hole (a butt left in the ground), lists them and selects them in the plan.
     public class frmHolesButtCheck : SPDialogBase
     {
         private readonly SPBlast _Project;
@@ -39,7 +36,6 @@ namespace Galmevo.SPCommon.Forms
             BtnCancel.Click += (s, e) => Hide();
         }
 
-        /// <summary>Distance from a point to the segment a-b.</summary>
         public static double DistanceToSegment(T3DVector p, T3DVector a, T3DVector b)
         {
             T3DVector ab = b - a;

@@ -9,9 +9,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Horizontal section: where each hole crosses a chosen elevation, with the product loaded at that depth.
-    /// </summary>
+    // View > Horizontal section: where each hole crosses a chosen elevation, with the product loaded at that depth.
     public class frmHorizontalSliceView : SPFloatingViewForm
     {
         private readonly NumericUpDown _Elevation;
@@ -49,7 +47,6 @@ namespace Galmevo.SPCommon.Forms
             base.InitialiseView();
         }
 
-        /// <summary>The point where a hole crosses an elevation, and its depth; null when it does not.</summary>
         public static T3DVector CrossingPoint(BaseHole hole, double elevation, out double depth)
         {
             depth = double.NaN;

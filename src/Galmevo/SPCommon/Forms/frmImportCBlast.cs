@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// File > Import > CBlast: reads a CBlast design export (hole ID, X, Y, Z, length, angle, bearing, diameter, delay) and adds or moves the holes with their delays.
-    /// </summary>
+    // File > Import > CBlast: reads a CBlast design export (hole ID, X, Y, Z, length, angle, bearing, diameter, delay) and adds or moves the holes with their delays.
     public class frmImportCBlast : SPImportPreviewDlg
     {
         public const string Columns = "ID,X,Y,Z,Length,Angle,Bearing,Diameter,Delay";

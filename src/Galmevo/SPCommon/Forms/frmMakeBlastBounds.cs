@@ -8,9 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Tools > General > Create blast bounds: the outline round the collars of all (or the selected) holes, pushed out by a distance, added as the blast bounds polygon.
-    /// </summary>
+    // Tools > General > Create blast bounds: the outline round the collars of all (or the selected) holes, pushed out by a distance, added as the blast bounds polygon.
     public class frmMakeBlastBounds : SPDialogBase
     {
         private readonly SPBlast _Project;
@@ -32,7 +30,6 @@ namespace Galmevo.SPCommon.Forms
             BtnCancel.Click += (s, e) => Hide();
         }
 
-        /// <summary>The hull of points pushed out by a distance: each hull corner moved out along the bisector of its two edges.</summary>
         public static List<T3DVector> Offset(List<T3DVector> hull, double distance)
         {
             List<T3DVector> result = new List<T3DVector>();
@@ -40,7 +37,6 @@ namespace Galmevo.SPCommon.Forms
             for (int i = 0; i < n; i++)
             {
                 T3DVector prev = hull[(i + n - 1) % n], p = hull[i], next = hull[(i + 1) % n];
-                // Outward normals of the two edges of an anticlockwise hull.
                 double e1x = p.X - prev.X, e1y = p.Y - prev.Y, e2x = next.X - p.X, e2y = next.Y - p.Y;
                 double l1 = Math.Sqrt(e1x * e1x + e1y * e1y), l2 = Math.Sqrt(e2x * e2x + e2y * e2y);
                 if (l1 == 0.0 || l2 == 0.0)
@@ -79,7 +75,6 @@ namespace Galmevo.SPCommon.Forms
             set { Text = "Create blast bounds - " + value; }
         }
 
-        /// <summary>Closes the window for good (the project is closing).</summary>
         public void ForceClose()
         {
             _ForceClose = true;

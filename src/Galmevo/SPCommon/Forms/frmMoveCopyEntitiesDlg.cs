@@ -3,9 +3,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks for the offset (east, north, up) to move the selected entities by, and whether to move copies instead.
-    /// </summary>
+    // Asks for the offset (east, north, up) to move the selected entities by, and whether to move copies instead.
     public class frmMoveCopyEntitiesDlg : SPDialogBase
     {
         private readonly NumericUpDown _X;

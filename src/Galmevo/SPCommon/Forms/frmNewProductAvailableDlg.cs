@@ -6,12 +6,9 @@ using Galmevo.RMLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Edit > Resource availability: which products of the library the project may use; unticked products are left out of the pick lists.
-    /// </summary>
+    // Edit > Resource availability: which products of the library the project may use; unticked products are left out of the pick lists.
     public class frmNewProductAvailableDlg : SPDialogBase
     {
-        /// <summary>The uses of products that the dialog offers.</summary>
         [Flags]
         public enum ShowTypes
         {
@@ -59,12 +56,10 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Returns true when the availability was changed.</summary>
         public static bool Execute(IWin32Window owner, RMPickLists pickLists, ShowTypes showTypes)
         {
             using (frmNewProductAvailableDlg dlg = new frmNewProductAvailableDlg(pickLists, showTypes))
             {
-                // The pick lists are the open project's: its resources keep the exclusions.
                 RMResourceMgr resources = Galmevo.CommonDesign.BlastContext.Context?.Resources;
                 if (!dlg.RunDialog(owner) || pickLists == null || resources == null)
                     return false;
@@ -79,7 +74,6 @@ namespace Galmevo.SPCommon.Forms
                 }
                 if (included.Count == all.Count)
                     return false;
-                // Products excluded before stay excluded; the ones unticked now join them.
                 resources.Exclusions.SetInclusions(all, included);
                 pickLists.InvalidateLists();
                 return true;

@@ -4,9 +4,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Overview: the whole project with the part that the main view shows outlined; a click centres the main view there.
-    /// </summary>
+    // View > Overview: the whole project with the part that the main view shows outlined; a click centres the main view there.
     public class frmOverviewWindow : SPFloatingViewForm
     {
         private PointF[] _MainViewCorners;
@@ -19,7 +17,6 @@ namespace Galmevo.SPCommon.Forms
             Viewer.MouseClick += Viewer_MouseClick;
         }
 
-        /// <summary>Follows the main view: keeps the world corners of what it shows.</summary>
         public void SetViewportProperties(EVOpenGLControl mainView)
         {
             if (mainView == null || mainView.IsDisposed)

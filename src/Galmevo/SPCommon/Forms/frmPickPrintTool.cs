@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Picks how to print: 1 prints the plan to scale, 2 opens the print manager.
-    /// </summary>
+    // Picks how to print: 1 prints the plan to scale, 2 opens the print manager.
     public class frmPickPrintTool : SPDialogBase
     {
         private readonly RadioButton _ScalePrint;

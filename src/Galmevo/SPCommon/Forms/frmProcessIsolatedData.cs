@@ -6,10 +6,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Help > Find missing objects: lists the items lying far from the rest of the project (beyond the view's data fence, or far outside the spread of the others),
-    /// which make the plan zoom out to nothing; the user can delete them or zoom to the rest.
-    /// </summary>
+    // Help > Find missing objects: lists the items lying far from the rest of the project (beyond the view's data fence, or far outside the spread of the others), which make the plan zoom out to nothing; the user can delete them or zoom to the rest.
     public class frmProcessIsolatedData : SPDialogBase
     {
         private const double FenceLimit = 1.0e7;
@@ -27,7 +24,6 @@ namespace Galmevo.SPCommon.Forms
             BtnOK.Text = "Delete ticked";
         }
 
-        /// <summary>The items beyond the data fence or further from the median position than 20 times the spread of the middle half of the items.</summary>
         public static List<BaseEntity> FindIsolated(IList<BaseEntity> entities)
         {
             List<Tuple<BaseEntity, T3DVector>> placed = entities.Select(e => Tuple.Create(e, e.GetPoints().FirstOrDefault(p => p != null))).Where(t => t.Item2 != null).ToList();
@@ -43,7 +39,6 @@ namespace Galmevo.SPCommon.Forms
                 .Select(t => t.Item1).ToList();
         }
 
-        /// <summary>Returns true when items were deleted (as one undoable step).</summary>
         public static bool Execute(IWin32Window owner, EVOpenGLControl view, SPBlast project)
         {
             if (project == null)

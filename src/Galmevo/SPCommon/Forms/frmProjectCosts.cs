@@ -5,9 +5,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Project costs: drilling and each product at the costs of the project's cost scheme, and the total.
-    /// </summary>
+    // Calculations > Project costs: drilling and each product at the costs of the project's cost scheme, and the total.
     public class frmProjectCosts : SPDataViewForm
     {
         public frmProjectCosts()

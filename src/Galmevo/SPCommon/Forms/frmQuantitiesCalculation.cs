@@ -5,9 +5,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Quantities: holes, drilling, explosive per product, volume and powder factor of the project.
-    /// </summary>
+    // Calculations > Quantities: holes, drilling, explosive per product, volume and powder factor of the project.
     public class frmQuantitiesCalculation : SPDataViewForm
     {
         public frmQuantitiesCalculation()

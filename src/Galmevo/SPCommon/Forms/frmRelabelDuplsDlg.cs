@@ -6,9 +6,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Lists the holes whose IDs repeat and gives every repeat after the first a new free ID (as one undoable step).
-    /// </summary>
+    // Lists the holes whose IDs repeat and gives every repeat after the first a new free ID (as one undoable step).
     public class frmRelabelDuplsDlg : SPDialogBase
     {
         public frmRelabelDuplsDlg(List<Tuple<BaseHole, string>> plan)
@@ -23,7 +21,6 @@ namespace Galmevo.SPCommon.Forms
                 grid.Rows.Add(item.Item1.HoleID, item.Item2);
         }
 
-        /// <summary>The new ID of each repeat (every hole after the first with the same ID), in hole order.</summary>
         public static List<Tuple<BaseHole, string>> PlanRelabel(SPBaseBlast project, IEnumerable<BaseHole> candidates)
         {
             HashSet<string> used = new HashSet<string>(project.Holes().Select(h => (h.HoleID ?? "").Trim()), StringComparer.OrdinalIgnoreCase);
@@ -44,7 +41,6 @@ namespace Galmevo.SPCommon.Forms
             return plan;
         }
 
-        /// <summary>Applies a relabelling as one undoable step.</summary>
         public static void Apply(SPBaseBlast project, List<Tuple<BaseHole, string>> plan, string description)
         {
             project.UndoManager.BeginTransaction(description);

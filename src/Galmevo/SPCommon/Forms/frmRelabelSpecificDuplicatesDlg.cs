@@ -6,9 +6,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// After a merge: the merged holes whose IDs repeat an ID of the holes already in the project are given new free IDs, when the user agrees.
-    /// </summary>
+    // After a merge: the merged holes whose IDs repeat an ID of the holes already in the project are given new free IDs, when the user agrees.
     public class frmRelabelSpecificDuplicatesDlg : frmRelabelDuplsDlg
     {
         public frmRelabelSpecificDuplicatesDlg(List<Tuple<BaseHole, string>> plan)
@@ -22,7 +20,6 @@ namespace Galmevo.SPCommon.Forms
             if (project == null || holesMergingProject == null || holesMergingProject.Count == 0)
                 return false;
             HashSet<string> existing = new HashSet<string>((holesCurrentProject ?? new List<SPHole>()).Select(h => (h.HoleID ?? "").Trim()), StringComparer.OrdinalIgnoreCase);
-            // Existing holes come first, so only the merged ones that repeat them are relabelled.
             List<BaseHole> order = (holesCurrentProject ?? new List<SPHole>()).Cast<BaseHole>()
                 .Concat(holesMergingProject.Where(h => existing.Contains((h.HoleID ?? "").Trim()))).ToList();
             List<Tuple<BaseHole, string>> plan = PlanRelabel(project, order).Where(p => holesMergingProject.Contains(p.Item1 as SPHole)).ToList();

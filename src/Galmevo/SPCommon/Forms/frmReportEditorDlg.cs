@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Print > Report editor: composes a report from one of the project's tables, a title, notes and the picture of the plan, and previews it.
-    /// </summary>
+    // Print > Report editor: composes a report from one of the project's tables, a title, notes and the picture of the plan, and previews it.
     public class frmReportEditorDlg : SPDialogBase
     {
         private readonly SPBlast _Project;
@@ -47,7 +45,6 @@ namespace Galmevo.SPCommon.Forms
             {
                 if (_Picture.Checked)
                 {
-                    // Read into memory so the file is not kept open.
                     using (Image file = Image.FromFile(_Project.MainWindowBitmapFilename))
                         picture = new Bitmap(file);
                 }

@@ -5,9 +5,7 @@ using Galmevo.RMLibrary.Classes;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Tools > Rock manager: the rock classes of the library (name, density, compressive strength, Young's modulus), kept in the rock library file.
-    /// </summary>
+    // Tools > Rock manager: the rock classes of the library (name, density, compressive strength, Young's modulus), kept in the rock library file.
     public class frmRockResourceMgr : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -25,7 +23,6 @@ namespace Galmevo.SPCommon.Forms
                 _Grid.Rows.Add(rock.Name, F(rock.Density), F(rock.CompressiveStrength), F(rock.YoungsModulus));
             if (readOnly)
                 MakeCloseOnly();
-            // Rows can be added only once the columns are there.
             _Grid.AllowUserToAddRows = !readOnly;
             _Grid.AllowUserToDeleteRows = !readOnly;
         }
@@ -41,7 +38,6 @@ namespace Galmevo.SPCommon.Forms
             return double.TryParse(Convert.ToString(value), NumberStyles.Float, CultureInfo.CurrentCulture, out v) ? v : 0.0;
         }
 
-        /// <summary>Returns true when the rock classes were changed and saved.</summary>
         public static bool Execute(IWin32Window owner, bool readOnly, RMRockClassMgr rocks)
         {
             if (rocks == null)

@@ -9,9 +9,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Row check: the spacing from each hole to its nearest neighbour, with the holes whose spacing differs from the usual one by more than the tolerance marked (here and in the main view).
-    /// </summary>
+    // View > Row check: the spacing from each hole to its nearest neighbour, with the holes whose spacing differs from the usual one by more than the tolerance marked (here and in the main view).
     public class frmRowCheckView : SPFloatingViewForm
     {
         private const int MaxErrorsLogged = 10;
@@ -29,7 +27,6 @@ namespace Galmevo.SPCommon.Forms
             Viewer.EntityColorOverride = e => e is BaseHole && IsOff((BaseHole)e) ? Color.Red : (Color?)null;
         }
 
-        /// <summary>Starts counting drawing errors again, so that the next ones are logged (called for each new project).</summary>
         public static void ResetErrorSampling()
         {
             _ErrorsLogged = 0;
@@ -72,7 +69,6 @@ namespace Galmevo.SPCommon.Forms
             DrawSection(view);
         }
 
-        /// <summary>Marks the holes outside the tolerance in a view, with their spacing.</summary>
         public void DrawSection(EVOpenGLControl view)
         {
             try

@@ -9,16 +9,13 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Front row: the holes seen from the front of the blast (looking along the blast bearing), collar to toe with their decks, so the front row's burden and angles can be checked.
-    /// </summary>
+    // View > Front row: the holes seen from the front of the blast (looking along the blast bearing), collar to toe with their decks, so the front row's burden and angles can be checked.
     public class frmRowView : Form, IBlastView
     {
         private IEntityOwner _Blast;
         private readonly NumericUpDown _Bearing;
         private readonly Panel _Canvas;
 
-        /// <summary>The main window's view.</summary>
         public EVOpenGLControl _ParentWindow;
 
         public frmRowView()
@@ -58,7 +55,6 @@ namespace Galmevo.SPCommon.Forms
             _Canvas.Invalidate();
         }
 
-        /// <summary>Draws every visible hole projected on the vertical plane across the bearing.</summary>
         private void DrawRow(Graphics g, Rectangle bounds)
         {
             List<BaseHole> holes = _Blast == null ? new List<BaseHole>() : _Blast.Entities().OfType<BaseHole>().Where(h => h.IsVisible()).ToList();
@@ -68,7 +64,6 @@ namespace Galmevo.SPCommon.Forms
                 return;
             }
             double bearing = (double)_Bearing.Value * Math.PI / 180.0;
-            // Across axis: to the right when looking along the bearing.
             double ax = Math.Cos(bearing);
             double ay = -Math.Sin(bearing);
             Func<T3DVector, double> across = p => p.X * ax + p.Y * ay;

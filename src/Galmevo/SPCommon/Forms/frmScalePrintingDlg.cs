@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// File > Print: the scale of the printed plan (1:n), black and white, text size, logo height and title; then shows the print preview.
-    /// </summary>
+    // File > Print: the scale of the printed plan (1:n), black and white, text size, logo height and title; then shows the print preview.
     public class frmScalePrintingDlg : SPDialogBase
     {
         private readonly NumericUpDown _Scale;

@@ -8,9 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Section: the vertical section along a line; the holes within a band either side of the line are drawn by distance along the line (across) and elevation (up), with their decks.
-    /// </summary>
+    // View > Section: the vertical section along a line; the holes within a band either side of the line are drawn by distance along the line (across) and elevation (up), with their decks.
     public class frmSectionView : SPFloatingViewForm
     {
         private readonly NumericUpDown _Band;
@@ -21,13 +19,11 @@ namespace Galmevo.SPCommon.Forms
         {
             _Band = AddStripControl("Band width", new NumericUpDown { Minimum = 0.1m, Maximum = 1000, DecimalPlaces = 1, Value = 5, Width = 70 });
             _Band.ValueChanged += (s, e) => RefreshView();
-            // The section is drawn by the view itself, so no entity is drawn in plan.
             Viewer.EntityFilter = e => false;
             Viewer.ShowAxes = false;
             StatusLabel.Text = "Pick a section line in the plan.";
         }
 
-        /// <summary>Shows the section along a line (its first two points when it has more).</summary>
         public void ViewSection(PolylineClass section)
         {
             _Line = section == null ? null : section.CoordsList.Where(p => p != null).ToList();

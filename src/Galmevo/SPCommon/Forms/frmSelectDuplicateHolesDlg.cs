@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Asks how close two holes must be to count as duplicates, and whether their lengths must match too.
-    /// </summary>
+    // Asks how close two holes must be to count as duplicates, and whether their lengths must match too.
     public class frmSelectDuplicateHolesDlg : SPDialogBase
     {
         private readonly NumericUpDown _Distance;

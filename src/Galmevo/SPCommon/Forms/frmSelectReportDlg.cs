@@ -5,9 +5,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Print > Reports: picks a report of the project (holes, loading, timing, quantities) and shows it in a print preview.
-    /// </summary>
+    // Print > Reports: picks a report of the project (holes, loading, timing, quantities) and shows it in a print preview.
     public class frmSelectReportDlg : SPDialogBase
     {
         private static readonly string[] Reports = { "Hole table", "Loading", "Firing times", "Quantities" };
@@ -28,7 +26,6 @@ namespace Galmevo.SPCommon.Forms
             return value.ToString(format, CultureInfo.CurrentCulture);
         }
 
-        /// <summary>The report of the given index for the project.</summary>
         public static SPTextReport Build(SPBlast project, int index)
         {
             SPTextReport report = new SPTextReport(Reports[index]);

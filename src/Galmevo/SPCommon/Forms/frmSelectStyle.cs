@@ -3,9 +3,7 @@ using DevExpress.LookAndFeel;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Help > Select visual style: picks the look-and-feel style and skin of the program, kept in the user settings.
-    /// </summary>
+    // Help > Select visual style: picks the look-and-feel style and skin of the program, kept in the user settings.
     public class frmSelectStyle : SPDialogBase
     {
         private static readonly string[] Skins = { "Office 2016 Colorful", "Office 2016 White", "Office 2016 Black", "Visual Studio 2013 Light", "Visual Studio 2013 Dark", "DevExpress Style" };

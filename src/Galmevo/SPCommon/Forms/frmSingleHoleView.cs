@@ -8,9 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Collar and initiation diagram: the loading chart of the hole under the mouse, or else of the first selected hole.
-    /// </summary>
+    // View > Collar and initiation diagram: the loading chart of the hole under the mouse, or else of the first selected hole.
     public class frmSingleHoleView : Form, IBlastView, INotifyObserver
     {
         private readonly LoadingChart _Chart;
@@ -27,7 +25,6 @@ namespace Galmevo.SPCommon.Forms
             NotificationMgr.RegisterObserver(this);
         }
 
-        /// <summary>The object attached to the project: the form itself.</summary>
         public frmSingleHoleView DataViewer
         {
             get { return this; }
@@ -48,7 +45,6 @@ namespace Galmevo.SPCommon.Forms
             DataOwner = project;
         }
 
-        /// <summary>Shows the first selected hole when the mouse is over none.</summary>
         public void RefreshView()
         {
             BaseHole hole = _DataOwner?.Entities().OfType<BaseHole>().FirstOrDefault(h => h.Selected);

@@ -6,9 +6,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Tools > Survey stations: the project's survey stations (name, X, Y, Z); rows can be added, changed and deleted, as one undoable step.
-    /// </summary>
+    // Tools > Survey stations: the project's survey stations (name, X, Y, Z); rows can be added, changed and deleted, as one undoable step.
     public class frmSurveyStationsManager : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -26,7 +24,6 @@ namespace Galmevo.SPCommon.Forms
                 int row = _Grid.Rows.Add(station.Name, F(station.Coords.X), F(station.Coords.Y), F(station.Coords.Z));
                 _Grid.Rows[row].Tag = station;
             }
-            // Rows can be added only once the columns are there.
             _Grid.AllowUserToAddRows = true;
             _Grid.AllowUserToDeleteRows = true;
         }

@@ -5,9 +5,7 @@ using Adapa.WinForms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Edit > Templates: the project templates kept in the user's Templates folder; the current project can be added as one, and templates renamed or deleted.
-    /// </summary>
+    // Edit > Templates: the project templates kept in the user's Templates folder; the current project can be added as one, and templates renamed or deleted.
     public class frmTemplateList : SPDialogBase
     {
         private readonly ListBox _List;

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// File > Export > Text: writes the holes (all or the selected ones) as delimited text in the columns chosen.
-    /// </summary>
+    // File > Export > Text: writes the holes (all or the selected ones) as delimited text in the columns chosen.
     public class frmTextExportDialog : SPDialogBase
     {
         private readonly TextBox _Columns;

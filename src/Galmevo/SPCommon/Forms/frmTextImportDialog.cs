@@ -7,10 +7,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// File > Import > Text: reads holes from delimited text in the columns named; holes whose ID is already used are moved, the others are added.
-    /// The measure-while-drilling import reads "hole ID, depth, specific energy" lines into the holes' energy logs.
-    /// </summary>
+    // File > Import > Text: reads holes from delimited text in the columns named; holes whose ID is already used are moved, the others are added. The measure-while-drilling import reads "hole ID, depth, specific energy" lines into the holes' energy logs.
     public class frmTextImportDialog : SPDialogBase
     {
         private readonly TextBox _Columns;
@@ -57,7 +54,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Reads "hole ID, depth, specific energy" lines; each hole's energy log is replaced by the values read, in depth order.</summary>
         public static bool ExecuteMeasureWhileDrilling(IWin32Window owner, SPBlast project)
         {
             if (project == null)

@@ -8,10 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The timing views: burden relief (ms per metre from each hole to the nearest hole fired before it), angle of initiation (the direction the initiation travels through each hole)
-    /// and first movement (the direction each hole is expected to move: away from the holes fired before it).
-    /// </summary>
+    // The timing views: burden relief (ms per metre from each hole to the nearest hole fired before it), angle of initiation (the direction the initiation travels through each hole) and first movement (the direction each hole is expected to move: away from the holes fired before it).
     public class frmTimingCalculation : SPFloatingViewForm
     {
         public enum TimingCalculationMode
@@ -21,7 +18,6 @@ namespace Galmevo.SPCommon.Forms
             FirstMovement
         }
 
-        /// <summary>Result of one hole: burden relief (ms/m), the direction from the nearest earlier hole (initiation) and the direction away from the earlier holes around it (movement); NaN when no earlier hole.</summary>
         public class HoleTimingResult
         {
             public BaseHole Hole;
@@ -53,7 +49,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Computes the results of every hole from collar positions and firing times.</summary>
         public static List<HoleTimingResult> Calculate(IList<BaseHole> holes)
         {
             List<HoleTimingResult> results = new List<HoleTimingResult>();
@@ -80,7 +75,6 @@ namespace Galmevo.SPCommon.Forms
                 {
                     r.Relief = (hole.FiringTime - nearestEarlier.FiringTime) / nearest;
                     r.InitiationDirection = Math.Atan2(hole.Coords.Y - nearestEarlier.Coords.Y, hole.Coords.X - nearestEarlier.Coords.X);
-                    // Movement is away from the earlier holes close by (within 2 times the nearest distance), weighted by closeness.
                     foreach (BaseHole other in holes)
                     {
                         if (other == hole || other.FiringTime >= hole.FiringTime)

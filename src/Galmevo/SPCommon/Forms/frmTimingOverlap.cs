@@ -6,9 +6,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Time envelope: for each firing time, the holes and charge that fire within the time window after it; the windows over the limit of holes are marked.
-    /// </summary>
+    // Calculations > Time envelope: for each firing time, the holes and charge that fire within the time window after it; the windows over the limit of holes are marked.
     public class frmTimingOverlap : SPDataViewForm
     {
         private readonly NumericUpDown _Window;

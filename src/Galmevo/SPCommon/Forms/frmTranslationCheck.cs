@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Help > Check translation: lists the program's strings that the current language does not translate.
-    /// </summary>
+    // Help > Check translation: lists the program's strings that the current language does not translate.
     public class frmTranslationCheck : SPDialogBase
     {
         public frmTranslationCheck(ResourceManager resources, CultureInfo culture)

@@ -7,17 +7,13 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Tools > Vibration analysis: the peak particle velocity predicted at each monitor point for each group of holes firing together,
-    /// PPV = K * (D / sqrt(W))^-B with D the distance to the nearest hole of the group and W the group's charge.
-    /// </summary>
+    // Tools > Vibration analysis: the peak particle velocity predicted at each monitor point for each group of holes firing together, PPV = K * (D / sqrt(W))^-B with D the distance to the nearest hole of the group and W the group's charge.
     public class frmVibrationTraceSwift : SPDataViewForm
     {
         private readonly NumericUpDown _K;
         private readonly NumericUpDown _B;
         private readonly NumericUpDown _Window;
 
-        /// <summary>The main window's view.</summary>
         public EVOpenGLControl _ParentWindow;
 
         public frmVibrationTraceSwift()

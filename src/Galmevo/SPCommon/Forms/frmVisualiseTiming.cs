@@ -9,9 +9,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// Calculations > Visualize timing: plays the firing sequence; holes fired by the time on the slider are coloured by firing time, the others are grey.
-    /// </summary>
+    // Calculations > Visualize timing: plays the firing sequence; holes fired by the time on the slider are coloured by firing time, the others are grey.
     public class frmVisualiseTiming : SPFloatingViewForm
     {
         private readonly TrackBar _Time;
@@ -38,7 +36,6 @@ namespace Galmevo.SPCommon.Forms
             Viewer.EntityColorOverride = HoleColor;
         }
 
-        /// <summary>The time shown, in ms.</summary>
         public double CurrentTime
         {
             get { return _MinTime + (_MaxTime - _MinTime) * _Time.Value / _Time.Maximum; }

@@ -8,9 +8,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// View > Volume overview: the outline round the hole collars (convex hull), its area, the average bench height of the holes and the volume they break (area times height).
-    /// </summary>
+    // View > Volume overview: the outline round the hole collars (convex hull), its area, the average bench height of the holes and the volume they break (area times height).
     public class frmVolumeOverview : SPFloatingViewForm
     {
         private List<T3DVector> _Hull = new List<T3DVector>();
@@ -20,7 +18,6 @@ namespace Galmevo.SPCommon.Forms
         {
         }
 
-        /// <summary>Convex hull of points in plan, anticlockwise (monotone chain).</summary>
         public static List<T3DVector> ConvexHull(IEnumerable<T3DVector> points)
         {
             List<T3DVector> p = points.Where(v => v != null).OrderBy(v => v.X).ThenBy(v => v.Y).ToList();
@@ -45,7 +42,6 @@ namespace Galmevo.SPCommon.Forms
             return hull;
         }
 
-        /// <summary>Plan area of a polygon (shoelace).</summary>
         public static double PlanArea(IList<T3DVector> polygon)
         {
             double sum = 0.0;

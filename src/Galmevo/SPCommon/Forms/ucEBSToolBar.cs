@@ -5,9 +5,7 @@ using Adapa.WinForms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The electronic blasting system tool bar: the delay and increment that the EBS set tools give to the holes they are dragged over.
-    /// </summary>
+    // The electronic blasting system tool bar: the delay and increment that the EBS set tools give to the holes they are dragged over.
     public partial class ucEBSToolBar : UserControl, INotifyObserver
     {
         private readonly NumericUpDown _StartDelay;
@@ -47,28 +45,24 @@ namespace Galmevo.SPCommon.Forms
             SettingsChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Delay of the first hole set.</summary>
         public double StartDelay
         {
             get { return (double)_StartDelay.Value; }
             set { _StartDelay.Value = (decimal)Math.Max((double)_StartDelay.Minimum, Math.Min((double)_StartDelay.Maximum, value)); }
         }
 
-        /// <summary>Delay added for each next hole.</summary>
         public double HoleIncrement
         {
             get { return (double)_Increment.Value; }
             set { _Increment.Value = (decimal)Math.Max((double)_Increment.Minimum, Math.Min((double)_Increment.Maximum, value)); }
         }
 
-        /// <summary>Delay added for each next row.</summary>
         public double RowIncrement
         {
             get { return (double)_RowIncrement.Value; }
             set { _RowIncrement.Value = (decimal)Math.Max((double)_RowIncrement.Minimum, Math.Min((double)_RowIncrement.Maximum, value)); }
         }
 
-        /// <summary>Whether the hole under the mouse is shown in the hole view panel.</summary>
         public bool DisplayHoleView
         {
             get { return _HoleView.Checked; }
@@ -80,7 +74,6 @@ namespace Galmevo.SPCommon.Forms
             _Status.Text = text ?? "";
         }
 
-        /// <summary>The bar is usable while the EBS tools are on; a new or closed project clears its status.</summary>
         public void Notification(NotificationMessage anObject)
         {
             if (IsDisposed)

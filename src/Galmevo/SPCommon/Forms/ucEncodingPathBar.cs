@@ -5,9 +5,7 @@ using Adapa.WinForms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The encoding path bar: shows the logger (encoder), charge number and horizon that the encoding path tool is labelling, and the messages of the tool.
-    /// </summary>
+    // The encoding path bar: shows the logger (encoder), charge number and horizon that the encoding path tool is labelling, and the messages of the tool.
     public partial class ucEncodingPathBar : UserControl, INotifyObserver
     {
         private readonly NumericUpDown _Encoder;
@@ -50,14 +48,12 @@ namespace Galmevo.SPCommon.Forms
             SettingsChanged?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Logger (encoder) index being labelled.</summary>
         public int Encoder
         {
             get { return (int)_Encoder.Value; }
             set { _Encoder.Value = Math.Max(_Encoder.Minimum, Math.Min(_Encoder.Maximum, value)); }
         }
 
-        /// <summary>Number given to the next charge on the path.</summary>
         public int ChargeNum
         {
             get { return (int)_ChargeNum.Value; }
@@ -92,13 +88,11 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Shows a message of the encoding path tool.</summary>
         public void ShowMessage(string message)
         {
             _Message.Text = message ?? "";
         }
 
-        /// <summary>Back to the first charge of the first logger, with no message.</summary>
         public void Reset()
         {
             Encoder = 0;
@@ -107,7 +101,6 @@ namespace Galmevo.SPCommon.Forms
             _Message.Text = "";
         }
 
-        /// <summary>A new or closed project starts the path again.</summary>
         public void Notification(NotificationMessage anObject)
         {
             if (anObject is NotificationProjectChanged && !IsDisposed)

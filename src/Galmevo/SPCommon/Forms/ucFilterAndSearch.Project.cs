@@ -6,7 +6,6 @@ namespace Galmevo.SPCommon.Forms
     {
         private ToolManager _ToolManager;
 
-        /// <summary>Works on a project with its tools; null, null when no project is open.</summary>
         public void Initialise(SPBlast project, ToolManager toolManager)
         {
             _ToolManager = toolManager;

@@ -8,9 +8,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The Filter and Search panel: asks the main window to find holes of a kind (posting a find request), shows only the selected holes or inverts the selection, and shows the count found.
-    /// </summary>
+    // The Filter and Search panel: asks the main window to find holes of a kind (posting a find request), shows only the selected holes or inverts the selection, and shows the count found.
     public partial class ucFilterAndSearch : UserControl, IBlastView, INotifyObserver
     {
         private readonly ComboBox _Request;
@@ -52,14 +50,12 @@ namespace Galmevo.SPCommon.Forms
             NotificationMgr.RegisterObserver(this);
         }
 
-        /// <summary>The request chosen.</summary>
         public NotificationFindHolesRequestType Request
         {
             get { return _Request.SelectedItem is NotificationFindHolesRequestType ? (NotificationFindHolesRequestType)_Request.SelectedItem : default(NotificationFindHolesRequestType); }
             set { _Request.SelectedItem = value; }
         }
 
-        /// <summary>Posts the chosen find request; the main window carries it out.</summary>
         public void Find()
         {
             NotificationMgr.PostNotification(new NotificationFindHolesRequest(Request, (int)_Argument.Value));
@@ -71,7 +67,6 @@ namespace Galmevo.SPCommon.Forms
             RefreshView();
         }
 
-        /// <summary>Shows how many holes are selected.</summary>
         public void RefreshView()
         {
             if (_Project == null)
@@ -90,7 +85,6 @@ namespace Galmevo.SPCommon.Forms
                 RefreshView();
         }
 
-        /// <summary>The panel's choices as text, kept between sessions.</summary>
         public string GetLayoutString()
         {
             return string.Format(CultureInfo.InvariantCulture, "{0};{1}", Request, (int)_Argument.Value);

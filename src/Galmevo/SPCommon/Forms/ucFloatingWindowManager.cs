@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The window manager panel: lists the floating windows with whether each is shown, and shows, hides, closes or arranges them.
-    /// </summary>
+    // The window manager panel: lists the floating windows with whether each is shown, and shows, hides, closes or arranges them.
     public class ucFloatingWindowManager : UserControl
     {
         private readonly ListView _List;
@@ -68,7 +66,6 @@ namespace Galmevo.SPCommon.Forms
                 DataUpdated();
         }
 
-        /// <summary>Lists the windows again.</summary>
         public void DataUpdated()
         {
             _List.BeginUpdate();

@@ -10,7 +10,6 @@ namespace Galmevo.SPCommon.Forms
         private RMResourceMgr _Resources;
         private RMPickLists _PickLists;
 
-        /// <summary>Shows the initiation products of a project (null: none).</summary>
         public void Initialize(RMResourceMgr resources, RMPickLists pickLists)
         {
             _Resources = resources;
@@ -18,13 +17,11 @@ namespace Galmevo.SPCommon.Forms
             Sync(resources);
         }
 
-        /// <summary>The initiation product picked for the tie tool, or null.</summary>
         public ISResource SelectedResource
         {
             get { return SelectedItem as ISResource; }
         }
 
-        /// <summary>Shows the initiation products again, after the project's products changed.</summary>
         public void Sync(RMResourceMgr resources)
         {
             if (resources != null)

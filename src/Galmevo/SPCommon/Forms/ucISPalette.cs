@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The initiation system palette: one button per delay product of the project; the tie tool connects holes with the product picked here.
-    /// </summary>
+    // The initiation system palette: one button per delay product of the project; the tie tool connects holes with the product picked here.
     public partial class ucISPalette : UserControl
     {
         private const int ButtonWidth = 80;
@@ -18,7 +16,6 @@ namespace Galmevo.SPCommon.Forms
         private readonly List<RadioButton> _Buttons = new List<RadioButton>();
         private bool _VerticalMode;
 
-        /// <summary>Raised when the picked product changes.</summary>
         public event EventHandler SelectedItemChanged;
 
         public ucISPalette()
@@ -28,16 +25,12 @@ namespace Galmevo.SPCommon.Forms
             Size = new Size(86, 125);
         }
 
-        /// <summary>Ties are connected as soon as a second hole is clicked.</summary>
         public bool AutoConnect { get; set; }
 
-        /// <summary>One click connects every selected hole.</summary>
         public bool MultiConnect { get; set; }
 
-        /// <summary>Ties are drawn by swiping across holes.</summary>
         public bool SwipeMode { get; set; }
 
-        /// <summary>Buttons stack in a column (docked left or right) instead of a row.</summary>
         public bool VerticalMode
         {
             get { return _VerticalMode; }
@@ -48,7 +41,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Caption of the picked product, or null.</summary>
         public string SelectedCaption
         {
             get
@@ -60,7 +52,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>The object behind the picked button, or null.</summary>
         public object SelectedItem
         {
             get
@@ -72,7 +63,6 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        /// <summary>Width that shows every button: one column when vertical, otherwise all in one row.</summary>
         public int NecessaryWidth()
         {
             int count = Math.Max(_Buttons.Count, 1);
@@ -85,7 +75,6 @@ namespace Galmevo.SPCommon.Forms
             return _VerticalMode ? count * (ButtonHeight + 2 * Gap) : ButtonHeight + 2 * Gap + SystemInformation.HorizontalScrollBarHeight;
         }
 
-        /// <summary>Shows one button per (caption, item) pair, keeping the pick when its caption is still there.</summary>
         protected void SetItems(IEnumerable<KeyValuePair<string, object>> items)
         {
             string picked = SelectedCaption;

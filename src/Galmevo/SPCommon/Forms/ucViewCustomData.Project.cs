@@ -8,7 +8,6 @@ namespace Galmevo.SPCommon.Forms
     {
         private ToolManager _ToolManager;
 
-        /// <summary>Works on a project with its tools; null, null when no project is open. A double click on a row selects only that hole.</summary>
         public void Initialise(SPBlast project, ToolManager toolManager)
         {
             _ToolManager = toolManager;

@@ -8,9 +8,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    /// <summary>
-    /// The custom data panel: the data of the selected holes (ID, collar, length, angle, bearing, diameter, delay, charge) in a table whose column widths are kept between sessions.
-    /// </summary>
+    // The custom data panel: the data of the selected holes (ID, collar, length, angle, bearing, diameter, delay, charge) in a table whose column widths are kept between sessions.
     public partial class ucViewCustomData : UserControl, IBlastView, INotifyObserver
     {
         private static readonly string[] ColumnNames = { "Hole", "X", "Y", "Z", "Length", "Angle", "Bearing", "Diameter", "Delay", "Charge" };
@@ -64,7 +62,6 @@ namespace Galmevo.SPCommon.Forms
                 RefreshView();
         }
 
-        /// <summary>The columns' order and widths as text ("name:index:width;..."), kept between sessions.</summary>
         public string GetLayoutString()
         {
             return string.Join(";", _Grid.Columns.Cast<DataGridViewColumn>().Select(c => string.Format(CultureInfo.InvariantCulture, "{0}:{1}:{2}:{3}", c.Name, c.DisplayIndex, c.Width, c.Visible ? 1 : 0)));

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.IREDES
 {
-    /// <summary>File > Import > Sandvik MWD: the same log read from a Sandvik drill's IREDES file.</summary>
+    // File > Import > Sandvik MWD: the same log read from a Sandvik drill's IREDES file.
     public class frmImportIredesMWDDataDlg : SPImportPreviewDlg
     {
         public frmImportIredesMWDDataDlg()

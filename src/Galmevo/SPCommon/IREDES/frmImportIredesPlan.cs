@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.IREDES
 {
-    /// <summary>File > Import > IREDES plan: adds the planned holes (holes with an ID already used are moved to the plan).</summary>
+    // File > Import > IREDES plan: adds the planned holes (holes with an ID already used are moved to the plan).
     public class frmImportIredesPlan : SPImportPreviewDlg
     {
         public frmImportIredesPlan()

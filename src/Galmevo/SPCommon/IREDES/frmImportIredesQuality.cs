@@ -5,7 +5,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.IREDES
 {
-    /// <summary>File > Import > IREDES quality log: moves the holes of the log to their drilled (actual) positions.</summary>
+    // File > Import > IREDES quality log: moves the holes of the log to their drilled (actual) positions.
     public class frmImportIredesQuality : SPImportPreviewDlg
     {
         public frmImportIredesQuality()

@@ -8,10 +8,7 @@ using Galmevo.SPCommon.Vibration;
 
 namespace Galmevo.SPCommon.MSW
 {
-    /// <summary>
-    /// Calculations > MSW auto model: fits the site law to measured events (distance, charge, PPV) by least squares on
-    /// log PPV = log K - B log (D / sqrt(W)), and gives the project the K and B found.
-    /// </summary>
+    // Calculations > MSW auto model: fits the site law to measured events (distance, charge, PPV) by least squares on log PPV = log K - B log (D / sqrt(W)), and gives the project the K and B found.
     public class frmMSWAutoCalc : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -31,12 +28,10 @@ namespace Galmevo.SPCommon.MSW
             _Grid.RowsRemoved += (s, e) => Fit();
             BtnOK.Text = "Use";
             BtnOK.Enabled = false;
-            // Rows can be added only once the columns are there.
             _Grid.AllowUserToAddRows = true;
             _Grid.AllowUserToDeleteRows = true;
         }
 
-        /// <summary>K and B fitted to (distance, charge, PPV) events; false with fewer than two usable events or no spread of scaled distance.</summary>
         public static bool FitSiteLaw(IList<double[]> events, out double k, out double b)
         {
             k = b = double.NaN;

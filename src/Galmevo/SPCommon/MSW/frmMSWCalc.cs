@@ -9,9 +9,7 @@ using Galmevo.SPCommon.Vibration;
 
 namespace Galmevo.SPCommon.MSW
 {
-    /// <summary>
-    /// Calculations > MSW vibration model: the site law of the project (K, B) and the PPV it predicts at each monitor point for the largest charge firing together.
-    /// </summary>
+    // Calculations > MSW vibration model: the site law of the project (K, B) and the PPV it predicts at each monitor point for the largest charge firing together.
     public class frmMSWCalc : SPDialogBase
     {
         public SPMSWModel _MSW;

@@ -6,10 +6,7 @@ using Galmevo.SPCommon.Vibration;
 
 namespace Galmevo.SPCommon.MSWSiteLawCalc
 {
-    /// <summary>
-    /// Calculations > Scale law calculator: with the site law K and B, works out the PPV at a distance from a charge,
-    /// the largest charge allowed at a distance for a PPV limit, and the distance at which a charge reaches the limit.
-    /// </summary>
+    // Calculations > Scale law calculator: with the site law K and B, works out the PPV at a distance from a charge, the largest charge allowed at a distance for a PPV limit, and the distance at which a charge reaches the limit.
     public class frmMSWMainForm : SPDialogBase
     {
         private readonly NumericUpDown _K;
@@ -40,7 +37,6 @@ namespace Galmevo.SPCommon.MSWSiteLawCalc
             SPMSWModel model = new SPMSWModel { K = (double)_K.Value, B = (double)_B.Value };
             double distance = (double)_Distance.Value, charge = (double)_Charge.Value, limit = (double)_Limit.Value;
             double ppv = model.PPV(distance, charge);
-            // The charge giving the limit at the distance: W = (D / (limit / K)^(-1/B))^2.
             double maxCharge = Math.Pow(distance / Math.Pow(limit / model.K, -1.0 / model.B), 2.0);
             double safeDistance = model.DistanceFor(limit, charge);
             _Result.Text = string.Format(CultureInfo.CurrentCulture,

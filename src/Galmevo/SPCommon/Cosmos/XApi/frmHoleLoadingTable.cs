@@ -9,9 +9,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Cosmos.XApi
 {
-    /// <summary>
-    /// BlastIQ > Edit actual loading: every deck of the selected holes (or all holes) as loaded: product, top and bottom depth; edits change the holes' loading, as one undoable step.
-    /// </summary>
+    // BlastIQ > Edit actual loading: every deck of the selected holes (or all holes) as loaded: product, top and bottom depth; edits change the holes' loading, as one undoable step.
     public class frmHoleLoadingTable : SPDialogBase
     {
         private readonly DataGridView _Grid;
@@ -47,7 +45,6 @@ namespace Galmevo.SPCommon.Cosmos.XApi
             return value.ToString("0.###", CultureInfo.CurrentCulture);
         }
 
-        /// <summary>Returns true when the loading was changed.</summary>
         public static bool Execute(IWin32Window owner, SPBlast project)
         {
             if (project == null)

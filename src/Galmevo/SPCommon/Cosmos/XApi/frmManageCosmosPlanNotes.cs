@@ -7,9 +7,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Cosmos.XApi
 {
-    /// <summary>
-    /// BlastIQ > Plan notes: the notes of the plan in the cloud, newest last, and a box to add one.
-    /// </summary>
+    // BlastIQ > Plan notes: the notes of the plan in the cloud, newest last, and a box to add one.
     public class frmManageCosmosPlanNotes : SPDialogBase
     {
         private readonly TextBox _New;
@@ -26,7 +24,6 @@ namespace Galmevo.SPCommon.Cosmos.XApi
             AcceptButton = null;
         }
 
-        /// <summary>Returns true when a note was added.</summary>
         public static async Task<bool> ExecuteAsync(IWin32Window owner, SPBlast project)
         {
             CosmosSettings settings = project?.BlastHeader.CosmosSettings;

@@ -3,9 +3,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Exports.DXF
 {
-    /// <summary>
-    /// Options of a DXF export: which items (all, visible, selected), the DXF version, and whether surfaces are written as faces or as their outlines.
-    /// </summary>
+    // Options of a DXF export: which items (all, visible, selected), the DXF version, and whether surfaces are written as faces or as their outlines.
     public class frmDXFExportOptions : SPDialogBase
     {
         private readonly ComboBox _Selection;

@@ -8,7 +8,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Exports.ProfileLogs
 {
-    /// <summary>Tools > Holes > Export profile logs: writes the profile (gamma) log of each hole that has one, one value a line.</summary>
+    // Tools > Holes > Export profile logs: writes the profile (gamma) log of each hole that has one, one value a line.
     public class frmExportProfileLogsDlg : SPDialogBase
     {
         private readonly SPBlast _Project;

@@ -4,9 +4,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.Carlson
 {
-    /// <summary>
-    /// File > Import > Carlson boretrak (DRL): reads the drilled holes of a Carlson drill log as delimited text (hole ID, collar X, Y, Z, toe X, Y, Z) and adds or moves the holes.
-    /// </summary>
+    // File > Import > Carlson boretrak (DRL): reads the drilled holes of a Carlson drill log as delimited text (hole ID, collar X, Y, Z, toe X, Y, Z) and adds or moves the holes.
     public class frmImportCarlsonFiles : SPImportPreviewDlg
     {
         public frmImportCarlsonFiles()

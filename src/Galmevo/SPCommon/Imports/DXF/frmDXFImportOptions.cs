@@ -3,9 +3,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.DXF
 {
-    /// <summary>
-    /// Options of a DXF import: layers only, the smallest distance between points kept, 3D or flat, and whether to show the import log.
-    /// </summary>
+    // Options of a DXF import: layers only, the smallest distance between points kept, 3D or flat, and whether to show the import log.
     public class frmDXFImportOptions : SPDialogBase
     {
         private readonly CheckBox _LayersOnly;

@@ -6,9 +6,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.DeviGyro
 {
-    /// <summary>
-    /// File > Import > DeviShot / DeviGyro boretrak: reads the survey files of the instrument (hole ID, depth, azimuth, inclination) and moves the holes' toes to the surveyed ends.
-    /// </summary>
+    // File > Import > DeviShot / DeviGyro boretrak: reads the survey files of the instrument (hole ID, depth, azimuth, inclination) and moves the holes' toes to the surveyed ends.
     public class frmImportDeviGyroFiles : SPDialogBase
     {
         private readonly NumericUpDown _Skip;

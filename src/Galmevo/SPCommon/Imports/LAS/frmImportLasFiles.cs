@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.LAS
 {
-    /// <summary>File > Import > LAS files: reads the profile (gamma) logs of holes from LAS files, one hole a file.</summary>
+    // File > Import > LAS files: reads the profile (gamma) logs of holes from LAS files, one hole a file.
     public class frmImportLasFiles : SPImportPreviewDlg
     {
         public frmImportLasFiles()

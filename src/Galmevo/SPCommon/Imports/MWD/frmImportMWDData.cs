@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.MWD
 {
-    /// <summary>File > Import > IREDES MWD: reads the measure-while-drilling log into the holes' energy logs.</summary>
+    // File > Import > IREDES MWD: reads the measure-while-drilling log into the holes' energy logs.
     public class frmImportMWDData : SPImportPreviewDlg
     {
         public frmImportMWDData()

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -7,7 +5,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Imports.OBJ
 {
-    /// <summary>File > Import > BlastMetrix OBJ: a photogrammetry model of the face (Y up in the file), kept as a surveyed surface.</summary>
+    // File > Import > BlastMetrix OBJ: a photogrammetry model of the face (Y up in the file), kept as a surveyed surface.
     public class frmImportBlastMetrixObj : frmImportObjFile
     {
         public frmImportBlastMetrixObj(string fileName, EVDelaunay mesh)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
@@ -7,7 +6,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.OBJ
 {
-    /// <summary>File > Import > OBJ file: reads a mesh as a surface of the project.</summary>
+    // File > Import > OBJ file: reads a mesh as a surface of the project.
     public class frmImportObjFile : SPDialogBase
     {
         protected readonly TextBox NameBox;

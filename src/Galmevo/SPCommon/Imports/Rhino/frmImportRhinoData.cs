@@ -6,9 +6,7 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.Rhino
 {
-    /// <summary>
-    /// File > Import > Rhino data: checks a Rhino model file (.3dm) and imports its mesh from the OBJ export saved beside it (same name, .obj) as a surface.
-    /// </summary>
+    // File > Import > Rhino data: checks a Rhino model file (.3dm) and imports its mesh from the OBJ export saved beside it (same name, .obj) as a surface.
     public class frmImportRhinoData : SPDialogBase
     {
         private readonly TextBox _Name;
