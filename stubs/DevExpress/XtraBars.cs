@@ -598,8 +598,8 @@ namespace DevExpress.XtraBars
             if (view.Owner != null && !(view.Owner is ToolStripDropDownMenu))
             {
                 bool onMenuBar = view.Owner is MenuStrip;
-                view.DisplayStyle = image == null || onMenuBar ? ToolStripItemDisplayStyle.Text
-                    : _paintStyle == BarItemPaintStyle.CaptionGlyph ? ToolStripItemDisplayStyle.ImageAndText : ToolStripItemDisplayStyle.Image;
+                // The program's art is blank placeholders here, so toolbar buttons show their captions beside the image.
+                view.DisplayStyle = image == null || onMenuBar ? ToolStripItemDisplayStyle.Text : ToolStripItemDisplayStyle.ImageAndText;
             }
             if (view is ToolStripMenuItem menuItem)
             {
