@@ -446,9 +446,16 @@ namespace Galmevo.ShotPlus
             {
                 // Need to match windows image name as process may be running as galmevo.shotplus3
                 // and image name will not include the version number.
-                if (p.ProcessName.Contains(n))
+                try
                 {
-                    s++;
+                    if (p.ProcessName.Contains(n))
+                    {
+                        s++;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process exited while the list was read.
                 }
             }
             return s;

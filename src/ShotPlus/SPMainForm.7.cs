@@ -347,7 +347,7 @@ namespace Galmevo.ShotPlus
 
                 // Falling through to here means the licence is no longer valid, so the user gets
                 // one chance to save before the project is released and the window closes.
-                if (_Project.IsDirty)
+                if (_Project != null && _Project.IsDirty)
                 {
                     if (XtraMessageBox.Show(this, StrResources.stWishToSave, StrResources.stConfirmation,
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Adapa.WinForms;
 using DevExpress.LookAndFeel;
@@ -665,8 +664,7 @@ namespace Galmevo.ShotPlus
 
         #region native methods
 
-        [DllImport("user32.dll", EntryPoint = "PostMessage")]
-        public static extern int PostMessage(IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam);
+        public static int PostMessage(IntPtr hWnd, int wMsg, IntPtr wParam, IntPtr lParam) => WindowMessages.Post(hWnd, wMsg, wParam, lParam);
 
         #endregion
     }

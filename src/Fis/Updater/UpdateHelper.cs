@@ -56,6 +56,11 @@ namespace Fis.Updater
 
         public static void RunUpdater(bool hideCancelButton, bool checkOnly, string proxyServer, uint? proxyPort, string proxyUser, string proxyPassword, string path = null)
         {
+            if (!IsUpdaterPresent(path))
+            {
+                System.Windows.Forms.MessageBox.Show("No updater is installed: " + FileName(path) + " is not there, so updates cannot be looked for.", AppUtils.ApplicationName);
+                return;
+            }
             using (Process process = Start((hideCancelButton ? "-nocancel " : "") + (checkOnly ? "-checkonly" : ""), proxyServer, proxyPort, proxyUser, proxyPassword, path))
             {
                 process?.WaitForExit();

@@ -125,10 +125,12 @@ namespace Galmevo.EVLibrary
             else if (entity is BaseHole)
             {
                 BaseHole hole = (BaseHole)entity;
-                DrawLineWorld(hole.Coords.X, hole.Coords.Y, hole.Toe.X, hole.Toe.Y, color, 1f);
+                if (!CollarsOnly)
+                    DrawLineWorld(hole.Coords.X, hole.Coords.Y, hole.Toe.X, hole.Toe.Y, color, 1f);
                 DrawCircleWorld(hole.Coords.X, hole.Coords.Y, hole.Diameter / 2000.0, color, entity.Selected);
                 DrawCircleWorld(hole.Coords.X, hole.Coords.Y, Math.Max(hole.Diameter / 2000.0, PixelsToWorld(4)), color, false);
-                DrawTextWorld(hole.HoleID, hole.Coords.X, hole.Coords.Y, color, 7f, 5f, -14f);
+                if (ShowHoleLabels)
+                    DrawTextWorld(hole.HoleID, hole.Coords.X, hole.Coords.Y, color, 7f, 5f, -14f);
             }
             else
             {

@@ -131,6 +131,10 @@ namespace Galmevo.EVLibrary
         public bool SnapToGrid { get; set; }
         public bool VSync { get; set; }
         public bool ReverseDrawOrder { get; set; }
+
+        public bool ShowHoleLabels { get; set; } = true;
+
+        public bool CollarsOnly { get; set; }
         public string UniqueID { get; set; }
         public float MinimumZoomSize { get; set; } = 1.0f;
         public EVGrid GridObject { get; private set; }
@@ -160,8 +164,12 @@ namespace Galmevo.EVLibrary
                 {
                     Adapa.WinForms.AppUtils.LogError("No OpenGL context: " + ex.Message);
                     // Without OpenGL, OpenTK's entry points are loaded with a glGetString that answers NULL, as GL does with no context.
-                    var handle = new OpenTK.ContextHandle(new IntPtr(1));
-                    new GraphicsContext(handle, name => name == "glGetString" ? System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_NoGetString) : IntPtr.Zero, () => handle).LoadAll();
+                    if (!_NoGLLoaded)
+                    {
+                        var handle = new OpenTK.ContextHandle(new IntPtr(1));
+                        new GraphicsContext(handle, name => name == "glGetString" ? System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(_NoGetString) : IntPtr.Zero, () => handle).LoadAll();
+                        _NoGLLoaded = true;
+                    }
                 }
             }
             base.OnLoad(e);
@@ -170,6 +178,7 @@ namespace Galmevo.EVLibrary
         [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
         private delegate IntPtr GetStringProc(int name);
         private static readonly GetStringProc _NoGetString = name => IntPtr.Zero;
+        private static bool _NoGLLoaded;
         public object TextureProvider { get; set; }
 
         public Cursor ViewCursor
@@ -491,10 +500,8 @@ namespace Galmevo.EVLibrary
 
         public void CopyToClipboard()
         {
-            using (Bitmap bitmap = GetScreenBitmap())
-            {
-                Clipboard.SetImage(bitmap);
-            }
+            // Not disposed: the clipboard may read the image after this call returns.
+            Clipboard.SetImage(GetScreenBitmap());
         }
 
         public void PrintGrid(Graphics gr, RectangleF rect, EVOpenGLControl view)

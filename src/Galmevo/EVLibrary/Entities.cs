@@ -298,10 +298,10 @@ public enum PolylineClassType
 	Closed,
 	Single,
 	Line,
-	Polyline = Open,
-	Polygon = Closed,
 	BlastBounds,
 	pctHoleTrack,
+	Polyline = Open,
+	Polygon = Closed,
 }
 
 public class EVPolyline

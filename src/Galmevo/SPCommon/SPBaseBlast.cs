@@ -271,8 +271,9 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 
 	public void SelectLike()
 	{
-		var kinds = new HashSet<Tuple<Type, ILayer>>(Selected().Select(e => Tuple.Create(e.GetType(), e.Layer)));
-		foreach (BaseEntity e in _Entities.Where(x => x.IsSelectable() && kinds.Contains(Tuple.Create(x.GetType(), x.Layer))))
+		Func<BaseEntity, Tuple<Type, ILayer, double>> kind = e => Tuple.Create(e.GetType(), e.Layer, (e as BaseHole)?.Diameter ?? 0.0);
+		var kinds = new HashSet<Tuple<Type, ILayer, double>>(Selected().Select(kind));
+		foreach (BaseEntity e in _Entities.Where(x => x.IsSelectable() && kinds.Contains(kind(x))))
 			e.Selected = true;
 		SelectionChanged(true);
 	}
@@ -331,6 +332,12 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 			{
 				_Views.Remove(view);
 				continue;
+			}
+			var plan = view as EVOpenGLControl;
+			if (plan != null)
+			{
+				plan.ShowHoleLabels = HoleVisibilityMgr.IsVisible(SPHoleVisibilityType.HoleID);
+				plan.CollarsOnly = HoleVisibilityMgr.IsVisible(SPHoleVisibilityType.CollarsOnly);
 			}
 			var blastView = view as IBlastView;
 			if (blastView != null)

@@ -67,7 +67,16 @@ public partial class SPBlast
 
 	public void ImportXol(string fileName)
 	{
-		XDocument doc = XDocument.Load(fileName);
+		XDocument doc;
+		try
+		{
+			doc = XDocument.Load(fileName);
+		}
+		catch (System.Xml.XmlException ex)
+		{
+			MessageBox.Show("The XOL file cannot be read: " + ex.Message, Path.GetFileName(fileName), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			return;
+		}
 		Func<XElement, string, double?> num = (e, name) =>
 		{
 			string v = e.Attributes().Concat<XObject>(e.Elements()).Select(o => o is XAttribute ? (((XAttribute)o).Name.LocalName.Equals(name, StringComparison.OrdinalIgnoreCase) ? ((XAttribute)o).Value : null)

@@ -27,13 +27,17 @@ public partial class SPBlast : SPBaseBlast, INotifyObserver
 		SpatialTransform = new SPSpatialTransform();
 		EBSUtils = new SPEBSUtils(this);
 		GIDName = "GID";
-		BlastBearing = Math.PI / 2.0;
+		_BlastBearing = Math.PI / 2.0;
 		ExceptionCollarAccuracyAtDepth = 0.5;
 		HoleSpacing = 3.0;
 		DefaultHoleLength = 10.0;
 		ContourInterval = 1.0;
 		if (loadPreferences)
+		{
 			LoadPreferences();
+			AppSettingsMgr.DeRegisterDataModules();
+			AppSettingsMgr.RegisterModule(this);
+		}
 	}
 
 	#region Properties
@@ -44,7 +48,13 @@ public partial class SPBlast : SPBaseBlast, INotifyObserver
 
 	public int HorizonCalculationMask { get; set; } = 0x1FFFFFF;
 
-	public double BlastBearing { get; set; }
+	private double _BlastBearing;
+
+	public double BlastBearing
+	{
+		get { return _BlastBearing; }
+		set { _BlastBearing = value; UseBlastBearing = true; }
+	}
 
 	public bool UseBlastBearing { get; set; }
 
@@ -355,18 +365,18 @@ public partial class SPBlast : SPBaseBlast, INotifyObserver
 
 	public void Merge(SPBlast other)
 	{
-		List<BaseEntity> copies = ReadEntities(new XElement("Entities", other.Entities().Select(e => e.ToXml())));
+		List<BaseEntity> moved = other.Entities().ToList();
 		UndoManager.BeginTransaction("Merge " + Path.GetFileName(other.FileName));
-		foreach (BaseEntity e in copies)
+		foreach (BaseEntity e in moved)
 		{
+			ILayer layer = e.Layer == null ? null : LayerManager.LayerByID(e.Layer.ID);
+			other.RemoveEntity(e);
 			if (Entities().Any(x => x.ID == e.ID))
 				e.ID = Guid.NewGuid();
-			var hole = e as BaseHole;
-			if (hole != null && FindHoleByID(hole.HoleID) != null)
-				hole.HoleID = NextHoleID();
+			e.Layer = layer;
 			AddNew(e, LAYER_DEFAULT);
 		}
-		LinkEntities(copies);
+		LinkEntities(moved);
 		foreach (var resource in other.Resources)
 			Resources.Add(resource);
 		UndoManager.CommitTransaction();

@@ -154,7 +154,9 @@ public class SPHole : BaseHole
 
 	public void MakeSnapshot(HoleUpdateSource source, object before, object after, string description)
 	{
-		Snapshots.Add(new SPHoleSnapshot { Time = DateTime.Now, Source = source, Description = description ?? "", State = ToXml() });
+		XElement state = ToXml();
+		state.Element("Snapshots")?.Remove();
+		Snapshots.Add(new SPHoleSnapshot { Time = DateTime.Now, Source = source, Description = description ?? "", State = state });
 	}
 
 	public static SPHole AddHole(SPBaseBlast project, T3DVector collar, T3DVector toe, SPHole template, Guid guid)
@@ -197,6 +199,7 @@ public class SPHole : BaseHole
 		e.SetElementValue("SpecificEnergy", string.Join(";", SpecificEnergy.Select(g => g.ToString("R", CultureInfo.InvariantCulture))));
 		e.Add(new XElement("Inits", EBSInits.Select(i => i.ToXml())));
 		e.SetElementValue("Gamma", string.Join(";", SPGammaLog.Select(g => g.ToString("R", CultureInfo.InvariantCulture))));
+		e.Add(new XElement("Snapshots", Snapshots.Select(s => new XElement("Snapshot", new XAttribute("Time", s.Time), new XAttribute("Source", s.Source), new XAttribute("Description", s.Description), s.State))));
 	}
 
 	public override void ReadXml(XElement e)
@@ -222,6 +225,9 @@ public class SPHole : BaseHole
 		SPGammaLog.Clear();
 		SPGammaLog.AddRange(((string)e.Element("Gamma") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
 			.Select(s => double.Parse(s, CultureInfo.InvariantCulture)));
+		Snapshots.Clear();
+		Snapshots.AddRange(e.Element("Snapshots")?.Elements("Snapshot").Select(x => new SPHoleSnapshot { Time = (DateTime)x.Attribute("Time"),
+			Source = (HoleUpdateSource)Enum.Parse(typeof(HoleUpdateSource), (string)x.Attribute("Source")), Description = (string)x.Attribute("Description") ?? "", State = x.Elements().FirstOrDefault() }) ?? Enumerable.Empty<SPHoleSnapshot>());
 	}
 }
 

@@ -1,5 +1,6 @@
 // Stand-in for the print engine: prints the plan at a scale through a WinForms print preview, with the legends drawn by the render callback.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
@@ -51,12 +52,10 @@ public class BlastPrintManager : BaseScalePrintManager
 
 	public override void Preview(IWin32Window owner)
 	{
-		using (var doc = new PrintDocument())
-		using (var preview = new PrintPreviewDialog { Document = doc })
+		using (var doc = new SPPrintDocument { DocumentName = Title, Landscape = _PrintingSystem?.PageSettings.Landscape ?? true })
 		{
-			doc.DefaultPageSettings.Landscape = _PrintingSystem?.PageSettings.Landscape ?? true;
 			doc.PrintPage += PrintPage;
-			preview.ShowDialog(owner);
+			doc.ShowPreview(owner);
 		}
 	}
 
@@ -84,11 +83,72 @@ public class BlastPrintManager : BaseScalePrintManager
 					points.Add(map(p));
 				if (points.Count == 1 || entity is CommonDesign.BaseNode)
 					g.DrawEllipse(pen, points[0].X - 3, points[0].Y - 3, 6, 6);
-				if (points.Count > 1)
+				if (points.Count > 2 && (entity as PolylineClass)?.IsClosed == true)
+					g.DrawPolygon(pen, points.ToArray());
+				else if (points.Count > 1)
 					g.DrawLines(pen, points.ToArray());
 			}
 		}
 		g.ResetClip();
 		_AfterPaint?.Invoke(g, rect, this);
+	}
+}
+
+// A document that renders its pages on A4 images, as a printer would lay them out, and shows them in a preview window that can send them to a printer.
+public class SPPrintDocument : PrintDocument
+{
+	public bool Landscape { get; set; }
+
+	public List<Bitmap> RenderPages()
+	{
+		var pages = new List<Bitmap>();
+		Rectangle page = Landscape ? new Rectangle(0, 0, 1169, 827) : new Rectangle(0, 0, 827, 1169);
+		OnBeginPrint(new PrintEventArgs());
+		bool more = true;
+		while (more && pages.Count < 200)
+		{
+			var bitmap = new Bitmap(page.Width, page.Height);
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				g.Clear(Color.White);
+				var e = new PrintPageEventArgs(g, Rectangle.Inflate(page, -50, -50), page, null);
+				OnPrintPage(e);
+				more = e.HasMorePages;
+			}
+			pages.Add(bitmap);
+		}
+		OnEndPrint(new PrintEventArgs());
+		return pages;
+	}
+
+	public void ShowPreview(IWin32Window owner)
+	{
+		List<Bitmap> pages = RenderPages();
+		using (var form = new Form { Text = "Print preview: " + DocumentName, Width = 900, Height = 700, StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false, MinimizeBox = false })
+		{
+			var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false, BackColor = Color.Gray };
+			foreach (Bitmap b in pages)
+				panel.Controls.Add(new PictureBox { Image = b, SizeMode = PictureBoxSizeMode.Zoom, Width = 820, Height = 820 * b.Height / b.Width, Margin = new Padding(10) });
+			var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+			var print = new Button { Text = "Print", AutoSize = true };
+			print.Click += (s, e) =>
+			{
+				try
+				{
+					Print();
+				}
+				catch (InvalidPrinterException ex)
+				{
+					MessageBox.Show(form, ex.Message, form.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				}
+			};
+			var close = new Button { Text = "Close", AutoSize = true, DialogResult = DialogResult.Cancel };
+			buttons.Controls.AddRange(new Control[] { print, close, new Label { Text = pages.Count + " page(s)", AutoSize = true, Padding = new Padding(6) } });
+			form.Controls.Add(panel);
+			form.Controls.Add(buttons);
+			form.CancelButton = close;
+			form.ShowDialog(owner);
+		}
+		pages.ForEach(b => b.Dispose());
 	}
 }

@@ -8,7 +8,7 @@ namespace Galmevo.SPCommon;
 
 public static class SPTemplateMgr
 {
-	public const string FILE_EXT = ".spt";
+	public const string FILE_EXT = ".spf";
 
 	public static string TemplatesFolder => AppUtils.GetAppDataSubfolder("Templates");
 

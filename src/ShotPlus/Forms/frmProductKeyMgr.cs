@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Adapa.WinForms;
 using DevExpress.LookAndFeel;
@@ -188,8 +187,7 @@ namespace Galmevo.ShotPlus.Forms
             }
         }
 
-        [DllImport("User32.dll", EntryPoint = "PostMessage")]
-        public static extern int PostMessage(IntPtr hWnd, int Msg, int wParam, int lParam);
+        public static int PostMessage(IntPtr hWnd, int Msg, int wParam, int lParam) => WindowMessages.Post(hWnd, Msg, (IntPtr)wParam, (IntPtr)lParam);
 
         /// <summary>
         /// Holds product IDs released in this dialog session. It is checked on close.

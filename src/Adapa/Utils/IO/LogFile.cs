@@ -5,7 +5,7 @@ using Adapa.WinForms;
 
 namespace Adapa.Utils.IO
 {
-    public enum LogLevel { Error, Info, Debug, Detail, Verbose }
+    public enum LogLevel { Error, Info, Verbose, Debug, Detail }
 
     public class LogFile
     {
@@ -54,7 +54,9 @@ namespace Adapa.Utils.IO
             {
                 File.AppendAllText(path, "");
             }
-            Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+            // Mono's shell execute does not reach the desktop's opener, so there the opener is run by its name.
+            bool windows = System.Environment.OSVersion.Platform == System.PlatformID.Win32NT;
+            Process.Start(windows ? new ProcessStartInfo(path) { UseShellExecute = true } : new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false })?.Dispose();
         }
     }
 

@@ -164,7 +164,7 @@ public class SPAvmServerMgr
 		File.WriteAllBytes(Path.Combine(folder, "blast" + SPBaseBlast.FILE_EXTENSION), projectFile);
 		if (snapshot != null)
 			File.WriteAllBytes(Path.Combine(folder, "plan.png"), snapshot);
-		new XElement("Job", new XAttribute("ID", jobId), new XAttribute("File", fileName ?? ""), new XAttribute("Domain", Domain?.GlobalID ?? ""),
+		new XElement("Job", new XAttribute("ID", jobId), new XAttribute("File", fileName ?? ""), new XAttribute("Domain", Domain?.GlobalID ?? project.BlastHeader.CosmosSettings?.AvmDomainID?.ToString() ?? ""),
 			new XAttribute("Submitted", DateTime.Now.ToString("o", CultureInfo.InvariantCulture)), new XAttribute("Status", "Submitted")).Save(Path.Combine(folder, "job.xml"));
 		return jobId;
 	}

@@ -6,7 +6,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // The figures of a set of holes that the calculation windows show: drilling, explosive per product, the volume broken and the charge firing together.
+    // The figures of a set of holes that the calculation windows show: drilling, explosive per product, the volume broken (each hole's square of nearest spacing times the bench height) and the charge firing together.
     public class BlastFigures
     {
         public const double DefaultWindowMs = 8.0;
@@ -17,8 +17,8 @@ namespace Galmevo.SPCommon.Forms
             HoleCount = Holes.Count;
             DrilledLength = Holes.Sum(h => h.Length);
             ExplosiveMass = Holes.Sum(h => h.Loading.ExplosiveMass(h.Diameter));
-            List<T3DVector> hull = frmVolumeOverview.ConvexHull(Holes.Select(h => h.Coords));
-            Area = hull.Count >= 3 ? frmVolumeOverview.PlanArea(hull) : 0.0;
+            // Each hole breaks the square of the plan distance to its nearest neighbour (its burden times spacing on a square pattern).
+            Area = Holes.Sum(h => Math.Pow(Holes.Where(o => o != h).Select(o => o.Coords.PlanDistance(h.Coords)).Where(d => d > 0.0).DefaultIfEmpty(0.0).Min(), 2));
             BenchHeight = HoleCount == 0 ? 0.0 : Holes.Average(h => Math.Abs(h.Coords.Z - h.Toe.Z));
             Volume = Area * BenchHeight;
             PowderFactor = Volume > 0.0 ? ExplosiveMass / Volume : 0.0;

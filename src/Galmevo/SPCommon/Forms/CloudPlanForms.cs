@@ -16,7 +16,7 @@ namespace Galmevo.SPCommon.Forms
             : base("Export plan to BlastIQ")
         {
             CosmosSettings settings = project.BlastHeader.CosmosSettings;
-            _Name = AddTextBox("Plan name", settings?.PlanName ?? project.FileHeader.Title);
+            _Name = AddTextBox("Plan name", settings?.PlanName ?? (string.IsNullOrWhiteSpace(project.FileHeader.Title) ? System.IO.Path.GetFileNameWithoutExtension(project.FileName ?? "") : project.FileHeader.Title));
             _Site = AddTextBox("Site", settings?.SiteName ?? project.BlastHeader.Location);
             BtnOK.Text = "Export";
         }
@@ -37,6 +37,8 @@ namespace Galmevo.SPCommon.Forms
                 settings.PlanName = dlg._Name.Text.Trim();
                 settings.SiteName = dlg._Site.Text.Trim();
                 project.BlastHeader.CosmosSettings = settings;
+                foreach (SPHole hole in project.Holes().OfType<SPHole>().Where(h => !h.CosmosGuid.HasValue))
+                    hole.CosmosGuid = Guid.NewGuid();
                 CloudPlans.Save(new CloudPlans.PlanInfo { ID = settings.PlanID, Name = settings.PlanName, SiteID = settings.SiteID, SiteName = settings.SiteName, Uploaded = DateTime.Now }, project.SaveFileShort());
                 project.IsDirty = true;
                 MessageBox.Show(owner, "The plan " + settings.PlanName + " was exported.", dlg.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -91,13 +93,54 @@ namespace Galmevo.SPCommon.Forms
                 if (!dlg.RunDialog(owner) || dlg.SelectedPlan == null)
                     return false;
                 SPBlast plan = CloudPlans.Read(dlg.SelectedPlan.ID);
-                project.Merge(plan);
-                if (project.BlastHeader.CosmosSettings == null)
-                    project.BlastHeader.CosmosSettings = plan.BlastHeader.CosmosSettings;
-                project.SetModified();
+                NotifyHolesImported result = Import(project, plan, dlg.SelectedPlan);
                 project.RefreshViews();
-                return true;
+                Adapa.WinForms.NotificationMgr.SendNotification(result);
+                return result.AnyChanges();
             }
+        }
+
+        // Holes of the plan whose ID the project has take the plan's geometry, the others are added; a project linked to the plan loses the holes the plan no longer has.
+        public static NotifyHolesImported Import(SPBlast project, SPBlast plan, CloudPlans.PlanInfo info)
+        {
+            NotifyHolesImported result = new NotifyHolesImported();
+            bool linked = project.BlastHeader.CosmosSettings?.PlanID == info.ID;
+            project.UndoManager.BeginTransaction("Import plan " + info.Name);
+            SPBlast added = new SPBlast(false);
+            foreach (Galmevo.EVLibrary.BaseEntity entity in plan.Entities())
+            {
+                Galmevo.CommonDesign.BaseHole hole = entity as Galmevo.CommonDesign.BaseHole, mine = hole == null ? null : project.FindHoleByID(hole.HoleID);
+                if (mine == null)
+                {
+                    added.AddEntity(entity, false);
+                    result.HolesAdded += hole == null ? 0 : 1;
+                }
+                else if (mine.Coords.MagnOfDifference(hole.Coords) > 1e-6 || mine.Toe.MagnOfDifference(hole.Toe) > 1e-6 || mine.Diameter != hole.Diameter)
+                {
+                    project.UndoManager.MarkForEditUndo(mine);
+                    mine.Coords = hole.Coords.Clone();
+                    mine.Toe = hole.Toe.Clone();
+                    mine.Diameter = hole.Diameter;
+                    mine.InvalidateDisplay();
+                    result.HolesModified++;
+                }
+            }
+            if (added.Entities().Any())
+                project.Merge(added);
+            if (linked)
+            {
+                foreach (Galmevo.CommonDesign.BaseHole mine in project.Holes().Where(h => plan.FindHoleByID(h.HoleID) == null).ToList())
+                {
+                    project.UndoManager.MarkForDeleteUndo(mine);
+                    project.RemoveEntity(mine);
+                    result.HolesRemoved++;
+                }
+            }
+            project.UndoManager.CommitTransaction();
+            if (project.BlastHeader.CosmosSettings == null)
+                project.BlastHeader.CosmosSettings = plan.BlastHeader.CosmosSettings;
+            project.SetModified();
+            return result;
         }
     }
 

@@ -6,7 +6,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // Vibration (PPV mm/s = K (D / sqrt W)^-B) or airblast (dB(L) of K (D / W^(1/3))^-B kPa) predicted at the monitor points, or as a map round the blast, for the worst group of holes firing together.
+    // Vibration (PPV mm/s = K (D / sqrt W)^-B, K and B from the project's site law where it has one) or airblast (dB(L) of K (D / W^(1/3))^-B kPa) predicted at the monitor points, or as a map round the blast, for the worst group of holes firing together.
     public class frmLocalPredictionBase : SPDialogBase
     {
         private readonly NumericUpDown _K;
@@ -24,8 +24,8 @@ namespace Galmevo.SPCommon.Forms
             _Airblast = airblast;
             _Map = map;
             MakeCloseOnly();
-            _K = AddNumber("Site constant K", airblast ? 516 : 1140, 0.01, 100000, 2);
-            _B = AddNumber("Site exponent B", airblast ? 1.45 : 1.6, 0.01, 10, 3);
+            _K = AddNumber("Site constant K", airblast ? 516 : project.MSWModel?.K ?? 1140, 0.01, 100000, 2);
+            _B = AddNumber("Site exponent B", airblast ? 1.45 : project.MSWModel?.B ?? 1.6, 0.01, 10, 3);
             _Window = AddNumber("Firing together within (ms)", BlastFigures.DefaultWindowMs, 1, 1000, 0);
             _Grid = AddGrid(560, 300);
             _Grid.ReadOnly = true;

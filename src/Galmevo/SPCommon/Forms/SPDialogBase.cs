@@ -10,6 +10,7 @@ namespace Galmevo.SPCommon.Forms
     {
         private readonly TableLayoutPanel _Fields;
         private readonly FlowLayoutPanel _Buttons;
+        private readonly System.Collections.Generic.Dictionary<Control, Size> _Sizes = new System.Collections.Generic.Dictionary<Control, Size>();
 
         public SPDialogBase()
             : this("")
@@ -45,12 +46,37 @@ namespace Galmevo.SPCommon.Forms
             MinimumSize = new Size(280, 0);
         }
 
+        // Mono sizes an auto-sized form by its docked panels' heights only: widen it to its fields and keep it centred.
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            int[] columns = new int[3];
+            foreach (Control c in _Fields.Controls)
+            {
+                Size size;
+                int i = _Fields.GetColumnSpan(c) > 1 ? 2 : _Fields.GetColumn(c);
+                columns[i] = Math.Max(columns[i], (_Sizes.TryGetValue(c, out size) ? Math.Max(size.Width, c.Width) : c.PreferredSize.Width) + c.Margin.Horizontal);
+            }
+            int fields = Math.Max(columns[0] + columns[1], columns[2]) + _Fields.Padding.Horizontal;
+            int width = Math.Max(MinimumSize.Width, Math.Max(fields, _Buttons.PreferredSize.Width) + Padding.Horizontal + Width - ClientSize.Width);
+            if (Width < width)
+            {
+                Rectangle bounds = new Rectangle(Left - (width - Width) / 2, Top, width, Height);
+                AutoSize = false;
+                Bounds = bounds;
+            }
+            foreach (var pair in _Sizes)
+                pair.Key.Width = Math.Max(pair.Key.Width, pair.Value.Width);
+        }
+
         protected Button BtnOK { get; }
 
         protected Button BtnCancel { get; }
 
         protected T AddField<T>(string caption, T control) where T : Control
         {
+            if (!control.AutoSize)
+                _Sizes[control] = control.Size;
             int row = _Fields.RowCount++;
             _Fields.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             if (caption != null)

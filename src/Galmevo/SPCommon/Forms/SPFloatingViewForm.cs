@@ -81,7 +81,7 @@ namespace Galmevo.SPCommon.Forms
             Viewer.ResetView(false);
         }
 
-        public void ZoomAll()
+        public virtual void ZoomAll()
         {
             Viewer.ZoomAll();
         }

@@ -112,13 +112,16 @@ namespace Galmevo.SPCommon.Forms
 
         public static ImageOverlay FromGeoTiffTags(string imageFile, Image image)
         {
-            System.Drawing.Imaging.PropertyItem scale = image.PropertyItems.FirstOrDefault(p => p.Id == 33550);
-            System.Drawing.Imaging.PropertyItem tie = image.PropertyItems.FirstOrDefault(p => p.Id == 33922);
-            if (scale == null || tie == null || scale.Value.Length < 16 || tie.Value.Length < 48)
+            double[] scale, tie;
+            using (BitMiracle.LibTiff.Classic.Tiff tiff = BitMiracle.LibTiff.Classic.Tiff.Open(imageFile, "r"))
+            {
+                BitMiracle.LibTiff.Classic.FieldValue[] s = tiff?.GetField((BitMiracle.LibTiff.Classic.TiffTag)33550), t = tiff?.GetField((BitMiracle.LibTiff.Classic.TiffTag)33922);
+                scale = s == null ? null : s[1].ToDoubleArray();
+                tie = t == null ? null : t[1].ToDoubleArray();
+            }
+            if (scale == null || tie == null || scale.Length < 2 || tie.Length < 6)
                 return null;
-            double sx = BitConverter.ToDouble(scale.Value, 0), sy = BitConverter.ToDouble(scale.Value, 8);
-            double i = BitConverter.ToDouble(tie.Value, 0), j = BitConverter.ToDouble(tie.Value, 8);
-            double x = BitConverter.ToDouble(tie.Value, 24), y = BitConverter.ToDouble(tie.Value, 32);
+            double sx = scale[0], sy = scale[1], i = tie[0], j = tie[1], x = tie[3], y = tie[4];
             double left = x - i * sx, top = y + j * sy;
             return new ImageOverlay { FileName = imageFile, MinX = left, MaxX = left + sx * image.Width, MaxY = top, MinY = top - sy * image.Height };
         }

@@ -24,9 +24,9 @@ namespace Galmevo.SPCommon.Forms
         public List<string[]> Rows { get; }
         public Image Picture { get; set; }
 
-        public PrintDocument CreateDocument()
+        public SPPrintDocument CreateDocument()
         {
-            PrintDocument document = new PrintDocument { DocumentName = Title };
+            SPPrintDocument document = new SPPrintDocument { DocumentName = Title };
             int next = 0;
             int page = 0;
             document.BeginPrint += (s, e) =>
@@ -85,9 +85,8 @@ namespace Galmevo.SPCommon.Forms
 
         public void ShowPreview(IWin32Window owner)
         {
-            using (PrintDocument document = CreateDocument())
-            using (PrintPreviewDialog preview = new PrintPreviewDialog { Document = document, Width = 900, Height = 700 })
-                preview.ShowDialog(owner);
+            using (SPPrintDocument document = CreateDocument())
+                document.ShowPreview(owner);
         }
 
         public void AddProjectHeader(SPBlast project)

@@ -115,6 +115,7 @@ namespace Galmevo.SPCommon.Forms
                     List<T3DVector> points = closed ? segment.Take(segment.Count - 1).ToList() : segment;
                     PolylineClass line = new PolylineClass(closed ? PolylineClassType.Polygon : PolylineClassType.Polyline, points, project.LayerManager.LayerByID(SPBaseBlast.LAYER_LINES));
                     project.AddEntity(line);
+                    project.UndoManager.MarkForAddUndo(line);
                 }
                 project.UndoManager.CommitTransaction();
                 project.SetModified();

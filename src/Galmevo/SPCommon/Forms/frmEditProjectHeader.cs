@@ -47,7 +47,8 @@ namespace Galmevo.SPCommon.Forms
         {
             using (OpenFileDialog dlg = new OpenFileDialog())
             {
-                dlg.Filter = "Templates (*.spt;*.spf)|*.spt;*.spf|All files (*.*)|*.*";
+                dlg.Filter = "Templates (*.spf)|*.spf|All files (*.*)|*.*";
+                dlg.InitialDirectory = SPTemplateMgr.TemplatesFolder;
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     _Template.Text = dlg.FileName;
             }

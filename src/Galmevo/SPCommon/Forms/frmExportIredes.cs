@@ -45,7 +45,20 @@ namespace Galmevo.SPCommon.Forms
         public static string PickFile(IWin32Window owner)
         {
             using (OpenFileDialog open = new OpenFileDialog { Filter = "IREDES files (*.xml)|*.xml|All files (*.*)|*.*" })
-                return open.ShowDialog(owner) == DialogResult.OK ? open.FileName : null;
+            {
+                if (open.ShowDialog(owner) != DialogResult.OK)
+                    return null;
+                try
+                {
+                    System.Xml.Linq.XDocument.Load(open.FileName);
+                    return open.FileName;
+                }
+                catch (System.Xml.XmlException ex)
+                {
+                    MessageBox.Show(owner, "The IREDES file cannot be read: " + ex.Message, "IREDES", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return null;
+                }
+            }
         }
 
         public static int ApplyLogs(SPBlast project, Dictionary<string, List<Tuple<double, double>>> logs, string description)

@@ -92,7 +92,9 @@ namespace Galmevo.SPCommon.Forms
                 IEnumerable<BaseHole> holes = _DataOwner.Entities().OfType<BaseHole>();
                 if (_SelectedOnly.Checked)
                     holes = holes.Where(h => h.Selected);
-                foreach (BaseHole hole in holes.OrderBy(h => h.HoleID, StringComparer.OrdinalIgnoreCase))
+                List<BaseHole> sorted = holes.ToList();
+                sorted.Sort(BaseHole.BaseHoleIDComparisonEx);
+                foreach (BaseHole hole in sorted)
                 {
                     int row = _Grid.Rows.Add(hole.HoleID, F(hole.Coords.X), F(hole.Coords.Y), F(hole.Coords.Z), F(hole.Length),
                         F(_DipView ? 90.0 - hole.Angle : hole.Angle), F(hole.Bearing), F(hole.Diameter));

@@ -47,6 +47,15 @@ namespace Galmevo.SPCommon.Forms
             base.InitialiseView();
         }
 
+        public override void ZoomAll()
+        {
+            List<T3DVector> collars = Holes().Select(h => h.Coords).ToList();
+            if (collars.Count > 0)
+                Viewer.ZoomAll(new T3DRectPrism(collars));
+            else
+                base.ZoomAll();
+        }
+
         public static T3DVector CrossingPoint(BaseHole hole, double elevation, out double depth)
         {
             depth = double.NaN;

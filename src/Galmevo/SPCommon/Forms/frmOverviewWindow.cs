@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Galmevo.EVLibrary;
@@ -27,14 +28,30 @@ namespace Galmevo.SPCommon.Forms
                 mainView.ScreenToWorldF(0, 0), mainView.ScreenToWorldF(s.Width, 0),
                 mainView.ScreenToWorldF(s.Width, s.Height), mainView.ScreenToWorldF(0, s.Height)
             };
-            if (Viewer.DataOwner == null && mainView.DataOwner != null)
-                Viewer.DataOwner = mainView.DataOwner;
-            Viewer.InvalidateView();
+            if (DataOwner == null && mainView.DataOwner != null)
+                DataOwner = mainView.DataOwner;
+            else
+                RefreshView();
         }
 
         public override void RefreshView()
         {
-            Viewer.ZoomAll();
+            double minX, minY, maxX, maxY;
+            if (!Viewer.GetExtents(out minX, out minY, out maxX, out maxY))
+            {
+                minX = minY = double.MaxValue;
+                maxX = maxY = double.MinValue;
+            }
+            foreach (PointF p in _MainViewCorners ?? new PointF[0])
+            {
+                minX = Math.Min(minX, p.X);
+                minY = Math.Min(minY, p.Y);
+                maxX = Math.Max(maxX, p.X);
+                maxY = Math.Max(maxY, p.Y);
+            }
+            if (minX <= maxX)
+                Viewer.ZoomToBox(minX, minY, maxX, maxY);
+            Viewer.InvalidateView();
         }
 
         private void Viewer_MouseClick(object sender, MouseEventArgs e)

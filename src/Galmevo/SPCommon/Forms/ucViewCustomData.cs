@@ -8,7 +8,7 @@ using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // The custom data panel: the data of the selected holes (ID, collar, length, angle, bearing, diameter, delay, charge) in a table whose column widths are kept between sessions.
+    // The visibility panel: hole IDs and collars-only for the plan view, and the data of the selected holes (ID, collar, length, angle, bearing, diameter, delay, charge) in a table whose column widths are kept between sessions.
     public partial class ucViewCustomData : UserControl, IBlastView, INotifyObserver
     {
         private static readonly string[] ColumnNames = { "Hole", "X", "Y", "Z", "Length", "Angle", "Bearing", "Diameter", "Delay", "Charge" };
@@ -29,8 +29,29 @@ namespace Galmevo.SPCommon.Forms
             foreach (string name in ColumnNames)
                 _Grid.Columns.Add(name, name);
             Controls.Add(_Grid);
+            var strip = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+            strip.Controls.Add(_ShowIDs = VisibilityBox("Hole IDs", SPHoleVisibilityType.HoleID));
+            strip.Controls.Add(_CollarsOnly = VisibilityBox("Collars only", SPHoleVisibilityType.CollarsOnly));
+            Controls.Add(strip);
             Size = new Size(300, 200);
             NotificationMgr.RegisterObserver(this);
+        }
+
+        private readonly CheckBox _ShowIDs;
+        private readonly CheckBox _CollarsOnly;
+        private bool _Syncing;
+
+        private CheckBox VisibilityBox(string text, SPHoleVisibilityType type)
+        {
+            var box = new CheckBox { Text = text, AutoSize = true };
+            box.CheckedChanged += (s, e) =>
+            {
+                if (_Syncing || _Project == null)
+                    return;
+                _Project.HoleVisibilityMgr.SetVisible(type, box.Checked);
+                _Project.RefreshViews();
+            };
+            return box;
         }
 
         public void AttachProject(SPBaseBlast project)
@@ -44,6 +65,10 @@ namespace Galmevo.SPCommon.Forms
             _Grid.Rows.Clear();
             if (_Project == null)
                 return;
+            _Syncing = true;
+            _ShowIDs.Checked = _Project.HoleVisibilityMgr.IsVisible(SPHoleVisibilityType.HoleID);
+            _CollarsOnly.Checked = _Project.HoleVisibilityMgr.IsVisible(SPHoleVisibilityType.CollarsOnly);
+            _Syncing = false;
             foreach (BaseHole hole in _Project.Entities().OfType<BaseHole>().Where(h => h.Selected).OrderBy(h => h.HoleID, StringComparer.OrdinalIgnoreCase))
             {
                 _Grid.Rows.Add(hole.HoleID, F(hole.Coords.X), F(hole.Coords.Y), F(hole.Coords.Z), F(hole.Length), F(hole.Angle), F(hole.Bearing),

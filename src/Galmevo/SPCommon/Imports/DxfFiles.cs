@@ -134,6 +134,8 @@ namespace Galmevo.SPCommon.Imports.DXF
 			importedEntityCount = 0;
 			countWarnings = 0;
 			entityCount = entities.Count;
+			UndoManager undo = (owner as IUndoOwner)?.UndoManager;
+			undo?.BeginTransaction("Import DXF");
 			Func<DxfEntity, int, T3DVector> point = (e, baseCode) => new T3DVector(e.D(baseCode), e.D(baseCode + 10), use3d ? e.D(baseCode + 20) : 0.0);
 			foreach (DxfEntity e in entities)
 			{
@@ -146,7 +148,8 @@ namespace Galmevo.SPCommon.Imports.DXF
 							made = new PointClass(p, null);
 						break;
 					case "LINE":
-						made = new PolylineClass(PolylineClassType.Line, new[] { point(e, 10), point(e, 11) }, null);
+						// A line that goes down (a collar to its toe) is a hole track.
+						made = new PolylineClass(point(e, 10).Z != point(e, 11).Z ? PolylineClassType.pctHoleTrack : PolylineClassType.Line, new[] { point(e, 10), point(e, 11) }, null);
 						break;
 					case "LWPOLYLINE":
 						List<double> xs = e.All(10).ToList(), ys = e.All(20).ToList();
@@ -194,9 +197,10 @@ namespace Galmevo.SPCommon.Imports.DXF
 					made.Layer = layer;
 				}
 				owner.AddEntity(made, true);
-				(owner as IUndoOwner)?.UndoManager.MarkForAddUndo(made);
+				undo?.MarkForAddUndo(made);
 				importedEntityCount++;
 			}
+			undo?.CommitTransaction();
 			log = sb.ToString();
 		}
 	}

@@ -737,8 +737,7 @@ public class SPPrintMgrTool : BaseTool
 	public static void Print(EVOpenGLControl control, PrintRenderDelegate render)
 	{
 		using (Bitmap picture = control.GetScreenBitmap())
-		using (var doc = new System.Drawing.Printing.PrintDocument())
-		using (var preview = new PrintPreviewDialog { Document = doc })
+		using (var doc = new SPPrintDocument { DocumentName = "Plan", Landscape = true })
 		{
 			doc.PrintPage += (sender, args) =>
 			{
@@ -747,7 +746,7 @@ public class SPPrintMgrTool : BaseTool
 				args.Graphics.DrawImage(picture, rect.X, rect.Y, picture.Width * scale, picture.Height * scale);
 				render?.Invoke(args.Graphics, rect, false, 8f, 0, false, (int)rect.Y);
 			};
-			preview.ShowDialog();
+			doc.ShowPreview(control.FindForm());
 		}
 	}
 }

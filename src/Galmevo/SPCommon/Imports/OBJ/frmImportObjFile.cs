@@ -48,6 +48,7 @@ namespace Galmevo.SPCommon.Imports.OBJ
                 };
                 project.UndoManager.BeginTransaction(caption);
                 project.AddEntity(surface);
+                project.UndoManager.MarkForAddUndo(surface);
                 project.UndoManager.CommitTransaction();
                 project.SetModified();
                 project.RefreshViews();

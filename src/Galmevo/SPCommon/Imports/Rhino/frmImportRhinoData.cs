@@ -55,6 +55,7 @@ namespace Galmevo.SPCommon.Imports.Rhino
                 SPSurfaceClass surface = new SPSurfaceClass(project.LayerManager.LayerByID(SPBaseBlast.LAYER_SURFACES)) { Delaunay = mesh, Name = dlg._Name.Text };
                 project.UndoManager.BeginTransaction("Import Rhino data");
                 project.AddEntity(surface);
+                project.UndoManager.MarkForAddUndo(surface);
                 project.UndoManager.CommitTransaction();
                 return true;
             }
