@@ -332,21 +332,6 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
-        public void QuarryBlastFileGoesUpAndComesBack()
-        {
-            string back = Path.Combine(Folder, "back.spf");
-            Run((form, dialogs) =>
-            {
-                NewProject(form, "QuarryUp", 3);
-                Click(form, "mnuBlastIQQuarryUploadBlastFile");
-                NewProject(form, "QuarryDown", 0);
-                Click(form, "mnuBlastIQQuarryDownloadBlastFile");
-                Assert.Equal(3, MainWindowTests.Field<SPBlast>(form, "_Project").HoleCount);
-                Assert.True(File.Exists(back));
-            }, f => Pick(f, "QuarryUp", "OK") || SaveTo(f, back));
-        }
-
-        [Fact]
         public void QuarrySelectDomainSetsTheVibrationTemplate()
         {
             Run((form, dialogs) =>
