@@ -288,7 +288,8 @@ namespace Galmevo.ShotPlus
                 || type == NotificationFindHolesRequestType.BoosterHolesFindRequest
                 || type == NotificationFindHolesRequestType.InitiatingHolesFindRequest
                 || type == NotificationFindHolesRequestType.ReInitiateHolesFindRequest
-                || type == NotificationFindHolesRequestType.MarkFireFirstHolesFindRequest;
+                || type == NotificationFindHolesRequestType.MarkFireFirstHolesFindRequest
+                || Array.IndexOf(new[] { NotificationFindHolesRequestType.Next, NotificationFindHolesRequestType.ByHoleID, NotificationFindHolesRequestType.ByInitID, NotificationFindHolesRequestType.ByHardIndex, NotificationFindHolesRequestType.ByHardBoosterIndex, NotificationFindHolesRequestType.Empty, NotificationFindHolesRequestType.WithChargingData, NotificationFindHolesRequestType.Misfires, NotificationFindHolesRequestType.UnprogrammedInits, NotificationFindHolesRequestType.WithoutInit }, type) >= 0;
         }
     }
 }

@@ -413,6 +413,7 @@ namespace Galmevo.ShotPlus
                 this.mnuToolsExtendLineToIntersection,
                 this.mnuHelpTestIkonTiming,
                 this.mnuBlastIQImportFiredHolePositions,
+                this.barbtnCosmosViewInBlastIQ,
                 this.mnuFlyrockCalculatorTool,
                 this.mnuEBSAdvTimingLineTool,
                 this.mnuFileImportRhinoData,
@@ -438,7 +439,7 @@ namespace Galmevo.ShotPlus
                 this.mnuVolumeCalculatorMode3
             });
             this.barManager1.MainMenu = this.barMainMenu;
-            this.barManager1.MaxItemId = 680;
+            this.barManager1.MaxItemId = 681;
             this.barManager1.OptionsLayout.LayoutVersion = "16";
             this.barManager1.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
             this.repositoryItemProgressBar1,

@@ -77,6 +77,7 @@ namespace Galmevo.ShotPlus {
             new DevExpress.XtraBars.LinkPersistInfo(this.mnuBlastIQExportHoleHistories),
             new DevExpress.XtraBars.LinkPersistInfo(this.mnuBlastIQExportDeckHistories),
             new DevExpress.XtraBars.LinkPersistInfo(this.mnuBlastIQImportFiredHolePositions),
+            new DevExpress.XtraBars.LinkPersistInfo(this.barbtnCosmosViewInBlastIQ),
             new DevExpress.XtraBars.LinkPersistInfo(this.mnuToolsBlisLogoff, true)});
             this.mnuCalculationsBlis.Name = "mnuCalculationsBlis";
             this.mnuCalculationsBlis.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
@@ -248,6 +249,10 @@ namespace Galmevo.ShotPlus {
             this.mnuBlastIQImportFiredHolePositions.Id = 648;
             this.mnuBlastIQImportFiredHolePositions.Name = "mnuBlastIQImportFiredHolePositions";
             this.mnuBlastIQImportFiredHolePositions.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.mnuBlastIQImportFiredHolePositions_ItemClick);
+            resources.ApplyResources(this.barbtnCosmosViewInBlastIQ, "barbtnCosmosViewInBlastIQ");
+            this.barbtnCosmosViewInBlastIQ.Id = 680;
+            this.barbtnCosmosViewInBlastIQ.Name = "barbtnCosmosViewInBlastIQ";
+            this.barbtnCosmosViewInBlastIQ.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barbtnCosmosViewInBlastIQ_ItemClick);
             resources.ApplyResources(this.mnuToolsBlisLogoff, "mnuToolsBlisLogoff");
             this.mnuToolsBlisLogoff.Id = 476;
             this.mnuToolsBlisLogoff.Name = "mnuToolsBlisLogoff";

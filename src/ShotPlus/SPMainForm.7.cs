@@ -572,7 +572,7 @@ namespace Galmevo.ShotPlus
             {
                 if (!File.Exists(_MRUFiles[f]))
                 {
-                    mnuFileRecentFiles.ItemLinks.RemoveAt(f);
+                    mnuFileRecentFiles.Strings.RemoveAt(f);
                     _MRUFiles.RemoveAt(f);
                 }
             }

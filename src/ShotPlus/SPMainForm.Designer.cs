@@ -302,6 +302,7 @@ namespace Galmevo.ShotPlus
             this.mnuBlastIQExportHoleHistories = new DevExpress.XtraBars.BarButtonItem();
             this.mnuBlastIQExportDeckHistories = new DevExpress.XtraBars.BarButtonItem();
             this.mnuBlastIQImportFiredHolePositions = new DevExpress.XtraBars.BarButtonItem();
+            this.barbtnCosmosViewInBlastIQ = new DevExpress.XtraBars.BarButtonItem();
             this.mnuToolsBlisLogoff = new DevExpress.XtraBars.BarButtonItem();
             this.mnuHelp = new DevExpress.XtraBars.BarSubItem();
             this.mnuHelpContents = new DevExpress.XtraBars.BarButtonItem();

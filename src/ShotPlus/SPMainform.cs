@@ -632,6 +632,7 @@ namespace Galmevo.ShotPlus
         private BarButtonItem mnuToolsExtendLineToIntersection;
         private BarButtonItem mnuHelpTestIkonTiming;
         private BarButtonItem mnuBlastIQImportFiredHolePositions;
+        private BarButtonItem barbtnCosmosViewInBlastIQ;
         private BarButtonItem mnuFlyrockCalculatorTool;
         private BarButtonItem mnuEBSAdvTimingLineTool;
         private BarButtonItem mnuFileImportRhinoData;

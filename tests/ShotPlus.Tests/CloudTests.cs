@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -41,8 +42,9 @@ namespace ShotPlus.Tests
         {
             if (!f.GetType().Name.Contains("DialogForm"))
                 return false;
-            DialogAnswerer.AllControls(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file;
-            return Later(f, () => DialogAnswerer.Click(f, "Save") || DialogAnswerer.Click(f, "Open"));
+            // The name is typed once the dialog has filled itself in, which may put the program's own name in the box.
+            return Later(f, () => (DialogAnswerer.AllControls(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = file) != null
+                && (DialogAnswerer.Click(f, "Save") || DialogAnswerer.Click(f, "Open")));
         }
 
         // Picks the first list entry that starts with the text, then clicks the button.
@@ -67,6 +69,17 @@ namespace ShotPlus.Tests
         {
             var watch = Stopwatch.StartNew();
             while (watch.ElapsedMilliseconds < ms)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        // Pumps the window's messages until the work that a click started asynchronously is done.
+        private static void Until(Func<bool> done)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 30000)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
@@ -282,7 +295,9 @@ namespace ShotPlus.Tests
             Run((form, dialogs) =>
             {
                 SPBlast project = Exported(form, "Notes", 1);
-                typeof(SPMainForm).GetMethod("barbtnCosmosViewInBlastIQ_ItemClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+                Func<ToolStripItemCollection, IEnumerable<ToolStripItem>> all = null;
+                all = items => items.Cast<ToolStripItem>().SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem d ? all(d.DropDownItems) : new ToolStripItem[0]));
+                all(form.MainMenuStrip.Items).First(i => i.Text == "View plan notes in BlastIQ").PerformClick(); // in the BlastIQ menu
                 Pump();
                 var notes = CosmosClientFactory.Instance.ProjectService.ReadNotesAsync(project.BlastHeader.CosmosSettings.PlanID).Result;
                 Assert.Equal("Charge after rain", notes.Single().Content);
@@ -329,6 +344,23 @@ namespace ShotPlus.Tests
                 Click(form, "mnuBlastIQAvmJobQueue");
                 Assert.Contains(job, listed);
             }, f => f is frmCosmosAvmJobStatus && Later(f, () => (listed = Listed(f)) != null && DialogAnswerer.Click(f, "Close")));
+        }
+
+        [Fact]
+        public void QuarryBlastFileGoesUpAndComesBack()
+        {
+            string back = Path.Combine(Folder, "back.spf");
+            Run((form, dialogs) =>
+            {
+                NewProject(form, "QuarryUp", 3);
+                Click(form, "mnuBlastIQQuarryUploadBlastFile", 100);
+                Until(() => File.Exists(Path.Combine(ProjectService.DataFolder, "BlastFiles", "QuarryUp.spf")));
+                NewProject(form, "QuarryDown", 0);
+                Click(form, "mnuBlastIQQuarryDownloadBlastFile", 100);
+                Until(() => MainWindowTests.Field<SPBlast>(form, "_Project").HoleCount == 3);
+                Assert.Equal(3, MainWindowTests.Field<SPBlast>(form, "_Project").HoleCount);
+                Assert.True(File.Exists(back));
+            }, f => Pick(f, "QuarryUp", "OK") || SaveTo(f, back));
         }
 
         [Fact]

@@ -25,6 +25,7 @@ namespace ShotPlus.Tests
         private string _File;
         private readonly List<Bitmap> _Pages = new List<Bitmap>();
         private DialogAnswerer _Dialogs;
+        private bool _Previewing;
         private readonly List<string> _Errors = new List<string>();
 
         /// <summary>
@@ -42,12 +43,20 @@ namespace ShotPlus.Tests
                 name.Text = _File;
                 return DialogAnswerer.Click(f, "Save") || DialogAnswerer.Click(f, "Open");
             }
+            if (f.Text == "Report editor")
+            {
+                // Its Preview button opens another modal window, which the answering timer can only see once this tick has returned.
+                if (_Pages.Count == 0 && !_Previewing)
+                    f.BeginInvoke(new Action(() => DialogAnswerer.Click(f, "Preview")));
+                _Previewing = true;
+                return _Pages.Count > 0 && DialogAnswerer.Click(f, "Close");
+            }
             if (f.Text.StartsWith("Print preview"))
             {
                 _Pages.AddRange(DialogAnswerer.AllControls(f).OfType<PictureBox>().Select(p => new Bitmap(p.Image)));
                 return DialogAnswerer.Click(f, "Close");
             }
-            return DialogAnswerer.Click(f, "Preview") || DialogAnswerer.Click(f, "No");
+            return DialogAnswerer.Click(f, "Preview") || DialogAnswerer.Click(f, "Keep view") || DialogAnswerer.Click(f, "No");
         }
 
         /// <summary>
@@ -88,6 +97,8 @@ namespace ShotPlus.Tests
 
         private static string[] Holes(SPBaseBlast p) => p.Holes().OrderBy(h => h.HoleID).Select(h => string.Join(" ", h.HoleID, h.Coords, h.Toe)).ToArray();
 
+        private static string[] Lines(SPBaseBlast p) => p.Entities().OfType<PolylineClass>().Where(l => l.PolylineType != PolylineClassType.pctHoleTrack).Select(l => l.IsClosed + " " + string.Join(" ", l.CoordsList)).OrderBy(s => s).ToArray();
+
         private string Export(SPMainForm form, string item, string name)
         {
             _File = Path.Combine(Dir, name);
@@ -120,10 +131,12 @@ namespace ShotPlus.Tests
                 string dxf = Export(form, "mnuFileExportDXF", "plan.dxf");
                 Assert.Contains("ENTITIES", dxf);
                 Assert.Equal(2, dxf.Split(new[] { "\r\nPOLYLINE\r\n" }, StringSplitOptions.None).Length - 1);
-                string[] holes = Holes(p);
+                string[] holes = Holes(p), lines = Lines(p);
                 Click(form, "mnuFileNew");
                 Click(form, "mnuFileImportDxfHoleTracks");
                 Assert.Equal(holes, Holes(Project(form)));
+                Click(form, "mnuFileImportDXF");
+                Assert.Equal(lines, Lines(Project(form)));
             });
         }
 
@@ -165,6 +178,9 @@ namespace ShotPlus.Tests
                 double lat, lon;
                 t.ToLatLon(104, 205, out lat, out lon);
                 Assert.Equal(string.Format(Inv, "{0:0.0000000},{1:0.0000000},50.00", lon, lat), marks.Single(m => (string)m.Element(ns + "name") == "5").Descendants(ns + "coordinates").Single().Value);
+                string kmz = Export(form, "mnuFileExportKml", "plan.kmz");
+                Assert.StartsWith("PK", kmz);
+                Assert.Equal(8, kmz.Split(new[] { "<Placemark>" }, StringSplitOptions.None).Length - 1);
             });
         }
 
@@ -177,10 +193,63 @@ namespace ShotPlus.Tests
         [InlineData("mnuFileExportFiringDataCosines", "firing.csv", "4,75,5\n5,100,6\n")]
         [InlineData("mnuFileExportFiringExtendedCosines", "firing.txt", "5\t100\t6")]
         [InlineData("mnuFileExportStrataDepths", "depths.csv", "5,104,205,50,4")]
-        [InlineData("mnuFileExportLoadSheet", "load.csv", "5,102,10.00,ANFO,3.00,10.00,45.8")]
+        [InlineData("mnuFileExportStrataPositions", "positions.csv", "5,1,4,104,205,46")]
         public void EachExportWritesTheHolesInItsFormat(string item, string name, string expected)
         {
             WithProject((form, p) => Assert.Contains(expected, Export(form, item, name)));
+        }
+
+        [Fact]
+        public void LoadSheetIsAnExcelWorkbookOfTheDecks()
+        {
+            WithProject((form, p) =>
+            {
+                Export(form, "mnuFileExportLoadSheet", "load.xlsx");
+                using (var book = new ClosedXML.Excel.XLWorkbook(_File))
+                {
+                    var sheet = book.Worksheet(1);
+                    Assert.Equal("Charge (kg)", sheet.Cell(1, 8).GetString());
+                    Assert.Equal(7, sheet.LastRowUsed().RowNumber());
+                    Assert.Equal("ANFO", sheet.Cell(6, 5).GetString());
+                    Assert.Equal(45.8, sheet.Cell(6, 8).GetDouble(), 3);
+                }
+            });
+        }
+
+        [Fact]
+        public void ProfileLogsAreWrittenForTheHolesThatHaveThem()
+        {
+            WithProject((form, p) =>
+            {
+                ((SPHole)p.FindHoleByID("2")).SPGammaLog.AddRange(new[] { 40.0, 55 });
+                _File = Path.Combine(Dir, "logs.csv");
+                Click(form, "mnuFileExportProfileLogs");
+                Assert.True(DialogAnswerer.Click(Application.OpenForms.Cast<Form>().Single(f => f.Text == "Export profile logs"), "Export..."));
+                Assert.Equal("Hole,Index,Value|2,0,40|2,1,55|", File.ReadAllText(_File).Replace(Environment.NewLine, "|"));
+            });
+        }
+
+        [Fact]
+        public void OverlayOfTheSelectedItemsImportsAgainAndPointsOfInterestListTheSelectedPoints()
+        {
+            WithProject((form, p) =>
+            {
+                var point = new PointClass(new T3DVector(7, 8, 9), p.LayerManager.LayerByID(SPBaseBlast.LAYER_POINTS)) { Name = "Gate" };
+                p.AddEntity(point, false);
+                p.AddEntity(new PointClass(new T3DVector(1, 1, 1), p.LayerManager.LayerByID(SPBaseBlast.LAYER_POINTS)), false);
+                point.Selected = true;
+                Assert.Equal("Name,X,Y,Z|Gate,7,8,9|", Export(form, "mnuBlastIQQuarryExportPOI", "poi.oly").Replace(Environment.NewLine, "|"));
+                foreach (PolylineClass line in p.Entities().OfType<PolylineClass>())
+                    line.Selected = true;
+                p.Holes().First().Selected = true;
+                Export(form, "mnuBlastIQQuarryUploadOverlay", "overlay.xol");
+                string[] lines = Lines(p);
+                Click(form, "mnuFileNew");
+                Click(form, "mnuFileImportXolFile");
+                Assert.Equal(lines, Lines(Project(form)));
+                Assert.Equal("Gate", Project(form).Entities().OfType<PointClass>().Single().Name);
+                Assert.Empty(Project(form).Holes());
+            });
         }
 
         [Fact]
@@ -204,6 +273,24 @@ namespace ShotPlus.Tests
                 Click(form, "mnuPrintReports");
                 Bitmap page = Assert.Single(_Pages);
                 Assert.True(Inked(page, new Rectangle(0, page.Height / 8, page.Width, page.Height / 4)) > 500, "the report's table is not drawn");
+            });
+        }
+
+        [Fact]
+        public void ReportDesignerBlastReportAndPrintManagerToolsPreviewTheProject()
+        {
+            WithProject((form, p) =>
+            {
+                Click(form, "mnuToolsReportDesigner");
+                Bitmap page = Assert.Single(_Pages);
+                Assert.True(Inked(page, new Rectangle(0, page.Height * 7 / 16, page.Width, page.Height / 8)) > 500, "the report's table is not drawn");
+                Click(form, "mnuBlastIqBlastReport");
+                Assert.Equal(2, _Pages.Count);
+                Click(form, "mnuPrintMgrTool");
+                var view = MainWindowTests.Field<Control>(form, "glControl1");
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                    view.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 20, 0) });
+                Assert.Equal(3, _Pages.Count);
             });
         }
 

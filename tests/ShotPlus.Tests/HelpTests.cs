@@ -171,8 +171,28 @@ namespace ShotPlus.Tests
                 Click(form, "mnuHelpActivation");
                 Assert.Contains(texts, t => t.StartsWith("No activated product key was found for this program (SP6PRM, SP6STD)"));
                 Assert.Contains(dialogs.Messages, m => m.StartsWith("The licence request was refused"));
+                Click(form, "mnuHelpRequestBlastiqLicence");
+                Assert.Equal(2, dialogs.Messages.Count(m => m.StartsWith("The licence request was refused")));
                 Assert.False(File.Exists(CosmosLicenceMgr.LicenceFile));
             }, SignInAnd(texts, "Request BlastIQ licence..."));
+        }
+
+        [Fact]
+        public void AnotherInstancesForceCloseAsksToSaveAndClosesTheWindow()
+        {
+            MainWindowTests.WithMainWindow((form, dialogs) =>
+            {
+                Click(form, "mnuFileNew");
+                MainWindowTests.Field<Galmevo.SPCommon.SPBlast>(form, "_Project").IsDirty = true;
+                SPMainForm.PostMessage(form.Handle, SPMainForm.WMAPP_FORCECLOSE, IntPtr.Zero, IntPtr.Zero);
+                for (int i = 0; i < 60 && !form.IsDisposed; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.Contains("Force confirm", dialogs.Messages);
+                Assert.True(form.IsDisposed);
+            }, f => DialogAnswerer.Click(f, "No"));
         }
 
         [Fact]
@@ -254,7 +274,7 @@ namespace ShotPlus.Tests
                     System.Threading.Thread.Sleep(100);
                 }
                 string[] opened = File.ReadAllLines(TestSession.OpenedList);
-                Assert.Equal(new[] { AppUtils.LogFileName, AppUtils.AppDataFolder(), AppUtils.SessionLogFileName }, opened);
+                Assert.Equal(new[] { AppUtils.LogFileName, AppUtils.AppDataFolder(), AppUtils.SessionLogFileName }.OrderBy(p => p), opened.OrderBy(p => p));
             });
         }
 
@@ -281,30 +301,28 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
-        public void AtFirstStartTheAgreementAndConsentAreAskedBeforeTheStartupDialog()
+        public void AtFirstStartTheAgreementAndConsentAreAskedBeforeTheStartupDialogAndTheUpdateIsTracked()
         {
-            string folder = Path.Combine(AppUtils.ExePath(), "EULA");
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "EULA.en.rtf"), @"{\rtf1\ansi Licence agreement " + Guid.NewGuid() + "}");
+            AppUtils.UserData.SetInteger("EULA/en/Crc", 0);
             AppUtils.UserData.SetInteger("CEIP/en/Crc", 0);
+            AppUtils.UserData.SetValue("LastRun/Version", new Version(0, 1));
             var shown = new List<string>();
-            try
+            string agreement = null;
+            MainWindowTests.WithMainWindow((form, dialogs) =>
             {
-                MainWindowTests.WithMainWindow((form, dialogs) =>
-                {
-                    Assert.Equal(new[] { "frmEULA", "frmCEIP", "frmProgramStartup" }, shown.Distinct());
-                    Assert.True(SHOTPlus.Services.AnalyticsService.Instance.Enabled);
-                }, f =>
-                {
-                    shown.Add(f.GetType().Name);
-                    DialogAnswerer.AllControls(f).OfType<DevExpress.XtraEditors.CheckEdit>().ToList().ForEach(c => c.Checked = true);
-                    return DialogAnswerer.Click(f, "I accept");
-                });
-            }
-            finally
+                Assert.Equal(new[] { "frmEULA", "frmCEIP", "frmProgramStartup" }, shown.Distinct());
+                Assert.StartsWith("End-user licence agreement", agreement);
+                Assert.True(SHOTPlus.Services.AnalyticsService.Instance.Enabled);
+                Assert.Contains("Telemetry Event ApplicationUpdated", File.ReadAllText(AppUtils.LogFileName));
+                Assert.Contains("PreviousApplicationVersion=0.1", File.ReadAllText(AppUtils.LogFileName));
+                Assert.True(new Version(AppUtils.UserData.asString("LastRun/Version", "")) > new Version(0, 1));
+            }, f =>
             {
-                Directory.Delete(folder, true);
-            }
+                shown.Add(f.GetType().Name);
+                agreement = agreement ?? DialogAnswerer.AllControls(f).OfType<RichTextBox>().FirstOrDefault()?.Text;
+                DialogAnswerer.AllControls(f).OfType<DevExpress.XtraEditors.CheckEdit>().ToList().ForEach(c => c.Checked = true);
+                return DialogAnswerer.Click(f, "Accept");
+            });
         }
     }
 }

@@ -26,7 +26,7 @@ namespace ShotPlus.Tests
 
         /// <summary>
         /// Makes a new project, clicks the import item once a file ("item>file" for another item) and answers its file
-        /// dialog with that file, and the other dialogs through answer (or OK, then No); then checks the project.
+        /// dialog with that file, and the other dialogs through answer (or OK, Keep view, then No); then checks the project.
         /// </summary>
         private static void Import(string item, Action<SPMainForm, SPBlast, List<string>> check, Func<Form, bool> answer, params string[] files)
         {
@@ -42,7 +42,7 @@ namespace ShotPlus.Tests
                     Application.DoEvents();
                 }
                 check(form, project, dialogs.Messages);
-            }, f => (f.GetType().Name == "DialogForm" && queue.Count > 0 && OpenFile(f, queue.Dequeue())) || (answer != null && answer(f)) || DialogAnswerer.Click(f, "No"));
+            }, f => (f.GetType().Name == "DialogForm" && queue.Count > 0 && OpenFile(f, queue.Dequeue())) || (answer != null && answer(f)) || DialogAnswerer.Click(f, "Keep view") || DialogAnswerer.Click(f, "No"));
         }
 
         private static bool OpenFile(Form dialog, string fileName)
@@ -79,9 +79,26 @@ namespace ShotPlus.Tests
                 Assert.Equal("Hello", entities.OfType<TextClass>().Single().Text);
                 Assert.Single(entities.OfType<EVSurfaceClass>());
                 Assert.Single(project.UndoManager.Last20UndoDescriptions());
-            }, null, file);
+                Assert.Contains(messages, m => m.Contains("x1"));
+            }, null, file, Write("bad.dxf", "0|SECTION|2|ENTITIES|0|POINT|10|x1|20|2|0|ENDSEC|0|EOF"));
         }
     
+
+        [Fact]
+        public void DxfPointsCloserThanTheChosenDistanceAreDropped()
+        {
+            string file = Write("close.dxf", "0|SECTION|2|ENTITIES" + string.Concat(new[] { 0, 0.4, 0.8, 1.2, 1.6 }.Select(x => "|0|POINT|10|" + x + "|20|0|30|0")) + "|0|ENDSEC|0|EOF");
+            try
+            {
+                Import("mnuFileImportDXF", (form, project, messages) =>
+                    Assert.Equal(new[] { 0, 1.2 }, project.Entities().OfType<PointClass>().Select(p => p.Coords.X)),
+                    f => f.Text == "DXF import" && (DialogAnswerer.AllControls(f).OfType<NumericUpDown>().First().Value = 1) > 0 && DialogAnswerer.Click(f, "OK"), file);
+            }
+            finally
+            {
+                Adapa.WinForms.AppUtils.UserData.SetValue("DXFImport/MinDist", 0.0);
+            }
+        }
 
         [Fact]
         public void DxfHoleTrackImportMakesAHoleOfEachSlopingLine()
@@ -112,7 +129,8 @@ namespace ShotPlus.Tests
                 Assert.Equal(3, lines[1].CoordsList.Count);
                 Assert.Equal(120, lines[0].CoordsList[1].X, 3);
                 Assert.Single(project.UndoManager.Last20UndoDescriptions());
-            }, f => DialogAnswerer.Click(f, "Import"), file);
+                Assert.Contains(messages, m => m.Contains("The file holds no strings"));
+            }, f => DialogAnswerer.Click(f, "Import"), file, Write("empty.str", "empty,01-Jan-26,,|0, 0.000, 0.000, 0.000, END"));
         }
 
         [Fact]
@@ -140,7 +158,21 @@ namespace ShotPlus.Tests
                 Assert.Equal(2, surface.Delaunay.Triangles.Count);
                 Assert.Equal("mesh", surface.Name);
                 Assert.Single(project.UndoManager.Last20UndoDescriptions());
-            }, f => DialogAnswerer.Click(f, "Import"), file);
+                Assert.Contains(messages, m => m.Contains("faceless.obj holds no faces"));
+            }, f => DialogAnswerer.Click(f, "Import"), file, Write("faceless.obj", "v 1 2 3"));
+        }
+
+        [Fact]
+        public void BlastMetrixImportTurnsTheModelYUpIntoAnActualSurface()
+        {
+            string file = Write("face.obj", "v 0 5 0|v 10 5 0|v 10 6 -10|v 0 6 -10|f 1 2 3 4");
+            Import("mnuFileImportBlastMetrixObj", (form, project, messages) =>
+            {
+                var surface = project.Entities().OfType<SPSurfaceClass>().Single();
+                Assert.True(surface.ActualData);
+                Assert.Equal(10, surface.Delaunay.Points[2].Y, 3);
+                Assert.Equal(6, surface.Delaunay.Points[2].Z, 3);
+            }, ClickImport, file);
         }
 
         private static string WriteLas(string name, params int[] xyz)
@@ -234,7 +266,8 @@ namespace ShotPlus.Tests
                 Assert.Equal(101, project.FindHoleByID("A1").Toe.X, 3);
                 Assert.Equal(38, project.FindHoleByID("A2").Toe.Z, 3);
                 Assert.Single(project.Entities().OfType<PolylineClass>());
-            }, null, Holes, file);
+                Assert.Contains(messages, m => m.Contains("The file holds no hole strings"));
+            }, null, Holes, file, Write("nodevi.str", "nodevi,01-Jan-26,,|0, 0.000, 0.000, 0.000, END"));
         }
     
 
@@ -248,6 +281,18 @@ namespace ShotPlus.Tests
             {
                 Assert.Equal(2, project.Holes().Count());
                 Assert.Equal(42, project.FindHoleByID("C2").FiringTime, 3);
+                Assert.Contains(messages, m => m.Contains("2 holes imported, 1 lines rejected"));
+            }, ClickImport, file);
+        }
+
+        [Fact]
+        public void CarlsonDrillLogAddsTheDrilledHoles()
+        {
+            string file = Write("log.drl", "ID,X,Y,Z,ToeX,ToeY,ToeZ|D1,0,0,10,1,0,0|D2,5,0,10,5,1,1|D3,5");
+            Import("mnuFileImportBoretrakCarlsonDRL", (form, project, messages) =>
+            {
+                Assert.Equal(1, project.FindHoleByID("D2").Toe.Y, 3);
+                Assert.Contains(messages, m => m.Contains("2 holes imported, 1 lines rejected"));
             }, ClickImport, file);
         }
 
@@ -285,23 +330,31 @@ namespace ShotPlus.Tests
             {
                 Assert.Equal(101.736, project.FindHoleByID("A1").Toe.X, 3);
                 Assert.Equal(40.152, project.FindHoleByID("A1").Toe.Z, 3);
+                Assert.Equal(115, project.FindHoleByID("A2").Toe.X, 3);
                 Assert.Contains(messages, m => m.Contains("1 of 2 surveyed holes"));
-            }, ClickImport, Holes, file);
+                Assert.Contains(messages, m => m.Contains("1 of 1 surveyed holes"));
+            }, ClickImport, Holes, file, "mnuFileImportDeviShotBoretrakCsvFile>" + Write("shot.csv", "ID,Depth,Azimuth,Inclination|A2,10,90,90"));
+        }
+
+        private static void Drop(SPMainForm form, string file)
+        {
+            var data = new DataObject(DataFormats.FileDrop, new[] { file });
+            form.GetType().GetMethod("frmMainForm_DragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(form, new object[] { form, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
         }
 
         [Fact]
-        public void ADroppedDxfFileIsImported()
+        public void DroppedDxfAndIknFilesAreImported()
         {
             string file = Write("dropped.dxf", "0|SECTION|2|ENTITIES|0|POINT|10|1|20|2|30|3|0|POINT|10|4|20|5|30|6|0|ENDSEC|0|EOF");
             Import(null, (form, project, messages) =>
             {
-                var data = new DataObject(DataFormats.FileDrop, new[] { file });
-                form.GetType().GetMethod("frmMainForm_DragDrop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(form, new object[] { form, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+                Drop(form, file);
+                Drop(form, Write("dropped.ikn", "IKN,1|A2,D7,75,1"));
                 Assert.Equal(2, project.Entities().OfType<PointClass>().Count());
-            }, null);
+                Assert.Equal(75, project.FindHoleByID("A2").FiringTime, 3);
+            }, null, Holes);
         }
-    
 
         [Fact]
         public void GeoTiffIsPlacedWhereItsTagsSay()
@@ -338,6 +391,102 @@ namespace ShotPlus.Tests
                 Assert.Equal(108, overlay.MaxX, 3);
                 Assert.Equal(196, overlay.MinY, 3);
             }, f => DialogAnswerer.Click(f, "Add"), tif);
+        }
+        [Fact]
+        public void ImageOverlayIsPlacedByItsWorldFileAndABadPictureIsReported()
+        {
+            string png = Path.Combine(Folder, "photo.png");
+            using (var bitmap = new System.Drawing.Bitmap(4, 2))
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            Write("photo.pgw", "2|0|0|-2|101|199");
+            Import("mnuFileImportImageOverlay", (form, project, messages) =>
+            {
+                var overlay = SPImageOverlays.For(project).Single();
+                Assert.Equal(new[] { 100.0, 196, 108, 200 }, new[] { overlay.MinX, overlay.MinY, overlay.MaxX, overlay.MaxY });
+                Assert.Contains(messages, m => m.Contains("is not a picture that can be read"));
+            }, f => DialogAnswerer.Click(f, "Add"), png, Write("fake.png", "no picture"));
+        }
+
+        private static string Iredes(string holes) => Write(Guid.NewGuid().ToString("N") + ".xml", "<DrillLog><Holes>" + holes + "</Holes></DrillLog>");
+
+        [Fact]
+        public void IredesQualityLogMovesTheHolesToTheirDrilledPositions()
+        {
+            string file = Iredes("<Hole><HoleName>A1</HoleName><StartPoint><PointX>101</PointX><PointY>201</PointY><PointZ>50</PointZ></StartPoint><EndPoint><PointX>102</PointX><PointY>201</PointY><PointZ>41</PointZ></EndPoint></Hole>");
+            Import("mnuFileImportIredesQuality", (form, project, messages) =>
+            {
+                Assert.Equal(101, project.FindHoleByID("A1").Coords.X, 3);
+                Assert.Equal(41, project.FindHoleByID("A1").Toe.Z, 3);
+                Assert.Contains(messages, m => m.Contains("The IREDES file cannot be read"));
+            }, ClickImport, Holes, file, Write("broken.xml", "<DrillLog>"));
+        }
+
+        [Fact]
+        public void MwdLogsGiveTheHolesTheirEnergyLogs()
+        {
+            string mwd = Iredes("<Hole><HoleName>A1</HoleName><MWD><Depth>2</Depth><Energy>30</Energy></MWD><MWD><Depth>1</Depth><Energy>20</Energy></MWD></Hole>");
+            string sandvik = Iredes("<Hole><HoleName>A2</HoleName><Log><Depth>1</Depth><Penetration>7</Penetration></Log></Hole>");
+            string text = Write("mwd.csv", "ID,Depth,Energy|A2,1,5|A2,0.5,4|Q1,1,1");
+            Import("mnuFileImportIredesMwd", (form, project, messages) =>
+            {
+                Assert.Equal(new[] { 20.0, 30 }, ((SPHole)project.FindHoleByID("A1")).SpecificEnergy);
+                Assert.Equal(new[] { 4.0, 5 }, ((SPHole)project.FindHoleByID("A2")).SpecificEnergy);
+                Assert.Contains(messages, m => m.Contains("Energy logs read for 1 holes, 1 lines rejected"));
+            }, f => DialogAnswerer.Click(f, "Import") || DialogAnswerer.Click(f, "OK"), Holes, mwd, "mnuFileImportIredesSandvik>" + sandvik, "mnuFileImportMwdSingleFile>" + text);
+        }
+
+        [Fact]
+        public void RhinoDataFromTheMenuOrDroppedMakesASurfaceAndABadFileIsReported()
+        {
+            string file = Write("rhino.xml", "<Rhino><Point X=\"0\" Y=\"0\" Z=\"1\"/><Point X=\"10\" Y=\"0\" Z=\"2\"/><Point X=\"0\" Y=\"10\" Z=\"3\"/><Point X=\"10\" Y=\"10\" Z=\"4\"/></Rhino>");
+            string bad = Write("bad-rhino.xml", "<Rhino><Point X=\"a\" Y=\"0\" Z=\"1\"/></Rhino>");
+            TestSession.StartProgram();
+            var variant = Galmevo.Utils.SPFeatures.Variant;
+            // Rhino data is a feature of the Professional and Premium licences.
+            Galmevo.Utils.SPFeatures.Variant = Galmevo.Utils.SPFeatures.SPVariant.Professional;
+            try
+            {
+                Import("mnuFileImportRhinoData", (form, project, messages) =>
+                {
+                    Drop(form, file);
+                    Drop(form, bad);
+                    var surfaces = project.Entities().OfType<SPSurfaceClass>().ToList();
+                    Assert.Equal(2, surfaces.Count);
+                    Assert.Equal(2, surfaces[0].Delaunay.Triangles.Count);
+                    Assert.Equal(4, surfaces[1].Delaunay.Points.Max(p => p.Z), 3);
+                    Assert.Contains(messages, m => m.Contains("Rhino file data error"));
+                }, ClickImport, file);
+            }
+            finally
+            {
+                Galmevo.Utils.SPFeatures.Variant = variant;
+            }
+        }
+
+        [Fact]
+        public void AnIknFileNamedOnTheCommandLineOpensAsANewProject()
+        {
+            Write("start.ikn", "IKN,1|K1,D1,25,1,10,20,30,8|K2,D2,42,1,14,20,30,8");
+            TestSession.StartProgram();
+            // A name without a folder: under Linux a full path begins with '/', which the program takes for a switch.
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Folder;
+            var args = typeof(Adapa.WinForms.AppUtils).GetProperty("CmdLineParams");
+            args.SetValue(null, new[] { "start.ikn" });
+            try
+            {
+                MainWindowTests.WithMainWindow((form, dialogs) =>
+                {
+                    var project = MainWindowTests.Field<SPBlast>(form, "_Project");
+                    Assert.Equal(42, project.FindHoleByID("K2").FiringTime, 3);
+                    Assert.Equal(22, project.FindHoleByID("K1").Toe.Z, 3);
+                }, f => DialogAnswerer.Click(f, "No"));
+            }
+            finally
+            {
+                args.SetValue(null, new string[0]);
+                Environment.CurrentDirectory = folder;
+            }
         }
     }
 }

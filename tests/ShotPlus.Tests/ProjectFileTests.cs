@@ -91,6 +91,7 @@ namespace ShotPlus.Tests
                 Assert.True(File.Exists(path));
                 Assert.False(Project(form).IsDirty);
                 Assert.Contains("new.spf", form.Text);
+                Assert.Equal("", F<BarStaticItem>(form, "barStaticItemModified").Caption);
 
                 Click(form, "mnuFileClose");
                 Assert.Null(Project(form));
@@ -118,6 +119,7 @@ namespace ShotPlus.Tests
                 Click(form, "mnuFileMerge");
                 SPBlast project = Project(form);
                 Assert.Equal(6, project.HoleCount);
+                Assert.Equal(Galmevo.ShotPlus.Properties.StrResources.stModified, F<BarStaticItem>(form, "barStaticItemModified").Caption);
                 Assert.Contains(project.Holes(), h => h.Coords.X == 2000);
                 Assert.Equal(2, project.Entities().OfType<PolylineClass>().Count());
                 Assert.Contains(dialogs.Dialogs, d => d.GetType().Name == "frmRelabelSpecificDuplicatesDlg");
@@ -296,6 +298,53 @@ namespace ShotPlus.Tests
                 Assert.Equal(path, Project(form).FileName);
                 Assert.Contains(Project(form).Holes(), h => h.Coords.X == 700);
             }, Answer(Files()));
+        }
+
+        [Fact]
+        public void AProjectNamedOnTheCommandLineIsOpenedAtStart()
+        {
+            TestSession.StartProgram();
+            string path = MakeFile("command-line.spf", 300);
+            string relative = new Uri(Environment.CurrentDirectory + "/").MakeRelativeUri(new Uri(path)).ToString();
+            PropertyInfo args = typeof(Adapa.WinForms.AppUtils).GetProperty("CmdLineParams");
+            args.SetValue(null, new[] { "-log", relative });
+            try
+            {
+                MainWindowTests.WithMainWindow((form, dialogs) =>
+                {
+                    Assert.Equal(Path.GetFullPath(path), Path.GetFullPath(Project(form).FileName));
+                    Assert.Contains(Project(form).Holes(), h => h.Coords.X == 300);
+                    Assert.DoesNotContain(dialogs.Dialogs, d => d.GetType().Name == "frmProgramStartup");
+                }, Answer(Files()));
+            }
+            finally
+            {
+                args.SetValue(null, new string[0]);
+            }
+        }
+
+        [Fact]
+        public void TheLayerAndHorizonCombosSetTheDefaultLayerAndTheActiveHorizon()
+        {
+            string path = MakeFile("horizons.spf", 0);
+            var project = new SPBlast(false);
+            project.DataFileMgr.Filename = path;
+            project.ReadFile(false, false);
+            project.SPDefaultValues.HorizonNames.Add("Coal");
+            project.SPDesignData.EBSStrataTiming = true;
+            project.SaveFile();
+            MainWindowTests.WithMainWindow((form, dialogs) =>
+            {
+                Click(form, "mnuFileOpen");
+                var layers = F<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(form, "repositoryItemComboLayers").Items.Cast<object>().ToList();
+                F<BarEditItem>(form, "barLayerCombo").EditValue = layers.Single(l => l.ToString() == "Points");
+                Assert.Equal("Points", Project(form).LayerManager.DefaultLayer.Name);
+                var horizons = F<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(form, "repositoryItemComboHorizons").Items.Cast<object>().ToList();
+                Assert.Equal(new[] { "All horizons", "All", "Coal" }, horizons.Select(h => h.ToString()));
+                F<BarEditItem>(form, "barHorizonSelect").EditValue = horizons[2];
+                Assert.Equal(2, Project(form).ActiveHorizon);
+                Assert.Equal(2, Project(form).HorizonCalculationMask);
+            }, Answer(Files(path)));
         }
 
         [Fact]

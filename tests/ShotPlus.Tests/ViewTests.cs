@@ -91,9 +91,11 @@ namespace ShotPlus.Tests
                 Assert.False(plan.ShowHoleLabels);
                 Click(form, "mnuReverseDrawOrder");
                 Assert.True(plan.ReverseDrawOrder);
-                bool grid = plan.ShowGrid;
+                Assert.True(plan.ShowGrid);
                 Click(form, "mnuViewGrid");
-                Assert.NotEqual(grid, plan.ShowGrid);
+                Assert.False(plan.ShowGrid);
+                Field<RadioGroup>(form, "radioGridSpacing").SelectedIndex = (int)EVGridDimension.Spacing5;
+                Assert.True(plan.ShowGrid && plan.GridObject.GridDimension == EVGridDimension.Spacing5);
                 float font = plan.FontScale;
                 Field<Button>(form, "btnTextLarger").GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Field<Button>(form, "btnTextLarger"), new object[] { EventArgs.Empty });
                 Assert.True(plan.FontScale > font);
@@ -183,6 +185,8 @@ namespace ShotPlus.Tests
                     Assert.True(view.Visible && !view.IsDisposed, item);
                 }
 
+                ListBox exceptions = DialogAnswerer.AllControls(View<frmAnalyticsView>(form)).OfType<ListBox>().Single();
+                Assert.Equal(Enumerable.Range(1, 24).Select(i => i + ": no explosive"), exceptions.Items.Cast<object>().Select(i => i.ToString()));
                 DataGridView table = DialogAnswerer.AllControls(View<frmHoleTableView>(form)).OfType<DataGridView>().Single();
                 Assert.Equal(Enumerable.Range(1, 24).Select(i => i.ToString()), table.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
                 table.Rows[0].Cells["Z"].Value = "55";
@@ -210,6 +214,74 @@ namespace ShotPlus.Tests
                 Assert.All(project.Holes(), h => Assert.True(Shows(overview, h.Coords)));
                 PointF corner = plan.ScreenToWorldF(0, 0);
                 Assert.True(Shows(overview, new T3DVector(corner.X, corner.Y, 0)));
+            }, NoSave);
+        }
+
+        private static void Mouse(EVOpenGLControl plan, string evt, T3DVector at)
+        {
+            PointF p = plan.WorldToScreen(at.X, at.Y);
+            typeof(Control).GetMethod("On" + evt, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(plan, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Round(p.X), (int)Math.Round(p.Y), 0) });
+            Pump();
+        }
+
+        [Fact]
+        public void TheEbsHoleViewAndTheEncodingPathBarFollowTheirTools()
+        {
+            WithMainWindow((form, dialogs) =>
+            {
+                SPBlast project = MakeBlast(form);
+                EVOpenGLControl plan = Plan(form);
+                BaseHole first = project.FindHoleByID("1"), second = project.FindHoleByID("2");
+                var holeView = Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockEBSHoleView");
+                Click(form, "mnuEBSSetTool");
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, holeView.Visibility);
+                Mouse(plan, "MouseMove", second.Coords);
+                Assert.Same(second, Field<Galmevo.CommonDesign.Controls.LoadingChart>(form, "loadingChart1").Loading);
+                Click(form, "mnuEVSelectTool");
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Hidden, holeView.Visibility);
+
+                Click(form, "mnuEncodingPathTool");
+                var bar = Field<ucEncodingPathBar>(form, "ucEncodingPathBar1");
+                Assert.Equal(DevExpress.XtraBars.Docking.DockVisibility.Visible, Field<DevExpress.XtraBars.Docking.DockPanel>(form, "dockEncodingPath").Visibility);
+                foreach (BaseHole hole in new[] { first, second })
+                {
+                    Mouse(plan, "MouseDown", hole.Coords);
+                    Mouse(plan, "MouseUp", hole.Coords);
+                }
+                Assert.Equal(new[] { 0.0, 25.0 }, new[] { first.FiringTime, second.FiringTime });
+                Assert.Equal(2, bar.ChargeNum);
+                Assert.Contains(DialogAnswerer.AllControls(bar).OfType<Label>(), l => l.Text == "Logger 0, charge 2: hole 2 at 25 ms");
+            }, NoSave);
+        }
+
+        [Fact]
+        public void TheTieToolConnectsHolesWithTheDelayPickedInTheISPalette()
+        {
+            WithMainWindow((form, dialogs) =>
+            {
+                var library = Galmevo.RMLibrary.RMLibraryMgr.GetDataInterface();
+                library.Save(new Galmevo.RMLibrary.RMResource[] { new Galmevo.RMLibrary.ISResource("TLD17", "17 ms") { Delay = 17 }, new Galmevo.RMLibrary.ISResource("TLD42", "42 ms") { Delay = 42 } });
+                try
+                {
+                    SPBlast project = MakeBlast(form);
+                    Click(form, "mnuTieTool");
+                    var palette = Field<ucISPalette>(form, "ucISPalette1");
+                    Assert.True(palette.Visible);
+                    DialogAnswerer.AllControls(palette).OfType<RadioButton>().Single(b => b.Text == "42 ms").Checked = true;
+                    foreach (string id in new[] { "1", "2" })
+                    {
+                        Mouse(Plan(form), "MouseDown", project.FindHoleByID(id).Coords);
+                        Mouse(Plan(form), "MouseUp", project.FindHoleByID(id).Coords);
+                    }
+                    Assert.Equal(42, project.Entities().OfType<SPTie>().Single().Delay);
+                    Assert.Equal(42, project.FindHoleByID("2").FiringTime);
+                }
+                finally
+                {
+                    System.IO.File.Delete(library.LibraryFile);
+                    library.RefreshCache();
+                }
             }, NoSave);
         }
 

@@ -321,6 +321,10 @@ namespace Adapa.WinForms
         public static string ShowCoords(Control target, double x, double y, double z)
         {
             string text = string.Format("X: {0:f2}  Y: {1:f2}  Z: {2:f2} {3}", UnitsMgr.Convert(x, UnitType.Length), UnitsMgr.Convert(y, UnitType.Length), UnitsMgr.Convert(z, UnitType.Length), UnitsMgr.UnitsName(UnitType.Length));
+            if (!UnitsMgr.IsMetric && UnitsMgr.ImperialFeetAndInches)
+            {
+                text = string.Format("X: {0}  Y: {1}  Z: {2}", UnitsMgr.DisplayStrWithUnits(x, UnitType.Length, null), UnitsMgr.DisplayStrWithUnits(y, UnitType.Length, null), UnitsMgr.DisplayStrWithUnits(z, UnitType.Length, null));
+            }
             if (target != null)
             {
                 target.Text = text;

@@ -150,6 +150,8 @@ namespace Galmevo.EVLibrary
             Color faded = Color.FromArgb(90, color);
             foreach (T3DVector p in points)
                 DrawCircleWorld(p.X, p.Y, PixelsToWorld(1), faded, true);
+            foreach (int[] t in surface.Delaunay.Triangles)
+                DrawPolylineWorld(t.Select(i => surface.Delaunay.Points[i]), faded, 1f, DashStyle.Solid, true);
         }
 
         public void DrawPolylineWorld(IEnumerable<T3DVector> points, Color color, float width, DashStyle style, bool closed)

@@ -1,4 +1,7 @@
 // Stand-in for the 3D renderer: the part of the plan control that hands the mouse and keys to the current tool.
+using System;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Adapa.WinForms;
 using Galmevo.CommonDesign;
@@ -9,6 +12,33 @@ namespace Galmevo.EVLibrary;
 public partial class EVOpenGLControl : IEditView
 {
 	public ToolManager ToolManager { get; set; }
+
+	// The world point a tool takes at a pixel: the nearest grid node with grid snapping, else the nearest point of a shown entity (not a preview) within 6 pixels with object snapping.
+	public T3DVector SnapPoint(Point pixel)
+	{
+		T3DVector p = ScreenToWorldVector(pixel);
+		if (SnapToGrid)
+		{
+			double[] xs = new[] { ScreenToWorld(0, 0), ScreenToWorld(ClientSize.Width, 0), ScreenToWorld(0, ClientSize.Height), ScreenToWorld(ClientSize.Width, ClientSize.Height) }.Select(c => c[0]).ToArray();
+			double step = GridObject.Spacing(xs.Max() - xs.Min());
+			return new T3DVector(Math.Round(p.X / step) * step, Math.Round(p.Y / step) * step, 0.0);
+		}
+		if (!AppUtils.UserData.NavigatePath("").asBool("General/SnapObjects", true))
+			return p;
+		T3DVector best = null;
+		double bestDistance = 6.0;
+		foreach (T3DVector q in ViewObjects.Except(ExtraObjects).SelectMany(e => e.GetPoints()).Where(q => q != null))
+		{
+			PointF s = WorldToScreen(q.X, q.Y);
+			double d = Math.Sqrt((s.X - pixel.X) * (s.X - pixel.X) + (s.Y - pixel.Y) * (s.Y - pixel.Y));
+			if (d < bestDistance)
+			{
+				bestDistance = d;
+				best = q;
+			}
+		}
+		return best?.Clone() ?? p;
+	}
 
 	partial void ToolMouseDownCore(MouseEventArgs e)
 	{

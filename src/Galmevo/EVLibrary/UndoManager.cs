@@ -13,6 +13,7 @@ public class UndoManager
 		Add,
 		Delete,
 		Edit,
+		Data,
 	}
 
 	private class Step
@@ -21,6 +22,8 @@ public class UndoManager
 		public BaseEntity Entity;
 		public XElement State;
 		public ILayer Layer;
+		public Func<XElement> Save;
+		public Action<XElement> Restore;
 	}
 
 	private class Transaction
@@ -92,6 +95,14 @@ public class UndoManager
 		if (_Current != null && _Current.Steps.Any(s => s.Entity == entity && s.Kind == StepKind.Edit))
 			return;
 		Record(new Step { Kind = StepKind.Edit, Entity = entity, State = entity.ToXml(), Layer = entity.Layer });
+	}
+
+	// Marks data that is no entity (a project's headers and settings) for undo: save gives its state, restore puts one back.
+	public void MarkForDataUndo(Func<XElement> save, Action<XElement> restore)
+	{
+		if (_Current != null && _Current.Steps.Any(s => s.Kind == StepKind.Data && s.Restore == restore))
+			return;
+		Record(new Step { Kind = StepKind.Data, State = save(), Save = save, Restore = restore });
 	}
 
 	public bool CanUndo() => _Undo.Count > 0 && _Current == null;
@@ -182,6 +193,10 @@ public class UndoManager
 					}
 					s.Entity.InvalidateDisplay();
 					inverse.Steps.Add(now);
+					break;
+				case StepKind.Data:
+					inverse.Steps.Add(new Step { Kind = StepKind.Data, State = s.Save(), Save = s.Save, Restore = s.Restore });
+					s.Restore(s.State);
 					break;
 			}
 		}

@@ -86,6 +86,13 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 		SPDesignData = new SPDesignData();
 		UIDefaults = new UIDefaults();
 		Resources = new RMResourceMgr();
+		// Fresh product data reaches the decks loaded with the products it replaced.
+		Resources.ResourcesUpdated += (s, e) =>
+		{
+			foreach (HoleLoadingDeck d in Holes().SelectMany(h => h.Loading.Decks).Where(d => d.Explosive != null))
+				d.Explosive = Resources.Find(d.Explosive.RID) as ExplResource ?? d.Explosive;
+			Invalidate(SPInvalidationSet.INVLD_QUANTITIES);
+		};
 		PickLists = new RMPickLists(Resources);
 		HoleVisibilityMgr = new HoleVisibilityMgr(this);
 		VolumeCalc = new SPVolumeInstance(this);
@@ -131,7 +138,8 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 	public bool IsDirty
 	{
 		get { return _IsDirty; }
-		set { _IsDirty = value; }
+		// A clean project has nothing to recover after a crash.
+		set { _IsDirty = value; if (!value) DataFileMgr?.ClearRecoveryFile(); }
 	}
 
 	public event EventHandler Modified;
@@ -423,11 +431,7 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 	protected XDocument BuildDocument(bool withThumbnail)
 	{
 		var root = new XElement("SPProject", new XAttribute("Version", FILE_FORMAT_VERSION));
-		root.Add(new XElement("FileHeader",
-			new XAttribute("Title", FileHeader.Title ?? ""), new XAttribute("Author", FileHeader.Author ?? ""),
-			new XAttribute("Description", FileHeader.Description ?? ""),
-			new XAttribute("ApplicationVersion", typeof(SPBaseBlast).Assembly.GetName().Version.ToString()),
-			new XAttribute("Created", FileHeader.Created), new XAttribute("Modified", FileHeader.Modified)));
+		root.Add(FileHeaderToXml());
 		root.Add(BlastHeader.ToXml());
 		root.Add(SPDefaultValues.ToXml());
 		root.Add(SPDesignData.ToXml());
@@ -454,6 +458,53 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 		return new XDocument(root);
 	}
 
+	private XElement FileHeaderToXml()
+	{
+		return new XElement("FileHeader",
+			new XAttribute("Title", FileHeader.Title ?? ""), new XAttribute("Author", FileHeader.Author ?? ""),
+			new XAttribute("Description", FileHeader.Description ?? ""),
+			new XAttribute("ApplicationVersion", typeof(SPBaseBlast).Assembly.GetName().Version.ToString()),
+			new XAttribute("Created", FileHeader.Created), new XAttribute("Modified", FileHeader.Modified));
+	}
+
+	private void ReadFileHeader(XElement fh)
+	{
+		if (fh == null)
+			return;
+		FileHeader.Title = (string)fh.Attribute("Title") ?? "";
+		FileHeader.Author = (string)fh.Attribute("Author") ?? "";
+		FileHeader.Description = (string)fh.Attribute("Description") ?? "";
+		FileHeader.ApplicationVersion = (string)fh.Attribute("ApplicationVersion") ?? "";
+		FileHeader.Created = (DateTime?)fh.Attribute("Created") ?? DateTime.Now;
+		FileHeader.Modified = (DateTime?)fh.Attribute("Modified") ?? DateTime.Now;
+	}
+
+	// Marks the project's own data (headers, defaults, design data, settings, product exclusions and what WriteExtra keeps) for undo.
+	public void MarkForDataUndo() => UndoManager.MarkForDataUndo(DataToXml, DataFromXml);
+
+	private XElement DataToXml()
+	{
+		var root = new XElement("Data", FileHeaderToXml(), BlastHeader.ToXml(), SPDefaultValues.ToXml(), SPDesignData.ToXml(), UserSettings.ToXml(),
+			new XElement("Exclusions", Resources.Exclusions.Excluded.Select(x => new XElement("RID", x))));
+		WriteExtra(root);
+		return root;
+	}
+
+	private void DataFromXml(XElement root)
+	{
+		ReadFileHeader(root.Element("FileHeader"));
+		BlastHeader.ReadXml(root.Element("BlastHeader"));
+		SPDefaultValues.ReadXml(root.Element("Defaults"));
+		SPDesignData.ReadXml(root.Element("DesignData"));
+		UserSettings.ReadXml(root.Element("UserSettings"));
+		Resources.Exclusions.Clear();
+		Resources.Exclusions.SetInclusions(root.Element("Exclusions").Elements().Select(x => x.Value).ToList(), null);
+		PickLists.InvalidateLists();
+		ReadExtra(root);
+		HoleTargetRadius = SPDefaultValues.AutoConnectDist;
+		Invalidate(SPInvalidationSet.INVLD_ALL);
+	}
+
 	protected virtual void WriteExtra(XElement root) { }
 
 	protected virtual void ReadExtra(XElement root) { }
@@ -466,16 +517,7 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 		if (version > FILE_FORMAT_VERSION)
 			throw new FileSavedByAMoreRecentVersionException(version.ToString());
 		OldFileFormat = version < FILE_FORMAT_VERSION;
-		XElement fh = root.Element("FileHeader");
-		if (fh != null)
-		{
-			FileHeader.Title = (string)fh.Attribute("Title") ?? "";
-			FileHeader.Author = (string)fh.Attribute("Author") ?? "";
-			FileHeader.Description = (string)fh.Attribute("Description") ?? "";
-			FileHeader.ApplicationVersion = (string)fh.Attribute("ApplicationVersion") ?? "";
-			FileHeader.Created = (DateTime?)fh.Attribute("Created") ?? DateTime.Now;
-			FileHeader.Modified = (DateTime?)fh.Attribute("Modified") ?? DateTime.Now;
-		}
+		ReadFileHeader(root.Element("FileHeader"));
 		BlastHeader.ReadXml(root.Element("BlastHeader"));
 		if (!readData)
 			return;

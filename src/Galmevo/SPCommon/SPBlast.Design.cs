@@ -226,13 +226,17 @@ public partial class SPBlast
 
 	public void FlipSelectedTies()
 	{
+		if (!Selected<SPTie>().Any())
+			return;
+		UndoManager.BeginTransaction("Flip ties");
 		Change("Flip ties", Selected<SPTie>(), t =>
 		{
 			Guid from = t.FromHole;
 			t.FromHole = t.ToHole;
 			t.ToHole = from;
 		});
-		Invalidate(SPInvalidationSet.INVLD_TIMING);
+		TimeFromTies("Flip ties");
+		UndoManager.CommitTransaction();
 	}
 
 	public void GroupPoints(bool selectedOnly)

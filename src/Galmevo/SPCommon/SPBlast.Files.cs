@@ -88,9 +88,20 @@ public partial class SPBlast
 		foreach (XElement e in doc.Descendants())
 		{
 			double? x = num(e, "X"), y = num(e, "Y"), z = num(e, "Z");
-			if (!x.HasValue || !y.HasValue)
+			string kind = e.Name.LocalName;
+			if (kind == "Polyline")
+			{
+				var coords = e.Elements().Select(c => new T3DVector(num(c, "X") ?? 0.0, num(c, "Y") ?? 0.0, num(c, "Z") ?? 0.0));
+				AddNew(new PolylineClass((string)e.Attribute("Closed") == "true" ? PolylineClassType.Closed : PolylineClassType.Open, coords, null) { Name = (string)e.Attribute("Name") ?? "" }, LAYER_LINES);
+			}
+			if (!x.HasValue || !y.HasValue || e.Parent?.Name.LocalName == "Polyline")
 				continue;
 			var collar = new T3DVector(x.Value, y.Value, z ?? 0.0);
+			if (kind == "Text" || kind == "Circle")
+			{
+				AddNew(kind == "Text" ? new TextClass(collar, new T3DVector(1, 0, 0), new T3DVector(0, 0, 1), null) { Text = (string)e.Attribute("Text") ?? "" } : (BaseEntity)new CircleClass(collar, num(e, "Radius") ?? 1.0, null), LAYER_LINES);
+				continue;
+			}
 			double? depth = num(e, "Depth") ?? num(e, "Length");
 			if (depth.HasValue)
 			{
@@ -103,7 +114,7 @@ public partial class SPBlast
 					h.Diameter = dia.Value;
 			}
 			else
-				AddNew(new PointClass(collar, LayerManager.LayerByID(LAYER_POINTS)), LAYER_POINTS);
+				AddNew(new PointClass(collar, LayerManager.LayerByID(LAYER_POINTS)) { Name = (string)e.Attribute("Name") }, LAYER_POINTS);
 		}
 		UndoManager.CommitTransaction();
 		SetModified();
@@ -152,21 +163,22 @@ public partial class SPBlast
 
 	public void ExportMineSight3D(string fileName) => File.WriteAllLines(fileName, Holes().Select(h => string.Join(" ", h.HoleID, F(h.Coords.X), F(h.Coords.Y), F(h.Coords.Z), F(h.Toe.X), F(h.Toe.Y), F(h.Toe.Z), F(h.Diameter))));
 
+	// The selected lines, points, texts and circles as an XOL overlay, which ImportXol reads back.
 	public void ExportBlisOverlay(string fileName)
 	{
-		var sb = new StringBuilder();
-		foreach (PolylineClass p in Entities().OfType<PolylineClass>())
-		{
-			sb.AppendLine((p.IsClosed ? "POLYGON " : "LINE ") + p.Name);
-			foreach (T3DVector v in p.CoordsList)
-				sb.AppendLine(string.Join(",", F(v.X), F(v.Y), F(v.Z)));
-		}
-		File.WriteAllText(fileName, sb.ToString());
+		Func<T3DVector, object[]> xyz = v => new object[] { new XAttribute("X", F(v.X)), new XAttribute("Y", F(v.Y)), new XAttribute("Z", F(v.Z)) };
+		var overlay = new XElement("Overlay", Selected().Select(e =>
+			e is PolylineClass p ? new XElement("Polyline", new XAttribute("Name", p.Name ?? ""), new XAttribute("Closed", p.IsClosed ? "true" : "false"), p.CoordsList.Select(v => new XElement("Point", xyz(v))))
+			: e is PointClass pt ? new XElement("Point", new XAttribute("Name", pt.Name ?? ""), xyz(pt.Coords))
+			: e is TextClass t ? new XElement("Text", new XAttribute("Text", t.Text), xyz(t.Coords))
+			: e is CircleClass c ? new XElement("Circle", new XAttribute("Radius", F(c.Radius)), xyz(c.Centre)) : null));
+		new XDocument(overlay).Save(fileName);
 	}
 
+	// The selected points, survey stations and monitor points as points of interest.
 	public void ExportBlisPOI(string fileName)
 	{
-		IEnumerable<string> rows = Entities().Select(e =>
+		IEnumerable<string> rows = Selected().Select(e =>
 			e is PointClass ? Row(((PointClass)e).Name, ((PointClass)e).Coords)
 			: e is SPSurveyStationClass ? Row(((SPSurveyStationClass)e).Name, ((SPSurveyStationClass)e).Coords)
 			: e is SPMonitorPointClass ? Row(((SPMonitorPointClass)e).Name, ((SPMonitorPointClass)e).Coords) : null).Where(r => r != null);
@@ -214,6 +226,7 @@ public partial class SPBlast
 	{
 		root.Add(new XElement("Blast", new XAttribute("Bearing", BlastBearing), new XAttribute("UseBearing", UseBlastBearing),
 			new XAttribute("ActiveHorizon", ActiveHorizon), new XAttribute("Origin", LocalOrigin.ToString()),
+			new XAttribute("HoleSpacing", HoleSpacing), new XAttribute("HoleLength", DefaultHoleLength), new XAttribute("ContourInterval", ContourInterval),
 			new XElement("Rules", LoadingRules.Rules.Select(r => r.ToXml())),
 			new XElement("Groups", Groups.Select(g => new XElement("Group", new XAttribute("Name", g.Name), string.Join(";", g.Members)))),
 			MSWModel == null ? null : new XElement("SiteLaw", new XAttribute("K", MSWModel.K), new XAttribute("B", MSWModel.B)),
@@ -232,6 +245,9 @@ public partial class SPBlast
 		BlastBearing = (double?)b.Attribute("Bearing") ?? BlastBearing;
 		UseBlastBearing = (bool?)b.Attribute("UseBearing") ?? false;
 		ActiveHorizon = (int?)b.Attribute("ActiveHorizon") ?? 0;
+		HoleSpacing = (double?)b.Attribute("HoleSpacing") ?? HoleSpacing;
+		DefaultHoleLength = (double?)b.Attribute("HoleLength") ?? DefaultHoleLength;
+		ContourInterval = (double?)b.Attribute("ContourInterval") ?? ContourInterval;
 		string origin = (string)b.Attribute("Origin");
 		if (origin != null)
 			LocalOrigin = T3DVector.Parse(origin);

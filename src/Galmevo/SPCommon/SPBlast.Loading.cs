@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Adapa.WinForms;
 using Galmevo.CommonDesign;
 using Galmevo.EVLibrary;
 using Galmevo.RMLibrary;
@@ -22,7 +21,8 @@ public partial class SPBlast
 		double length = hole.Length;
 		double stem = Math.Min(rule.Stemming, length);
 		double column = (length - stem) * Math.Max(0.0, Math.Min(1.0, hole.LoadingFactor));
-		var product = Resources.Find(rule.ProductRID) as ExplResource ?? new ExplResource(rule.ProductRID, rule.ProductName) { Density = rule.ProductDensity };
+		var product = Resources.Find(rule.ProductRID) as ExplResource ?? RMLibraryMgr.GetDataInterface().AllResources().OfType<ExplResource>().FirstOrDefault(r => r.RID == rule.ProductRID)
+			?? new ExplResource(rule.ProductRID, rule.ProductName) { Density = rule.ProductDensity };
 		Resources.Add(product);
 		hole.Loading.Decks.Clear();
 		hole.Loading.Decks.Add(new HoleLoadingDeck(new ExplResource("STEMMING", "Stemming") { Density = 0.0 }, 0.0, length - column));
@@ -34,17 +34,13 @@ public partial class SPBlast
 
 	private void ApplyRulesTo(string description, IEnumerable<SPHole> holes, bool includeManual, out int loaded, out int leftOut)
 	{
-		int l = 0, o = 0;
-		Change(description, holes.Where(h => includeManual || !h.Loading.ManuallyEditted), h =>
-		{
-			if (LoadHole(h))
-				l++;
-			else
-				o++;
-		});
-		loaded = l;
-		leftOut = o;
+		List<SPHole> list = holes.ToList();
+		List<SPHole> matched = list.Where(h => (includeManual || !h.Loading.ManuallyEditted) && LoadingRules.RuleFor(h) != null).ToList();
+		Change(description, matched, h => LoadHole(h));
+		loaded = matched.Count;
+		leftOut = list.Count - matched.Count;
 		Invalidate(SPInvalidationSet.INVLD_QUANTITIES);
+		RefreshViews();
 	}
 
 	public void ApplyRules()
@@ -88,17 +84,8 @@ public partial class SPBlast
 
 	public void EditRules()
 	{
-		if (LoadingRules.Rules.Count == 0)
-		{
-			LoadingRules.Rules.Add(new SPLoadingRule
-			{
-				ProductRID = "ANFO",
-				ProductName = "ANFO",
-				ProductDensity = AppUtils.UserData?.asDouble("LoadingRules/Density", 0.85) ?? 0.85,
-				Stemming = AppUtils.UserData?.asDouble("LoadingRules/Stemming", 2.5) ?? 2.5,
-			});
-		}
-		if (SPEditDialogs.EditObject(Form.ActiveForm, "Loading rules", LoadingRules.Rules.Cast<object>().ToArray()))
+		SPHole sample = Holes().OfType<SPHole>().FirstOrDefault();
+		if (Galmevo.CommonDesign.Forms.frmEditOldLoadingRules.Execute(Form.ActiveForm ?? Adapa.WinForms.AppUtils.MainForm, LoadingRules, UndoManager, sample != null, sample?.Length ?? 0.0, sample?.Diameter ?? 0.0, 0.0))
 			IsDirty = true;
 	}
 
@@ -198,6 +185,7 @@ public partial class SPBlast
 		Change("Apply initiation rules", Holes().OfType<SPHole>().Where(h => h.EBSInits.Count == 0), h =>
 			h.EBSInits.Add(new SPEBSInit { Depth = Math.Max(0.0, h.Length - 0.5), ProgramTime = h.FiringTime }));
 		Invalidate(SPInvalidationSet.INVLD_TIMING);
+		RefreshViews();
 	}
 
 	public void AdjustHoleIncrements()
@@ -212,6 +200,38 @@ public partial class SPBlast
 		var times = ordered.Select((h, i) => Tuple.Create(h, first + (last - first) * i / (ordered.Count - 1))).ToDictionary(t => t.Item1, t => t.Item2);
 		Change("Adjust hole increments", ordered, h => h.FiringTime = times[h]);
 		Invalidate(SPInvalidationSet.INVLD_TIMING);
+		RefreshViews();
+	}
+
+	public void TimeFromTies(string description)
+	{
+		Dictionary<Guid, double> times = TieTimes(Holes(), Entities().OfType<SPTie>());
+		Change(description, Holes().Where(h => times.ContainsKey(h.ID) && times[h.ID] != h.FiringTime), h => h.FiringTime = times[h.ID]);
+		Invalidate(SPInvalidationSet.INVLD_TIMING);
+	}
+
+	// The firing time of each tied hole: the earliest arrival along the ties from the start holes (tied from, never to), each tie adding its delay.
+	public static Dictionary<Guid, double> TieTimes(IEnumerable<BaseHole> holes, IEnumerable<SPTie> ties)
+	{
+		List<SPTie> list = ties.ToList();
+		Dictionary<Guid, BaseHole> byID = holes.ToDictionary(h => h.ID);
+		Dictionary<Guid, double> times = byID.Values.Where(h => list.Any(t => t.FromHole == h.ID) && !list.Any(t => t.ToHole == h.ID)).ToDictionary(h => h.ID, h => h.FiringTime);
+		for (int pass = 0; pass <= list.Count; pass++)
+		{
+			bool changed = false;
+			foreach (SPTie t in list.Where(t => times.ContainsKey(t.FromHole) && byID.ContainsKey(t.ToHole)))
+			{
+				double time = times[t.FromHole] + t.Delay, current;
+				if (!times.TryGetValue(t.ToHole, out current) || time < current)
+				{
+					times[t.ToHole] = time;
+					changed = true;
+				}
+			}
+			if (!changed)
+				break;
+		}
+		return times;
 	}
 
 	public List<string> EBSErrors { get; } = new List<string>();

@@ -60,6 +60,8 @@ public partial class SPBlast : IModuleAppSettings
 
 		public void SaveSettings()
 		{
+			_Project.UndoManager.BeginTransaction("Blast properties");
+			_Project.MarkForDataUndo();
 			_Project.FileHeader.Title = _Title.Text;
 			_Project.FileHeader.Description = _Description.Text;
 			_Project.FileHeader.Author = _Author.Text;
@@ -72,6 +74,7 @@ public partial class SPBlast : IModuleAppSettings
 			_Project.ContourInterval = UnitsMgr.ConvertExternal((double)_Contour.Value, UnitType.Length);
 			_Project.UserSettings.SummaryBlockPosition = (int)_Summary.Value;
 			_Project.UserSettings.VolumesCalculationMode = (int)_Volumes.Value;
+			_Project.UndoManager.CommitTransaction();
 			_Project.IsDirty = true;
 		}
 	}

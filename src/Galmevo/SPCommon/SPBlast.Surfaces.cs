@@ -57,7 +57,7 @@ public partial class SPBlast
 		List<PolylineClass> bounds = SelectedPolylines(true);
 		if (points.Count < 3)
 			return;
-		var d = new EVDelaunay(points);
+		EVDelaunay d = ConformingDelaunay(points, SelectedPolylines().Select(l => l.IsClosed ? l.CoordsList.Concat(new[] { l.CoordsList[0] }).ToList() : l.CoordsList));
 		if (bounds.Count > 0)
 			d = new EVDelaunay(d.Points, d.Triangles.Where(t => bounds.Any(b => EVGeometricAlgor.Is2DPtInside(b.CoordsList, Centroid(d, t), 1e-9))).ToList());
 		UndoManager.BeginTransaction("Build constrained surface");
@@ -67,6 +67,33 @@ public partial class SPBlast
 		{
 			SelectRange(new[] { surface });
 		}
+	}
+
+	// A Delaunay surface in which each segment of the breaklines is a chain of triangle edges: a segment that is no edge is split at its middle until it is.
+	private static EVDelaunay ConformingDelaunay(List<T3DVector> points, IEnumerable<List<T3DVector>> lines)
+	{
+		Func<T3DVector, Tuple<double, double>> key = p => Tuple.Create(Math.Round(p.X, 3), Math.Round(p.Y, 3));
+		List<T3DVector[]> segments = lines.SelectMany(l => l.Zip(l.Skip(1), (a, b) => new[] { a, b })).Where(g => g[0].PlanDistance(g[1]) > 1e-3).ToList();
+		var d = new EVDelaunay(points);
+		for (int round = 0; round < 12; round++)
+		{
+			Dictionary<Tuple<double, double>, int> index = d.Points.Select((p, i) => Tuple.Create(key(p), i)).GroupBy(t => t.Item1).ToDictionary(g => g.Key, g => g.First().Item2);
+			var edges = new HashSet<Tuple<int, int>>(d.Triangles.SelectMany(t => new[] { 0, 1, 2 }.Select(k => Tuple.Create(Math.Min(t[k], t[(k + 1) % 3]), Math.Max(t[k], t[(k + 1) % 3])))));
+			List<T3DVector[]> missing = segments.Where(g => !index.ContainsKey(key(g[0])) || !index.ContainsKey(key(g[1]))
+				|| !edges.Contains(Tuple.Create(Math.Min(index[key(g[0])], index[key(g[1])]), Math.Max(index[key(g[0])], index[key(g[1])])))).ToList();
+			if (missing.Count == 0)
+				break;
+			foreach (T3DVector[] g in missing)
+			{
+				T3DVector middle = T3DVector.Lerp(g[0], g[1], 0.5);
+				segments.Remove(g);
+				segments.Add(new[] { g[0], middle });
+				segments.Add(new[] { middle, g[1] });
+				points.Add(middle);
+			}
+			d = new EVDelaunay(points);
+		}
+		return d;
 	}
 
 	public void BuildPointCloud()
@@ -117,21 +144,13 @@ public partial class SPBlast
 		EVDelaunay d = surface.Delaunay;
 		double min = d.Points.Min(p => p.Z), max = d.Points.Max(p => p.Z);
 		UndoManager.BeginTransaction("Create contours");
-		for (double z = Math.Ceiling(min / ContourInterval) * ContourInterval; z <= max; z += ContourInterval)
+		for (int i = (int)Math.Ceiling(min / ContourInterval); i * ContourInterval <= max; i++)
 		{
-			foreach (int[] t in d.Triangles)
+			double z = i * ContourInterval;
+			foreach (List<T3DVector> line in JoinSegments(LevelSegments(d, p => p.Z - z)))
 			{
-				var cut = new List<T3DVector>();
-				for (int k = 0; k < 3; k++)
-				{
-					T3DVector a = d.Points[t[k]], b = d.Points[t[(k + 1) % 3]];
-					if ((a.Z - z) * (b.Z - z) < 0)
-						cut.Add(T3DVector.Lerp(a, b, (z - a.Z) / (b.Z - a.Z)));
-				}
-				if (cut.Count == 2)
-				{
-					AddNew(new PolylineClass(PolylineClassType.Line, cut, LayerManager.LayerByID(LAYER_LINES)) { Name = "Contour " + z }, LAYER_LINES);
-				}
+				line.ForEach(p => p.Z = z);
+				AddNew(new PolylineClass(PolylineClassType.Open, line, LayerManager.LayerByID(LAYER_LINES)) { Name = "Contour " + z }, LAYER_LINES);
 			}
 		}
 		UndoManager.CommitTransaction();
@@ -248,13 +267,16 @@ public partial class SPBlast
 		});
 	}
 
-	private static List<List<T3DVector>> IntersectionSegments(EVDelaunay a, EVDelaunay b)
+	private static List<List<T3DVector>> IntersectionSegments(EVDelaunay a, EVDelaunay b) => LevelSegments(a, p => p.Z - b.ElevationAt(p.X, p.Y));
+
+	// The pieces, one a triangle, of the line on a surface where the height above another (a level or a surface) is zero.
+	private static List<List<T3DVector>> LevelSegments(EVDelaunay a, Func<T3DVector, double?> height)
 	{
 		var segments = new List<List<T3DVector>>();
 		foreach (int[] t in a.Triangles)
 		{
 			T3DVector[] v = t.Select(i => a.Points[i]).ToArray();
-			double?[] diff = v.Select(p => b.ElevationAt(p.X, p.Y).HasValue ? p.Z - b.ElevationAt(p.X, p.Y).Value : (double?)null).ToArray();
+			double?[] diff = v.Select(height).ToArray();
 			if (diff.Any(d => !d.HasValue))
 				continue;
 			var cut = new List<T3DVector>();
@@ -264,7 +286,7 @@ public partial class SPBlast
 				if ((d0 < 0 && d1 >= 0) || (d0 >= 0 && d1 < 0))
 					cut.Add(T3DVector.Lerp(v[k], v[(k + 1) % 3], d0 / (d0 - d1)));
 			}
-			if (cut.Count == 2)
+			if (cut.Count == 2 && cut[0].MagnOfDifference(cut[1]) > 1e-9)
 				segments.Add(cut);
 		}
 		return segments;
@@ -333,7 +355,7 @@ public partial class SPBlast
 
 	public void ClearIntercepts(bool design, bool all)
 	{
-		Change("Clear intercepts", TargetHoles(all).Where(h => design || h.HasCosmosIntercepts), h =>
+		Change("Clear intercepts", TargetHoles(all).Where(h => !design || !h.HasCosmosIntercepts), h =>
 		{
 			h.Intercepts.Clear();
 			h.HasCosmosIntercepts = false;
@@ -375,7 +397,7 @@ public partial class SPBlast
 		PolylineClass polygon = SelectedPolylines(true).FirstOrDefault();
 		if (surface == null || polygon == null || surface.Delaunay.Points.Count == 0)
 			return;
-		List<T3DVector> added = polygon.CoordsList.Select(v => new T3DVector(v.X, v.Y, surface.Delaunay.Points.OrderBy(p => p.PlanDistance(v)).First().Z)).ToList();
+		List<T3DVector> added = polygon.CoordsList.Where(v => surface.Delaunay.Points.All(p => p.PlanDistance(v) > 1e-6)).Select(v => new T3DVector(v.X, v.Y, surface.Delaunay.Points.OrderBy(p => p.PlanDistance(v)).First().Z)).ToList();
 		ReplaceSurface(surface, new EVDelaunay(surface.Delaunay.Points.Select(p => p.Clone()).Concat(added)), "Expand surface to polygon");
 	}
 

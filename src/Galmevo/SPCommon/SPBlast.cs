@@ -34,6 +34,10 @@ public partial class SPBlast : SPBaseBlast, INotifyObserver
 		ContourInterval = 1.0;
 		if (loadPreferences)
 		{
+			// The design values of a new project start from the preferences; later they are the project's own (its file keeps them).
+			HoleSpacing = AppUtils.UserData?.asDouble("SPDesign/HoleSpacing", HoleSpacing) ?? HoleSpacing;
+			DefaultHoleLength = AppUtils.UserData?.asDouble("SPDesign/HoleLength", DefaultHoleLength) ?? DefaultHoleLength;
+			ContourInterval = AppUtils.UserData?.asDouble("SPDesign/ContourInterval", ContourInterval) ?? ContourInterval;
 			LoadPreferences();
 			AppSettingsMgr.DeRegisterDataModules();
 			AppSettingsMgr.RegisterModule(this);
@@ -111,9 +115,6 @@ public partial class SPBlast : SPBaseBlast, INotifyObserver
 		if (prefs == null)
 			return;
 		SPDefaultValues.AutoConnectDist = prefs.asDouble("AutoConnectDist", SPDefaultValues.AutoConnectDist);
-		HoleSpacing = prefs.asDouble("SPDesign/HoleSpacing", HoleSpacing);
-		DefaultHoleLength = prefs.asDouble("SPDesign/HoleLength", DefaultHoleLength);
-		ContourInterval = prefs.asDouble("SPDesign/ContourInterval", ContourInterval);
 		HoleTargetRadius = SPDefaultValues.AutoConnectDist;
 	}
 

@@ -44,9 +44,9 @@ public class SPEBSUtils
 
 	public void DeProgramEBS(IWin32Window owner, bool keepFired)
 	{
-		Change("De-program EBS", h =>
+		Change("De-program manually set holes", h =>
 		{
-			foreach (SPEBSInit init in h.EBSInits)
+			foreach (SPEBSInit init in h.EBSInits.Where(i => i.ProgramTime >= 0.0 && i.ProgramTime != h.FiringTime))
 			{
 				init.ProgramTime = -1.0;
 				if (!keepFired)
@@ -55,7 +55,7 @@ public class SPEBSUtils
 		});
 	}
 
-	public void DeProgramEBS2(IWin32Window owner) => Change("Remove EBS detonators", h => h.EBSInits.Clear());
+	public void DeProgramEBS2(IWin32Window owner) => Change("De-program EBS", h => h.EBSInits.ForEach(i => i.ProgramTime = -1.0));
 
 	public void ClearIkonFlags(IWin32Window owner, bool all)
 	{

@@ -27,8 +27,8 @@ namespace Galmevo.ShotPlus.Forms
             MinimizeBox = false;
             richText = new RichTextBox { Dock = DockStyle.Fill, ReadOnly = true, BackColor = SystemColors.Window };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 40 };
-            btnDecline = new Button { Text = "I do not accept", AutoSize = true, DialogResult = DialogResult.Cancel };
-            btnAccept = new Button { Text = "I accept", AutoSize = true, DialogResult = DialogResult.OK };
+            btnDecline = new Button { Text = "Decline", AutoSize = true, DialogResult = DialogResult.Cancel };
+            btnAccept = new Button { Text = "Accept", AutoSize = true, DialogResult = DialogResult.OK };
             buttons.Controls.Add(btnDecline);
             buttons.Controls.Add(btnAccept);
             Controls.Add(richText);

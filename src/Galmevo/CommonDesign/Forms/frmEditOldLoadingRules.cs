@@ -16,6 +16,7 @@ namespace Galmevo.CommonDesign.Forms
         private readonly double _SampleLength;
         private readonly double _SampleDiameter;
         private readonly double _SampleWater;
+        private readonly bool _ShowSample;
 
         public frmEditOldLoadingRules(SPLoadingRules rules, bool showSample, double sampleLength, double sampleDiameter, double sampleWater)
             : base("Loading rules")
@@ -32,7 +33,7 @@ namespace Galmevo.CommonDesign.Forms
             foreach (SPLoadingRule rule in rules.Rules)
                 _Grid.Rows.Add(rule.HoleType, rule.ProductRID, rule.ProductName, rule.ProductDensity.ToString(CultureInfo.CurrentCulture), rule.Stemming.ToString(CultureInfo.CurrentCulture));
             _Sample = AddText("");
-            _Sample.Visible = showSample && sampleLength > 0.0 && sampleDiameter > 0.0;
+            _Sample.Visible = _ShowSample = showSample && sampleLength > 0.0 && sampleDiameter > 0.0;
             _Grid.CellValueChanged += (s, e) => ShowSample();
             ShowSample();
             _Grid.AllowUserToAddRows = true;
@@ -47,7 +48,7 @@ namespace Galmevo.CommonDesign.Forms
 
         private void ShowSample()
         {
-            if (!_Sample.Visible)
+            if (!_ShowSample)
                 return;
             DataGridViewRow first = _Grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => !r.IsNewRow);
             if (first == null)

@@ -20,6 +20,7 @@ public interface IUndoOwner
 public abstract class PointInputTool : BaseTool
 {
 	protected readonly List<T3DVector> _Points = new List<T3DVector>();
+	private Point? _DownPixel;
 
 	protected PointInputTool(BarButtonItem button) : base(button) { }
 
@@ -39,7 +40,22 @@ public abstract class PointInputTool : BaseTool
 	{
 		if (e.Button != MouseButtons.Left || Owner == null)
 			return;
-		_Points.Add(view.ScreenToWorldVector(e.Location));
+		_DownPixel = e.Location;
+		AddPoint(view, view.SnapPoint(e.Location));
+	}
+
+	// A drag with a two-point tool ends where the button comes up, as a second click there.
+	public override void MouseUp(IEditView view, MouseEventArgs e)
+	{
+		Point? down = _DownPixel;
+		_DownPixel = null;
+		if (e.Button == MouseButtons.Left && down.HasValue && PointsNeeded == 2 && _Points.Count == 1 && Math.Abs(e.X - down.Value.X) + Math.Abs(e.Y - down.Value.Y) > 4)
+			AddPoint(view, view.SnapPoint(e.Location));
+	}
+
+	private void AddPoint(IEditView view, T3DVector point)
+	{
+		_Points.Add(point);
 		if (PointsNeeded > 0 && _Points.Count >= PointsNeeded)
 			Finish(view);
 		else
@@ -49,7 +65,7 @@ public abstract class PointInputTool : BaseTool
 	public override void MouseMove(IEditView view, MouseEventArgs e)
 	{
 		if (_Points.Count > 0)
-			ShowPreview(view, view.ScreenToWorldVector(e.Location));
+			ShowPreview(view, view.SnapPoint(e.Location));
 	}
 
 	public override void MouseDoubleClick(IEditView view, MouseEventArgs e)
@@ -349,22 +365,14 @@ public class EVZoomInTool(BarButtonItem button) : EVViewTool(button)
 {
 	public override bool IsOneShot => true;
 
-	public override void OneShot()
-	{
-		View?.PushTransformer();
-		View?.ZoomIn();
-	}
+	public override void OneShot() => View?.ZoomIn();
 }
 
 public class EVZoomOutTool(BarButtonItem button) : EVViewTool(button)
 {
 	public override bool IsOneShot => true;
 
-	public override void OneShot()
-	{
-		View?.PushTransformer();
-		View?.ZoomOut();
-	}
+	public override void OneShot() => View?.ZoomOut();
 }
 
 public class EVUndoZoomTool(BarButtonItem button) : EVViewTool(button)

@@ -31,6 +31,8 @@ public interface IEditView
 
 	T3DVector ScreenToWorldVector(Point pixel);
 
+	T3DVector SnapPoint(Point pixel);
+
 	BaseEntity EntityAt(Point pixel, int tolerancePixels);
 
 	List<BaseEntity> EntitiesIn(Rectangle pixels);

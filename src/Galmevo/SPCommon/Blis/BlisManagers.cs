@@ -37,6 +37,9 @@ public class SPBlisInterfaceMgr
 
 	public SPBlisInterfaceMgr(IProgressStatusControl status) => _Status = status;
 
+	// The main window owns the lists; under Mono, Form.ActiveForm can still be the sign-in dialog just closed, which would take the list down with it.
+	internal IWin32Window Owner => _Status as IWin32Window ?? Form.ActiveForm;
+
 	public static string CloudFolder(string name)
 	{
 		string folder = Path.Combine(global::Cosmos.Products.Contracts.ProjectService.DataFolder, name);
@@ -63,7 +66,7 @@ public class SPBlisInterfaceMgr
 	public byte[] DownloadBlastFile(out string fileName)
 	{
 		List<string> files = Directory.GetFiles(CloudFolder("BlastFiles"), "*" + SPBaseBlast.FILE_EXTENSION).OrderBy(f => f).ToList();
-		int i = SPEditDialogs.Choose(Form.ActiveForm, "Blast files", files.Select(Path.GetFileNameWithoutExtension).ToList());
+		int i = SPEditDialogs.Choose(Owner, "Blast files", files.Select(Path.GetFileNameWithoutExtension).ToList());
 		if (i < 0)
 		{
 			fileName = null;
@@ -111,7 +114,7 @@ public class SPAvmServerMgr
 			Name = (string)e.Attribute("Name") ?? "",
 			Withdrawn = (bool?)e.Attribute("Withdrawn") ?? false,
 		}).OrderBy(i => i.Name).ToList();
-		int index = SPEditDialogs.Choose(Form.ActiveForm, "Vibration domains", items.Select(i => i.ToString()).ToList());
+		int index = SPEditDialogs.Choose(_Blis?.Owner ?? Form.ActiveForm, "Vibration domains", items.Select(i => i.ToString()).ToList());
 		_Selected = index < 0 ? null : items[index];
 		return _Selected;
 	}
@@ -153,7 +156,7 @@ public class SPAvmServerMgr
 		List<SiteData> sites = File.Exists(file)
 			? XElement.Load(file).Elements("Site").Select(s => new SiteData { GlobalID = (string)s.Attribute("GlobalID"), Name = (string)s.Attribute("Name") }).ToList()
 			: new List<SiteData>();
-		int index = SPEditDialogs.Choose(Form.ActiveForm, "Sites", sites.Select(s => s.Name).ToList());
+		int index = SPEditDialogs.Choose(_Blis?.Owner ?? Form.ActiveForm, "Sites", sites.Select(s => s.Name).ToList());
 		site = index < 0 ? null : sites[index];
 	}
 

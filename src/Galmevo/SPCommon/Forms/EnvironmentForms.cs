@@ -68,9 +68,10 @@ namespace Galmevo.SPCommon.Forms
             {
                 _Grid.Columns.Add("Point", "Monitor point");
                 _Grid.Columns.Add("Level", "Predicted (" + unit + ")");
-                _Grid.Columns.Add("Limit", "Limit");
+                if (!_Airblast)
+                    _Grid.Columns.Add("Limit", "Limit (mm/s)");
                 foreach (SPMonitorPointClass m in _Project.MonitorPoints)
-                    _Grid.Rows.Add(m.Name, LevelAt(m.Coords).ToString("0.00", CultureInfo.CurrentCulture), m.PPVLimit.ToString("0.0", CultureInfo.CurrentCulture));
+                    _Grid.Rows.Add(new object[] { m.Name, LevelAt(m.Coords).ToString("0.00", CultureInfo.CurrentCulture), m.PPVLimit.ToString("0.0", CultureInfo.CurrentCulture) }.Take(_Grid.Columns.Count).ToArray());
                 return;
             }
             var holes = _Project.Holes().ToList();

@@ -104,6 +104,11 @@ namespace Galmevo.SPCommon.Forms
             }
             List<int> numbers;
             List<List<T3DVector>> segments = SurpacStringFile.Read(fileName, out numbers);
+            if (segments.Count == 0)
+            {
+                MessageBox.Show(owner, "The file holds no strings: " + Path.GetFileName(fileName), "Import Surpac strings", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
             using (frmSurpacImportDialog dlg = new frmSurpacImportDialog(fileName, segments.Count))
             {
                 if (!dlg.RunDialog(owner))

@@ -8,6 +8,7 @@ namespace Galmevo.SPCommon.Forms
         private readonly RadioButton _All;
         private readonly RadioButton _Visible;
         private readonly CheckBox _Option;
+        private readonly bool _ShowOption;
 
         public frmAllOrVisibleOrSelectedDlg(string caption, string itemsName, string optionCaption, ItemSelection initial, bool showOption)
             : base(string.IsNullOrEmpty(caption) ? "Items" : caption)
@@ -17,7 +18,7 @@ namespace Galmevo.SPCommon.Forms
             _Visible = AddRadio("Visible " + items, initial == ItemSelection.Visible);
             AddRadio("Selected " + items, initial == ItemSelection.Selected);
             _Option = AddCheck(optionCaption ?? "", false);
-            _Option.Visible = showOption && !string.IsNullOrEmpty(optionCaption);
+            _Option.Visible = _ShowOption = showOption && !string.IsNullOrEmpty(optionCaption);
         }
 
         public ItemSelection Selection
@@ -27,7 +28,7 @@ namespace Galmevo.SPCommon.Forms
 
         public bool OptionChecked
         {
-            get { return _Option.Visible && _Option.Checked; }
+            get { return _ShowOption && _Option.Checked; }
         }
 
         public static bool Execute(IWin32Window owner, out ItemSelection selection, string caption, string itemsName, ItemSelection initial)

@@ -71,7 +71,7 @@ namespace Galmevo.SPCommon.Forms
             }
             _List.BeginUpdate();
             _List.Items.Clear();
-            foreach (KeyValuePair<BaseHole, string> pair in _Exceptions.OrderBy(p => p.Key.HoleID))
+            foreach (KeyValuePair<BaseHole, string> pair in _Exceptions.OrderBy(p => (p.Key.HoleID ?? "").Length).ThenBy(p => p.Key.HoleID))
                 _List.Items.Add(new ExceptionItem { Hole = pair.Key, Text = (string.IsNullOrEmpty(pair.Key.HoleID) ? "?" : pair.Key.HoleID) + ": " + pair.Value });
             _List.EndUpdate();
             StatusLabel.Text = _Exceptions.Count + " holes with exceptions";

@@ -30,12 +30,20 @@ namespace Galmevo.SPCommon.Forms
                     return false;
                 bool changed = data.EBSStrataTiming != dlg._StrataTiming.Checked || data.EBSUseOffsets != dlg._Offsets.Checked
                                || data.ReapplyRule != dlg._Reapply.Checked || data.SupportIkonReload != dlg._Reload.Checked;
+                if (changed)
+                {
+                    project.UndoManager.BeginTransaction("Design data");
+                    project.MarkForDataUndo();
+                }
                 data.EBSStrataTiming = dlg._StrataTiming.Checked;
                 data.EBSUseOffsets = dlg._Offsets.Checked;
                 data.ReapplyRule = dlg._Reapply.Checked;
                 data.SupportIkonReload = dlg._Reload.Checked;
                 if (changed)
+                {
+                    project.UndoManager.CommitTransaction();
                     project.Invalidate(SPInvalidationSet.INVLD_TIMING);
+                }
                 return changed;
             }
         }

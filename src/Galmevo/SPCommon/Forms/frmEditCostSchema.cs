@@ -38,6 +38,9 @@ namespace Galmevo.SPCommon.Forms
             {
                 if (!dlg.RunDialog(owner))
                     return false;
+                SPBaseBlast project = Galmevo.CommonDesign.BlastContext.Context;
+                project?.UndoManager.BeginTransaction("Resource costs");
+                project?.MarkForDataUndo();
                 costs.DrillingCostPerMetre = (double)dlg._Drilling.Value;
                 costs.ProductCosts.Clear();
                 foreach (DataGridViewRow row in dlg._Grid.Rows)
@@ -47,6 +50,7 @@ namespace Galmevo.SPCommon.Forms
                     if (!string.IsNullOrWhiteSpace(rid) && double.TryParse(System.Convert.ToString(row.Cells[1].Value), NumberStyles.Float, CultureInfo.CurrentCulture, out cost) && cost != 0.0)
                         costs.ProductCosts[rid.Trim()] = cost;
                 }
+                project?.UndoManager.CommitTransaction();
                 return true;
             }
         }

@@ -1,13 +1,12 @@
-using System.Globalization;
-using System.IO;
+using System;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
+using ClosedXML.Excel;
 using Galmevo.CommonDesign;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // File > Export > Load sheet: the holes in loading order with their decks (product, top, bottom, charge) as a CSV sheet that a spreadsheet opens.
+    // File > Export > Load sheet: the holes in loading order with their decks (product, top, bottom, charge) as an Excel workbook (.xlsx, written by ClosedXML).
     public class frmExportExcelReport : SPDialogBase
     {
         private readonly CheckBox _SelectedOnly;
@@ -20,6 +19,15 @@ namespace Galmevo.SPCommon.Forms
             _Decks = AddCheck("One line per deck", true);
         }
 
+        private static void Row(IXLWorksheet sheet, int row, params object[] values)
+        {
+            for (int i = 0; i < values.Length; i++)
+            {
+                if (values[i] != null)
+                    sheet.Cell(row, i + 1).Value = XLCellValue.FromObject(values[i]);
+            }
+        }
+
         public static void Execute(IWin32Window owner, SPBlast project)
         {
             if (project == null)
@@ -28,26 +36,32 @@ namespace Galmevo.SPCommon.Forms
             {
                 if (!dlg.RunDialog(owner))
                     return;
-                using (SaveFileDialog save = new SaveFileDialog { Filter = "CSV files (*.csv)|*.csv", DefaultExt = "csv" })
+                using (SaveFileDialog save = new SaveFileDialog { Filter = "Excel workbooks (*.xlsx)|*.xlsx", DefaultExt = "xlsx" })
                 {
                     if (save.ShowDialog(owner) != DialogResult.OK)
                         return;
-                    StringBuilder sb = new StringBuilder("Order,Hole,Diameter,Length,Product,Top,Bottom,Charge (kg)\r\n");
-                    var holes = project.Holes().Where(h => !dlg._SelectedOnly.Checked || h.Selected)
-                        .OrderBy(h => (h as SPHole)?.LoadingOrder ?? 0).ThenBy(h => h.HoleID).ToList();
-                    int order = 1;
-                    foreach (BaseHole hole in holes)
+                    using (XLWorkbook book = new XLWorkbook())
                     {
-                        string head = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0},{3:0.00}", order++, hole.HoleID, hole.Diameter, hole.Length);
-                        if (!dlg._Decks.Checked || hole.Loading.Decks.Count == 0)
+                        IXLWorksheet sheet = book.Worksheets.Add("Load sheet");
+                        int row = 1;
+                        Row(sheet, row++, "Order", "Hole", "Diameter", "Length", "Product", "Top", "Bottom", "Charge (kg)");
+                        var holes = project.Holes().Where(h => !dlg._SelectedOnly.Checked || h.Selected)
+                            .OrderBy(h => (h as SPHole)?.LoadingOrder ?? 0).ThenBy(h => h.HoleID).ToList();
+                        int order = 1;
+                        foreach (BaseHole hole in holes)
                         {
-                            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0},,,,{1:0.0}", head, hole.Loading.ExplosiveMass(hole.Diameter)));
-                            continue;
+                            if (!dlg._Decks.Checked || hole.Loading.Decks.Count == 0)
+                                Row(sheet, row++, order, hole.HoleID, hole.Diameter, Math.Round(hole.Length, 2), null, null, null, Math.Round(hole.Loading.ExplosiveMass(hole.Diameter), 1));
+                            else
+                            {
+                                foreach (HoleLoadingDeck deck in hole.Loading.Decks)
+                                    Row(sheet, row++, order, hole.HoleID, hole.Diameter, Math.Round(hole.Length, 2), deck.Explosive?.Name, deck.Top, deck.Bottom, Math.Round(deck.Mass(hole.Diameter), 1));
+                            }
+                            order++;
                         }
-                        foreach (HoleLoadingDeck deck in hole.Loading.Decks)
-                            sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2:0.00},{3:0.00},{4:0.0}", head, deck.Explosive?.Name, deck.Top, deck.Bottom, deck.Mass(hole.Diameter)));
+                        sheet.Row(1).Style.Font.Bold = true;
+                        book.SaveAs(save.FileName);
                     }
-                    File.WriteAllText(save.FileName, sb.ToString());
                 }
             }
         }

@@ -10,7 +10,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // View > Table: the holes of the project in a table (ID, collar, length, angle or dip, bearing, diameter); edits change the holes.
+    // View > Table: the holes of the project in a table (ID, collar, length, angle or dip, bearing, diameter, firing time, charge); edits change the holes.
     public class frmHoleTableView : Form, IBlastView, INotifyObserver
     {
         private readonly DataGridView _Grid;
@@ -83,8 +83,9 @@ namespace Galmevo.SPCommon.Forms
                 _Grid.Rows.Clear();
                 if (_Grid.Columns.Count == 0)
                 {
-                    foreach (string c in new[] { "Hole", "X", "Y", "Z", "Length", "Angle", "Bearing", "Diameter" })
+                    foreach (string c in new[] { "Hole", "X", "Y", "Z", "Length", "Angle", "Bearing", "Diameter", "Time", "Charge" })
                         _Grid.Columns.Add(c, c);
+                    _Grid.Columns["Time"].ReadOnly = _Grid.Columns["Charge"].ReadOnly = true;
                 }
                 _Grid.Columns["Angle"].HeaderText = _DipView ? "Dip" : "Angle";
                 if (_DataOwner == null)
@@ -97,7 +98,7 @@ namespace Galmevo.SPCommon.Forms
                 foreach (BaseHole hole in sorted)
                 {
                     int row = _Grid.Rows.Add(hole.HoleID, F(hole.Coords.X), F(hole.Coords.Y), F(hole.Coords.Z), F(hole.Length),
-                        F(_DipView ? 90.0 - hole.Angle : hole.Angle), F(hole.Bearing), F(hole.Diameter));
+                        F(_DipView ? 90.0 - hole.Angle : hole.Angle), F(hole.Bearing), F(hole.Diameter), F(hole.FiringTime), hole.Loading.ExplosiveMass(hole.Diameter).ToString("0.0", CultureInfo.CurrentCulture));
                     _Grid.Rows[row].Tag = hole;
                     _Grid.Rows[row].Selected = hole.Selected;
                 }

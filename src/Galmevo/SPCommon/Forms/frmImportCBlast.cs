@@ -24,7 +24,9 @@ namespace Galmevo.SPCommon.Forms
                 if (!dlg.PreviewHoles(owner, fileName, holes))
                     return false;
             }
-            return HoleTextFile.AddToProject(project, holes, null) > 0;
+            int count = HoleTextFile.AddToProject(project, holes, null);
+            MessageBox.Show(owner, string.Format("{0} holes imported, {1} lines rejected.", count, rejected), "Import CBlast file", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return count > 0;
         }
     }
 }

@@ -74,7 +74,11 @@ namespace Galmevo.SPCommon.Forms
                 }
                 if (included.Count == all.Count)
                     return false;
+                SPBaseBlast project = Galmevo.CommonDesign.BlastContext.Context;
+                project?.UndoManager.BeginTransaction("Resource availability");
+                project?.MarkForDataUndo();
                 resources.Exclusions.SetInclusions(all, included);
+                project?.UndoManager.CommitTransaction();
                 pickLists.InvalidateLists();
                 return true;
             }

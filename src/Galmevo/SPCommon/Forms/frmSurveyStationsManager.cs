@@ -64,7 +64,9 @@ namespace Galmevo.SPCommon.Forms
                     SPSurveyStationClass station = row.Tag as SPSurveyStationClass;
                     if (station == null)
                     {
-                        project.AddEntity(new SPSurveyStationClass { Name = name, Coords = p, Layer = project.LayerManager.LayerByID(SPBaseBlast.LAYER_POINTS) });
+                        station = new SPSurveyStationClass { Name = name, Coords = p, Layer = project.LayerManager.LayerByID(SPBaseBlast.LAYER_POINTS) };
+                        project.AddEntity(station);
+                        project.UndoManager.MarkForAddUndo(station);
                         continue;
                     }
                     project.UndoManager.MarkForEditUndo(station);

@@ -104,6 +104,10 @@ namespace Galmevo.SPCommon.Forms
             StatusLabel.Text = reliefs.Count == 0
                 ? "No holes fire after another hole."
                 : string.Format(CultureInfo.CurrentCulture, "Burden relief {0:0.0} to {1:0.0} ms/m, average {2:0.0} ms/m", reliefs.Min(), _MaxRelief, reliefs.Average());
+            List<double> angles = _Results.Values.Select(r => Mode == TimingCalculationMode.FirstMovement ? r.Direction : r.InitiationDirection).Where(v => !double.IsNaN(v)).ToList();
+            if (Mode != TimingCalculationMode.BurdenRelief && angles.Count > 0)
+                StatusLabel.Text = string.Format(CultureInfo.CurrentCulture, "{0}: {1:0}° on average over {2} holes (east 0°, north 90°)", Text,
+                    (Math.Atan2(angles.Sum(Math.Sin), angles.Sum(Math.Cos)) * 180.0 / Math.PI + 360.0) % 360.0, angles.Count);
             base.RefreshView();
         }
 

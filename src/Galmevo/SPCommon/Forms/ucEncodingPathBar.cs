@@ -101,10 +101,9 @@ namespace Galmevo.SPCommon.Forms
             _Message.Text = "";
         }
 
+        // The bar holds the encoding path tool's settings, which the tool resets when it is closed; no notification changes them.
         public void Notification(NotificationMessage anObject)
         {
-            if (anObject is NotificationProjectChanged && !IsDisposed)
-                Reset();
         }
     }
 }

@@ -87,6 +87,8 @@ namespace Galmevo.SPCommon.Imports.DXF
 				}
 				if (current == null)
 					continue;
+				if (code >= 10 && code < 60 && !double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double _))
+					throw new FormatException(string.Format(CultureInfo.InvariantCulture, "Line {0}: \"{1}\" is not a number (group code {2}).", i + 2, value, code));
 				if (code == 8)
 					current.Layer = value;
 				else if (code == 62)

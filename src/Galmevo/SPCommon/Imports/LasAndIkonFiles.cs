@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Galmevo.CommonDesign;
+using Galmevo.EVLibrary;
 using Galmevo.SPCommon;
 
 namespace Galmevo.EVLibrary.FileImport3D
@@ -138,16 +139,22 @@ namespace Galmevo.SPCommon.Imports
 			if (lines.Length == 0 || !lines[0].Trim().StartsWith("IKN,1", StringComparison.OrdinalIgnoreCase))
 				throw new InvalidOperationException("Not a version 1 timing plan: " + Path.GetFileName(fileName));
 			var plan = new List<Tuple<string, SPEBSInit>>();
+			// A line is HoleID,DetID,Delay,Logger and, for a hole not yet in the project, its collar X,Y,Z and length.
+			var collars = new Dictionary<string, double[]>(StringComparer.OrdinalIgnoreCase);
 			foreach (string line in lines.Skip(1))
 			{
 				string[] f = line.Split(',');
 				double delay;
 				int logger;
-				if (f.Length < 4 || !double.TryParse(f[2], NumberStyles.Float, CultureInfo.InvariantCulture, out delay) || !int.TryParse(f[3].Trim(), out logger))
+				double[] collar = f.Skip(4).Select(v => double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : double.NaN).ToArray();
+				if (f.Length < 4 || !double.TryParse(f[2], NumberStyles.Float, CultureInfo.InvariantCulture, out delay) || !int.TryParse(f[3].Trim(), out logger)
+					|| (collar.Length > 0 && (collar.Length != 4 || collar.Any(double.IsNaN))))
 					throw new InvalidOperationException("Line not understood: " + line);
 				plan.Add(Tuple.Create(f[0].Trim(), new SPEBSInit { InitID = f[1].Trim(), ProgramTime = delay, Encoder = logger - 1 }));
+				if (collar.Length == 4)
+					collars[f[0].Trim()] = collar;
 			}
-			List<string> missing = plan.Select(p => p.Item1).Distinct().Where(id => project.FindHoleByID(id) == null).ToList();
+			List<string> missing = plan.Select(p => p.Item1).Distinct().Where(id => project.FindHoleByID(id) == null && !collars.ContainsKey(id)).ToList();
 			if (missing.Count > 0)
 				throw new MissingResourceException(missing);
 			int loggers = plan.Count == 0 ? 0 : plan.Max(p => p.Item2.Encoder) + 1;
@@ -158,6 +165,11 @@ namespace Galmevo.SPCommon.Imports
 			foreach (IGrouping<string, Tuple<string, SPEBSInit>> hole in plan.GroupBy(p => p.Item1, StringComparer.OrdinalIgnoreCase))
 			{
 				var h = project.FindHoleByID(hole.Key) as SPHole;
+				if (h == null && collars.TryGetValue(hole.Key, out double[] c))
+				{
+					h = SPHole.AddHole(project, new T3DVector(c[0], c[1], c[2]), new T3DVector(c[0], c[1], c[2] - c[3]), null, Guid.NewGuid());
+					h.HoleID = hole.Key;
+				}
 				if (h == null)
 					continue;
 				project.UndoManager.MarkForEditUndo(h);

@@ -238,8 +238,9 @@ public class SPTieTool : SPBaseTool
 		BaseHole from = HoleNear(points[0], view), to = HoleNear(points[1], view);
 		if (from == null || to == null || from == to)
 			return;
-		AddOnLayer(new SPTie { FromHole = from.ID, ToHole = to.ID, Delay = TieDelay }, SPBaseBlast.LAYER_LINES, "Add tie");
-		ChangeEntities("Tie timing", new[] { to }, h => h.FiringTime = from.FiringTime + TieDelay);
+		double delay = (_Palette as Forms.ucISPalette)?.SelectedResource?.Delay ?? TieDelay;
+		AddOnLayer(new SPTie { FromHole = from.ID, ToHole = to.ID, Delay = delay }, SPBaseBlast.LAYER_LINES, "Add tie");
+		ChangeEntities("Tie timing", new[] { to }, h => h.FiringTime = from.FiringTime + delay);
 	}
 }
 
@@ -266,13 +267,27 @@ public class SPEncodingPathTool : SPBaseTool
 		double time = _Last == null ? 0.0 : _Last.FiringTime + Interval;
 		ChangeEntities("Encoding path", new[] { hole }, h => h.FiringTime = time);
 		Status(string.Format(CultureInfo.CurrentCulture, "{0}: {1:0} ms", hole.HoleID, time));
+		if (_Bar is Forms.ucEncodingPathBar bar)
+		{
+			bar.ChargeNum++;
+			bar.ShowMessage(string.Format(CultureInfo.CurrentCulture, "Logger {0}, charge {1}: hole {2} at {3:0} ms", bar.Encoder, bar.ChargeNum, hole.HoleID, time));
+		}
 		_Last = hole;
 	}
 
 	public void Close()
 	{
 		_Last = null;
+		(_Bar as Forms.ucEncodingPathBar)?.Reset();
 		Reset();
+	}
+
+	public override void Activate()
+	{
+		base.Activate();
+		DevExpress.XtraBars.Docking.DockPanel panel = _Bar?.Parent?.Parent as DevExpress.XtraBars.Docking.DockPanel;
+		if (panel != null)
+			panel.Visibility = DevExpress.XtraBars.Docking.DockVisibility.Visible;
 	}
 
 	public override void Deactivate()
@@ -330,6 +345,19 @@ public class SPEBSSetTool : SPHolePickTool
 		_ToolBar = toolBar;
 	}
 
+	// While an EBS set tool is active, its tool bar is enabled and the hole view shows the loading of the hole under the mouse.
+	public override void Activate()
+	{
+		base.Activate();
+		NotificationMgr.PostNotification(new NotifyEBSToolState(true));
+	}
+
+	public override void Deactivate()
+	{
+		base.Deactivate();
+		NotificationMgr.PostNotification(new NotifyEBSToolState(false));
+	}
+
 	protected override void HolePicked(IEditView view, BaseHole hole)
 	{
 		ChangeEntities("Program detonators", new[] { hole }.OfType<SPHole>(), h =>
@@ -340,14 +368,11 @@ public class SPEBSSetTool : SPHolePickTool
 	}
 }
 
-public class SPEBSRowSetTool : SPHolePickTool
+public class SPEBSRowSetTool : SPEBSSetTool
 {
-	private readonly Control _ToolBar;
-
 	public SPEBSRowSetTool(BarButtonItem button, Control toolBar)
-		: base(button)
+		: base(button, toolBar)
 	{
-		_ToolBar = toolBar;
 	}
 
 	protected override void HolePicked(IEditView view, BaseHole hole)
@@ -362,8 +387,29 @@ public class SPEBSRowSetTool : SPHolePickTool
 	}
 }
 
-public class SPFlyrockCalculatorTool(BarButtonItem button) : SPHolePickTool(button)
+public class SPFlyrockCalculatorTool(BarButtonItem button) : SPHolePickTool(button), INotifyObserver
 {
+	private ExclusionZoneModes _Mode;
+
+	public override void Activate()
+	{
+		base.Activate();
+		NotificationMgr.RegisterObserver(this);
+	}
+
+	public override void Deactivate()
+	{
+		base.Deactivate();
+		NotificationMgr.UnRegisterObserver(this);
+		_Mode = ExclusionZoneModes.None;
+	}
+
+	public void Notification(NotificationMessage anObject)
+	{
+		if (anObject is NotificationExclusionZoneMode mode)
+			_Mode = mode.Mode;
+	}
+
 	public static double Range(double massPerMetre, double stemming)
 	{
 		if (massPerMetre <= 0.0)
@@ -377,7 +423,10 @@ public class SPFlyrockCalculatorTool(BarButtonItem button) : SPHolePickTool(butt
 		HoleLoadingDeck top = hole.Loading.Decks.Where(d => d.IsExplosive).OrderBy(d => d.Top).FirstOrDefault();
 		double massPerMetre = top == null || top.Length <= 0 ? 0.0 : top.Mass(hole.Diameter) / top.Length;
 		double range = Range(massPerMetre, top?.Top ?? hole.Length);
-		MessageBox.Show(string.Format(CultureInfo.CurrentCulture, "Hole {0}: flyrock range {1:0} m", hole.HoleID, range), "Flyrock");
+		if (_Mode == ExclusionZoneModes.AddClearanceRange && range > 0.0)
+			AddOnLayer(new CircleClass(hole.Coords.Clone(), range, null), SPBaseBlast.LAYER_LINES, "Mark clearance zone");
+		else
+			MessageBox.Show(string.Format(CultureInfo.CurrentCulture, "Hole {0}: flyrock range {1:0} m", hole.HoleID, range), "Flyrock");
 	}
 }
 

@@ -26,7 +26,9 @@ namespace Galmevo.SPCommon.Imports.Carlson
                 if (!dlg.PreviewHoles(owner, fileName, holes))
                     return false;
             }
-            return HoleTextFile.AddToProject(project, holes, null) > 0;
+            int count = HoleTextFile.AddToProject(project, holes, null);
+            MessageBox.Show(owner, string.Format("{0} holes imported, {1} lines rejected.", count, rejected), "Import Carlson drill log", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return count > 0;
         }
     }
 }

@@ -34,6 +34,11 @@ namespace Galmevo.SPCommon.Imports.OBJ
                 fileName = open.FileName;
             }
             EVDelaunay mesh = ObjMeshFile.Read(fileName, swapDefault);
+            if (mesh.Triangles.Count == 0)
+            {
+                MessageBox.Show(owner, Path.GetFileName(fileName) + " holds no faces.", caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
             using (frmImportObjFile dlg = new frmImportObjFile(caption, fileName, mesh, swapDefault))
             {
                 if (!dlg.RunDialog(owner))

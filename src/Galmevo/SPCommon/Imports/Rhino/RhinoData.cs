@@ -1,39 +1,46 @@
-// Checking a Rhino 3D model file (.3dm) before it is imported: its signature and version.
-using System.IO;
-using System.Text;
+// Rhino data: an XML file whose elements with X, Y and Z attributes are surveyed points (Name optional).
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Imports.Rhino;
 
 public class RhinoData
 {
-	private const string SIGNATURE = "3D Geometry File Format ";
-
-	private RhinoData(string fileName, int version)
+	private RhinoData(string fileName, List<T3DVector> points)
 	{
 		FileName = fileName;
-		Version = version;
+		Points = points;
 	}
 
 	public string FileName { get; }
 
-	public int Version { get; }
+	public List<T3DVector> Points { get; }
 
+	// The file's points, or null when it is not XML or holds no point with three readable coordinates.
 	public static RhinoData FromFile(string fileName)
 	{
+		XDocument doc;
 		try
 		{
-			using (var r = new BinaryReader(File.OpenRead(fileName)))
-			{
-				string header = Encoding.ASCII.GetString(r.ReadBytes(32));
-				int version;
-				if (!header.StartsWith(SIGNATURE) || !int.TryParse(header.Substring(SIGNATURE.Length).Trim(), out version))
-					return null;
-				return new RhinoData(fileName, version);
-			}
+			doc = XDocument.Load(fileName);
 		}
-		catch (IOException)
+		catch (System.Exception ex) when (ex is XmlException || ex is System.IO.IOException)
 		{
 			return null;
 		}
+		var points = new List<T3DVector>();
+		foreach (XElement e in doc.Descendants())
+		{
+			double[] xyz = new[] { "X", "Y", "Z" }.Select(n => double.TryParse((string)e.Attribute(n), NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : double.NaN).ToArray();
+			if (e.Attribute("X") != null && xyz.Any(double.IsNaN))
+				return null;
+			if (e.Attribute("X") != null)
+				points.Add(new T3DVector(xyz[0], xyz[1], xyz[2]));
+		}
+		return points.Count == 0 ? null : new RhinoData(fileName, points);
 	}
 }

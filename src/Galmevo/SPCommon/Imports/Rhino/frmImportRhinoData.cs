@@ -6,24 +6,15 @@ using Galmevo.SPCommon.Forms;
 
 namespace Galmevo.SPCommon.Imports.Rhino
 {
-    // File > Import > Rhino data: checks a Rhino model file (.3dm) and imports its mesh from the OBJ export saved beside it (same name, .obj) as a surface.
+    // File > Import > Rhino data (also a dropped .xml): reads the file's points and adds the surface triangulated through them.
     public class frmImportRhinoData : SPDialogBase
     {
         private readonly TextBox _Name;
 
-        public frmImportRhinoData(RhinoData data, string objFile, EVDelaunay mesh)
+        public frmImportRhinoData(RhinoData data, EVDelaunay mesh)
             : base("Import Rhino data")
         {
-            AddText(string.Format(CultureInfo.CurrentCulture, "{0}: Rhino model, version {1}.", Path.GetFileName(data.FileName), data.Version));
-            if (mesh == null)
-            {
-                AddText("The model's mesh is read from its OBJ export, " + Path.GetFileName(objFile) + ", which was not found. Export the model from Rhino as OBJ beside the .3dm file.");
-                BtnOK.Enabled = false;
-            }
-            else
-            {
-                AddText(string.Format(CultureInfo.CurrentCulture, "{0}: {1} points, {2} triangles.", Path.GetFileName(objFile), mesh.Points.Count, mesh.Triangles.Count));
-            }
+            AddText(string.Format(CultureInfo.CurrentCulture, "{0}: {1} points, {2} triangles.", Path.GetFileName(data.FileName), mesh.Points.Count, mesh.Triangles.Count));
             _Name = AddTextBox("Surface name", Path.GetFileNameWithoutExtension(data.FileName));
             BtnOK.Text = "Import";
         }
@@ -32,7 +23,7 @@ namespace Galmevo.SPCommon.Imports.Rhino
         {
             if (project == null)
                 return false;
-            using (OpenFileDialog open = new OpenFileDialog { Filter = "Rhino models (*.3dm)|*.3dm|All files (*.*)|*.*" })
+            using (OpenFileDialog open = new OpenFileDialog { Filter = "Rhino data (*.xml)|*.xml|All files (*.*)|*.*" })
                 return open.ShowDialog(owner) == DialogResult.OK && Execute(owner, project, open.FileName);
         }
 
@@ -43,14 +34,13 @@ namespace Galmevo.SPCommon.Imports.Rhino
             RhinoData data = RhinoData.FromFile(fileName);
             if (data == null)
             {
-                MessageBox.Show(owner, fileName + " is not a Rhino model.", "Import Rhino data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(owner, fileName + " holds no Rhino data points.", "Import Rhino data", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
-            string objFile = Path.ChangeExtension(fileName, ".obj");
-            EVDelaunay mesh = File.Exists(objFile) ? ObjMeshFile.Read(objFile, true) : null;
-            using (frmImportRhinoData dlg = new frmImportRhinoData(data, objFile, mesh))
+            EVDelaunay mesh = new EVDelaunay(data.Points);
+            using (frmImportRhinoData dlg = new frmImportRhinoData(data, mesh))
             {
-                if (!dlg.RunDialog(owner) || mesh == null)
+                if (!dlg.RunDialog(owner))
                     return false;
                 SPSurfaceClass surface = new SPSurfaceClass(project.LayerManager.LayerByID(SPBaseBlast.LAYER_SURFACES)) { Delaunay = mesh, Name = dlg._Name.Text };
                 project.UndoManager.BeginTransaction("Import Rhino data");
