@@ -98,26 +98,12 @@ namespace DevExpress.XtraBars.Docking
         public HidePanelsImmediatelyMode HidePanelsImmediately { get; set; }
     }
 
-    public class DockPanelCollection : Collection<DockPanel>
+    public class DockPanelCollection : OwnedCollection<DockPanel>
     {
-        public void AddRange(DockPanel[] panels)
-        {
-            foreach (var panel in panels)
-            {
-                Add(panel);
-            }
-        }
     }
 
-    public class AutoHideContainerCollection : Collection<AutoHideContainer>
+    public class AutoHideContainerCollection : OwnedCollection<AutoHideContainer>
     {
-        public void AddRange(AutoHideContainer[] containers)
-        {
-            foreach (var container in containers)
-            {
-                Add(container);
-            }
-        }
     }
 
     /// <summary>

@@ -157,15 +157,8 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public class RepositoryItemCollection : Collection<RepositoryItem>
+    public class RepositoryItemCollection : OwnedCollection<RepositoryItem>
     {
-        public void AddRange(RepositoryItem[] items)
-        {
-            foreach (var item in items)
-            {
-                Add(item);
-            }
-        }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
@@ -186,23 +179,19 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemTimeEdit CalendarTimeProperties { get; } = new RepositoryItemTimeEdit();
     }
 
-    public class ComboBoxItemCollection : Collection<object>
+    public class ComboBoxItemCollection : OwnedCollection<object>
     {
-        private readonly Action _changed;
         private int _updateCount;
 
         internal ComboBoxItemCollection(Action changed)
+            : base(null, changed)
         {
-            _changed = changed;
         }
 
-        public void AddRange(object[] items)
+        public new void AddRange(object[] items)
         {
             BeginUpdate();
-            foreach (var item in items)
-            {
-                Add(item);
-            }
+            base.AddRange(items);
             EndUpdate();
         }
 
@@ -214,38 +203,14 @@ namespace DevExpress.XtraEditors.Repository
         public void EndUpdate()
         {
             _updateCount--;
-            Changed();
+            OnChanged();
         }
 
-        protected override void InsertItem(int index, object item)
-        {
-            base.InsertItem(index, item);
-            Changed();
-        }
-
-        protected override void SetItem(int index, object item)
-        {
-            base.SetItem(index, item);
-            Changed();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            Changed();
-        }
-
-        protected override void ClearItems()
-        {
-            base.ClearItems();
-            Changed();
-        }
-
-        private void Changed()
+        protected override void OnChanged()
         {
             if (_updateCount == 0)
             {
-                _changed();
+                base.OnChanged();
             }
         }
     }

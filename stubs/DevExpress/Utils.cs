@@ -297,6 +297,64 @@ namespace DevExpress.Utils
         /// </summary>
         public string Text { get; set; }
     }
+
+    /// <summary>
+    /// Base of the stand-in collections: AddRange as the designer code calls it; each item added is handed
+    /// to the owner, and every change is told.
+    /// </summary>
+    public class OwnedCollection<T> : Collection<T>
+    {
+        private readonly Action<T> _added;
+        private readonly Action _changed;
+
+        public OwnedCollection()
+        {
+        }
+
+        public OwnedCollection(Action<T> added, Action changed = null)
+        {
+            _added = added;
+            _changed = changed;
+        }
+
+        public void AddRange(T[] items)
+        {
+            foreach (var item in items)
+            {
+                Add(item);
+            }
+        }
+
+        protected virtual void OnChanged()
+        {
+            _changed?.Invoke();
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            _added?.Invoke(item);
+            OnChanged();
+        }
+
+        protected override void SetItem(int index, T item)
+        {
+            base.SetItem(index, item);
+            OnChanged();
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            base.RemoveItem(index);
+            OnChanged();
+        }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            OnChanged();
+        }
+    }
 }
 
 namespace DevExpress.Utils.Drawing

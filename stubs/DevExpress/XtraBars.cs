@@ -178,15 +178,8 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarManagerCategoryCollection : Collection<BarManagerCategory>
+    public class BarManagerCategoryCollection : OwnedCollection<BarManagerCategory>
     {
-        public void AddRange(BarManagerCategory[] categories)
-        {
-            foreach (var category in categories)
-            {
-                Add(category);
-            }
-        }
     }
 
     public class BarManagerOptionsLayout
@@ -444,27 +437,11 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class LinksInfo : Collection<LinkPersistInfo>
+    public class LinksInfo : OwnedCollection<LinkPersistInfo>
     {
-        private readonly BarItemLinkCollection _links;
-
         internal LinksInfo(BarItemLinkCollection links)
+            : base(item => links.Add(item.CreateLink()))
         {
-            _links = links;
-        }
-
-        public void AddRange(LinkPersistInfo[] infos)
-        {
-            foreach (var info in infos)
-            {
-                Add(info);
-            }
-        }
-
-        protected override void InsertItem(int index, LinkPersistInfo item)
-        {
-            base.InsertItem(index, item);
-            _links.Add(item.CreateLink());
         }
     }
 
@@ -1109,37 +1086,11 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class ListStrings : Collection<string>
+    public class ListStrings : OwnedCollection<string>
     {
-        private readonly Action _changed;
-
         internal ListStrings(Action changed)
+            : base(null, changed)
         {
-            _changed = changed;
-        }
-
-        protected override void InsertItem(int index, string item)
-        {
-            base.InsertItem(index, item);
-            _changed();
-        }
-
-        protected override void SetItem(int index, string item)
-        {
-            base.SetItem(index, item);
-            _changed();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            _changed();
-        }
-
-        protected override void ClearItems()
-        {
-            base.ClearItems();
-            _changed();
         }
     }
 
@@ -1303,7 +1254,7 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class Bars : Collection<Bar>
+    public class Bars : OwnedCollection<Bar>
     {
         private readonly BarManager _manager;
 
@@ -1316,14 +1267,6 @@ namespace DevExpress.XtraBars
         /// The bar with a name, or null.
         /// </summary>
         public Bar this[string barName] => Items.FirstOrDefault(b => b.BarName == barName);
-
-        public void AddRange(Bar[] bars)
-        {
-            foreach (var bar in bars)
-            {
-                Add(bar);
-            }
-        }
 
         protected override void InsertItem(int index, Bar item)
         {
@@ -1358,27 +1301,11 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarItems : Collection<BarItem>
+    public class BarItems : OwnedCollection<BarItem>
     {
-        private readonly BarManager _manager;
-
         internal BarItems(BarManager manager)
+            : base(item => item.Manager = manager)
         {
-            _manager = manager;
-        }
-
-        public void AddRange(BarItem[] items)
-        {
-            foreach (var item in items)
-            {
-                Add(item);
-            }
-        }
-
-        protected override void InsertItem(int index, BarItem item)
-        {
-            item.Manager = _manager;
-            base.InsertItem(index, item);
         }
     }
 

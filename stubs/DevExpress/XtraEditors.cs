@@ -627,40 +627,11 @@ namespace DevExpress.XtraEditors.Controls
         public string Description { get; set; }
     }
 
-    public class RadioGroupItemCollection : Collection<RadioGroupItem>
+    public class RadioGroupItemCollection : OwnedCollection<RadioGroupItem>
     {
-        private readonly Action _changed;
-
         internal RadioGroupItemCollection(Action changed)
+            : base(null, changed)
         {
-            _changed = changed;
-        }
-
-        public void AddRange(RadioGroupItem[] items)
-        {
-            foreach (var item in items)
-            {
-                Items.Add(item);
-            }
-            _changed?.Invoke();
-        }
-
-        protected override void InsertItem(int index, RadioGroupItem item)
-        {
-            base.InsertItem(index, item);
-            _changed?.Invoke();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            _changed?.Invoke();
-        }
-
-        protected override void ClearItems()
-        {
-            base.ClearItems();
-            _changed?.Invoke();
         }
     }
 
@@ -681,14 +652,7 @@ namespace DevExpress.XtraEditors.Controls
         public ButtonPredefines Kind { get; set; }
     }
 
-    public class EditorButtonCollection : Collection<EditorButton>
+    public class EditorButtonCollection : OwnedCollection<EditorButton>
     {
-        public void AddRange(EditorButton[] buttons)
-        {
-            foreach (var button in buttons)
-            {
-                Add(button);
-            }
-        }
     }
 }

@@ -148,27 +148,11 @@ namespace DevExpress.XtraGrid
         public Padding Margin { get; set; }
     }
 
-    public class ViewRepositoryCollection : Collection<BaseView>
+    public class ViewRepositoryCollection : OwnedCollection<BaseView>
     {
-        private readonly GridControl _grid;
-
         internal ViewRepositoryCollection(GridControl grid)
+            : base(view => view.GridControl = grid)
         {
-            _grid = grid;
-        }
-
-        public void AddRange(BaseView[] views)
-        {
-            foreach (var view in views)
-            {
-                Add(view);
-            }
-        }
-
-        protected override void InsertItem(int index, BaseView item)
-        {
-            base.InsertItem(index, item);
-            item.GridControl = _grid;
         }
     }
 }
@@ -295,28 +279,15 @@ namespace DevExpress.XtraGrid.Columns
         }
     }
 
-    public class GridColumnCollection : Collection<GridColumn>
+    public class GridColumnCollection : OwnedCollection<GridColumn>
     {
-        private readonly GridView _view;
-
         internal GridColumnCollection(GridView view)
-        {
-            _view = view;
-        }
-
-        public void AddRange(GridColumn[] columns)
-        {
-            foreach (var column in columns)
+            : base(column =>
             {
-                Add(column);
-            }
-        }
-
-        protected override void InsertItem(int index, GridColumn item)
+                column.View = view;
+                view.OnViewChanged();
+            })
         {
-            base.InsertItem(index, item);
-            item.View = _view;
-            _view.OnViewChanged();
         }
     }
 }

@@ -26,6 +26,7 @@ namespace ShotPlus.Tests
         private readonly List<Bitmap> _Pages = new List<Bitmap>();
         private DialogAnswerer _Dialogs;
         private bool _Previewing;
+        private string _Preview;
         private readonly List<string> _Errors = new List<string>();
 
         /// <summary>
@@ -53,6 +54,7 @@ namespace ShotPlus.Tests
             }
             if (f.Text.StartsWith("Print preview"))
             {
+                _Preview = f.Text;
                 _Pages.AddRange(DialogAnswerer.AllControls(f).OfType<PictureBox>().Select(p => new Bitmap(p.Image)));
                 return DialogAnswerer.Click(f, "Close");
             }
@@ -257,9 +259,12 @@ namespace ShotPlus.Tests
         {
             WithProject((form, p) =>
             {
+                p.FileHeader.Title = "North pit 12";
                 Click(form, "mnuZoomAllTool");
                 Click(form, "mnuFilePrintView");
                 Bitmap page = Assert.Single(_Pages);
+                Assert.Equal("Print preview: Blast plan", _Preview);
+                Assert.True(Inked(page, new Rectangle(50, 50, 100, 18)) > 10 && Inked(page, new Rectangle(100, 68, 100, 14)) > 10, "the title and the project's title are not drawn");
                 Assert.True(page.Width > page.Height);
                 Assert.True(Inked(page, new Rectangle(page.Width / 2 - 100, page.Height / 2 - 100, 200, 200)) > 50, "the plan is not drawn at the page's centre");
             });

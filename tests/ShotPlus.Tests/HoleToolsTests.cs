@@ -90,6 +90,18 @@ namespace ShotPlus.Tests
             Application.DoEvents();
         }
 
+        // Whether the plan view draws the target ring (its blue) at the plan point x, y.
+        private static bool RingShown(EVOpenGLControl view, double x, double y)
+        {
+            view.ZoomToBox(-5, -5, 5, 5);
+            using (var bitmap = new System.Drawing.Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, view.Width, view.Height));
+                System.Drawing.PointF at = view.WorldToScreen(x, y);
+                return Enumerable.Range(-4, 9).Select(d => bitmap.GetPixel((int)at.X, (int)at.Y + d)).Any(c => c.B > 200 && c.R < 120);
+            }
+        }
+
         // Right-clicks the plan view and clicks the shown item of its menu with the caption given.
         private static void RightClick(SPMainForm form, string caption, params BaseEntity[] selection)
         {
@@ -409,14 +421,17 @@ namespace ShotPlus.Tests
                 ClickAt(form, -5, -5);
                 ClickAt(form, 15, 5);
                 Assert.Contains("H1\t0.30\t0.00\r\nH2\t0.00\t0.50\r\nMean", report);
-                p.HoleTargetRadius = 0;
+                var view = MainWindowTests.Field<EVOpenGLControl>(form, "glControl1");
+                Func<bool> ring = () => RingShown(view, 0, p.SPDefaultValues.AutoConnectDist);
+                Assert.True(p.HoleTargetRadius == 0 && !ring());
                 Click(form, "barButtonTargetRadius");
                 Assert.Equal(p.SPDefaultValues.AutoConnectDist, p.HoleTargetRadius);
+                Assert.True(ring());
                 for (DateTime end = DateTime.Now.AddSeconds(5); p.HoleTargetRadius > 0 && DateTime.Now < end; System.Threading.Thread.Sleep(50))
                 {
                     Application.DoEvents();
                 }
-                Assert.Equal(0, p.HoleTargetRadius);
+                Assert.True(p.HoleTargetRadius == 0 && !ring());
             }, Fill("Survey assessment", f => report = DialogAnswerer.AllControls(f).OfType<TextBox>().First().Text), Fill("frmSurveyStationsManager", f =>
             {
                 DataGridView grid = DialogAnswerer.AllControls(f).OfType<DataGridView>().First();

@@ -176,6 +176,13 @@ namespace ShotPlus.Tests
                 ClickAt(plan, 5, 0);
                 Assert.True((holes[1].State & SPHoleState.Drilled) != 0);
                 Assert.Contains("E 5.00 N 0.00 RL 100.00", Status(form));
+                added.HoleID = holes[1].HoleID = "1";
+                Click(form, "mnuToolsRelabelDuplicates");
+                string[] ids = project.Holes().Select(h => h.HoleID).ToArray();
+                Assert.Equal(ids.Distinct().Count(), ids.Length);
+                Assert.Equal("1", holes[0].HoleID);
+                Click(form, "mnuEditUndo");
+                Assert.Equal(new[] { "1", "1" }, new[] { added.HoleID, holes[1].HoleID });
             }, "Hole label", "B7");
         }
 
@@ -186,10 +193,13 @@ namespace ShotPlus.Tests
             {
                 SPHole[] holes = All<SPHole>(project);
                 Click(form, "mnuTieTool");
+                Drag(plan, 5, 0, 10, 0);
                 Drag(plan, 0, 0, 5, 0);
-                SPTie tie = All<SPTie>(project).Single();
+                SPTie tie = All<SPTie>(project).Last();
                 Assert.Equal(new[] { holes[0].ID, holes[1].ID }, new[] { tie.FromHole, tie.ToHole });
-                Assert.True(tie.Delay > 0 && holes[1].FiringTime == holes[0].FiringTime + tie.Delay);
+                Assert.Equal(new[] { 0, tie.Delay, 2 * tie.Delay }, holes.Take(3).Select(h => h.FiringTime));
+                Click(form, "mnuEditUndo");
+                Assert.Equal(new[] { 0, 0, tie.Delay }, holes.Take(3).Select(h => h.FiringTime));
                 Click(form, "mnuEBSOpeningPtTool");
                 ClickAt(plan, 0, 0);
                 Assert.Equal(R(new[] { 0.0, 40, 80, 32, 8 * Math.Sqrt(41), 8 * Math.Sqrt(116) }), R(holes.Select(h => h.FiringTime)));
@@ -202,6 +212,23 @@ namespace ShotPlus.Tests
                 Click(form, "mnuEBSVeeSetTool");
                 ClickAt(plan, 0, 0, 10, 0);
                 Assert.Equal(R(new[] { 0.0, 40, 80, 50, 25, 0 }), R(holes.Select(h => h.FiringTime)));
+                for (int r = 0; r < 2; r++)
+                {
+                    var row = new SPRow();
+                    row.HoleIDs.AddRange(holes.Skip(3 * r).Take(3).Select(h => h.ID));
+                    project.AddEntity(row, false);
+                }
+                Array.ForEach(holes, h => h.EBSInits.Add(new SPEBSInit()));
+                Field<Galmevo.SPCommon.Forms.ucEBSToolBar>(form, "ucEBSTool1").StartDelay = 100;
+                Click(form, "mnuEBSSetTool");
+                Drag(plan, 10, -4, 0, -4);
+                ClickAt(plan, 10, 0);
+                Assert.Equal(new[] { -1.0, -1, 175, 150, 125, 100 }, holes.Select(h => h.EBSInits.Single().ProgramTime));
+                Click(form, "mnuEBSRowSetTool");
+                Drag(plan, 10, -4, 10, 0);
+                Assert.Equal(new[] { 200.0, 225, 250, 100, 125, 150 }, holes.Select(h => h.EBSInits.Single().ProgramTime));
+                Click(form, "mnuEditUndo");
+                Assert.Equal(R(new[] { 0.0, 40, 175, 150, 125, 100 }), R(holes.Select(h => h.FiringTime)));
             }, "3", "300");
         }
 
@@ -246,6 +273,10 @@ namespace ShotPlus.Tests
                 SPHole[] between = All<SPHole>(project).Skip(6).ToArray();
                 Assert.Equal(R(new[] { 10.0, 14, 18 }), R(between.Select(h => h.Coords.X)));
                 Assert.All(between, h => Near(At(h.Coords.X, 5), h.Toe));
+                Click(form, "mnuOptimizeTool");
+                Assert.Equal(Enumerable.Range(1, 9), All<SPHole>(project).Select(h => h.LoadingOrder).OrderBy(o => o));
+                Click(form, "mnuEditUndo");
+                Assert.All(All<SPHole>(project), h => Assert.Equal(0, h.LoadingOrder));
             });
         }
 
@@ -272,7 +303,34 @@ namespace ShotPlus.Tests
                 Click(form, "mnuHoleMeasureTool");
                 ClickAt(plan, 2, 2, 6, 2);
                 Assert.StartsWith("1 - 2: plan 4.00 m", Status(form));
-            }, "Survey station", "STN9", "Grade peg", "95.5", "Monitor point", "House");
+                project.AddEntity(new EVSurfaceClass { Name = "Topo", Delaunay = new EVDelaunay(new[] { At(-30, -30, 100), At(30, -30, 100), At(30, 30, 110), At(-30, 30, 110) }) }, false);
+                Click(form, "mnuSurfaceManager");
+                ClickAt(plan, -20, 0);
+                Assert.EndsWith("RL 105.00", Status(form));
+                Assert.IsType<EVSurfaceClass>(project.Selected().Single());
+                SPHole hole = All<SPHole>(project)[1];
+                Click(form, "mnuBoreTrackTool");
+                ClickAt(plan, 6, 2);
+                PolylineClass track = All<PolylineClass>(project).Single(l => l.PolylineType == PolylineClassType.pctHoleTrack);
+                Near(hole.Toe, track.CoordsList[1]);
+                Click(form, "mnuLaserWizard");
+                ClickAt(plan, 6, 2);
+                Near(At(6.5, 2.5, 101), hole.Coords);
+                Near(At(6.5, 2.5, 91), hole.Toe);
+                Click(form, "mnuGammaProfileTool");
+                ClickAt(plan, 6.5, 2.5);
+                Assert.Equal(new[] { 10.0, 20 }, hole.SPGammaLog);
+                Click(form, "mnuEditUndo");
+                Assert.Empty(hole.SPGammaLog);
+                Click(form, "mnuPolyLineTool");
+                ClickAt(plan, -10, -10, 10, -10);
+                Mouse(plan, "MouseDoubleClick", 10, -10);
+                Click(form, "mnuToolsSurfacesBatterTool");
+                ClickAt(plan, 0, -12);
+                PolylineClass toe = All<PolylineClass>(project).Last();
+                Near(At(-10, -12, -2), toe.CoordsList[0]);
+                Near(At(10, -12, -2), toe.CoordsList[1]);
+            }, "Survey station", "STN9", "Grade peg", "95.5", "Monitor point", "House", "Laser pick-up", "6.5,2.5,101", "Profile log of hole 2", "10\r\n20", "Batter", "45,2");
         }
 
         [Fact]
@@ -285,6 +343,7 @@ namespace ShotPlus.Tests
                 ClickAt(plan, 0, 8, 10, 8);
                 Mouse(plan, "MouseDoubleClick", 10, 8);
                 Click(form, "mnuToolsHolesCheckForDuplicates");
+                Click(form, "mnuToolsDrillBetweenLinesTool");
                 Click(form, "mnuEVSelectTool");
                 ClickAt(plan, 5, 0);
                 Assert.Equal(new BaseEntity[] { holes[1] }, project.Selected().ToArray());
@@ -304,6 +363,8 @@ namespace ShotPlus.Tests
                 Assert.Same(Field<BarItem>(form, "mnuToolsHolesCheckForDuplicates"), items.Last());
                 midpoint.PerformClick();
                 Near(At(5, 8), All<PointClass>(project).Single().Coords);
+                items[items.Length - 2].PerformClick();
+                Assert.True(Field<BarButtonItem>(form, "mnuToolsDrillBetweenLinesTool").Down);
             });
         }
 
@@ -366,6 +427,8 @@ namespace ShotPlus.Tests
                 Click(form, "mnuPrintMgrTool");
                 Drag(plan, -10, -10, 10, 10);
                 Assert.Contains(dialogs.Dialogs, d => d.Text == "Print preview: Plan");
+                Click(form, "mnuBlastIqBlastReport");
+                Assert.Equal(2, dialogs.Dialogs.Count(d => d.Text == "Print preview: Plan"));
             }, "Print preview: Plan", "Close", "Edit", "Cancel", "Loading: top,bottom,product", "2.5,10,ANFO");
         }
 

@@ -231,9 +231,14 @@ public class BaseHole : BaseNode
 	}
 }
 
-public class BaseLeadin : BaseEntity
+public class BaseLeadin : BaseSegmentEntity
 {
-	public BaseLeadin()
+}
+
+// An entity that is one straight segment from Start to End (lead-ins, baselines).
+public abstract class BaseSegmentEntity : BaseEntity
+{
+	protected BaseSegmentEntity()
 	{
 		Start = new T3DVector();
 		End = new T3DVector();

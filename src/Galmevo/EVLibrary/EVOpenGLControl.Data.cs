@@ -6,12 +6,14 @@ using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Linq;
 using Galmevo.CommonDesign;
+using Galmevo.SPCommon;
 
 namespace Galmevo.EVLibrary
 {
     public partial class EVOpenGLControl
     {
         private static readonly Color SelectedColor = Color.FromArgb(255, 140, 0);
+        private static readonly Color TargetRingColor = Color.FromArgb(0, 160, 255);
         private IEntityOwner _DataOwner;
         private readonly List<BaseEntity> _ExtraObjects = new List<BaseEntity>();
 
@@ -54,6 +56,12 @@ namespace Galmevo.EVLibrary
             IEnumerable<BaseEntity> order = ReverseDrawOrder ? objects.Reverse() : objects;
             foreach (BaseEntity entity in order)
                 DrawEntity(g, entity);
+            double ring = (_DataOwner as SPBaseBlast)?.HoleTargetRadius ?? 0.0;
+            if (ring > 0.0)
+            {
+                foreach (BaseHole hole in objects.OfType<BaseHole>())
+                    DrawCircleWorld(hole.Coords.X, hole.Coords.Y, ring, TargetRingColor, false);
+            }
         }
 
         partial void GetExtentsCore(ref bool found, ref double minX, ref double minY, ref double maxX, ref double maxY)

@@ -96,7 +96,6 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 		PickLists = new RMPickLists(Resources);
 		HoleVisibilityMgr = new HoleVisibilityMgr(this);
 		VolumeCalc = new SPVolumeInstance(this);
-		HoleTargetRadius = SPDefaultValues.AutoConnectDist;
 	}
 
 	public BaseLayerManager LayerManager { get; }
@@ -125,6 +124,7 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 
 	public SPVolumeInstance VolumeCalc { get; }
 
+	// The radius of the ring the plan view draws round each hole while the target radius button shows it; 0 hides it.
 	public double HoleTargetRadius { get; set; }
 
 	public string MainWindowBitmapFilename { get; set; }
@@ -501,7 +501,6 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 		Resources.Exclusions.SetInclusions(root.Element("Exclusions").Elements().Select(x => x.Value).ToList(), null);
 		PickLists.InvalidateLists();
 		ReadExtra(root);
-		HoleTargetRadius = SPDefaultValues.AutoConnectDist;
 		Invalidate(SPInvalidationSet.INVLD_ALL);
 	}
 
@@ -549,7 +548,6 @@ public class SPBaseBlast : IEntityOwner, IUndoOwner
 			using (var ms = new MemoryStream(Convert.FromBase64String(thumb)))
 				DataFileMgr.Thumbnail = new Bitmap(Image.FromStream(ms));
 		}
-		HoleTargetRadius = SPDefaultValues.AutoConnectDist;
 		if (!readIdentity)
 			BlastHeader.CosmosSettings = null;
 	}

@@ -155,14 +155,12 @@ public partial class SPBlast
 		UndoManager.CommitTransaction();
 	}
 
+	// The Relabel duplicates item's job: each repeat of a hole ID gets a free ID, so that every ID is unique.
 	public void RelabelHoles()
 	{
-		List<SPHole> holes = Selected<SPHole>().ToList();
-		if (holes.Count == 0)
-			holes = Holes().OfType<SPHole>().ToList();
-		List<SPHole> ordered = holes.OrderByDescending(h => Math.Round(h.Coords.Y, 1)).ThenBy(h => h.Coords.X).ToList();
-		var labels = ordered.Select((h, i) => Tuple.Create(h, (i + 1).ToString())).ToDictionary(t => t.Item1, t => t.Item2);
-		Change("Relabel holes", ordered, h => h.HoleID = labels[h]);
+		List<Tuple<BaseHole, string>> plan = Forms.frmRelabelDuplsDlg.PlanRelabel(this, Holes());
+		if (plan.Count > 0)
+			Forms.frmRelabelDuplsDlg.Apply(this, plan, "Relabel duplicates");
 	}
 
 	public void MoveSelectedHolesToPoints()
@@ -246,7 +244,10 @@ public partial class SPBlast
 			return;
 		var group = new SPGroup("Group " + (Groups.Count + 1));
 		group.Members.AddRange(items.Select(e => e.ID));
+		UndoManager.BeginTransaction("Selected to group");
+		MarkForDataUndo();
 		Groups.Add(group);
+		UndoManager.CommitTransaction();
 		IsDirty = true;
 	}
 

@@ -115,7 +115,6 @@ public partial class SPBlast : SPBaseBlast, INotifyObserver
 		if (prefs == null)
 			return;
 		SPDefaultValues.AutoConnectDist = prefs.asDouble("AutoConnectDist", SPDefaultValues.AutoConnectDist);
-		HoleTargetRadius = SPDefaultValues.AutoConnectDist;
 	}
 
 	public void TolerancesUpdated()

@@ -286,41 +286,11 @@ public class SPRow : BaseEntity
 	public Guid? BaselineID { get; set; }
 }
 
-public class SPBaseline : BaseEntity
+public class SPBaseline : BaseSegmentEntity
 {
-	public SPBaseline()
-	{
-		Start = new T3DVector();
-		End = new T3DVector();
-	}
-
-	public T3DVector Start { get; set; }
-
-	public T3DVector End { get; set; }
-
 	public double HorizontalAngle => Math.Atan2(End.Y - Start.Y, End.X - Start.X);
 
 	public IEnumerable<SPRow> Rows => Owner == null ? Enumerable.Empty<SPRow>() : Owner.Entities().OfType<SPRow>().Where(r => r.Baseline == this).ToList();
-
-	public override IEnumerable<T3DVector> GetPoints()
-	{
-		yield return Start;
-		yield return End;
-	}
-
-	public override void WriteXml(XElement e)
-	{
-		base.WriteXml(e);
-		e.SetAttributeValue("Start", Start.ToString());
-		e.SetAttributeValue("End", End.ToString());
-	}
-
-	public override void ReadXml(XElement e)
-	{
-		base.ReadXml(e);
-		Start = T3DVector.Parse((string)e.Attribute("Start") ?? "0,0,0");
-		End = T3DVector.Parse((string)e.Attribute("End") ?? "0,0,0");
-	}
 }
 
 public class SPEBSLeadin : BaseLeadin

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using Galmevo.EVLibrary;
@@ -65,7 +66,12 @@ public class BlastPrintManager : BaseScalePrintManager
 		Graphics g = e.Graphics;
 		g.PageUnit = GraphicsUnit.Display;
 		using (var font = new Font(FontFamily.GenericSansSerif, (float)TextSize + 4, FontStyle.Bold))
+		{
 			g.DrawString(Title ?? "", font, Brushes.Black, rect.Left, rect.Top);
+			string project = string.Join("  ", new[] { Project.FileHeader.Title, Project.BlastHeader.Mine, "1:" + Scale }.Where(t => !string.IsNullOrEmpty(t)));
+			using (var small = new Font(FontFamily.GenericSansSerif, (float)TextSize))
+				g.DrawString(project, small, Brushes.Black, rect.Left, rect.Top + font.GetHeight(g));
+		}
 		double unitsPerMetre = 100.0 / 0.0254 / Math.Max(1, Scale);
 		EVViewport view = _View.Viewport;
 		float cx = rect.Left + rect.Width / 2, cy = rect.Top + rect.Height / 2;

@@ -92,30 +92,27 @@ namespace Galmevo.SPCommon.Exports.KML
 			uint crc = Crc32.Compute(data);
 			using (var w = new BinaryWriter(File.Create(fileName)))
 			{
+				// Fields shared by the local header and the central directory (stored, no time).
+				Action common = () =>
+				{
+					w.Write((ushort)20);
+					w.Write((ushort)0);
+					w.Write((ushort)0);
+					w.Write(0u);
+					w.Write(crc);
+					w.Write((uint)data.Length);
+					w.Write((uint)data.Length);
+					w.Write((ushort)name.Length);
+					w.Write((ushort)0);
+				};
 				w.Write(0x04034b50u);
-				w.Write((ushort)20);
-				w.Write((ushort)0);
-				w.Write((ushort)0);
-				w.Write(0u);
-				w.Write(crc);
-				w.Write((uint)data.Length);
-				w.Write((uint)data.Length);
-				w.Write((ushort)name.Length);
-				w.Write((ushort)0);
+				common();
 				w.Write(name);
 				w.Write(data);
 				long central = w.BaseStream.Position;
 				w.Write(0x02014b50u);
 				w.Write((ushort)20);
-				w.Write((ushort)20);
-				w.Write((ushort)0);
-				w.Write((ushort)0);
-				w.Write(0u);
-				w.Write(crc);
-				w.Write((uint)data.Length);
-				w.Write((uint)data.Length);
-				w.Write((ushort)name.Length);
-				w.Write((ushort)0);
+				common();
 				w.Write((ushort)0);
 				w.Write((ushort)0);
 				w.Write((ushort)0);

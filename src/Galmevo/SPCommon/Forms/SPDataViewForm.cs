@@ -8,14 +8,11 @@ using Galmevo.EVLibrary;
 namespace Galmevo.SPCommon.Forms
 {
     // The frame of the floating tables (quantities, dashboard, costs ...): a grid filled from the project, refreshed whenever the project refreshes its views, with copy and export. Closing by the user hides the window, so the main window can show it again.
-    public abstract class SPDataViewForm : Form, IBlastView
+    public abstract class SPDataViewForm : SPViewForm, IBlastView
     {
-        private IEntityOwner _DataOwner;
-
         protected SPDataViewForm(string caption)
+            : base(caption)
         {
-            Text = caption;
-            ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             Size = new Size(480, 400);
             Location = new Point(Math.Max(0, Screen.PrimaryScreen.WorkingArea.Right - Width - 60), Screen.PrimaryScreen.WorkingArea.Top + 120);
@@ -50,38 +47,18 @@ namespace Galmevo.SPCommon.Forms
             get { return this; }
         }
 
-        public virtual IEntityOwner DataOwner
-        {
-            get { return _DataOwner; }
-            set
-            {
-                _DataOwner = value;
-                RefreshView();
-            }
-        }
-
-        public void AttachProject(SPBaseBlast project)
-        {
-            DataOwner = project;
-        }
-
-        public SPBaseBlast Project
-        {
-            get { return DataOwner as SPBaseBlast; }
-        }
-
         public SPDataViewForm Viewer
         {
             get { return this; }
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             Grid.SuspendLayout();
             Grid.Rows.Clear();
             Grid.Columns.Clear();
-            if (_DataOwner != null)
-                FillGrid(_DataOwner);
+            if (DataOwner != null)
+                FillGrid(DataOwner);
             Grid.ResumeLayout();
         }
 
@@ -122,17 +99,6 @@ namespace Galmevo.SPCommon.Forms
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     File.WriteAllText(dlg.FileName, ToText(","));
             }
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-                return;
-            }
-            base.OnFormClosing(e);
         }
     }
 }

@@ -7,10 +7,8 @@ using Galmevo.EVLibrary;
 namespace Galmevo.SPCommon.Forms
 {
     // The frame of the floating plan views: a plan control (Viewer) showing the project's data, a strip for the view's own controls above it, and a status line below. Closing by the user hides the window, so the main window can show it again.
-    public class SPFloatingViewForm : Form, IBlastView, INotifyObserver
+    public class SPFloatingViewForm : SPViewForm, IBlastView
     {
-        private IEntityOwner _DataOwner;
-
         public EVOpenGLControl _ParentWindow;
 
         public SPFloatingViewForm()
@@ -19,9 +17,8 @@ namespace Galmevo.SPCommon.Forms
         }
 
         public SPFloatingViewForm(string caption)
+            : base(caption)
         {
-            Text = caption;
-            ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             Size = new Size(520, 420);
             Location = new Point(Math.Max(0, Screen.PrimaryScreen.WorkingArea.Right - Width - 40), Screen.PrimaryScreen.WorkingArea.Top + 80);
@@ -33,20 +30,12 @@ namespace Galmevo.SPCommon.Forms
             Controls.Add(TopStrip);
             Controls.Add(StatusLabel);
             Viewer.AfterRender += v => DrawOverlay(v);
-            NotificationMgr.RegisterObserver(this);
         }
 
-        public virtual void Notification(NotificationMessage anObject)
+        public override void Notification(NotificationMessage anObject)
         {
             if (anObject is NotifyOwnerRefreshed && !IsDisposed && DataOwner != null)
                 RefreshView();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                NotificationMgr.UnRegisterObserver(this);
-            base.Dispose(disposing);
         }
 
         public EVOpenGLControl Viewer { get; }
@@ -55,25 +44,14 @@ namespace Galmevo.SPCommon.Forms
 
         protected Label StatusLabel { get; }
 
-        public virtual IEntityOwner DataOwner
+        public override IEntityOwner DataOwner
         {
-            get { return _DataOwner; }
+            get { return base.DataOwner; }
             set
             {
-                _DataOwner = value;
                 Viewer.DataOwner = value;
-                RefreshView();
+                base.DataOwner = value;
             }
-        }
-
-        public void AttachProject(SPBaseBlast project)
-        {
-            DataOwner = project;
-        }
-
-        public SPBaseBlast Project
-        {
-            get { return DataOwner as SPBaseBlast; }
         }
 
         public virtual void InitialiseView()
@@ -91,7 +69,7 @@ namespace Galmevo.SPCommon.Forms
             Viewer.InvalidateView();
         }
 
-        public virtual void RefreshView()
+        public override void RefreshView()
         {
             Viewer.InvalidateView();
         }
@@ -114,17 +92,6 @@ namespace Galmevo.SPCommon.Forms
                 TopStrip.Controls.Add(new Label { Text = caption, AutoSize = true, Margin = new Padding(6, 7, 0, 0) });
             TopStrip.Controls.Add(control);
             return control;
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-                return;
-            }
-            base.OnFormClosing(e);
         }
 
         public static Color RampColor(double fraction)

@@ -10,43 +10,33 @@ using Galmevo.EVLibrary;
 namespace Galmevo.SPCommon.Forms
 {
     // View > Bullseye: every hole's direction on a polar chart; the centre is vertical, the rings are 10 degrees apart and north is up.
-    public class frmBullseyeView : Form, Adapa.WinForms.INotifyObserver
+    public class frmBullseyeView : SPViewForm
     {
-        private IEntityOwner _Blast;
-
         public frmBullseyeView()
+            : base("Bullseye")
         {
-            Text = "Bullseye";
-            ShowInTaskbar = false;
             Size = new Size(360, 380);
             StartPosition = FormStartPosition.CenterParent;
             DoubleBuffered = true;
             ResizeRedraw = true;
             BackColor = Color.White;
-            Adapa.WinForms.NotificationMgr.RegisterObserver(this);
         }
 
-        public void Notification(Adapa.WinForms.NotificationMessage anObject)
+        public override void Notification(Adapa.WinForms.NotificationMessage anObject)
         {
             if (anObject is NotifyOwnerRefreshed && !IsDisposed)
                 Invalidate();
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                Adapa.WinForms.NotificationMgr.UnRegisterObserver(this);
-            base.Dispose(disposing);
-        }
-
         public IEntityOwner Blast
         {
-            get { return _Blast; }
-            set
-            {
-                _Blast = value;
-                Invalidate();
-            }
+            get { return DataOwner; }
+            set { DataOwner = value; }
+        }
+
+        public override void RefreshView()
+        {
+            Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -54,7 +44,7 @@ namespace Galmevo.SPCommon.Forms
             base.OnPaint(e);
             Graphics g = e.Graphics;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            List<BaseHole> holes = _Blast == null ? new List<BaseHole>() : _Blast.Entities().OfType<BaseHole>().Where(h => h.IsVisible()).ToList();
+            List<BaseHole> holes = DataOwner == null ? new List<BaseHole>() : DataOwner.Entities().OfType<BaseHole>().Where(h => h.IsVisible()).ToList();
             double maxAngle = Math.Max(30.0, Math.Ceiling((holes.Count == 0 ? 0.0 : holes.Max(h => h.Angle)) / 10.0) * 10.0);
             float radius = Math.Min(ClientSize.Width, ClientSize.Height) / 2f - 24f;
             PointF centre = new PointF(ClientSize.Width / 2f, ClientSize.Height / 2f);
@@ -80,17 +70,6 @@ namespace Galmevo.SPCommon.Forms
                 g.DrawString(hole.HoleID, Font, Brushes.Black, x + 4, y - 6);
             }
             g.DrawString(holes.Count + " holes", Font, Brushes.Gray, 4, ClientSize.Height - 18);
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-                return;
-            }
-            base.OnFormClosing(e);
         }
     }
 }

@@ -11,18 +11,16 @@ using Galmevo.EVLibrary;
 namespace Galmevo.SPCommon.Forms
 {
     // View > Table: the holes of the project in a table (ID, collar, length, angle or dip, bearing, diameter, firing time, charge); edits change the holes.
-    public class frmHoleTableView : Form, IBlastView, INotifyObserver
+    public class frmHoleTableView : SPViewForm, IBlastView
     {
         private readonly DataGridView _Grid;
         private readonly CheckBox _SelectedOnly;
-        private IEntityOwner _DataOwner;
         private bool _DipView;
         private bool _Filling;
 
         public frmHoleTableView()
+            : base("Hole table")
         {
-            Text = "Hole table";
-            ShowInTaskbar = false;
             Size = new Size(720, 420);
             StartPosition = FormStartPosition.CenterParent;
             _Grid = new DataGridView
@@ -39,7 +37,6 @@ namespace Galmevo.SPCommon.Forms
             _SelectedOnly.CheckedChanged += (s, e) => RefreshView();
             Controls.Add(_Grid);
             Controls.Add(_SelectedOnly);
-            NotificationMgr.RegisterObserver(this);
         }
 
         public bool DipView
@@ -52,28 +49,13 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        public IEntityOwner DataOwner
-        {
-            get { return _DataOwner; }
-            set
-            {
-                _DataOwner = value;
-                RefreshView();
-            }
-        }
-
-        public void AttachProject(SPBaseBlast project)
-        {
-            DataOwner = project;
-        }
-
         public void SetReadOnlyMode()
         {
             _Grid.ReadOnly = true;
             Text = "Hole table (read only)";
         }
 
-        public void RefreshView()
+        public override void RefreshView()
         {
             if (_Grid == null)
                 return;
@@ -88,9 +70,9 @@ namespace Galmevo.SPCommon.Forms
                     _Grid.Columns["Time"].ReadOnly = _Grid.Columns["Charge"].ReadOnly = true;
                 }
                 _Grid.Columns["Angle"].HeaderText = _DipView ? "Dip" : "Angle";
-                if (_DataOwner == null)
+                if (DataOwner == null)
                     return;
-                IEnumerable<BaseHole> holes = _DataOwner.Entities().OfType<BaseHole>();
+                IEnumerable<BaseHole> holes = DataOwner.Entities().OfType<BaseHole>();
                 if (_SelectedOnly.Checked)
                     holes = holes.Where(h => h.Selected);
                 List<BaseHole> sorted = holes.ToList();
@@ -161,7 +143,7 @@ namespace Galmevo.SPCommon.Forms
                 }
             }
             hole.InvalidateDisplay();
-            SPBaseBlast project = _DataOwner as SPBaseBlast;
+            SPBaseBlast project = Project;
             if (project != null)
             {
                 project.SetModified();
@@ -169,28 +151,10 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        public void Notification(NotificationMessage anObject)
+        public override void Notification(NotificationMessage anObject)
         {
             if (anObject is NotificationSelectionChanged && !IsDisposed)
                 RefreshView();
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-                return;
-            }
-            base.OnFormClosing(e);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                NotificationMgr.UnRegisterObserver(this);
-            base.Dispose(disposing);
         }
     }
 }

@@ -10,18 +10,16 @@ using Galmevo.EVLibrary;
 namespace Galmevo.SPCommon.Forms
 {
     // View > Front row: the holes seen from the front of the blast (looking along the blast bearing), collar to toe with their decks, so the front row's burden and angles can be checked.
-    public class frmRowView : Form, IBlastView
+    public class frmRowView : SPViewForm, IBlastView
     {
-        private IEntityOwner _Blast;
         private readonly NumericUpDown _Bearing;
         private readonly Panel _Canvas;
 
         public EVOpenGLControl _ParentWindow;
 
         public frmRowView()
+            : base("Front row")
         {
-            Text = "Front row";
-            ShowInTaskbar = false;
             Size = new Size(560, 360);
             StartPosition = FormStartPosition.CenterParent;
             FlowLayoutPanel strip = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
@@ -37,27 +35,18 @@ namespace Galmevo.SPCommon.Forms
 
         public IEntityOwner Blast
         {
-            get { return _Blast; }
-            set
-            {
-                _Blast = value;
-                RefreshView();
-            }
+            get { return DataOwner; }
+            set { DataOwner = value; }
         }
 
-        public void AttachProject(SPBaseBlast project)
-        {
-            Blast = project;
-        }
-
-        public void RefreshView()
+        public override void RefreshView()
         {
             _Canvas.Invalidate();
         }
 
         private void DrawRow(Graphics g, Rectangle bounds)
         {
-            List<BaseHole> holes = _Blast == null ? new List<BaseHole>() : _Blast.Entities().OfType<BaseHole>().Where(h => h.IsVisible()).ToList();
+            List<BaseHole> holes = DataOwner == null ? new List<BaseHole>() : DataOwner.Entities().OfType<BaseHole>().Where(h => h.IsVisible()).ToList();
             if (holes.Count == 0)
             {
                 g.DrawString("No holes", Font, Brushes.Black, 6, 6);
@@ -91,17 +80,6 @@ namespace Galmevo.SPCommon.Forms
                 }
             }
             g.DrawString(string.Format(CultureInfo.CurrentCulture, "{0} holes, RL {1:0.0} to {2:0.0}", holes.Count, minZ, maxZ), Font, Brushes.Gray, 6, bounds.Bottom - 18);
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-                return;
-            }
-            base.OnFormClosing(e);
         }
 
         private class DoubleBufferedPanel : Panel

@@ -9,20 +9,17 @@ using Galmevo.EVLibrary;
 namespace Galmevo.SPCommon.Forms
 {
     // View > Collar and initiation diagram: the loading chart of the hole under the mouse, or else of the first selected hole.
-    public class frmSingleHoleView : Form, IBlastView, INotifyObserver
+    public class frmSingleHoleView : SPViewForm, IBlastView
     {
         private readonly LoadingChart _Chart;
-        private IEntityOwner _DataOwner;
 
         public frmSingleHoleView()
+            : base("Hole loading")
         {
-            Text = "Hole loading";
-            ShowInTaskbar = false;
             Size = new Size(300, 460);
             StartPosition = FormStartPosition.CenterParent;
             _Chart = new LoadingChart { Dock = DockStyle.Fill, ShowDiameter = true, ShowWater = true };
             Controls.Add(_Chart);
-            NotificationMgr.RegisterObserver(this);
         }
 
         public frmSingleHoleView DataViewer
@@ -30,30 +27,15 @@ namespace Galmevo.SPCommon.Forms
             get { return this; }
         }
 
-        public IEntityOwner DataOwner
+        public override void RefreshView()
         {
-            get { return _DataOwner; }
-            set
-            {
-                _DataOwner = value;
-                RefreshView();
-            }
-        }
-
-        public void AttachProject(SPBaseBlast project)
-        {
-            DataOwner = project;
-        }
-
-        public void RefreshView()
-        {
-            BaseHole hole = _DataOwner?.Entities().OfType<BaseHole>().FirstOrDefault(h => h.Selected);
-            if (hole != null || (_Chart.Loading != null && _DataOwner != null && !_DataOwner.Entities().Contains(_Chart.Loading)))
+            BaseHole hole = DataOwner?.Entities().OfType<BaseHole>().FirstOrDefault(h => h.Selected);
+            if (hole != null || (_Chart.Loading != null && DataOwner != null && !DataOwner.Entities().Contains(_Chart.Loading)))
                 _Chart.Loading = hole;
             _Chart.Invalidate();
         }
 
-        public void Notification(NotificationMessage anObject)
+        public override void Notification(NotificationMessage anObject)
         {
             NotifyMouseOverHole over = anObject as NotifyMouseOverHole;
             if (over != null && over._Hole != null && !IsDisposed && Visible)
@@ -63,24 +45,6 @@ namespace Galmevo.SPCommon.Forms
             }
             if (anObject is NotificationSelectionChanged && !IsDisposed)
                 RefreshView();
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-                return;
-            }
-            base.OnFormClosing(e);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                NotificationMgr.UnRegisterObserver(this);
-            base.Dispose(disposing);
         }
     }
 }

@@ -239,8 +239,11 @@ public class SPTieTool : SPBaseTool
 		if (from == null || to == null || from == to)
 			return;
 		double delay = (_Palette as Forms.ucISPalette)?.SelectedResource?.Delay ?? TieDelay;
+		Project.UndoManager.BeginTransaction("Add tie");
 		AddOnLayer(new SPTie { FromHole = from.ID, ToHole = to.ID, Delay = delay }, SPBaseBlast.LAYER_LINES, "Add tie");
-		ChangeEntities("Tie timing", new[] { to }, h => h.FiringTime = from.FiringTime + delay);
+		Project.TimeFromTies("Add tie");
+		Project.UndoManager.CommitTransaction();
+		Changed();
 	}
 }
 
@@ -335,15 +338,33 @@ public class SPEBSTimeSetTool(BarButtonItem button) : SPHolePickTool(button)
 	}
 }
 
-public class SPEBSSetTool : SPHolePickTool
+// The holes a stroke passes over get times from the EBS tool bar: the start delay, then a hole increment each, the sequence going on from
+// stroke to stroke until the tool is reset; their detonators are programmed with the time.
+public class SPEBSSetTool : SPBaseTool
 {
 	private readonly Control _ToolBar;
+	private readonly List<BaseHole> _Stroke = new List<BaseHole>();
+	private bool _Down;
 
 	public SPEBSSetTool(BarButtonItem button, Control toolBar)
 		: base(button)
 	{
 		_ToolBar = toolBar;
 	}
+
+	protected double? Next { get; set; }
+
+	protected Forms.ucEBSToolBar Bar => _ToolBar as Forms.ucEBSToolBar;
+
+	protected double HoleIncrement => Bar?.HoleIncrement ?? 25.0;
+
+	protected double RowIncrement => Bar?.RowIncrement ?? 100.0;
+
+	protected double Start => Next ?? Bar?.StartDelay ?? 0.0;
+
+	protected override int PointsNeeded => 1;
+
+	protected override void Complete(IEditView view, List<T3DVector> points) { }
 
 	// While an EBS set tool is active, its tool bar is enabled and the hole view shows the loading of the hole under the mouse.
 	public override void Activate()
@@ -358,16 +379,57 @@ public class SPEBSSetTool : SPHolePickTool
 		NotificationMgr.PostNotification(new NotifyEBSToolState(false));
 	}
 
-	protected override void HolePicked(IEditView view, BaseHole hole)
+	public override void Reset()
 	{
-		ChangeEntities("Program detonators", new[] { hole }.OfType<SPHole>(), h =>
+		base.Reset();
+		_Stroke.Clear();
+		_Down = false;
+		Next = null;
+	}
+
+	public override void MouseDown(IEditView view, MouseEventArgs e)
+	{
+		_Down = e.Button == MouseButtons.Left && Project != null;
+		_Stroke.Clear();
+		MouseMove(view, e);
+	}
+
+	public override void MouseMove(IEditView view, MouseEventArgs e)
+	{
+		BaseHole hole = _Down ? HoleAt(view, e.Location) : null;
+		if (hole != null && !_Stroke.Contains(hole))
+			_Stroke.Add(hole);
+	}
+
+	public override void MouseUp(IEditView view, MouseEventArgs e)
+	{
+		MouseMove(view, e);
+		_Down = false;
+		if (_Stroke.Count > 0)
+			SetTimes(_Stroke.ToList());
+		_Stroke.Clear();
+	}
+
+	protected virtual void SetTimes(List<BaseHole> holes)
+	{
+		double start = Start;
+		Program("EBS set", holes.Select((h, i) => Tuple.Create(h, start + i * HoleIncrement)).ToList());
+		Next = start + holes.Count * HoleIncrement;
+	}
+
+	protected void Program(string description, List<Tuple<BaseHole, double>> times)
+	{
+		ChangeEntities(description, times.Select(t => t.Item1), h =>
 		{
-			foreach (SPEBSInit init in h.EBSInits)
+			h.FiringTime = times.First(t => t.Item1 == h).Item2;
+			foreach (SPEBSInit init in (h as SPHole)?.EBSInits ?? new List<SPEBSInit>())
 				init.ProgramTime = h.FiringTime;
 		});
+		Bar?.ShowStatus(string.Join(", ", times.Select(t => string.Format(CultureInfo.CurrentCulture, "{0}: {1:0} ms", t.Item1.HoleID, t.Item2))));
 	}
 }
 
+// Each row that a stroke passes over gets the next row start (the start delay, then a row increment each), its holes a hole increment each in row order.
 public class SPEBSRowSetTool : SPEBSSetTool
 {
 	public SPEBSRowSetTool(BarButtonItem button, Control toolBar)
@@ -375,15 +437,17 @@ public class SPEBSRowSetTool : SPEBSSetTool
 	{
 	}
 
-	protected override void HolePicked(IEditView view, BaseHole hole)
+	protected override void SetTimes(List<BaseHole> holes)
 	{
-		SPRow row = (hole as SPHole)?.Row ?? Project.Rows.FirstOrDefault(r => r.HoleIDs.Contains(hole.ID));
-		IEnumerable<SPHole> holes = row == null ? new[] { hole }.OfType<SPHole>() : row.Holes.OfType<SPHole>();
-		ChangeEntities("Program row", holes, h =>
+		var times = new List<Tuple<BaseHole, double>>();
+		foreach (BaseHole hole in holes.Where(h => !times.Any(t => t.Item1 == h)))
 		{
-			foreach (SPEBSInit init in h.EBSInits)
-				init.ProgramTime = h.FiringTime;
-		});
+			SPRow row = (hole as SPHole)?.Row ?? Project.Rows.FirstOrDefault(r => r.HoleIDs.Contains(hole.ID));
+			double start = Start;
+			times.AddRange((row == null ? new[] { hole } : row.Holes.OfType<BaseHole>()).Select((h, i) => Tuple.Create(h, start + i * HoleIncrement)));
+			Next = start + RowIncrement;
+		}
+		Program("EBS row set", times);
 	}
 }
 
@@ -495,13 +559,78 @@ public class SPHoleEditTool(BarButtonItem button) : SPHolePickTool(button)
 
 public class SPProfileTool(BarButtonItem button) : SPHoleEditTool(button) { }
 
-public class SPGammaProfileTool(BarButtonItem button) : SPHoleEditTool(button) { }
+public class SPGammaProfileTool(BarButtonItem button) : SPHolePickTool(button)
+{
+	protected override void HolePicked(IEditView view, BaseHole hole)
+	{
+		Project.UndoManager.BeginTransaction("Edit gamma profile");
+		Project.UndoManager.MarkForEditUndo(hole);
+		if (Forms.frmGammaLogDlg.Execute(Form.ActiveForm, Project, hole, true) == DialogResult.OK)
+		{
+			Project.UndoManager.CommitTransaction();
+			Changed();
+		}
+		else
+			Project.UndoManager.AbortTransaction();
+	}
+}
 
-public class SPBoretrakTool(BarButtonItem button) : SPHoleEditTool(button) { }
+// Draws the track of the picked hole from its collar to its toe.
+public class SPBoretrakTool(BarButtonItem button) : SPHolePickTool(button)
+{
+	protected override void HolePicked(IEditView view, BaseHole hole)
+	{
+		if (!Project.Entities().OfType<PolylineClass>().Any(p => p.PolylineType == PolylineClassType.pctHoleTrack && p.Name == hole.HoleID))
+			AddOnLayer(new PolylineClass(PolylineClassType.pctHoleTrack, new[] { hole.Coords.Clone(), hole.Toe.Clone() }, null) { Name = hole.HoleID }, SPBaseBlast.LAYER_LINES, "Hole track");
+	}
+}
 
-public class SPLaserWizardTool(BarButtonItem button) : SPHoleEditTool(button) { }
+// Moves the picked hole (collar and toe) to the collar the laser measured, entered as E,N,RL.
+public class SPLaserWizardTool(BarButtonItem button) : SPHolePickTool(button)
+{
+	protected override void HolePicked(IEditView view, BaseHole hole)
+	{
+		string[] f = Ask("Measured collar E,N,RL:", "Laser pick-up", string.Format(CultureInfo.InvariantCulture, "{0:0.###},{1:0.###},{2:0.###}", hole.Coords.X, hole.Coords.Y, hole.Coords.Z)).Split(',');
+		double[] v = new double[3];
+		if (f.Length == 3 && Enumerable.Range(0, 3).All(i => double.TryParse(f[i], NumberStyles.Float, CultureInfo.InvariantCulture, out v[i])))
+		{
+			T3DVector offset = new T3DVector(v[0], v[1], v[2]) - hole.Coords;
+			ChangeEntities("Laser pick-up", new[] { hole }, h =>
+			{
+				h.Coords = h.Coords + offset;
+				h.Toe = h.Toe + offset;
+			});
+		}
+	}
+}
 
-public class SPBatterTool(BarButtonItem button) : SPHoleEditTool(button) { }
+// Lays the toe line of a batter below the crest line nearest the click, on the click's side, at the angle and height asked.
+public class SPBatterTool(BarButtonItem button) : SPBaseTool(button)
+{
+	protected override int PointsNeeded => 1;
+
+	protected override void Complete(IEditView view, List<T3DVector> points)
+	{
+		T3DVector p = points[0];
+		PolylineClass crest = Project?.Entities().OfType<PolylineClass>().Where(l => !l.IsClosed && l.Count > 1 && l.PolylineType != PolylineClassType.pctHoleTrack)
+			.OrderBy(l => Enumerable.Range(1, l.Count - 1).Min(i => EVGeometricAlgor.DistanceToSegment2D(p, l.CoordsList[i - 1], l.CoordsList[i]))).FirstOrDefault();
+		string[] f = crest == null ? new string[0] : Ask("Batter angle (degrees), height (m):", "Batter", "70,10").Split(',');
+		double angle, height;
+		if (f.Length != 2 || !double.TryParse(f[0], NumberStyles.Float, CultureInfo.InvariantCulture, out angle) || !double.TryParse(f[1], NumberStyles.Float, CultureInfo.InvariantCulture, out height) || angle <= 0 || angle > 90)
+			return;
+		List<T3DVector> c = crest.CoordsList.ToList();
+		int k = Enumerable.Range(1, c.Count - 1).OrderBy(i => EVGeometricAlgor.DistanceToSegment2D(p, c[i - 1], c[i])).First();
+		double side = Math.Sign((c[k].X - c[k - 1].X) * (p.Y - c[k - 1].Y) - (c[k].Y - c[k - 1].Y) * (p.X - c[k - 1].X));
+		double run = height / Math.Tan(angle * Math.PI / 180.0);
+		List<T3DVector> toe = c.Select((v, i) =>
+		{
+			T3DVector a = c[Math.Max(i - 1, 0)], b = c[Math.Min(i + 1, c.Count - 1)];
+			T3DVector n = new T3DVector(-(b.Y - a.Y), b.X - a.X, 0).Normalised() * (side * run);
+			return new T3DVector(v.X + n.X, v.Y + n.Y, v.Z - height);
+		}).ToList();
+		AddOnLayer(new PolylineClass(PolylineClassType.Open, toe, null) { Name = "Batter toe" }, SPBaseBlast.LAYER_LINES, "Batter");
+	}
+}
 
 public class SPLoadingTool(BarButtonItem button) : SPHolePickTool(button)
 {
@@ -611,8 +740,10 @@ public class SPBlastOptimizerTool(BarButtonItem button) : BaseTool(button)
 		var project = Owner as SPBlast;
 		if (project != null)
 		{
+			project.UndoManager.BeginTransaction("Optimise blast");
 			project.ApplyRules();
 			project.SetHolesLoadingOrder();
+			project.UndoManager.CommitTransaction();
 			NotificationMgr.PostNotification(new NotificationProjectChanged());
 			NotificationMgr.PostNotification(new NotifyProjectRefreshViews());
 		}
@@ -738,17 +869,9 @@ public class SPRelabelDuplTool(BarButtonItem button) : BaseTool(button)
 		var project = Owner as SPBlast;
 		if (project == null)
 			return;
-		var seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-		List<BaseHole> duplicates = project.Holes().Where(h => !seen.Add(h.HoleID?.Trim() ?? "")).ToList();
-		project.UndoManager.BeginTransaction("Relabel duplicates");
-		foreach (BaseHole h in duplicates)
-		{
-			project.UndoManager.MarkForEditUndo(h);
-			h.HoleID = project.NextHoleID();
-		}
-		project.UndoManager.CommitTransaction();
-		NotificationMgr.PostNotification(new NotificationProjectChanged());
-		NotificationMgr.PostNotification(new NotifyProjectRefreshViews());
+		List<Tuple<BaseHole, string>> plan = Forms.frmRelabelDuplsDlg.PlanRelabel(project, project.Holes());
+		if (plan.Count > 0)
+			Forms.frmRelabelDuplsDlg.Apply(project, plan, "Relabel duplicates");
 	}
 }
 
