@@ -295,11 +295,6 @@ namespace DevExpress.XtraBars
             _changed = changed;
         }
 
-        /// <summary>
-        /// Called with the index of each link removed, after the removal.
-        /// </summary>
-        internal Action<int> Removed { get; set; }
-
         public BarItemLink Add(BarItem item)
         {
             return Insert(Count, item);
@@ -355,7 +350,6 @@ namespace DevExpress.XtraBars
             this[index].Item.Links.Remove(this[index]);
             base.RemoveItem(index);
             OnChanged();
-            Removed?.Invoke(index);
         }
 
         protected override void ClearItems()
@@ -994,12 +988,9 @@ namespace DevExpress.XtraBars
     /// </summary>
     public class BarListItem : BarItem
     {
-        private bool _syncing;
-
         public BarListItem()
         {
-            Strings = new ListStrings(OnStringsChanged);
-            ItemLinks = new BarItemLinkCollection(null) { Removed = OnLinkRemoved };
+            Strings = new ListStrings(Refresh);
         }
 
         public event ListItemClickEventHandler ListItemClick;
@@ -1010,8 +1001,6 @@ namespace DevExpress.XtraBars
         public event EventHandler GetItemData;
 
         public ListStrings Strings { get; }
-
-        public BarItemLinkCollection ItemLinks { get; }
 
         internal void OnGetItemData()
         {
@@ -1055,17 +1044,6 @@ namespace DevExpress.XtraBars
             }
         }
 
-        private void OnStringsChanged()
-        {
-            if (!_syncing)
-            {
-                _syncing = true;
-                ItemLinks.Replace(Strings.Select(s => new BarItemLink(this)).ToArray());
-                _syncing = false;
-            }
-            Refresh();
-        }
-
         /// <summary>
         /// The entries shown in place in menus are made again.
         /// </summary>
@@ -1073,16 +1051,6 @@ namespace DevExpress.XtraBars
         {
             base.Refresh();
             RefreshOwners();
-        }
-
-        private void OnLinkRemoved(int index)
-        {
-            if (!_syncing && index < Strings.Count)
-            {
-                _syncing = true;
-                Strings.RemoveAt(index);
-                _syncing = false;
-            }
         }
     }
 
