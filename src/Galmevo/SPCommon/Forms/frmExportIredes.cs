@@ -61,7 +61,8 @@ namespace Galmevo.SPCommon.Forms
             }
         }
 
-        public static int ApplyLogs(SPBlast project, Dictionary<string, List<Tuple<double, double>>> logs, string description)
+        // Gives each named hole the values of its log, in the list that target picks, as one undo step.
+        public static int ApplyLogs(SPBlast project, Dictionary<string, List<Tuple<double, double>>> logs, string description, Func<SPHole, List<double>> target)
         {
             int count = 0;
             project.UndoManager.BeginTransaction(description);
@@ -71,8 +72,8 @@ namespace Galmevo.SPCommon.Forms
                 if (hole == null)
                     continue;
                 project.UndoManager.MarkForEditUndo(hole);
-                hole.SpecificEnergy.Clear();
-                hole.SpecificEnergy.AddRange(log.Value.Select(v => v.Item2));
+                target(hole).Clear();
+                target(hole).AddRange(log.Value.Select(v => v.Item2));
                 count++;
             }
             project.UndoManager.CommitTransaction();

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using Galmevo.SPCommon.Forms;
 
@@ -36,21 +35,7 @@ namespace Galmevo.SPCommon.Imports.LAS
                 if (!dlg.PreviewLogs(owner, files.Length == 1 ? files[0] : files.Length + " files", logs))
                     return false;
             }
-            int count = 0;
-            project.UndoManager.BeginTransaction("Import LAS files");
-            foreach (KeyValuePair<string, List<Tuple<double, double>>> log in logs)
-            {
-                SPHole hole = project.FindHoleByID(log.Key) as SPHole;
-                if (hole == null)
-                    continue;
-                project.UndoManager.MarkForEditUndo(hole);
-                hole.SPGammaLog.Clear();
-                hole.SPGammaLog.AddRange(log.Value.Select(v => v.Item2));
-                count++;
-            }
-            project.UndoManager.CommitTransaction();
-            project.SetModified();
-            project.RefreshViews();
+            int count = IredesImport.ApplyLogs(project, logs, "Import LAS files", h => h.SPGammaLog);
             MessageBox.Show(owner, count + " holes given profile logs.", "Import LAS files", MessageBoxButtons.OK, MessageBoxIcon.Information);
             return count > 0;
         }

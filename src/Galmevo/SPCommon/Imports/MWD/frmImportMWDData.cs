@@ -24,7 +24,7 @@ namespace Galmevo.SPCommon.Imports.MWD
                 if (!dlg.PreviewLogs(owner, fileName, logs))
                     return false;
             }
-            return IredesImport.ApplyLogs(project, logs, "Import MWD data") > 0;
+            return IredesImport.ApplyLogs(project, logs, "Import MWD data", h => h.SpecificEnergy) > 0;
         }
     }
 }
