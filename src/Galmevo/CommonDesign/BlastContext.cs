@@ -1,9 +1,10 @@
 // The project that is open: what dialogs and tools read the current project's settings and resources from.
 using Galmevo.SPCommon;
 
-namespace Galmevo.CommonDesign;
-
-public static class BlastContext
+namespace Galmevo.CommonDesign
 {
-	public static SPBaseBlast Context { get; set; }
+	public static class BlastContext
+	{
+		public static SPBaseBlast Context { get; set; }
+	}
 }

@@ -2,28 +2,29 @@
 using System.IO;
 using Adapa.WinForms;
 
-namespace Galmevo.EVLibrary;
-
-public class AviRecorder
+namespace Galmevo.EVLibrary
 {
-	private AviRecorder(bool recording)
+	public class AviRecorder
 	{
-		Recording = recording;
-		FramesFolder = AppUtils.GetAppDataSubfolder("Recordings");
-	}
+		private AviRecorder(bool recording)
+		{
+			Recording = recording;
+			FramesFolder = AppUtils.GetAppDataSubfolder("Recordings");
+		}
 
-	public static AviRecorder Instance { get; private set; }
+		public static AviRecorder Instance { get; private set; }
 
-	public bool Recording { get; set; }
+		public bool Recording { get; set; }
 
-	public string FramesFolder { get; }
+		public string FramesFolder { get; }
 
-	public static void Initialize(bool recording)
-	{
-		if (Instance == null)
-			Instance = new AviRecorder(recording);
-		else
-			Instance.Recording = recording;
-		Directory.CreateDirectory(Instance.FramesFolder);
+		public static void Initialize(bool recording)
+		{
+			if (Instance == null)
+				Instance = new AviRecorder(recording);
+			else
+				Instance.Recording = recording;
+			Directory.CreateDirectory(Instance.FramesFolder);
+		}
 	}
 }

@@ -3,44 +3,45 @@ using System;
 using System.IO;
 using Adapa.WinForms;
 
-namespace Galmevo.RMLibrary;
-
-public class ResourceSynchronise
+namespace Galmevo.RMLibrary
 {
-	public int PerformSynchronise()
+	public class ResourceSynchronise
 	{
-		string shared = Path.Combine(AppUtils.MachineAppDataFolder(), "Resources");
-		string user = Path.Combine(AppUtils.AppDataFolder(), "Resources");
-		if (!Directory.Exists(shared))
-			return 0;
-		int count = 0;
-		foreach (string source in Directory.GetFiles(shared, "*.xml", SearchOption.AllDirectories))
+		public int PerformSynchronise()
 		{
-			string target = Path.Combine(user, source.Substring(shared.Length).TrimStart(Path.DirectorySeparatorChar));
-			try
+			string shared = Path.Combine(AppUtils.MachineAppDataFolder(), "Resources");
+			string user = Path.Combine(AppUtils.AppDataFolder(), "Resources");
+			if (!Directory.Exists(shared))
+				return 0;
+			int count = 0;
+			foreach (string source in Directory.GetFiles(shared, "*.xml", SearchOption.AllDirectories))
 			{
-				if (!File.Exists(target) || File.GetLastWriteTimeUtc(source) > File.GetLastWriteTimeUtc(target))
+				string target = Path.Combine(user, source.Substring(shared.Length).TrimStart(Path.DirectorySeparatorChar));
+				try
 				{
-					Directory.CreateDirectory(Path.GetDirectoryName(target));
-					File.Copy(source, target, true);
-					count++;
+					if (!File.Exists(target) || File.GetLastWriteTimeUtc(source) > File.GetLastWriteTimeUtc(target))
+					{
+						Directory.CreateDirectory(Path.GetDirectoryName(target));
+						File.Copy(source, target, true);
+						count++;
+					}
+				}
+				catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+				{
+					AppUtils.LogError("Resource library not synchronised: " + ex.Message);
 				}
 			}
-			catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-			{
-				AppUtils.LogError("Resource library not synchronised: " + ex.Message);
-			}
+			AppUtils.LogInfo("Resource libraries synchronised: " + count);
+			return count;
 		}
-		AppUtils.LogInfo("Resource libraries synchronised: " + count);
-		return count;
 	}
-}
 
-public static class RMSelectorMgr
-{
-	public const string PREF_INHOLEWASTE = "InholeWaste";
-	public const string PREF_MAXPRIMERSTANDOFF = "MaxPrimerStandoff";
-	public const string PREF_SURFACEMINTAIL = "SurfaceMinTail";
-	public const string PREF_SURFACEWASTE = "SurfaceWaste";
-	public const string PREF_USEPILLOWDECKS = "UsePillowDecks";
+	public static class RMSelectorMgr
+	{
+		public const string PREF_INHOLEWASTE = "InholeWaste";
+		public const string PREF_MAXPRIMERSTANDOFF = "MaxPrimerStandoff";
+		public const string PREF_SURFACEMINTAIL = "SurfaceMinTail";
+		public const string PREF_SURFACEWASTE = "SurfaceWaste";
+		public const string PREF_USEPILLOWDECKS = "UsePillowDecks";
+	}
 }

@@ -6,83 +6,84 @@ using System.IO;
 using System.Linq;
 using Adapa.WinForms;
 
-namespace Galmevo.SPCommon;
-
-public class FileSavedByAMoreRecentVersionException : Exception
+namespace Galmevo.SPCommon
 {
-	public FileSavedByAMoreRecentVersionException(string versionThatSavedFile)
-		: base(string.Format("The file was saved by a more recent version of the program ({0}).", versionThatSavedFile))
+	public class FileSavedByAMoreRecentVersionException : Exception
 	{
-		VersionThatSavedFile = versionThatSavedFile;
+		public FileSavedByAMoreRecentVersionException(string versionThatSavedFile)
+			: base(string.Format("The file was saved by a more recent version of the program ({0}).", versionThatSavedFile))
+		{
+			VersionThatSavedFile = versionThatSavedFile;
+		}
+
+		public string VersionThatSavedFile { get; }
 	}
 
-	public string VersionThatSavedFile { get; }
-}
-
-public class DataFileMgr
-{
-	private string _RecoveryFile;
-
-	public DataFileMgr() => Filename = "";
-
-	public string Filename { get; set; }
-
-	public bool KeepRecovery { get; set; } = true;
-
-	public bool ReadOnly { get; private set; }
-
-	public Bitmap Thumbnail { get; set; }
-
-	public static string RecoveryFolder => AppUtils.GetAppDataSubfolder("Recovery");
-
-	public void CheckReadOnly() => ReadOnly = File.Exists(Filename) && (File.GetAttributes(Filename) & FileAttributes.ReadOnly) != 0;
-
-	public void WriteRecoveryFile(Action<string> write)
+	public class DataFileMgr
 	{
-		if (!KeepRecovery)
-			return;
-		if (_RecoveryFile == null)
-		{
-			string name = string.IsNullOrEmpty(Filename) ? "Untitled" : Path.GetFileNameWithoutExtension(Filename);
-			_RecoveryFile = Path.Combine(RecoveryFolder, name + "_" + Guid.NewGuid().ToString("N").Substring(0, 8) + SPBaseBlast.FILE_EXTENSION);
-		}
-		try
-		{
-			write(_RecoveryFile);
-		}
-		catch (Exception ex)
-		{
-			AppUtils.LogError("Recovery file not written: " + ex.Message);
-		}
-	}
+		private string _RecoveryFile;
 
-	public void ClearRecoveryFile()
-	{
-		if (_RecoveryFile != null)
+		public DataFileMgr() => Filename = "";
+
+		public string Filename { get; set; }
+
+		public bool KeepRecovery { get; set; } = true;
+
+		public bool ReadOnly { get; private set; }
+
+		public Bitmap Thumbnail { get; set; }
+
+		public static string RecoveryFolder => AppUtils.GetAppDataSubfolder("Recovery");
+
+		public void CheckReadOnly() => ReadOnly = File.Exists(Filename) && (File.GetAttributes(Filename) & FileAttributes.ReadOnly) != 0;
+
+		public void WriteRecoveryFile(Action<string> write)
 		{
-			RemoveRecoveryFile(_RecoveryFile);
-			_RecoveryFile = null;
+			if (!KeepRecovery)
+				return;
+			if (_RecoveryFile == null)
+			{
+				string name = string.IsNullOrEmpty(Filename) ? "Untitled" : Path.GetFileNameWithoutExtension(Filename);
+				_RecoveryFile = Path.Combine(RecoveryFolder, name + "_" + Guid.NewGuid().ToString("N").Substring(0, 8) + SPBaseBlast.FILE_EXTENSION);
+			}
+			try
+			{
+				write(_RecoveryFile);
+			}
+			catch (Exception ex)
+			{
+				AppUtils.LogError("Recovery file not written: " + ex.Message);
+			}
 		}
-	}
 
-	public void CloseFile()
-	{
-		ClearRecoveryFile();
-		Thumbnail = null;
-	}
-
-	public static List<string> CheckForRecovery() => Directory.GetFiles(RecoveryFolder, "*" + SPBaseBlast.FILE_EXTENSION).OrderByDescending(File.GetLastWriteTime).ToList();
-
-	public static void RemoveRecoveryFile(string fileName)
-	{
-		try
+		public void ClearRecoveryFile()
 		{
-			if (File.Exists(fileName))
-				File.Delete(fileName);
+			if (_RecoveryFile != null)
+			{
+				RemoveRecoveryFile(_RecoveryFile);
+				_RecoveryFile = null;
+			}
 		}
-		catch (IOException ex)
+
+		public void CloseFile()
 		{
-			AppUtils.LogError("Recovery file not removed: " + ex.Message);
+			ClearRecoveryFile();
+			Thumbnail = null;
+		}
+
+		public static List<string> CheckForRecovery() => Directory.GetFiles(RecoveryFolder, "*" + SPBaseBlast.FILE_EXTENSION).OrderByDescending(File.GetLastWriteTime).ToList();
+
+		public static void RemoveRecoveryFile(string fileName)
+		{
+			try
+			{
+				if (File.Exists(fileName))
+					File.Delete(fileName);
+			}
+			catch (IOException ex)
+			{
+				AppUtils.LogError("Recovery file not removed: " + ex.Message);
+			}
 		}
 	}
 }

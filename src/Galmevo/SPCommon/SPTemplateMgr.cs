@@ -4,19 +4,20 @@ using System.IO;
 using System.Linq;
 using Adapa.WinForms;
 
-namespace Galmevo.SPCommon;
-
-public static class SPTemplateMgr
+namespace Galmevo.SPCommon
 {
-	public const string FILE_EXT = ".spf";
-
-	public static string TemplatesFolder => AppUtils.GetAppDataSubfolder("Templates");
-
-	public static List<string> Templates() => Directory.GetFiles(TemplatesFolder, "*" + FILE_EXT).OrderBy(Path.GetFileNameWithoutExtension).ToList();
-
-	public static void Delete(string templateFile)
+	public static class SPTemplateMgr
 	{
-		if (File.Exists(templateFile))
-			File.Delete(templateFile);
+		public const string FILE_EXT = ".spf";
+
+		public static string TemplatesFolder => AppUtils.GetAppDataSubfolder("Templates");
+
+		public static List<string> Templates() => Directory.GetFiles(TemplatesFolder, "*" + FILE_EXT).OrderBy(Path.GetFileNameWithoutExtension).ToList();
+
+		public static void Delete(string templateFile)
+		{
+			if (File.Exists(templateFile))
+				File.Delete(templateFile);
+		}
 	}
 }

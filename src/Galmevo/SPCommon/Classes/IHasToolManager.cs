@@ -1,9 +1,10 @@
 // What gives access to the plan view's tools (the main window).
 using Galmevo.EVLibrary;
 
-namespace Galmevo.SPCommon.Classes;
-
-public interface IHasToolManager
+namespace Galmevo.SPCommon.Classes
 {
-	ToolManager GetToolManager();
+	public interface IHasToolManager
+	{
+		ToolManager GetToolManager();
+	}
 }
