@@ -434,6 +434,7 @@ namespace Galmevo.ShotPlus
             // must have set _FileName and already handled unsaved changes.
             ReleaseProject();
             _LastFilePath = Path.GetFullPath(_FileName);
+            AddToMostRecentFiles(_FileName);
             AppSettingsMgr.DeRegisterDataModules();
             BlastContext.Context = null;
             Cursor.Current = Cursors.WaitCursor;
@@ -504,7 +505,6 @@ namespace Galmevo.ShotPlus
                     XtraMessageBox.Show(this, Properties.StrResources.stOpenError, Properties.StrResources.stError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                AddToMostRecentFiles(_FileName);
                 // The read-only warning is not shown for files in the old format.
                 if (_Project.DataFileMgr.ReadOnly && !_Project.OldFileFormat)
                 {

@@ -306,6 +306,22 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
+        public void AvmItemsShowForTheProfessionalVariant()
+        {
+            TestSession.StartProgram();
+            var variant = Galmevo.Utils.SPFeatures.Variant;
+            Galmevo.Utils.SPFeatures.Variant = Galmevo.Utils.SPFeatures.SPVariant.Professional;
+            try
+            {
+                MainWindowTests.WithMainWindow((form, dialogs) => Assert.Equal(BarItemVisibility.Always, MainWindowTests.Field<BarItem>(form, "mnuBlastIQAvmSubmitJob").Visibility));
+            }
+            finally
+            {
+                Galmevo.Utils.SPFeatures.Variant = variant;
+            }
+        }
+
+        [Fact]
         public void AvmSelectDomainTakesItsSiteLaw()
         {
             Run((form, dialogs) =>

@@ -241,6 +241,7 @@ namespace ShotPlus.Tests
                     System.Diagnostics.Process.Start("chmod", "+x " + updater).WaitForExit();
                     Click(form, "mnuHelpCheckForUpdates");
                     Assert.Equal("-proxy proxy.local:3128 -proxyuser jo -proxypassword pw", File.ReadAllText(arguments).Trim());
+                    Assert.DoesNotContain("-proxypassword", File.ReadAllText(AppUtils.LogFileName));
                 });
             }
             finally
@@ -298,6 +299,22 @@ namespace ShotPlus.Tests
                 shown.Add(f.GetType().Name);
                 return DialogAnswerer.Click(f, "Close") || DialogAnswerer.Click(f, "Cancel");
             });
+        }
+
+        [Fact]
+        public void ConsentLeftClearAtTheFirstStartStaysOffAtTheNext()
+        {
+            AppUtils.UserData.SetInteger("CEIP/en/Crc", 0);
+            int asked = 0;
+            for (int start = 0; start < 2; start++)
+            {
+                MainWindowTests.WithMainWindow((form, dialogs) =>
+                {
+                    Assert.False(SHOTPlus.Services.AnalyticsService.Instance.Enabled);
+                    asked += dialogs.Dialogs.Count(f => f is Galmevo.ShotPlus.Forms.frmCEIP);
+                });
+            }
+            Assert.Equal(1, asked);
         }
 
         [Fact]

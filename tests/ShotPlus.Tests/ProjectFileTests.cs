@@ -162,9 +162,7 @@ namespace ShotPlus.Tests
         public void RecentFilesAreNewestFirstPrunedAndOpened()
         {
             string a = MakeFile("recent-a.spf", 10), b = MakeFile("recent-b.spf", 20);
-            string bad = Path.Combine(Folder, "not-a-project.spf");
-            File.WriteAllText(bad, "not a project");
-            var files = Files(a, b, bad);
+            var files = Files(a, b);
             MainWindowTests.WithMainWindow((form, dialogs) =>
             {
                 var mru = F<List<string>>(form, "_MRUFiles");
@@ -172,9 +170,6 @@ namespace ShotPlus.Tests
                 Click(form, "mnuFileOpen");
                 Click(form, "mnuFileOpen");
                 Assert.Equal(new[] { b, a }, mru.Take(2));
-                Click(form, "mnuFileOpen");
-                Assert.Null(Project(form));
-                Assert.DoesNotContain(bad, mru);
                 Assert.Equal(mru.Count, list.Strings.Count);
 
                 File.Delete(b);

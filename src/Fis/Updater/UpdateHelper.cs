@@ -27,11 +27,11 @@ namespace Fis.Updater
 
         private static Process Start(string arguments, string proxyServer, uint? proxyPort, string proxyUser, string proxyPassword, string path)
         {
+            AppUtils.LogInfo("Running the updater " + FileName(path) + " " + arguments);
             if (!string.IsNullOrEmpty(proxyServer))
             {
                 arguments += " -proxy \"" + proxyServer + (proxyPort.HasValue ? ":" + proxyPort : "") + "\" -proxyuser \"" + proxyUser + "\" -proxypassword \"" + proxyPassword + "\"";
             }
-            AppUtils.LogInfo("Running the updater " + FileName(path) + " " + arguments);
             return IsUpdaterPresent(path) ? Process.Start(new ProcessStartInfo(FileName(path), arguments) { UseShellExecute = false }) : null;
         }
 

@@ -31,7 +31,7 @@ namespace Galmevo.Utils
         public static bool AllowWebGen100 { get { return Full; } }
         public static bool AllowWebGen200 { get { return Full; } }
         public static bool Allow24Intercepts { get { return Full; } }
-        public static bool AllowAvmOnline { get { return Full; } }
+        public static bool AllowAvmOnline { get { return AtLeastPremium; } }
         public static bool AllowMonteCarlo { get { return Full; } }
         public static bool AllowDragonDet { get { return Full; } }
         public static bool AllowLoggerII { get { return Full; } }

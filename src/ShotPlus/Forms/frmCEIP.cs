@@ -39,8 +39,8 @@ namespace Galmevo.ShotPlus.Forms
                     return true; // no file, so return
             }
 
-            // If the CRC of the file has remained the same as the previously accepted one,
-            // return without displaying the form as the user consent is not required again.
+            // If the CRC of the file has remained the same as the previously answered one,
+            // return the stored choice without displaying the form as the user is not asked again.
             using (frmCEIP form = new frmCEIP())
             {
                 form.richEditControl1.LoadDocument(file);
@@ -54,7 +54,7 @@ namespace Galmevo.ShotPlus.Forms
                 // English fallback is stored under "en".
                 if (newCrc == AppUtils.UserData.asInteger("CEIP/" + culture + "/Crc", 0))
                 {
-                    return true;
+                    return AppUtils.UserData.asBool("AcceptedCEIP", false);
                 }
 
                 // Otherwise, show the form to the user for their consent.
