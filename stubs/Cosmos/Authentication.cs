@@ -35,8 +35,6 @@ namespace Cosmos.Authentication
         /// </summary>
         public LoginResult ActiveLogin { get; private set; }
 
-        public bool IsLoggedIn { get { return ActiveLogin != null; } }
-
         /// <summary>
         /// Signs in with the given name and password: any non-empty pair is accepted.
         /// </summary>

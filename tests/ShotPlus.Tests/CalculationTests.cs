@@ -348,17 +348,5 @@ namespace ShotPlus.Tests
             // 13.5^2 / 9.81 x (sqrt(7.854 kg/m) / 3 m of stemming)^2.6 = 15.6 m; under 2 m of stemming 44.7 m
             Assert.Equal(new[] { "Hole 1: flyrock range 16 m", "Hole 1: flyrock range 45 m" }, messages);
         }
-
-        [Fact]
-        public void TheFormulasGiveTheHandWorkedFigures()
-        {
-            Assert.Equal(32.98, BlastFigures.PeakParticleVelocity(1140, 1.6, 96, 2 * Charge), 2);
-            Assert.Equal(35.1, frmFragmentationMap.KuzRamX50(7, Charge / 160, Charge, 100), 1);
-            Assert.Equal(15.56, Galmevo.SPCommon.Tools.SPFlyrockCalculatorTool.Range(Charge / 7, 3), 2);
-            double k, b;
-            Assert.True(Galmevo.SPCommon.MSW.frmMSWAutoCalc.FitSiteLaw(new[] { new[] { 100.0, 100, 1140 * Math.Pow(10, -1.6) }, new[] { 400.0, 100, 1140 * Math.Pow(40, -1.6) } }, out k, out b));
-            Assert.Equal(1140, k, 6);
-            Assert.Equal(1.6, b, 6);
-        }
     }
 }

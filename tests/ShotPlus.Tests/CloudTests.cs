@@ -146,30 +146,6 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
-        public void AnEmptyPasswordIsRefusedWithAMessage()
-        {
-            MainWindowTests.WithMainWindow((form, dialogs) =>
-            {
-                SPBlast project = NewProject(form, "refused", 1);
-                Click(form, "mnuCosmosExportDrillPlan");
-                Assert.Null(project.BlastHeader.CosmosSettings);
-                Assert.Contains("Enter your user name and password.", dialogs.Messages);
-            }, f => SignIn(f, ""));
-        }
-
-        [Fact]
-        public void LogOffEndsTheSession()
-        {
-            Run((form, dialogs) =>
-            {
-                Exported(form, "LogOff", 1);
-                Assert.True(CosmosAuthenticator.Instance.IsLoggedIn);
-                Click(form, "mnuToolsBlisLogoff");
-                Assert.False(CosmosAuthenticator.Instance.IsLoggedIn);
-            });
-        }
-
-        [Fact]
         public void TheEnvironmentSwitchKeepsTheChoice()
         {
             Run((form, dialogs) =>

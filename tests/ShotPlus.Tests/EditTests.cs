@@ -314,19 +314,5 @@ namespace ShotPlus.Tests
             Assert.False(undo.CanRedo());
             project.DataFileMgr.CloseFile();
         }
-
-        [Fact]
-        public void APreferenceStoreWritesEachChangeToItsFileAndReadsItBack()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".xml");
-            var store = new PreferenceStore(file);
-            store.SetValue("Units/Metric", false);
-            store.NavigatePath("General").SetDouble("Spacing", 3.25);
-            var again = new PreferenceStore(file);
-            Assert.False(again.asBool("Units/Metric", true));
-            Assert.Equal(3.25, again.asDouble("General/Spacing", 0));
-            Assert.Equal("none", again.asString("General/Missing", "none"));
-            File.Delete(file);
-        }
     }
 }

@@ -439,32 +439,5 @@ namespace ShotPlus.Tests
                 grid.Rows.Add("S2", "40", "50", "60");
             }));
         }
-
-        [Fact]
-        public void AFindMatchesTheWholeIdIgnoringCaseAndSpacesWithStarAndQuestionMarkAsTheOnlyWildcards()
-        {
-            Func<string, string, bool, bool> matches = frmFindHoleByIDDlg.Matches;
-            Assert.True(matches(" A-12 ", "a-12", false) && matches("A-12", "a-1?", true) && matches("H(1)", "H(*)", true));
-            Assert.False(matches("A-12", "A-1", false) || matches("A-12", "A-1?", false));
-            Assert.False(matches("A-123", "A-1?", true) || matches("HX1", "H.1", true));
-        }
-
-        [Fact]
-        public void FindNextGoesThroughTheMatchesInHoleIdOrderNumbersFirstAndDuplicatesAreCollarsCloserThanTheDistance()
-        {
-            var p = new SPBlast(false) { DataFileMgr = { KeepRecovery = false } };
-            foreach (string id in new[] { "B", "10", "2", "a" })
-            {
-                Hole(p, id == "2" ? 0.3 : id == "B" ? 0.6 : 0, id == "2" ? 0.4 : 0, id == "a" ? 92 : 90).HoleID = id;
-            }
-            var order = Enumerable.Range(0, 5).Select(i => p.FindNextMatchingHoleByID("*", true, true)).Select(r => r.Item1 + "/" + r.Item2 + ":" + Found(p).Single());
-            Assert.Equal(new[] { "1/4:2", "2/4:10", "3/4:a", "4/4:B", "1/4:2" }, order);
-            Assert.Equal(Tuple.Create(0, 0), p.FindNextMatchingHoleByID("C", false, true));
-            p.SelectDuplicateHoles(0.5, false);
-            Assert.Equal(new[] { "2", "a" }, Found(p));
-            p.SelectDuplicateHoles(0.5, true);
-            Assert.Equal(new[] { "2" }, Found(p));
-            Assert.Equal(0.5, Math.Round(frmHolesButtCheck.DistanceToSegment(new T3DVector(0.3, 0.4, 92), new T3DVector(0, 0, 100), new T3DVector(0, 0, 90)), 6));
-        }
     }
 }

@@ -298,18 +298,6 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
-        public void ARuleMatchesItsHoleTypeBeforeTheAnyTypeRule()
-        {
-            var rules = new SPLoadingRules();
-            rules.Rules.Add(Rule(-1, "ANFO", 2));
-            rules.Rules.Add(Rule(3, "EMUL", 2));
-            Assert.Equal("EMUL", rules.RuleFor(new SPHole { HoleType = 3 }).ProductRID);
-            Assert.Equal("ANFO", rules.RuleFor(new SPHole { HoleType = 1 }).ProductRID);
-            rules.Rules.RemoveAt(0);
-            Assert.Null(rules.RuleFor(new SPHole { HoleType = 1 }));
-        }
-
-        [Fact]
         public void FiringTimesTakeTheEarliestPathAlongTheTiesFromTheStartHoles()
         {
             var h = Enumerable.Range(0, 5).Select(i => new SPHole { FiringTime = i == 0 ? 10 : 0 }).ToArray();

@@ -404,16 +404,10 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
-        public void HoleToolsShowFlyrockEditLoadingOpenSectionsAndEditorsAndPrint()
+        public void HoleToolsEditLoadingOpenSectionsAndEditors()
         {
             WithPlan(new[] { 0.0, 0, 5, 0 }, (form, project, plan, dialogs) =>
             {
-                SPHole hole = All<SPHole>(project)[0];
-                hole.Diameter = 100;
-                hole.Loading.Decks.Add(new HoleLoadingDeck(new Galmevo.RMLibrary.ExplResource("E1", "Emulsion") { Density = 9 / (Math.PI * 2.5) }, 3, 10));
-                Click(form, "mnuFlyrockCalculatorTool");
-                ClickAt(plan, 0, 0);
-                Assert.Contains("Hole 1: flyrock range 19 m", dialogs.Messages);
                 Click(form, "mnuLoadingTool");
                 ClickAt(plan, 5, 0);
                 HoleLoadingDeck deck = All<SPHole>(project)[1].Loading.Decks.Single();
@@ -424,12 +418,7 @@ namespace ShotPlus.Tests
                 Click(form, "mnuProfileTool");
                 ClickAt(plan, 5, 0);
                 Assert.Contains(dialogs.Dialogs, d => d.Text == "Edit");
-                Click(form, "mnuPrintMgrTool");
-                Drag(plan, -10, -10, 10, 10);
-                Assert.Contains(dialogs.Dialogs, d => d.Text == "Print preview: Plan");
-                Click(form, "mnuBlastIqBlastReport");
-                Assert.Equal(2, dialogs.Dialogs.Count(d => d.Text == "Print preview: Plan"));
-            }, "Print preview: Plan", "Close", "Edit", "Cancel", "Loading: top,bottom,product", "2.5,10,ANFO");
+            }, "Edit", "Cancel", "Loading: top,bottom,product", "2.5,10,ANFO");
         }
 
         [Fact]

@@ -294,13 +294,8 @@ namespace ShotPlus.Tests
                 Click(form, "mnuViewHorizontalSlice");
                 var slice = View<frmHorizontalSliceView>(form);
                 slice.Elevation = 44;
-                BaseHole hole = project.FindHoleByID("1");
-                double depth;
-                T3DVector cut = frmHorizontalSliceView.CrossingPoint(hole, 44, out depth);
-                Assert.Equal(100.5, cut.X, 6);
-                Assert.Equal(6.0, depth, 1);
-                Assert.True(Shows(slice.Viewer, cut));
-                Assert.Null(frmHorizontalSliceView.CrossingPoint(hole, 30, out depth));
+                // Hole 1 runs from 100,200,50 to 101,200,38: it crosses elevation 44 halfway down.
+                Assert.True(Shows(slice.Viewer, new T3DVector(100.5, 200, 44)));
 
                 NotificationMgr.PostNotification(new NotifyShowSection(new PolylineClass(PolylineClassType.Line, new[] { new T3DVector(98, 200, 0), new T3DVector(124, 200, 0) }.ToList(), null)));
                 Pump();

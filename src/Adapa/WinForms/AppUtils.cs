@@ -247,15 +247,6 @@ namespace Adapa.WinForms
             }
         }
 
-        public static void CloseSplashForm()
-        {
-            if (_SplashForm != null && !_SplashForm.IsDisposed)
-            {
-                _SplashForm.Close();
-            }
-            _SplashForm = null;
-        }
-
         // The status line of the splash screen: its Text, where a splash form shows its status there.
         public static string SplashStatus
         {

@@ -1,7 +1,6 @@
-// Plays the program's named sounds from their wave files; effects only while General/UseSound is on.
+// The program's named sounds: each one's wave file, and whether it is an effect.
 using System.Collections.Generic;
 using System.IO;
-using System.Media;
 
 namespace Adapa.WinForms
 {
@@ -17,15 +16,6 @@ namespace Adapa.WinForms
         public static void RegisterSound(string name, string fileName, bool isEffect)
         {
             _Sounds[name] = new KeyValuePair<string, bool>(fileName.Replace('\\', Path.DirectorySeparatorChar), isEffect);
-        }
-
-        public static void PlaySound(string name)
-        {
-            KeyValuePair<string, bool> sound;
-            if (_Sounds.TryGetValue(name, out sound) && File.Exists(sound.Key) && (!sound.Value || AppUtils.UserData.asBool("General/UseSound", true)))
-            {
-                new SoundPlayer(sound.Key).Play();
-            }
         }
     }
 }

@@ -311,12 +311,6 @@ namespace Adapa.WinForms
             };
         }
 
-        public static NumEditUIClass GetNumEditUIClass(string name)
-        {
-            NumEditUIClass result;
-            return _NumEditClasses.TryGetValue(name, out result) ? result : null;
-        }
-
         // The coordinates in the display units as text, also shown in target where one is given.
         public static string ShowCoords(Control target, double x, double y, double z)
         {

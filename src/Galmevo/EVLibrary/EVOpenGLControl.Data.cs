@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Globalization;
 using System.Linq;
 using Galmevo.CommonDesign;
 using Galmevo.SPCommon;
@@ -252,11 +251,6 @@ namespace Galmevo.EVLibrary
             double cx = a.X + t * dx - p.X;
             double cy = a.Y + t * dy - p.Y;
             return Math.Sqrt(cx * cx + cy * cy);
-        }
-
-        public string MousePositionText()
-        {
-            return string.Format(CultureInfo.CurrentCulture, "{0:0.00}, {1:0.00}", MouseWorldX - Origin.X, MouseWorldY - Origin.Y);
         }
     }
 }

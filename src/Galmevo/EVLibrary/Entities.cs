@@ -36,11 +36,8 @@ namespace Galmevo.EVLibrary
 
 		public bool Visible { get; set; }
 
-		public bool DisplayInvalid { get; private set; }
-
-		public virtual void InvalidateDisplay() => DisplayInvalid = true;
-
-		public void DisplayValidated() => DisplayInvalid = false;
+		// The plan view draws every entity anew on each paint, so an entity keeps nothing to invalidate.
+		public virtual void InvalidateDisplay() { }
 
 		public virtual bool IsVisible() => Visible && (Layer == null || Layer.Visible);
 
@@ -413,8 +410,6 @@ namespace Galmevo.EVLibrary
 		public int Count => CoordsList.Count;
 
 		public bool IsClosed => PolylineType == PolylineClassType.Closed || PolylineType == PolylineClassType.BlastBounds;
-
-		public EVPolyline ToEVPolyline() => new EVPolyline(IsClosed, CoordsList);
 
 		public override IEnumerable<T3DVector> GetPoints() => CoordsList;
 

@@ -44,8 +44,6 @@ namespace Galmevo.EVLibrary
 
 		public event EventHandler Changed;
 
-		public bool InTransaction => _Current != null;
-
 		public string Last => _Undo.Count == 0 ? "" : _Undo.Last.Value.Description;
 
 		public void BeginTransaction(string description)

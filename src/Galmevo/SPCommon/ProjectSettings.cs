@@ -240,8 +240,6 @@ namespace Galmevo.SPCommon
 				_Visible.Remove(type);
 		}
 
-		public IEnumerable<SPHoleVisibilityType> VisibleTypes => _Visible;
-
 		public void ClearAllHoleData()
 		{
 			foreach (SPHoleVisibilityType t in new[] { SPHoleVisibilityType.HoleID, SPHoleVisibilityType.CollarsOnly, SPHoleVisibilityType.DeviceNumber,

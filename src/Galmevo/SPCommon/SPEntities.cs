@@ -75,8 +75,6 @@ namespace Galmevo.SPCommon
 	public class SPCosmosMeasurements
 	{
 		public bool AddedByCosmos { get; set; }
-
-		public bool HasMeasurements { get; set; }
 	}
 
 	public class SPHoleSnapshot

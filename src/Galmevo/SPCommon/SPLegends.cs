@@ -126,13 +126,6 @@ namespace Galmevo.SPCommon
 
 		public static void ResetErrorSampling() => _ErrorLogged = false;
 
-		public static Color DelayColour(SPBaseBlast project, double delay)
-		{
-			List<double> delays = Delays(project);
-			int i = delays.IndexOf(delay);
-			return i < 0 ? Color.Black : Palette[i % Palette.Length];
-		}
-
 		private static List<double> Delays(SPBaseBlast project) => project.Entities().OfType<SPTie>().Select(t => t.Delay).Distinct().OrderBy(d => d).ToList();
 
 		private static List<Tuple<Color, string>> Entries(SPBaseBlast project)
