@@ -82,8 +82,13 @@ namespace Galmevo.RMLibrary
 		}
 	}
 
-	public class ISResource(string rid, string name) : RMResource(rid, name)
+	public class ISResource : RMResource
 	{
+		public ISResource(string rid, string name)
+			: base(rid, name)
+		{
+		}
+
 		public double Delay { get; set; }
 
 		public override XElement ToXml()

@@ -8,26 +8,48 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon
 {
-	public class NotifyMouseRealCoords(double x, double y, double z) : NotificationMessage
+	public class NotifyMouseRealCoords : NotificationMessage
 	{
-		public double X { get; } = x;
-		public double Y { get; } = y;
-		public double Z { get; } = z;
+		public NotifyMouseRealCoords(double x, double y, double z)
+		{
+			X = x;
+			Y = y;
+			Z = z;
+		}
+
+		public double X { get; }
+		public double Y { get; }
+		public double Z { get; }
 	}
 
-	public class NotifyMouseOverHole(BaseHole hole) : NotificationMessage
+	public class NotifyMouseOverHole : NotificationMessage
 	{
-		public readonly BaseHole _Hole = hole;
+		public readonly BaseHole _Hole;
+
+		public NotifyMouseOverHole(BaseHole hole)
+		{
+			_Hole = hole;
+		}
 	}
 
-	public class NotificationInformError(string informMessage) : NotificationMessage
+	public class NotificationInformError : NotificationMessage
 	{
-		public string InformMessage { get; } = informMessage;
+		public NotificationInformError(string informMessage)
+		{
+			InformMessage = informMessage;
+		}
+
+		public string InformMessage { get; }
 	}
 
-	public class NotificationInformWarning(string informMessage) : NotificationMessage
+	public class NotificationInformWarning : NotificationMessage
 	{
-		public string InformMessage { get; } = informMessage;
+		public NotificationInformWarning(string informMessage)
+		{
+			InformMessage = informMessage;
+		}
+
+		public string InformMessage { get; }
 	}
 
 	public class NotificationFloatingWindow : NotificationMessage { }
@@ -54,87 +76,169 @@ namespace Galmevo.SPCommon
 
 	public class NotifyProductLengthsUpdate : NotificationMessage { }
 
-	public class NotifyAddToRecentFiles(string filename) : NotificationMessage
+	public class NotifyAddToRecentFiles : NotificationMessage
 	{
-		public string Filename { get; } = filename;
+		public NotifyAddToRecentFiles(string filename)
+		{
+			Filename = filename;
+		}
+
+		public string Filename { get; }
 	}
 
-	public class NotifyImmediateRefreshGLControl(EVOpenGLControl glControl) : NotificationMessage
+	public class NotifyImmediateRefreshGLControl : NotificationMessage
 	{
-		public readonly EVOpenGLControl _glControl = glControl;
+		public readonly EVOpenGLControl _glControl;
+
+		public NotifyImmediateRefreshGLControl(EVOpenGLControl glControl)
+		{
+			_glControl = glControl;
+		}
 	}
 
-	public class NotifyEBSToolState(bool state) : NotificationMessage
+	public class NotifyEBSToolState : NotificationMessage
 	{
-		public readonly bool _State = state;
+		public readonly bool _State;
+
+		public NotifyEBSToolState(bool state)
+		{
+			_State = state;
+		}
 	}
 
 	// A null status or a negative progress leaves that part unchanged.
-	public class NotificationStatusProgress(string status, int progress) : NotificationMessage
+	public class NotificationStatusProgress : NotificationMessage
 	{
-		public readonly string _Status = status;
-		public readonly int _Progess = progress;
+		public readonly string _Status;
+		public readonly int _Progess;
+
+		public NotificationStatusProgress(string status, int progress)
+		{
+			_Status = status;
+			_Progess = progress;
+		}
 	}
 
-	public class NotifyShowSection(PolylineClass section) : NotificationMessage
+	public class NotifyShowSection : NotificationMessage
 	{
-		public readonly PolylineClass _Section = section;
+		public readonly PolylineClass _Section;
+
+		public NotifyShowSection(PolylineClass section)
+		{
+			_Section = section;
+		}
 	}
 
-	public class NotificationSnapToGrid(bool newState) : NotificationMessage
+	public class NotificationSnapToGrid : NotificationMessage
 	{
-		public readonly bool _NewState = newState;
+		public readonly bool _NewState;
+
+		public NotificationSnapToGrid(bool newState)
+		{
+			_NewState = newState;
+		}
 	}
 
-	public class NotificationCreateEntity(BaseEntity entity, int layerNum) : NotificationMessage
+	public class NotificationCreateEntity : NotificationMessage
 	{
-		public readonly BaseEntity _Entity = entity;
-		public readonly int _LayerNum = layerNum;
+		public readonly BaseEntity _Entity;
+		public readonly int _LayerNum;
+
+		public NotificationCreateEntity(BaseEntity entity, int layerNum)
+		{
+			_Entity = entity;
+			_LayerNum = layerNum;
+		}
 	}
 
-	public class NotificationSelectHoles(List<string> holeIDs) : NotificationMessage
+	public class NotificationSelectHoles : NotificationMessage
 	{
-		public List<string> HoleIDs { get; } = holeIDs;
+		public NotificationSelectHoles(List<string> holeIDs)
+		{
+			HoleIDs = holeIDs;
+		}
+
+		public List<string> HoleIDs { get; }
 	}
 
-	public class NotificationFindHolesRequest(NotificationFindHolesRequestType type, int argument) : NotificationMessage
+	public class NotificationFindHolesRequest : NotificationMessage
 	{
-		public readonly NotificationFindHolesRequestType _Type = type;
-		public readonly int _Argument = argument;
+		public readonly NotificationFindHolesRequestType _Type;
+		public readonly int _Argument;
+
+		public NotificationFindHolesRequest(NotificationFindHolesRequestType type, int argument)
+		{
+			_Type = type;
+			_Argument = argument;
+		}
 	}
 
-	public class NotificationSelectTool(Type tool) : NotificationMessage
+	public class NotificationSelectTool : NotificationMessage
 	{
-		public readonly Type _Tool = tool;
+		public readonly Type _Tool;
+
+		public NotificationSelectTool(Type tool)
+		{
+			_Tool = tool;
+		}
 	}
 
-	public class NotificationFilterSelected(bool filtered) : NotificationMessage
+	public class NotificationFilterSelected : NotificationMessage
 	{
-		public readonly bool _Filtered = filtered;
+		public readonly bool _Filtered;
+
+		public NotificationFilterSelected(bool filtered)
+		{
+			_Filtered = filtered;
+		}
 	}
 
-	public class NotificationDisplayPolygon(List<EVPolyline> polygon, Color color) : NotificationMessage
+	public class NotificationDisplayPolygon : NotificationMessage
 	{
-		public List<EVPolyline> Polygon { get; } = polygon;
-		public readonly Color _Color = color;
+		public readonly Color _Color;
+
+		public NotificationDisplayPolygon(List<EVPolyline> polygon, Color color)
+		{
+			Polygon = polygon;
+			_Color = color;
+		}
+
+		public List<EVPolyline> Polygon { get; }
 	}
 
-	public class NotificationDisplaySurface(EVDelaunay surface, Color color) : NotificationMessage
+	public class NotificationDisplaySurface : NotificationMessage
 	{
-		public EVDelaunay Surface { get; } = surface;
-		public readonly Color _Color = color;
+		public readonly Color _Color;
+
+		public NotificationDisplaySurface(EVDelaunay surface, Color color)
+		{
+			Surface = surface;
+			_Color = color;
+		}
+
+		public EVDelaunay Surface { get; }
 	}
 
-	public class NotificationDisplayEntity(BaseEntity entity) : NotificationMessage
+	public class NotificationDisplayEntity : NotificationMessage
 	{
-		public readonly BaseEntity _Entity = entity;
+		public readonly BaseEntity _Entity;
+
+		public NotificationDisplayEntity(BaseEntity entity)
+		{
+			_Entity = entity;
+		}
 	}
 
 	public enum ExclusionZoneModes { None, AddClearanceRange, AddExclusionZone }
 
-	public class NotificationExclusionZoneMode(ExclusionZoneModes mode) : NotificationMessage
+	public class NotificationExclusionZoneMode : NotificationMessage
 	{
-		public ExclusionZoneModes Mode { get; } = mode;
+		public NotificationExclusionZoneMode(ExclusionZoneModes mode)
+		{
+			Mode = mode;
+		}
+
+		public ExclusionZoneModes Mode { get; }
 	}
 
 	// What an import of holes from the cloud changed.

@@ -145,15 +145,25 @@ namespace Galmevo.EVLibrary
 		protected static string Ask(string prompt, string title, string value) => Interaction.InputBox(prompt, title, value);
 	}
 
-	public class PointTool(BarButtonItem button) : PointInputTool(button)
+	public class PointTool : PointInputTool
 	{
+		public PointTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points) => AddEntity(new PointClass(points[0], null), "Add point");
 	}
 
-	public class TextTool(BarButtonItem button) : PointInputTool(button)
+	public class TextTool : PointInputTool
 	{
+		public TextTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -187,15 +197,25 @@ namespace Galmevo.EVLibrary
 		}
 	}
 
-	public class CircleTool(BarButtonItem button) : PointInputTool(button)
+	public class CircleTool : PointInputTool
 	{
+		public CircleTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected override void Complete(IEditView view, List<T3DVector> points) => AddEntity(new CircleClass(points[0], points[0].PlanDistance(points[1]), null), "Add circle");
 	}
 
-	public class ArrowTool(BarButtonItem button) : PointInputTool(button)
+	public class ArrowTool : PointInputTool
 	{
+		public ArrowTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -250,15 +270,25 @@ namespace Galmevo.EVLibrary
 		}
 	}
 
-	public class EVNorthPointTool(BarButtonItem button) : PointInputTool(button)
+	public class EVNorthPointTool : PointInputTool
 	{
+		public EVNorthPointTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points) => AddEntity(new NorthPointClass(points[0], null), "Add north point");
 	}
 
-	public abstract class EVViewTool(BarButtonItem button) : BaseTool(button)
+	public abstract class EVViewTool : BaseTool
 	{
+		protected EVViewTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsViewTool => true;
 
 		public override bool NeedsProject => false;
@@ -343,10 +373,21 @@ namespace Galmevo.EVLibrary
 		public override void MouseUp(IEditView view, MouseEventArgs e) => _Last = null;
 	}
 
-	public class EVRotate3DTool(BarButtonItem button) : EVRotateViewsTool(button) { }
-
-	public class EVNorthTool(BarButtonItem button) : EVViewTool(button)
+	public class EVRotate3DTool : EVRotateViewsTool
 	{
+		public EVRotate3DTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+	}
+
+	public class EVNorthTool : EVViewTool
+	{
+		public EVNorthTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot()
@@ -361,22 +402,37 @@ namespace Galmevo.EVLibrary
 		}
 	}
 
-	public class EVZoomInTool(BarButtonItem button) : EVViewTool(button)
+	public class EVZoomInTool : EVViewTool
 	{
+		public EVZoomInTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot() => View?.ZoomIn();
 	}
 
-	public class EVZoomOutTool(BarButtonItem button) : EVViewTool(button)
+	public class EVZoomOutTool : EVViewTool
 	{
+		public EVZoomOutTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot() => View?.ZoomOut();
 	}
 
-	public class EVUndoZoomTool(BarButtonItem button) : EVViewTool(button)
+	public class EVUndoZoomTool : EVViewTool
 	{
+		public EVUndoZoomTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot()
@@ -386,8 +442,13 @@ namespace Galmevo.EVLibrary
 		}
 	}
 
-	public class EVZoomAllTool(BarButtonItem button) : EVViewTool(button)
+	public class EVZoomAllTool : EVViewTool
 	{
+		public EVZoomAllTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot()

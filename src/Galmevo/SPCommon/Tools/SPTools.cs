@@ -18,8 +18,13 @@ namespace Galmevo.SPCommon.Tools
 
 	public delegate void PrintRenderDelegate(Graphics gr, RectangleF rect, bool blackAndWhite, float textSize, int logoHeight, bool screenPrint, int startY);
 
-	public abstract class SPBaseTool(BarButtonItem button) : PointInputTool(button)
+	public abstract class SPBaseTool : PointInputTool
 	{
+		protected SPBaseTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected SPBlast Project => Owner as SPBlast;
 
 		protected BaseHole HoleAt(IEditView view, Point pixel)
@@ -75,8 +80,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public abstract class SPHolePickTool(BarButtonItem button) : SPBaseTool(button)
+	public abstract class SPHolePickTool : SPBaseTool
 	{
+		protected SPHolePickTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -161,8 +171,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPDummyHoleTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPDummyHoleTool : SPBaseTool
 	{
+		public SPDummyHoleTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -172,15 +187,25 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPHoleTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPHoleTool : SPBaseTool
 	{
+		public SPHoleTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points) => NewHole(points[0], "Add hole");
 	}
 
-	public class SPLeadinTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPLeadinTool : SPBaseTool
 	{
+		public SPLeadinTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected virtual BaseLeadin NewLeadin() => new BaseLeadin();
@@ -194,13 +219,23 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPEBSLeadinTool(BarButtonItem button) : SPLeadinTool(button)
+	public class SPEBSLeadinTool : SPLeadinTool
 	{
+		public SPEBSLeadinTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override BaseLeadin NewLeadin() => new SPEBSLeadin();
 	}
 
-	public class SPHoleLabellingTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPHoleLabellingTool : SPHolePickTool
 	{
+		public SPHoleLabellingTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			string id = Ask("Hole ID:", "Hole label", hole.HoleID);
@@ -211,8 +246,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPInholeDetLoadingTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPInholeDetLoadingTool : SPHolePickTool
 	{
+		public SPInholeDetLoadingTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			ChangeEntities("Add detonator", new[] { hole }.OfType<SPHole>(), h => h.EBSInits.Add(new SPEBSInit { Depth = Math.Max(0.0, h.Length - 0.5), ProgramTime = h.FiringTime }));
@@ -300,8 +340,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPEBSTimeLineTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPEBSTimeLineTool : SPBaseTool
 	{
+		public SPEBSTimeLineTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public double MsPerMetre { get; set; } = 8.0;
 
 		protected override int PointsNeeded => 2;
@@ -316,17 +361,33 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPEBSAdvTimingLineTool(BarButtonItem button) : SPEBSTimeLineTool(button) { }
-
-	public class SPEBSOpeningPointTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPEBSAdvTimingLineTool : SPEBSTimeLineTool
 	{
+		public SPEBSAdvTimingLineTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+	}
+
+	public class SPEBSOpeningPointTool : SPHolePickTool
+	{
+		public SPEBSOpeningPointTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public double MsPerMetre { get; set; } = 8.0;
 
 		protected override void HolePicked(IEditView view, BaseHole hole) => ChangeEntities("Opening point", Project.Holes(), h => h.FiringTime = h.Coords.PlanDistance(hole.Coords) * MsPerMetre);
 	}
 
-	public class SPEBSTimeSetTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPEBSTimeSetTool : SPHolePickTool
 	{
+		public SPEBSTimeSetTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			double t;
@@ -451,9 +512,14 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPFlyrockCalculatorTool(BarButtonItem button) : SPHolePickTool(button), INotifyObserver
+	public class SPFlyrockCalculatorTool : SPHolePickTool, INotifyObserver
 	{
 		private ExclusionZoneModes _Mode;
+
+		public SPFlyrockCalculatorTool(BarButtonItem button)
+			: base(button)
+		{
+		}
 
 		public override void Activate()
 		{
@@ -494,8 +560,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPSurveyStationTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPSurveyStationTool : SPBaseTool
 	{
+		public SPSurveyStationTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -508,8 +579,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPMonitorPointTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPMonitorPointTool : SPBaseTool
 	{
+		public SPMonitorPointTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -522,8 +598,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class GradePegTool(BarButtonItem button) : SPBaseTool(button)
+	public class GradePegTool : SPBaseTool
 	{
+		public GradePegTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -539,8 +620,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPMarkoutTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPMarkoutTool : SPHolePickTool
 	{
+		public SPMarkoutTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			Status(string.Format(CultureInfo.CurrentCulture, "{0}: E {1:0.00} N {2:0.00} RL {3:0.00}", hole.HoleID, hole.Coords.X, hole.Coords.Y, hole.Coords.Z));
@@ -548,8 +634,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPHoleEditTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPHoleEditTool : SPHolePickTool
 	{
+		public SPHoleEditTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			Project.Edit(Manager, hole, -1);
@@ -557,10 +648,21 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPProfileTool(BarButtonItem button) : SPHoleEditTool(button) { }
-
-	public class SPGammaProfileTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPProfileTool : SPHoleEditTool
 	{
+		public SPProfileTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+	}
+
+	public class SPGammaProfileTool : SPHolePickTool
+	{
+		public SPGammaProfileTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			Project.UndoManager.BeginTransaction("Edit gamma profile");
@@ -576,8 +678,13 @@ namespace Galmevo.SPCommon.Tools
 	}
 
 	// Draws the track of the picked hole from its collar to its toe.
-	public class SPBoretrakTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPBoretrakTool : SPHolePickTool
 	{
+		public SPBoretrakTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			if (!Project.Entities().OfType<PolylineClass>().Any(p => p.PolylineType == PolylineClassType.pctHoleTrack && p.Name == hole.HoleID))
@@ -586,8 +693,13 @@ namespace Galmevo.SPCommon.Tools
 	}
 
 	// Moves the picked hole (collar and toe) to the collar the laser measured, entered as E,N,RL.
-	public class SPLaserWizardTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPLaserWizardTool : SPHolePickTool
 	{
+		public SPLaserWizardTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			string[] f = Ask("Measured collar E,N,RL:", "Laser pick-up", string.Format(CultureInfo.InvariantCulture, "{0:0.###},{1:0.###},{2:0.###}", hole.Coords.X, hole.Coords.Y, hole.Coords.Z)).Split(',');
@@ -605,8 +717,13 @@ namespace Galmevo.SPCommon.Tools
 	}
 
 	// Lays the toe line of a batter below the crest line nearest the click, on the click's side, at the angle and height asked.
-	public class SPBatterTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPBatterTool : SPBaseTool
 	{
+		public SPBatterTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -632,8 +749,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPLoadingTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPLoadingTool : SPHolePickTool
 	{
+		public SPLoadingTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			Project.SelectRange(new[] { hole });
@@ -642,8 +764,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPHoleMeasurementTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPHoleMeasurementTool : SPBaseTool
 	{
+		public SPHoleMeasurementTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -657,8 +784,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPBaselineTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPBaselineTool : SPBaseTool
 	{
+		public SPBaselineTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -667,8 +799,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPSimpleRowTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPSimpleRowTool : SPBaseTool
 	{
+		public SPSimpleRowTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected virtual int RowCount => 1;
@@ -703,17 +840,39 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPRowTool(BarButtonItem button) : SPSimpleRowTool(button) { }
-
-	public class SPSimplePatternTool(BarButtonItem button) : SPSimpleRowTool(button)
+	public class SPRowTool : SPSimpleRowTool
 	{
+		public SPRowTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+	}
+
+	public class SPSimplePatternTool : SPSimpleRowTool
+	{
+		public SPSimplePatternTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int RowCount => 3;
 	}
 
-	public class SPPatternTool(BarButtonItem button) : SPSimplePatternTool(button) { }
-
-	public class SPPackRowsTool(BarButtonItem button) : SPHolePickTool(button)
+	public class SPPatternTool : SPSimplePatternTool
 	{
+		public SPPatternTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+	}
+
+	public class SPPackRowsTool : SPHolePickTool
+	{
+		public SPPackRowsTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override void HolePicked(IEditView view, BaseHole hole)
 		{
 			SPRow row = Project.Rows.FirstOrDefault(r => r.HoleIDs.Contains(hole.ID));
@@ -731,8 +890,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPBlastOptimizerTool(BarButtonItem button) : BaseTool(button)
+	public class SPBlastOptimizerTool : BaseTool
 	{
+		public SPBlastOptimizerTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot()
@@ -750,8 +914,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPVolumeTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPVolumeTool : SPBaseTool
 	{
+		public SPVolumeTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -766,8 +935,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPSurfaceTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPSurfaceTool : SPBaseTool
 	{
+		public SPSurfaceTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -782,8 +956,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPFillPolygonTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPFillPolygonTool : SPBaseTool
 	{
+		public SPFillPolygonTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 1;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -814,8 +993,13 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPHoleBetweenLinesTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPHoleBetweenLinesTool : SPBaseTool
 	{
+		public SPHoleBetweenLinesTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected override void Complete(IEditView view, List<T3DVector> points)
@@ -853,15 +1037,25 @@ namespace Galmevo.SPCommon.Tools
 		}
 	}
 
-	public class SPSectionTool(BarButtonItem button) : SPBaseTool(button)
+	public class SPSectionTool : SPBaseTool
 	{
+		public SPSectionTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		protected override void Complete(IEditView view, List<T3DVector> points) => NotificationMgr.PostNotification(new NotifyShowSection(new PolylineClass(PolylineClassType.Line, points, null)));
 	}
 
-	public class SPRelabelDuplTool(BarButtonItem button) : BaseTool(button)
+	public class SPRelabelDuplTool : BaseTool
 	{
+		public SPRelabelDuplTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		public override bool IsOneShot => true;
 
 		public override void OneShot()

@@ -10,8 +10,13 @@ using Galmevo.SPCommon.Tools;
 
 namespace Galmevo.SPCommon.Reporting.SurveyAssessment
 {
-	public class SurveyAssessmentTool(BarButtonItem button) : SPBaseTool(button)
+	public class SurveyAssessmentTool : SPBaseTool
 	{
+		public SurveyAssessmentTool(BarButtonItem button)
+			: base(button)
+		{
+		}
+
 		protected override int PointsNeeded => 2;
 
 		public static Tuple<double, double> Deviation(SPHole hole)
