@@ -152,6 +152,37 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
+        public void QuantitiesAndTheFragmentationMapTakeSpacingTimesBurdenOnARectangularPattern()
+        {
+            string status = null;
+            Run(form =>
+            {
+                Item(form, "mnuFileNew");
+                SPBlast p = MainWindowTests.Field<SPBlast>(form, "_Project");
+                var anfo = new ExplResource("ANFO", "ANFO") { Density = 1.0 };
+                for (int i = 0; i < 12; i++) // 3 rows 4 m apart of 4 holes 5 m apart, 11 m deep
+                {
+                    SPHole h = SPHole.AddHole(p, new T3DVector(5 * (i % 4), 4 * (i / 4), 100), new T3DVector(5 * (i % 4), 4 * (i / 4), 89), null, Guid.NewGuid());
+                    h.Diameter = 100;
+                    h.Loading.Decks.Add(new HoleLoadingDeck(anfo, 3, 10));
+                }
+                var q = Click<frmQuantitiesCalculation>(form, "mnuCalculationsQuantities", "_QuantitiesCalculationWindow");
+                Assert.Equal("2640.0|m³", Row(q, "Volume")); // 12 x 4 m x 5 m x 11 m
+                Assert.Equal("0.250|kg/m³", Row(q, "Powder factor")); // 12 x 54.978 kg
+                Item(form, "mnuCalculationsFragmentationMap");
+            }, f =>
+            {
+                if (!(f is frmFragmentationMap))
+                    return false;
+                status = Status(f);
+                f.Close();
+                return true;
+            });
+            // 7 x (54.978 / 220)^-0.8 x 54.978^(1/6) x (115 / 100)^(19/30) = 45.2 cm
+            Assert.Equal("Mean fragment size 45.2 to 45.2 cm, average 45.2 cm over 12 holes", status);
+        }
+
+        [Fact]
         public void ProjectCostsPriceDrillingAndExplosive()
         {
             Run(form =>

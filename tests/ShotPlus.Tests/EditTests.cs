@@ -200,6 +200,18 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
+        public void BulkEditRejectsALineWithTooFewNumbers()
+        {
+            WithProject(1, (form, project, holes) =>
+            {
+                project.SelectRange(holes);
+                Click(form, "mnuToolsGeneralBulkEdit");
+                Assert.Equal("0,0,100", holes[0].Coords.ToString());
+                Assert.False(project.UndoManager.CanUndo());
+            }, Fill("Coordinates", f => Control<TextBox>(f).Text = "5"));
+        }
+
+        [Fact]
         public void OptionsPagesKeepTheirSettingsInThePreferenceStore()
         {
             TestSession.StartProgram();

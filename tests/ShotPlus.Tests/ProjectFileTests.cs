@@ -87,6 +87,7 @@ namespace ShotPlus.Tests
                 Click(form, "mnuFileNew");
                 Assert.Equal("Test blast", Project(form).FileHeader.Title);
                 AddData(Project(form), 1000);
+                Project(form).Holes().First().SetGeometry(12, 10, 0);
                 Click(form, "mnuFileSaveAs");
                 Assert.True(File.Exists(path));
                 Assert.False(Project(form).IsDirty);
@@ -100,7 +101,8 @@ namespace ShotPlus.Tests
                 Assert.Equal(path, project.FileName);
                 Assert.Equal("Test blast", project.FileHeader.Title);
                 Assert.Equal(new[] { "1", "2", "3" }, project.Holes().Select(h => h.HoleID).OrderBy(s => s));
-                Assert.All(project.Holes(), h => Assert.Equal(12, h.Length, 6));
+                Assert.All(project.Holes(), h => Assert.Equal(12, h.Length, 9));
+                Assert.Equal(10, project.Holes().Max(h => h.Angle), 9);
                 Assert.Equal(3, project.Entities().OfType<PolylineClass>().Single(p => p.Name == "Bounds").Count);
                 Assert.Same(project, F<EVOpenGLControl>(form, "glControl1").DataOwner);
             }, Answer(files));

@@ -23,7 +23,7 @@ namespace Galmevo.CommonDesign
 		public override void WriteXml(XElement e)
 		{
 			base.WriteXml(e);
-			e.SetAttributeValue("Coords", Coords.ToString());
+			e.SetAttributeValue("Coords", D(Coords.X) + "," + D(Coords.Y) + "," + D(Coords.Z));
 		}
 
 		public override void ReadXml(XElement e)
@@ -206,7 +206,7 @@ namespace Galmevo.CommonDesign
 		{
 			base.WriteXml(e);
 			e.SetAttributeValue("HoleID", HoleID);
-			e.SetAttributeValue("Toe", Toe.ToString());
+			e.SetAttributeValue("Toe", D(Toe.X) + "," + D(Toe.Y) + "," + D(Toe.Z));
 			e.SetAttributeValue("Diameter", Diameter);
 			e.SetAttributeValue("FiringTime", FiringTime);
 			if (Temperature.HasValue)

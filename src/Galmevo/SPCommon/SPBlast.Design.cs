@@ -564,7 +564,7 @@ namespace Galmevo.SPCommon
 				{
 					values.Add(T3DVector.Parse(line.Trim()));
 				}
-				catch (FormatException)
+				catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException)
 				{
 					return;
 				}

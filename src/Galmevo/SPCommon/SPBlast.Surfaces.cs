@@ -397,7 +397,7 @@ namespace Galmevo.SPCommon
 			PolylineClass polygon = SelectedPolylines(true).FirstOrDefault();
 			if (surface == null || polygon == null || surface.Delaunay.Points.Count == 0)
 				return;
-			List<T3DVector> added = polygon.CoordsList.Where(v => surface.Delaunay.Points.All(p => p.PlanDistance(v) > 1e-6)).Select(v => new T3DVector(v.X, v.Y, surface.Delaunay.Points.OrderBy(p => p.PlanDistance(v)).First().Z)).ToList();
+			List<T3DVector> added = polygon.CoordsList.Where(v => surface.Delaunay.ElevationAt(v.X, v.Y) == null).Select(v => new T3DVector(v.X, v.Y, surface.Delaunay.Points.OrderBy(p => p.PlanDistance(v)).First().Z)).ToList();
 			ReplaceSurface(surface, new EVDelaunay(surface.Delaunay.Points.Select(p => p.Clone()).Concat(added)), "Expand surface to polygon");
 		}
 

@@ -6,7 +6,7 @@ using Galmevo.EVLibrary;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // The figures of a set of holes that the calculation windows show: drilling, explosive per product, the volume broken (each hole's square of nearest spacing times the bench height) and the charge firing together.
+    // The figures of a set of holes that the calculation windows show: drilling, explosive per product, the volume broken (each hole's spacing times burden times the bench height) and the charge firing together.
     public class BlastFigures
     {
         public const double DefaultWindowMs = 8.0;
@@ -17,13 +17,25 @@ namespace Galmevo.SPCommon.Forms
             HoleCount = Holes.Count;
             DrilledLength = Holes.Sum(h => h.Length);
             ExplosiveMass = Holes.Sum(h => h.Loading.ExplosiveMass(h.Diameter));
-            // Each hole breaks the square of the plan distance to its nearest neighbour (its burden times spacing on a square pattern).
-            Area = Holes.Sum(h => Math.Pow(Holes.Where(o => o != h).Select(o => o.Coords.PlanDistance(h.Coords)).Where(d => d > 0.0).DefaultIfEmpty(0.0).Min(), 2));
+            Area = Holes.Sum(h => HoleArea(h, Holes));
             BenchHeight = HoleCount == 0 ? 0.0 : Holes.Average(h => Math.Abs(h.Coords.Z - h.Toe.Z));
             Volume = Area * BenchHeight;
             PowderFactor = Volume > 0.0 ? ExplosiveMass / Volume : 0.0;
             FirstFiring = HoleCount == 0 ? 0.0 : Holes.Min(h => h.FiringTime);
             LastFiring = HoleCount == 0 ? 0.0 : Holes.Max(h => h.FiringTime);
+        }
+
+        // A hole's share of the pattern, its spacing times its burden: the plan distance to its nearest hole times that to the nearest hole off that first direction (on a single row, the first distance again).
+        public static double HoleArea(BaseHole hole, IEnumerable<BaseHole> holes)
+        {
+            Func<BaseHole, double> distance = o => o.Coords.PlanDistance(hole.Coords);
+            List<BaseHole> near = holes.Where(o => distance(o) > 0.0).OrderBy(distance).ToList();
+            if (near.Count == 0)
+                return 0.0;
+            double first = distance(near[0]);
+            T3DVector a = near[0].Coords - hole.Coords;
+            // Off the first direction: the sine of the angle between the two directions is not nil.
+            return first * near.Where(o => Math.Abs(a.X * (o.Coords.Y - hole.Coords.Y) - a.Y * (o.Coords.X - hole.Coords.X)) > 1e-6 * first * distance(o)).Select(distance).DefaultIfEmpty(first).First();
         }
 
         public List<BaseHole> Holes { get; }

@@ -10,7 +10,7 @@ using Galmevo.RMLibrary.Classes;
 
 namespace Galmevo.SPCommon.Forms
 {
-    // Calculations > Fragmentation map: the mean fragment size of each hole by the Kuz-Ram relation, x50 (cm) = A * K^-0.8 * Q^(1/6) * (115 / RWS)^(19/30), with K the powder factor of the hole (its charge over the rock it breaks: the square of the distance to its nearest neighbour times the bench height) and Q its charge; the holes are coloured from fine (blue) to coarse (red).
+    // Calculations > Fragmentation map: the mean fragment size of each hole by the Kuz-Ram relation, x50 (cm) = A * K^-0.8 * Q^(1/6) * (115 / RWS)^(19/30), with K the powder factor of the hole (its charge over the rock it breaks: its spacing times its burden times the bench height) and Q its charge; the holes are coloured from fine (blue) to coarse (red).
     public class frmFragmentationMap : Form
     {
         private readonly SPBlast _Project;
@@ -78,8 +78,7 @@ namespace Galmevo.SPCommon.Forms
             List<BaseHole> holes = _Project.Holes().ToList();
             foreach (BaseHole hole in holes)
             {
-                double nearest = holes.Where(o => o != hole).Select(o => o.Coords.PlanDistance(hole.Coords)).Where(d => d > 0.0).DefaultIfEmpty(0.0).Min();
-                double volume = nearest * nearest * Math.Abs(hole.Coords.Z - hole.Toe.Z);
+                double volume = BlastFigures.HoleArea(hole, holes) * Math.Abs(hole.Coords.Z - hole.Toe.Z);
                 double charge = hole.Loading.ExplosiveMass(hole.Diameter);
                 double x50 = KuzRamX50((double)_RockFactor.Value, volume > 0.0 ? charge / volume : 0.0, charge, (double)_Rws.Value);
                 if (!double.IsNaN(x50))
