@@ -310,6 +310,7 @@ namespace Galmevo.ShotPlus
                     return;
                 }
 
+                _Project.HoleVisibilityMgr.FilterSelected = (anObject as NotificationFilterSelected)._Filtered;
                 foreach (BaseHole Hole in _Project.Holes())
                 {
                     // With the filter on, each hole is isolated exactly when it is selected. With

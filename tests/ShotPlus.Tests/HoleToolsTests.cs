@@ -356,6 +356,17 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
+        public void FilterAndSearchOffersOnlyTheRequestsTheMainWindowFinds()
+        {
+            Run(0, (form, p, holes) =>
+            {
+                Click(form, "mnuViewFilterAndSearch");
+                ComboBox requests = DialogAnswerer.AllControls(MainWindowTests.Field<ucFilterAndSearch>(form, "ucFilterAndSearch1")).OfType<ComboBox>().Single();
+                Assert.Equal(Enum.GetValues(typeof(NotificationFindHolesRequestType)).Cast<NotificationFindHolesRequestType>().TakeWhile(t => t != NotificationFindHolesRequestType.NewHoleFindRequest), requests.Items.Cast<NotificationFindHolesRequestType>());
+            });
+        }
+
+        [Fact]
         public void RowsAreCreatedAddedToAndHolesDetached()
         {
             Run(4, (form, p, holes) =>

@@ -165,6 +165,30 @@ namespace ShotPlus.Tests
         }
 
         [Fact]
+        public void ShowTheSelectedHolesOnlyLeavesTheOtherHolesOutOfThePlanView()
+        {
+            WithMainWindow((form, dialogs) =>
+            {
+                SPBlast project = MakeBlast(form);
+                EVOpenGLControl plan = Plan(form);
+                BaseHole[] selected = project.Holes().Take(4).ToArray();
+                project.SelectRange(selected);
+                Click(form, "mnuViewFilterAndSearch");
+                CheckBox only = DialogAnswerer.AllControls(Field<ucFilterAndSearch>(form, "ucFilterAndSearch1")).OfType<CheckBox>().Single();
+                only.Checked = true;
+                Pump();
+                Assert.Equal(selected, plan.ViewObjects.OfType<BaseHole>());
+                only.Checked = false;
+                Pump();
+                Assert.Equal(24, plan.ViewObjects.OfType<BaseHole>().Count());
+                Click(form, "btnFilterSelected");
+                Assert.Equal(selected, plan.ViewObjects.OfType<BaseHole>());
+                Click(form, "btnFilterSelected");
+                Assert.Equal(24, plan.ViewObjects.OfType<BaseHole>().Count());
+            }, NoSave);
+        }
+
+        [Fact]
         public void EachFloatingViewOpensOnTheProjectAndReopensAfterClosing()
         {
             WithMainWindow((form, dialogs) =>

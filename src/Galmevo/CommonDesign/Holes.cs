@@ -123,6 +123,8 @@ namespace Galmevo.CommonDesign
 
 		public bool Isolated { get; set; }
 
+		public override bool IsVisible() => base.IsVisible() && (Isolated || !((Owner as Galmevo.SPCommon.SPBaseBlast)?.HoleVisibilityMgr.FilterSelected ?? false));
+
 		public double? Temperature { get; set; }
 
 		public HoleLoading Loading { get; }

@@ -23,7 +23,7 @@ namespace Galmevo.SPCommon.Forms
             table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
             _Request = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
-            _Request.Items.AddRange(Enum.GetValues(typeof(NotificationFindHolesRequestType)).Cast<object>().ToArray());
+            _Request.Items.AddRange(Enum.GetValues(typeof(NotificationFindHolesRequestType)).Cast<object>().Where(t => !t.ToString().EndsWith("FindRequest")).ToArray());
             if (_Request.Items.Count > 0)
                 _Request.SelectedIndex = 0;
             _Argument = new NumericUpDown { Minimum = 0, Maximum = 10000, Width = 80 };
