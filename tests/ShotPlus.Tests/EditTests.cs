@@ -143,7 +143,7 @@ namespace ShotPlus.Tests
                 Assert.Equal(2, undo.DropDownItems.Count);
                 undo.DropDownItems[1].PerformClick();
                 Assert.Equal(3, project.HoleCount);
-            }, f => DialogAnswerer.MessageText(f) == "Confirm remove with loaded holes: 1" && DialogAnswerer.Click(f, "No"));
+            }, f => DialogAnswerer.MessageText(f) == string.Format(Galmevo.ShotPlus.Properties.StrResources.stConfirmRemoveWithLoadedHoles, 1) && DialogAnswerer.Click(f, "No"));
         }
 
         [Fact]

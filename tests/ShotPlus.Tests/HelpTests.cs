@@ -218,7 +218,7 @@ namespace ShotPlus.Tests
                 {
                     CosmosLicenceMgr.UsingLegacyProductKey = false;
                 }
-                Assert.Contains(texts, t => t.StartsWith("Activation revoked"));
+                Assert.Contains(texts, t => t.StartsWith(Galmevo.ShotPlus.Properties.StrResources.stActivationRevoked.Split('{')[0]));
                 Assert.Contains("Wish to save", dialogs.Messages);
                 Assert.True(form.IsDisposed);
             }, SignInAnd(texts, "Close", "No"));

@@ -195,7 +195,7 @@ namespace ShotPlus.Tests
                 Click(form, "mnuToolsHolesEmpty");
                 Assert.Empty(holes[1].Loading.Decks);
                 Assert.Single(holes[0].Loading.Decks);
-                Assert.Equal("After empty", form.GetStatus());
+                Assert.Equal(Galmevo.ShotPlus.Properties.StrResources.stAfterEmpty, form.GetStatus());
                 Hole(p, 20, 0, 80);
                 Click(form, "mnuToolHolesConcatenate");
                 Assert.Equal(3, p.HoleCount);
@@ -267,7 +267,7 @@ namespace ShotPlus.Tests
                 twin.HoleID = "H2";
                 Click(form, "mnuToolsHolesCheckForDuplicates");
                 Assert.Equal(new[] { twin }, p.Selected<SPHole>());
-                Assert.Equal("After check duplicate holes: 1", form.GetStatus());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterCheckDuplicateHoles, 1), form.GetStatus());
                 Click(form, "mnuToolsRelabelDuplicates");
                 Assert.Equal("H1 H2 H3 1", string.Join(" ", p.Holes().Select(h => h.HoleID)));
                 holes[2].Toe = new T3DVector(10.5, 0, 97);
@@ -286,13 +286,13 @@ namespace ShotPlus.Tests
                 holes[2].HoleID = "X3";
                 Click(form, "mnuToolsHolesFindHolesByID");
                 Form dialog = Type(Open("frmFindHoleByIDDlg"), "h?", "Find next");
-                Assert.Equal("After find next matching hole by id: 1 2 h? H1", form.GetStatus() + " " + Found(p).Single());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindNextMatchingHoleByID, 1, 2, "h?") + " H1", form.GetStatus() + " " + Found(p).Single());
                 Click(form, "mnuToolsHolesFindHolesNext");
                 Assert.Equal(new[] { "H2" }, Found(p));
                 Type(dialog, "*", "Find all");
-                Assert.Equal("After find all matching holes by id: 3 *", form.GetStatus());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindAllMatchingHolesByID, 3, "*"), form.GetStatus());
                 Type(dialog, "", "Find next");
-                Assert.Equal("After find all matching holes by id: 0 ", form.GetStatus());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindAllMatchingHolesByID, 0, ""), form.GetStatus());
                 DialogAnswerer.Click(dialog, "Close");
             });
         }
@@ -303,7 +303,7 @@ namespace ShotPlus.Tests
             Run(4, (form, p, holes) =>
             {
                 Click(form, "mnuToolsHolesFindHolesMisfires");
-                Assert.Equal("After find all misfires: 0", form.GetStatus());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindAllMisfires, 0), form.GetStatus());
                 holes[0].Loading.Decks.Add(new HoleLoadingDeck(new ExplResource("ANFO", "ANFO"), 3, 8));
                 holes[0].State = SPHoleState.FullyLoaded;
                 holes[1].Loading.Decks.Add(holes[0].Loading.Decks[0]);
@@ -311,9 +311,9 @@ namespace ShotPlus.Tests
                 holes[2].State = SPHoleState.Misfire;
                 holes[3].EBSInits.Add(new SPEBSInit { InitID = "A1", ProgramTime = 25 });
                 Click(form, "mnuToolsHolesFindHolesEmpty");
-                Assert.Equal("After find all empty holes: 2 H3,H4", form.GetStatus() + " " + string.Join(",", Found(p)));
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindAllEmptyHoles, 2) + " H3,H4", form.GetStatus() + " " + string.Join(",", Found(p)));
                 Click(form, "mnuToolsHolesFindHolesNext");
-                Assert.Equal("After find next empty hole: 1 2", form.GetStatus());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindNextEmptyHole, 1, 2), form.GetStatus());
                 Click(form, "mnuToolsHolesFindHolesWithChargingData");
                 Assert.Equal(new[] { "H1" }, Found(p));
                 Click(form, "mnuToolsHolesFindHolesMisfires");
@@ -346,7 +346,7 @@ namespace ShotPlus.Tests
                     return string.Join(",", Found(p));
                 };
                 Assert.Equal("H2", request(NotificationFindHolesRequestType.WithoutInit, null));
-                Assert.Equal("After find all holes no initiators: 1", form.GetStatus());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stAfterFindAllHolesNoInitiators, 1), form.GetStatus());
                 Assert.Equal("H1", request(NotificationFindHolesRequestType.ByHardBoosterIndex, "b5"));
                 Assert.Equal("H3", request(NotificationFindHolesRequestType.ByHardIndex, "D9"));
                 Assert.Equal("H2", request(NotificationFindHolesRequestType.ByHoleID, "H2"));

@@ -138,13 +138,13 @@ namespace ShotPlus.Tests
                 holes[0].Loading.Decks.Add(new HoleLoadingDeck(new ExplResource("ANFO", "ANFO"), 5, 10));
                 holes[0].Loading.ManuallyEditted = true;
                 Click(form, "mnuToolsLoadingReapply");
-                Assert.Equal("Apply rules result: 1 0 2", _Dialogs.Messages.Last());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stApplyRulesResult, 1, 0, 2), _Dialogs.Messages.Last());
                 Assert.Equal("ANFO 5-10", Decks(holes[0]));
                 Assert.Equal("", Decks(holes[1]));
                 _Dialogs.Messages.Clear();
                 check = true;
                 Click(form, "mnuToolsLoadingReapply");
-                Assert.Equal("Apply rules result: 1 1 1", _Dialogs.Messages.Last());
+                Assert.Equal(string.Format(Galmevo.ShotPlus.Properties.StrResources.stApplyRulesResult, 1, 1, 1), _Dialogs.Messages.Last());
                 Assert.Equal("STEMMING 0-4;EMUL 4-10", Decks(holes[0]));
                 Assert.False(holes[0].Loading.ManuallyEditted);
             }, answer);
@@ -281,7 +281,7 @@ namespace ShotPlus.Tests
                 Assert.Equal(new[] { 0.0, 0, 100 }, holes.Select(h => h.FiringTime));
                 Click(form, "mnuToolsTiesDeleteTieUp");
                 Assert.Empty(project.Entities().OfType<SPTie>());
-            }, Fill("Delete tie up selection", f => DialogAnswerer.AllControls(f).OfType<RadioButton>().First().Checked = true));
+            }, Fill(Galmevo.ShotPlus.Properties.StrResources.stDeleteTieUpSelection, f => DialogAnswerer.AllControls(f).OfType<RadioButton>().First().Checked = true));
         }
 
         [Fact]
