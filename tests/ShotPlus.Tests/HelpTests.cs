@@ -71,7 +71,7 @@ namespace ShotPlus.Tests
                 Click(form, "mnuHelpAbout");
                 Assert.Contains("Jo Blaster", texts);
                 Assert.Contains(dialogs.Messages, m => m.StartsWith("The licence could not be renewed"));
-                Assert.Contains("Release licence failed", dialogs.Messages);
+                Assert.Contains("The licence could not be released.", dialogs.Messages);
                 Assert.True(File.Exists(CosmosLicenceMgr.LicenceFile));
                 Assert.True(form.Visible);
             }, f =>
@@ -88,7 +88,7 @@ namespace ShotPlus.Tests
                     var wait = new Timer { Interval = 200 };
                     wait.Tick += (s, e) =>
                     {
-                        if (texts.Contains("Release licence failed"))
+                        if (texts.Contains("The licence could not be released."))
                         {
                             wait.Dispose();
                             DialogAnswerer.Click(f, "OK");
@@ -117,7 +117,7 @@ namespace ShotPlus.Tests
                     form.WindowTarget = new RecordingTarget(form.WindowTarget, received);
                     Click(form, "mnuHelpFetures");
                     Assert.Contains(SPMainForm.WMUSER_UPDATECONFIG, received);
-                    Assert.Contains(dialogs.Messages, m => m.StartsWith("Product key mgr"));
+                    Assert.Contains(dialogs.Messages, m => Properties.Strings(Enumerable.Range(1, 15).Select(n => "stProductKeyMgrResult" + n).ToArray()).Contains(m));
                     Assert.NotEqual(BDProductInstallKeyStatus.Activated, new BDProductInstallKey("BLTDSK").GetStatus());
                 }, f =>
                 {
@@ -190,7 +190,7 @@ namespace ShotPlus.Tests
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(50);
                 }
-                Assert.Contains("Force confirm", dialogs.Messages);
+                Assert.Contains(dialogs.Messages, m => m.StartsWith("Licensing has changed and the program must close."));
                 Assert.True(form.IsDisposed);
             }, f => DialogAnswerer.Click(f, "No"));
         }
@@ -219,7 +219,7 @@ namespace ShotPlus.Tests
                     CosmosLicenceMgr.UsingLegacyProductKey = false;
                 }
                 Assert.Contains(texts, t => t.StartsWith("Activation revoked"));
-                Assert.Contains("Wish to save", dialogs.Messages);
+                Assert.Contains("Do you want to save the changes to the project?", dialogs.Messages);
                 Assert.True(form.IsDisposed);
             }, SignInAnd(texts, "Close", "No"));
         }

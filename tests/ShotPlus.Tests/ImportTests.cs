@@ -454,7 +454,7 @@ namespace ShotPlus.Tests
                     Assert.Equal(2, surfaces.Count);
                     Assert.Equal(2, surfaces[0].Delaunay.Triangles.Count);
                     Assert.Equal(4, surfaces[1].Delaunay.Points.Max(p => p.Z), 3);
-                    Assert.Contains(messages, m => m.Contains("Rhino file data error"));
+                    Assert.Contains(messages, m => m.Contains("no Rhino data"));
                 }, ClickImport, file);
             }
             finally

@@ -109,7 +109,7 @@ namespace ShotPlus.Tests
                     }
                     Assert.Equal(Properties.Strings(
                         "stProductKeyMgr1", "stProductKeyMgr4", "stProductKeyMgr13", "stProductKeyMgr3", "stProductKeyMgr10"),
-                        dialogs.Messages.Where(m => m.StartsWith("Product key mgr")).ToArray());
+                        dialogs.Messages.Where(m => Properties.Strings(Enumerable.Range(1, 18).Select(n => "stProductKeyMgr" + n).ToArray()).Contains(m)).ToArray());
                     Assert.False(File.Exists(Path.Combine(TestSession.ProtectionFolder, "BLTDSK.dat")));
                     form.Close();
                 }
