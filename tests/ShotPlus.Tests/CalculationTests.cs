@@ -25,7 +25,7 @@ namespace ShotPlus.Tests
         // Leaving the main window, the test's project is not saved.
         private static void Run(Action<SPMainForm> test, Func<Form, bool> answer = null)
         {
-            MainWindowTests.WithMainWindow((form, dialogs) => test(form), f => (answer != null && answer(f)) || DialogAnswerer.MessageText(f) == "Do you want to save the changes to the project?" && DialogAnswerer.Click(f, "No"));
+            MainWindowTests.WithMainWindow((form, dialogs) => test(form), f => (answer != null && answer(f)) || DialogAnswerer.MessageText(f) == Galmevo.ShotPlus.Properties.StrResources.stWishToSave && DialogAnswerer.Click(f, "No"));
         }
 
         private static SPBlast NewBlast(SPMainForm form)

@@ -71,7 +71,7 @@ namespace ShotPlus.Tests
                 Click(form, "mnuHelpAbout");
                 Assert.Contains("Jo Blaster", texts);
                 Assert.Contains(dialogs.Messages, m => m.StartsWith("The licence could not be renewed"));
-                Assert.Contains("The licence could not be released.", dialogs.Messages);
+                Assert.Contains(Galmevo.ShotPlus.Properties.StrResources.stReleaseLicenceFailed, dialogs.Messages);
                 Assert.True(File.Exists(CosmosLicenceMgr.LicenceFile));
                 Assert.True(form.Visible);
             }, f =>
@@ -88,7 +88,7 @@ namespace ShotPlus.Tests
                     var wait = new Timer { Interval = 200 };
                     wait.Tick += (s, e) =>
                     {
-                        if (texts.Contains("The licence could not be released."))
+                        if (texts.Contains(Galmevo.ShotPlus.Properties.StrResources.stReleaseLicenceFailed))
                         {
                             wait.Dispose();
                             DialogAnswerer.Click(f, "OK");
@@ -190,7 +190,7 @@ namespace ShotPlus.Tests
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(50);
                 }
-                Assert.Contains(dialogs.Messages, m => m.StartsWith("Licensing has changed and the program must close."));
+                Assert.Contains(Galmevo.ShotPlus.Properties.StrResources.stForceConfirm, dialogs.Messages);
                 Assert.True(form.IsDisposed);
             }, f => DialogAnswerer.Click(f, "No"));
         }
@@ -219,7 +219,7 @@ namespace ShotPlus.Tests
                     CosmosLicenceMgr.UsingLegacyProductKey = false;
                 }
                 Assert.Contains(texts, t => t.StartsWith(Galmevo.ShotPlus.Properties.StrResources.stActivationRevoked.Split('{')[0]));
-                Assert.Contains("Do you want to save the changes to the project?", dialogs.Messages);
+                Assert.Contains(Galmevo.ShotPlus.Properties.StrResources.stWishToSave, dialogs.Messages);
                 Assert.True(form.IsDisposed);
             }, SignInAnd(texts, "Close", "No"));
         }

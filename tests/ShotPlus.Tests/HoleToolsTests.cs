@@ -29,7 +29,7 @@ namespace ShotPlus.Tests
                     Hole(p, 10 * i, 0, 90).HoleID = "H" + (i + 1);
                 }
                 test(form, p, p.Holes().Cast<SPHole>().ToArray());
-            }, f => answers.Any(a => a(f)) || DialogAnswerer.MessageText(f) == "Do you want to save the changes to the project?" && DialogAnswerer.Click(f, "No"));
+            }, f => answers.Any(a => a(f)) || DialogAnswerer.MessageText(f) == Galmevo.ShotPlus.Properties.StrResources.stWishToSave && DialogAnswerer.Click(f, "No"));
         }
 
         private static SPHole Hole(SPBlast p, double x, double y, double toe) => SPHole.AddHole(p, new T3DVector(x, y, 100), new T3DVector(x, y, toe), null, Guid.NewGuid());

@@ -126,7 +126,9 @@ namespace Galmevo.EVLibrary
 			return a == null ? def : double.Parse(a.Value, CultureInfo.InvariantCulture);
 		}
 
-		protected static void WritePoints(XElement e, IEnumerable<T3DVector> points) => e.SetElementValue("Points", string.Join(";", points.Select(p => D(p.X) + "," + D(p.Y) + "," + D(p.Z))));
+		protected static string D(T3DVector p) => D(p.X) + "," + D(p.Y) + "," + D(p.Z);
+
+		protected static void WritePoints(XElement e, IEnumerable<T3DVector> points) => e.SetElementValue("Points", string.Join(";", points.Select(D)));
 
 		protected static List<T3DVector> ReadPoints(XElement e)
 		{
