@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Adapa.WinForms;
 using DevExpress.XtraBars;
@@ -110,12 +111,12 @@ namespace Galmevo.ShotPlus
                     {
                         if (t.Result)
                         {
-                            // The continuation may run on a pool thread, not the UI thread,
-                            // because ContinueWith is given no scheduler.
+                            // The continuation runs on the UI thread because ContinueWith
+                            // is given the UI synchronization context scheduler.
                             glControl1.ZoomAll();
                         }
                     }
-                });
+                }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void mnuToolsSurveyStations_ItemClick(object sender, ItemClickEventArgs e)
