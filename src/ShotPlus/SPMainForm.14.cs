@@ -36,13 +36,17 @@ namespace Galmevo.ShotPlus
       if (damageLine == null)
         return;
 
+      var testPolyline = terrain.Entities.OfType<PolylineClass>().FirstOrDefault(x => x.PolylineType == PolylineClassType.BlastBounds);
+      var testPolyline2 = damageLine.Entities.OfType<PolylineClass>().FirstOrDefault(x => x.PolylineType == PolylineClassType.BlastBounds);
+      if (testPolyline == null || testPolyline2 == null || testPolyline.CoordsList == null || testPolyline2.CoordsList == null
+          || !testPolyline.CoordsList.Any() || !testPolyline2.CoordsList.Any())
+        return;
+
       // All interpolated polylines are grouped in one undo transaction, so a single undo removes
       // them together.
       _Project.UndoManager.BeginTransaction("Interpolate polygons");
-      var testPolyline = terrain.Entities.OfType<PolylineClass>().FirstOrDefault(x => x.PolylineType == PolylineClassType.BlastBounds);
-      var testPolyline2 = damageLine.Entities.OfType<PolylineClass>().FirstOrDefault(x => x.PolylineType == PolylineClassType.BlastBounds);
       // The polygon level is taken as the mean Z of its vertices. FirstOrDefault returns null when
-      // a layer has no BlastBounds polyline, and that is not checked here.
+      // a layer has no BlastBounds polyline, and that case returns above.
       var plevel1 = testPolyline.CoordsList.Average(x => x.Z);
       var plevel2 = testPolyline2.CoordsList.Average(x => x.Z);
 
