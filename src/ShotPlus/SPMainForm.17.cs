@@ -339,9 +339,10 @@ namespace Galmevo.ShotPlus
                     }
                     else
                     {
-                        // The domain picked here is the target for PutBoundary. Its result is not
-                        // checked, so the upload runs even when the pick returns nothing.
-                        _AvmServerMgr.SelectDomain();
+                        // The domain picked here is the target for PutBoundary. A null item means
+                        // the user cancelled the pick, so nothing is uploaded.
+                        AVMDomainsListItem item = _AvmServerMgr.SelectDomain();
+                        if (item == null) return;
                         _AvmServerMgr.PutBoundary(poly);
                     }
                 }));
