@@ -46,7 +46,7 @@ namespace Galmevo.ShotPlus
                     if (t.Exception == null && t.Result) {
                         UndoStateChanged();
                     }
-                });
+                }, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
 
