@@ -271,7 +271,7 @@ namespace Galmevo.ShotPlus
             {
                 // When no listed ID matches a hole, no selection is made and the message goes on
                 // through the later checks.
-                if (selectHolesNotification?.HoleIDs is List<string> holeIds && holeIds.Any())
+                if (_Project != null && selectHolesNotification?.HoleIDs is List<string> holeIds && holeIds.Any())
                 {
                     var holes = holeIds.Select(x => _Project.FindHoleByID(x)).Where(x => x != null).ToList();
                     if (holes.Any())
