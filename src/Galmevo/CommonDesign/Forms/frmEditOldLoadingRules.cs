@@ -40,7 +40,7 @@ namespace Galmevo.CommonDesign.Forms
             _Grid.AllowUserToDeleteRows = true;
         }
 
-        private static double P(object value, double fallback)
+        private static double ParseNumber(object value, double fallback)
         {
             double v;
             return double.TryParse(Convert.ToString(value), NumberStyles.Float, CultureInfo.CurrentCulture, out v) ? v : fallback;
@@ -56,8 +56,8 @@ namespace Galmevo.CommonDesign.Forms
                 _Sample.Text = "No rule.";
                 return;
             }
-            double stemming = P(first.Cells[4].Value, 0.0);
-            double density = P(first.Cells[3].Value, 1.0);
+            double stemming = ParseNumber(first.Cells[4].Value, 0.0);
+            double density = ParseNumber(first.Cells[3].Value, 1.0);
             double r = _SampleDiameter / 2000.0;
             double charge = Math.PI * r * r * Math.Max(0.0, _SampleLength - stemming) * density * 1000.0;
             _Sample.Text = string.Format(CultureInfo.CurrentCulture, "A {0:0.0} m hole of {1:0} mm ({3:0.0} m of water) gets {2:0.0} kg.", _SampleLength, _SampleDiameter, charge, _SampleWater);
@@ -79,11 +79,11 @@ namespace Galmevo.CommonDesign.Forms
                         continue;
                     rules.Rules.Add(new SPLoadingRule
                     {
-                        HoleType = (int)P(row.Cells[0].Value, -1),
+                        HoleType = (int)ParseNumber(row.Cells[0].Value, -1),
                         ProductRID = Convert.ToString(row.Cells[1].Value) ?? "",
                         ProductName = Convert.ToString(row.Cells[2].Value) ?? "",
-                        ProductDensity = P(row.Cells[3].Value, 1.0),
-                        Stemming = P(row.Cells[4].Value, 2.5)
+                        ProductDensity = ParseNumber(row.Cells[3].Value, 1.0),
+                        Stemming = ParseNumber(row.Cells[4].Value, 2.5)
                     });
                 }
                 undo?.CommitTransaction();
