@@ -23,7 +23,7 @@ namespace Galmevo.CommonDesign
 		public override void WriteXml(XElement e)
 		{
 			base.WriteXml(e);
-			e.SetAttributeValue("Coords", D(Coords));
+			e.SetAttributeValue("Coords", InvariantText(Coords));
 		}
 
 		public override void ReadXml(XElement e)
@@ -208,7 +208,7 @@ namespace Galmevo.CommonDesign
 		{
 			base.WriteXml(e);
 			e.SetAttributeValue("HoleID", HoleID);
-			e.SetAttributeValue("Toe", D(Toe));
+			e.SetAttributeValue("Toe", InvariantText(Toe));
 			e.SetAttributeValue("Diameter", Diameter);
 			e.SetAttributeValue("FiringTime", FiringTime);
 			if (Temperature.HasValue)

@@ -119,16 +119,16 @@ namespace Galmevo.EVLibrary
 			Register<EVSurfaceClass>();
 		}
 
-		protected static string D(double v) => v.ToString("R", CultureInfo.InvariantCulture);
+		protected static string InvariantText(double v) => v.ToString("R", CultureInfo.InvariantCulture);
 
-		protected static double D(XAttribute a, double def = 0.0)
+		protected static double ReadDouble(XAttribute a, double defaultValue = 0.0)
 		{
-			return a == null ? def : double.Parse(a.Value, CultureInfo.InvariantCulture);
+			return a == null ? defaultValue : double.Parse(a.Value, CultureInfo.InvariantCulture);
 		}
 
-		protected static string D(T3DVector p) => D(p.X) + "," + D(p.Y) + "," + D(p.Z);
+		protected static string InvariantText(T3DVector p) => InvariantText(p.X) + "," + InvariantText(p.Y) + "," + InvariantText(p.Z);
 
-		protected static void WritePoints(XElement e, IEnumerable<T3DVector> points) => e.SetElementValue("Points", string.Join(";", points.Select(D)));
+		protected static void WritePoints(XElement e, IEnumerable<T3DVector> points) => e.SetElementValue("Points", string.Join(";", points.Select(InvariantText)));
 
 		protected static List<T3DVector> ReadPoints(XElement e)
 		{
@@ -215,7 +215,7 @@ namespace Galmevo.EVLibrary
 		{
 			base.WriteXml(e);
 			e.SetAttributeValue("Text", Text);
-			e.SetAttributeValue("Height", D(Height));
+			e.SetAttributeValue("Height", InvariantText(Height));
 			WritePoints(e, new[] { Coords, Direction, Normal });
 		}
 
@@ -223,7 +223,7 @@ namespace Galmevo.EVLibrary
 		{
 			base.ReadXml(e);
 			Text = (string)e.Attribute("Text") ?? "";
-			Height = D(e.Attribute("Height"), 1.0);
+			Height = ReadDouble(e.Attribute("Height"), 1.0);
 			List<T3DVector> p = ReadPoints(e);
 			if (p.Count == 3)
 			{
@@ -272,14 +272,14 @@ namespace Galmevo.EVLibrary
 		public override void WriteXml(XElement e)
 		{
 			base.WriteXml(e);
-			e.SetAttributeValue("Radius", D(Radius));
+			e.SetAttributeValue("Radius", InvariantText(Radius));
 			WritePoints(e, GetPoints());
 		}
 
 		public override void ReadXml(XElement e)
 		{
 			base.ReadXml(e);
-			Radius = D(e.Attribute("Radius"), 1.0);
+			Radius = ReadDouble(e.Attribute("Radius"), 1.0);
 			Centre = ReadPoints(e).FirstOrDefault() ?? new T3DVector();
 		}
 	}
