@@ -138,8 +138,7 @@ namespace Galmevo.CommonDesign
 			get { return Coords.MagnOfDifference(Toe); }
 			set
 			{
-				T3DVector dir = Direction();
-				Toe = Coords + dir * value;
+				Toe = Coords + Direction() * value;
 			}
 		}
 

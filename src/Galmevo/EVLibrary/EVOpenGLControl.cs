@@ -759,8 +759,7 @@ namespace Galmevo.EVLibrary
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            double factor = e.Delta > 0 ? 1.2 : 1.0 / 1.2;
-            ZoomAt(factor, e.Location);
+            ZoomAt(e.Delta > 0 ? 1.2 : 1.0 / 1.2, e.Location);
             base.OnMouseWheel(e);
         }
 

@@ -175,8 +175,7 @@ namespace Galmevo.CommonDesign.Controls
                         foreach (double depth in _Hole.Intercepts)
                         {
                             float yi = y(depth);
-                            Color c = StrataColors != null && index < StrataColors.Count ? StrataColors[index] : Color.DarkGreen;
-                            strata.Color = c;
+                            strata.Color = StrataColors != null && index < StrataColors.Count ? StrataColors[index] : Color.DarkGreen;
                             g.DrawLine(strata, columnLeft - 6, yi, columnLeft + columnWidth + 6, yi);
                             index++;
                         }
