@@ -155,30 +155,30 @@ namespace Galmevo.ShotPlus
         {
             // Disabled up front so the item stays disabled when there is no project.
             mnuSetHorizon.Enabled = false;
-            bool flag1 = false;
-            bool flag2 = false;
+            bool selectedHoleHasIntercepts = false;
+            bool holeSelected = false;
             if (_Project != null)
             {
-                // The loop stops at the first selected hole with intercepts. flag2 is already true
-                // by then, so the early exit cannot hide the hole items.
+                // The loop stops at the first selected hole with intercepts. holeSelected is already
+                // true by then, so the early exit cannot hide the hole items.
                 foreach (BaseHole hole in ((SPBaseBlast)_Project).Holes())
                 {
                     if (hole.Selected)
                     {
-                        flag2 = true;
+                        holeSelected = true;
                         if (hole.HasIntercepts())
                         {
-                            flag1 = true;
+                            selectedHoleHasIntercepts = true;
                             break;
                         }
                     }
                 }
                 // Horizon is only enabled when no selected hole has intercepts and the project is
                 // writable.
-                mnuSetHorizon.Enabled = !flag1 && _Project != null && !_Project.Readonly;
+                mnuSetHorizon.Enabled = !selectedHoleHasIntercepts && _Project != null && !_Project.Readonly;
                 // Hidden outright (Never) when no hole is selected, not just disabled.
-                mnuSetHorizon.Visibility = FromBool(flag2);
-                mnuSetTopIntercept.Visibility = FromBool(flag2);
+                mnuSetHorizon.Visibility = FromBool(holeSelected);
+                mnuSetTopIntercept.Visibility = FromBool(holeSelected);
                 mnuSetTopIntercept.Enabled = _Project != null && !_Project.Readonly;
                 // Shown only when the selection holds an open polyline with exactly two points.
                 mnuCreateMidPoint.Visibility = FromBool(_Project.Selected().OfType<PolylineClass>().Any(x =>
