@@ -51,10 +51,10 @@ namespace Galmevo.ShotPlus
             // Instances are matched by process name, so any process with the same executable name
             // counts as another instance.
             var instanceName = Process.GetCurrentProcess().ProcessName;
-            var demoProcesses = Process.GetProcessesByName(instanceName);
+            var sameNameProcesses = Process.GetProcessesByName(instanceName);
             // The current window is excluded by its handle so this instance does not post the
             // close message to itself; it closes through its own Close call instead.
-            var mainWindowHandles = demoProcesses
+            var mainWindowHandles = sameNameProcesses
                 .Where(x => x.MainWindowHandle != Handle)
                 .Select(x => x.MainWindowHandle)
                 .ToList();

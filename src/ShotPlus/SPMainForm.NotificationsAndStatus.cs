@@ -438,9 +438,9 @@ namespace Galmevo.ShotPlus
         [SuppressMessage("Globalization", "CA1305:Specify IFormatProvider", Justification = "<Pending>")]
         private static int CountProcesses()
         {
-            int s = 0;
+            int count = 0;
             var cp = Process.GetCurrentProcess();
-            var n = cp.ProcessName;
+            var processName = cp.ProcessName;
 
             var processes = System.Diagnostics.Process.GetProcesses();
             foreach (var p in processes)
@@ -449,9 +449,9 @@ namespace Galmevo.ShotPlus
                 // and image name will not include the version number.
                 try
                 {
-                    if (p.ProcessName.Contains(n))
+                    if (p.ProcessName.Contains(processName))
                     {
-                        s++;
+                        count++;
                     }
                 }
                 catch (InvalidOperationException)
@@ -459,7 +459,7 @@ namespace Galmevo.ShotPlus
                     // The process exited while the list was read.
                 }
             }
-            return s;
+            return count;
         }
 
         private void frmMain_Shown(object sender, EventArgs e)
