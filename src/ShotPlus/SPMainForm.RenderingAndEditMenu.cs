@@ -140,11 +140,11 @@ namespace Galmevo.ShotPlus
 
         private SPVolumeInstance.VolumeCalculationDepthType GetVolumeCalculatorMode()
         {
-            int tagValue = radioVolumeCalculatorMode.SelectedIndex;
+            int selectedIndex = radioVolumeCalculatorMode.SelectedIndex;
             // SelectedIndex is -1 when no radio item is selected. In that case the mode with value
             // 0 is returned.
-            if(tagValue!= -1)
-                return (SPVolumeInstance.VolumeCalculationDepthType)tagValue;
+            if(selectedIndex!= -1)
+                return (SPVolumeInstance.VolumeCalculationDepthType)selectedIndex;
             else
                 return 0;
         }
