@@ -36,19 +36,19 @@ namespace Galmevo.ShotPlus
                 // Each loader failure is logged with its fusion log, when present, so the assembly
                 // that failed to resolve can be traced; the merge is abandoned and the open
                 // project is left untouched.
-                StringBuilder newEx = new StringBuilder();
+                StringBuilder loaderMessages = new StringBuilder();
                 foreach (Exception exLoader in ex.LoaderExceptions) {
-                    newEx.AppendLine(exLoader.Message);
+                    loaderMessages.AppendLine(exLoader.Message);
                     FileNotFoundException exFileNotFound = exLoader as FileNotFoundException;
                     if (exFileNotFound != null) {
                         if (!string.IsNullOrEmpty(exFileNotFound.FusionLog)) {
-                            newEx.AppendLine("Fusion Log:");
-                            newEx.AppendLine(exFileNotFound.FusionLog);
+                            loaderMessages.AppendLine("Fusion Log:");
+                            loaderMessages.AppendLine(exFileNotFound.FusionLog);
                         }
                     }
-                    newEx.AppendLine();
+                    loaderMessages.AppendLine();
                 }
-                AppUtils.LogError(newEx.ToString());
+                AppUtils.LogError(loaderMessages.ToString());
                 MessageBox.Show(StrResources.stLoaderExceptionErrorMergeFile);
                 return;
             }
