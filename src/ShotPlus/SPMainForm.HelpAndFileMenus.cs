@@ -618,17 +618,17 @@ namespace Galmevo.ShotPlus
             string Mine = _Project.BlastHeader.Mine;
             string site = _Project.BlastHeader.Location;
             string comment = _Project.BlastHeader.Comment;
-            string custom = _Project.BlastHeader.Customer;
+            string customer = _Project.BlastHeader.Customer;
             // Cancelling the header dialog leaves the project header unchanged; the edited values
             // are only written back after confirmation.
-            if (!frmEditProjectHeader.Execute(this, ref title, ref desc, ref author, ref Mine, ref site, ref custom, ref comment, out _, true, true))
+            if (!frmEditProjectHeader.Execute(this, ref title, ref desc, ref author, ref Mine, ref site, ref customer, ref comment, out _, true, true))
                 return;
 
             //Put file header stuff into main project file
             _Project.FileHeader.Title = title;
             _Project.FileHeader.Author = author;
             _Project.FileHeader.Description = desc;
-            _Project.BlastHeader.Customer = custom;
+            _Project.BlastHeader.Customer = customer;
             _Project.BlastHeader.Mine = Mine;
             _Project.BlastHeader.Location = site;
             _Project.BlastHeader.Comment = comment;
