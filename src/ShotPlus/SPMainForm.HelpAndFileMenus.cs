@@ -676,7 +676,7 @@ namespace Galmevo.ShotPlus
 
                 // This class manages the process of creating print documents and handles the paint notification event.
                 _BlastPrintManager = new BlastPrintManager(printingSystem1, _Project, glControl1, new AfterBrickPaint(AfterPrintRender), StrResources.stPrintPlanTitle);
-                frmScalePrintingDlg.Execute((IWin32Window)this, _BlastPrintManager);
+                frmScalePrintingDlg.Execute(this, _BlastPrintManager);
 
                 AppUtils.UserData.SetValue("PrintPlanLandscape", printingSystem1.PageSettings.Landscape);
             }

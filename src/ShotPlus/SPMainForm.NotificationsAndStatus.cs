@@ -146,7 +146,7 @@ namespace Galmevo.ShotPlus
                 // notification aimed at another control is ignored here.
                 if ((anObject as NotifyImmediateRefreshGLControl)._glControl == null)
                 {
-                    ((IEditView)glControl1).RefreshViewImmediate();
+                    glControl1.RefreshViewImmediate();
                 }
                 return;
             }
@@ -366,20 +366,20 @@ namespace Galmevo.ShotPlus
             {
                 _DisplayPolygon = ((NotificationDisplayPolygon)anObject).Polygon;
                 _DisplayPolygonColor = ((NotificationDisplayPolygon)anObject)._Color;
-                ((IEditView)glControl1).RefreshViewImmediate();
+                glControl1.RefreshViewImmediate();
                 return;
             }
             if (anObject is NotificationDisplaySurface)
             {
                 _DisplaySurface = ((NotificationDisplaySurface)anObject).Surface;
                 _DisplaySurfaceColor = ((NotificationDisplaySurface)anObject)._Color;
-                ((IEditView)glControl1).RefreshViewImmediate();
+                glControl1.RefreshViewImmediate();
                 return;
             }
             if (anObject is NotificationDisplayEntity)
             {
                 _DisplayExtraEntity = ((NotificationDisplayEntity)anObject)._Entity;
-                ((IEditView)glControl1).RefreshViewImmediate();
+                glControl1.RefreshViewImmediate();
                 return;
             }
         }

@@ -250,7 +250,7 @@ namespace Galmevo.ShotPlus
         {
             // CheckedChanged fires for items being unchecked as well. Only the item that became
             // checked is acted on.
-            if (((object)e.Item as BarCheckItem)?.Checked ?? false)
+            if ((e.Item as BarCheckItem)?.Checked ?? false)
             {
                 // An item without a string tag falls back to "en".
                 string language = e.Item.Tag as string ?? "en";
@@ -268,7 +268,7 @@ namespace Galmevo.ShotPlus
 
         private void mnuDisplayUnits_CheckedChanged(object sender, ItemClickEventArgs e)
         {
-            if (((object)e.Item as BarCheckItem)?.Checked ?? false)
+            if ((e.Item as BarCheckItem)?.Checked ?? false)
             {
                 // Any checked item other than the metric item means imperial.
                 bool metric = e.Item == mnuDisplayUnitsMetric;

@@ -56,8 +56,8 @@ namespace Galmevo.ShotPlus
             bool useInternet = InternetConnection.Instance.UseInternet;
             // The form is handed over as the invoke target before any observer is registered,
             // including the two controls registered near the end.
-            NotificationMgr.Initialize((ISynchronizeInvoke)this);
-            NotificationMgr.RegisterObserver((INotifyObserver)this);
+            NotificationMgr.Initialize(this);
+            NotificationMgr.RegisterObserver(this);
             OpenGLTestConsole.Initialize(this, glControl1);
             _UIPrefs = new UserInterfacePrefsMgr(this);
             _AppPath = AppUtils.ExePath();
@@ -79,15 +79,15 @@ namespace Galmevo.ShotPlus
             AppUtils.SplashStatus = StrResources.stInitializing;
             AppUtils.LogDebug("Initialising RM resource system...");
             RMLibraryMgr.Initialize();
-            AppSettingsMgr.RegisterModule((IModuleAppSettings)new SPDesignSettings());
+            AppSettingsMgr.RegisterModule(new SPDesignSettings());
             FloatingWindowManager.Initialize();
             PrintOptions.Initialize();
-            _BlisInterfaceMgr = new SPBlisInterfaceMgr((IProgressStatusControl)this);
+            _BlisInterfaceMgr = new SPBlisInterfaceMgr(this);
             _AvmServerMgr = new SPAvmServerMgr(_BlisInterfaceMgr);
             // The old loading-rules settings module is registered only when advanced loading rules
             // are licensed.
             if (SPFeatures.AdvLoadingRules)
-                AppSettingsMgr.RegisterModule((IModuleAppSettings)new OldHoleLoadingRulesSettings());
+                AppSettingsMgr.RegisterModule(new OldHoleLoadingRulesSettings());
             SetFormCaption();
             AppUtils.LogDebug("Main form ready.");
             LoadUserPreferences(false);
@@ -98,7 +98,7 @@ namespace Galmevo.ShotPlus
             {
                 // The decimal cast throws on NaN or on values outside the decimal range; the catch
                 // covers that too.
-                spinTargetRadius.Value = (Decimal)UnitsMgr.Convert((double)PreferenceMgr.UserData.asDouble("AutoConnectDist", 1.0), UnitType.utDistance);
+                spinTargetRadius.Value = (Decimal)UnitsMgr.Convert(PreferenceMgr.UserData.asDouble("AutoConnectDist", 1.0), UnitType.utDistance);
             }
             catch (Exception)
             {
@@ -110,8 +110,8 @@ namespace Galmevo.ShotPlus
             UndoStateChanged();
             // These controls are registered here, not beside the form, because they only exist
             // after InitializeComponent.
-            NotificationMgr.RegisterObserver((INotifyObserver)ucEBSTool1);
-            NotificationMgr.RegisterObserver((INotifyObserver)ucEncodingPathBar1);
+            NotificationMgr.RegisterObserver(ucEBSTool1);
+            NotificationMgr.RegisterObserver(ucEncodingPathBar1);
             DefineCustomControlClasses();
             CopyLegacyTemplates();
         }
@@ -161,7 +161,7 @@ namespace Galmevo.ShotPlus
             {
                 // The loop stops at the first selected hole with intercepts. holeSelected is already
                 // true by then, so the early exit cannot hide the hole items.
-                foreach (BaseHole hole in ((SPBaseBlast)_Project).Holes())
+                foreach (BaseHole hole in _Project.Holes())
                 {
                     if (hole.Selected)
                     {
