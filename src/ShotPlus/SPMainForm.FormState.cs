@@ -508,7 +508,7 @@ namespace Galmevo.ShotPlus
                     // If the default layer is not listed, this falls back to the layer with ID 1.
                     // That layer also becomes the project default, so the combo and the project
                     // agree.
-                    var layerBlasthole = _Project.LayerManager.LayerByID(1);
+                    var layerBlasthole = _Project.LayerManager.LayerByID(SPBaseBlast.LAYER_BLASTHOLES);
                     barLayerCombo.EditValue = ListItemHelper<ILayer>.FindHelperInList(repositoryItemComboLayers.Items, layerBlasthole);
                     _Project.LayerManager.DefaultLayer = layerBlasthole;
                 }

@@ -619,7 +619,7 @@ namespace Galmevo.ShotPlus
             {
                 // Layer 2 is treated as the holes layer here and in mnuUnlockHoles_ItemClick; with
                 // no project, holes count as unlocked.
-                bool holesLocked = _Project != null && _Project.LayerManager.LayerByID(2).Locked;
+                bool holesLocked = _Project != null && _Project.LayerManager.LayerByID(SPBaseBlast.LAYER_HOLES).Locked;
                 mnuUnlockHoles.Visibility = FromBool(!holesLocked);
                 mnuLockHolesTool.Visibility = FromBool(holesLocked);
             }
@@ -632,7 +632,7 @@ namespace Galmevo.ShotPlus
         {
             if (_Project != null)
             {
-                ILayer layer = _Project.LayerManager.LayerByID(2);
+                ILayer layer = _Project.LayerManager.LayerByID(SPBaseBlast.LAYER_HOLES);
                 // This toggles the lock, so the same command both locks and unlocks depending on
                 // the current state.
                 layer.Locked = !layer.Locked;
