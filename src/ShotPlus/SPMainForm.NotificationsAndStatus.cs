@@ -439,11 +439,9 @@ namespace Galmevo.ShotPlus
         private static int CountProcesses()
         {
             int count = 0;
-            var cp = Process.GetCurrentProcess();
-            var processName = cp.ProcessName;
+            var processName = Process.GetCurrentProcess().ProcessName;
 
-            var processes = System.Diagnostics.Process.GetProcesses();
-            foreach (var p in processes)
+            foreach (var p in System.Diagnostics.Process.GetProcesses())
             {
                 // Need to match windows image name as process may be running as galmevo.shotplus3
                 // and image name will not include the version number.

@@ -346,8 +346,7 @@ namespace Galmevo.ShotPlus
                         }
                         sb.AppendLine();
                     }
-                    string errorMessage = sb.ToString();
-                    AppUtils.LogError(errorMessage);
+                    AppUtils.LogError(sb.ToString());
                     MessageBox.Show(Properties.StrResources.stLoaderExceptionErrorNewFile);
                     // On either failure the partly read project is replaced with a fresh one so no
                     // half-loaded template is kept.
@@ -488,8 +487,7 @@ namespace Galmevo.ShotPlus
                         }
                         sb.AppendLine();
                     }
-                    string errorMessage = sb.ToString();
-                    AppUtils.LogError(errorMessage);
+                    AppUtils.LogError(sb.ToString());
                     _Project = null;
                     UpdateEnableState();
                     WriteEndOfLoggingSection();
@@ -585,8 +583,7 @@ namespace Galmevo.ShotPlus
             mnuViewGrid.Down = glControl1.ShowGrid;
 
             // Files with the .SP2 extension also get the edit view zoomed to fit.
-            string extension = Path.GetExtension(_FileName).ToUpper();
-            if (extension == ".SP2")
+            if (Path.GetExtension(_FileName).ToUpper() == ".SP2")
             {
                 _ToolManager.EditView.ZoomAll();
             }
@@ -610,8 +607,7 @@ namespace Galmevo.ShotPlus
             stream1.Position = 0;
             using (StreamReader reader = new StreamReader(stream1))
             {
-                string layout = reader.ReadToEnd();
-                AppUtils.UserData.SetValue("BarLayout", layout);
+                AppUtils.UserData.SetValue("BarLayout", reader.ReadToEnd());
             }
         }
 

@@ -43,8 +43,7 @@ namespace Galmevo.ShotPlus
             {
                 // A new summary block is built on each render, so it always reflects the current
                 // project.
-                SPSummaryBlock summaryBlock = new SPSummaryBlock(_Project);
-                summaryBlock.Draw(glControl1);
+                new SPSummaryBlock(_Project).Draw(glControl1);
             }
         }
 
@@ -73,8 +72,7 @@ namespace Galmevo.ShotPlus
             if (_Project != null && _DisplaySurface != null)
             {
                 // A new mesh is built from the surface on each render.
-                SimpleMesh surface = new SimpleMesh(_DisplaySurface);
-                surface.Render(glControl, _DisplaySurfaceColor);
+                new SimpleMesh(_DisplaySurface).Render(glControl, _DisplaySurfaceColor);
             }
         }
 
