@@ -51,10 +51,10 @@ namespace Galmevo.ShotPlus
             // Instances are matched by process name, so any process with the same executable name
             // counts as another instance.
             var instanceName = Process.GetCurrentProcess().ProcessName;
-            var demoProcesses = Process.GetProcessesByName(instanceName);
+            var sameNameProcesses = Process.GetProcessesByName(instanceName);
             // The current window is excluded by its handle so this instance does not post the
             // close message to itself; it closes through its own Close call instead.
-            var mainWindowHandles = demoProcesses
+            var mainWindowHandles = sameNameProcesses
                 .Where(x => x.MainWindowHandle != Handle)
                 .Select(x => x.MainWindowHandle)
                 .ToList();
@@ -618,17 +618,17 @@ namespace Galmevo.ShotPlus
             string Mine = _Project.BlastHeader.Mine;
             string site = _Project.BlastHeader.Location;
             string comment = _Project.BlastHeader.Comment;
-            string custom = _Project.BlastHeader.Customer;
+            string customer = _Project.BlastHeader.Customer;
             // Cancelling the header dialog leaves the project header unchanged; the edited values
             // are only written back after confirmation.
-            if (!frmEditProjectHeader.Execute(this, ref title, ref desc, ref author, ref Mine, ref site, ref custom, ref comment, out _, true, true))
+            if (!frmEditProjectHeader.Execute(this, ref title, ref desc, ref author, ref Mine, ref site, ref customer, ref comment, out _, true, true))
                 return;
 
             //Put file header stuff into main project file
             _Project.FileHeader.Title = title;
             _Project.FileHeader.Author = author;
             _Project.FileHeader.Description = desc;
-            _Project.BlastHeader.Customer = custom;
+            _Project.BlastHeader.Customer = customer;
             _Project.BlastHeader.Mine = Mine;
             _Project.BlastHeader.Location = site;
             _Project.BlastHeader.Comment = comment;
@@ -676,7 +676,7 @@ namespace Galmevo.ShotPlus
 
                 // This class manages the process of creating print documents and handles the paint notification event.
                 _BlastPrintManager = new BlastPrintManager(printingSystem1, _Project, glControl1, new AfterBrickPaint(AfterPrintRender), StrResources.stPrintPlanTitle);
-                frmScalePrintingDlg.Execute((IWin32Window)this, _BlastPrintManager);
+                frmScalePrintingDlg.Execute(this, _BlastPrintManager);
 
                 AppUtils.UserData.SetValue("PrintPlanLandscape", printingSystem1.PageSettings.Landscape);
             }

@@ -146,7 +146,7 @@ namespace Galmevo.ShotPlus
                 // notification aimed at another control is ignored here.
                 if ((anObject as NotifyImmediateRefreshGLControl)._glControl == null)
                 {
-                    ((IEditView)glControl1).RefreshViewImmediate();
+                    glControl1.RefreshViewImmediate();
                 }
                 return;
             }
@@ -366,20 +366,20 @@ namespace Galmevo.ShotPlus
             {
                 _DisplayPolygon = ((NotificationDisplayPolygon)anObject).Polygon;
                 _DisplayPolygonColor = ((NotificationDisplayPolygon)anObject)._Color;
-                ((IEditView)glControl1).RefreshViewImmediate();
+                glControl1.RefreshViewImmediate();
                 return;
             }
             if (anObject is NotificationDisplaySurface)
             {
                 _DisplaySurface = ((NotificationDisplaySurface)anObject).Surface;
                 _DisplaySurfaceColor = ((NotificationDisplaySurface)anObject)._Color;
-                ((IEditView)glControl1).RefreshViewImmediate();
+                glControl1.RefreshViewImmediate();
                 return;
             }
             if (anObject is NotificationDisplayEntity)
             {
                 _DisplayExtraEntity = ((NotificationDisplayEntity)anObject)._Entity;
-                ((IEditView)glControl1).RefreshViewImmediate();
+                glControl1.RefreshViewImmediate();
                 return;
             }
         }
@@ -438,20 +438,18 @@ namespace Galmevo.ShotPlus
         [SuppressMessage("Globalization", "CA1305:Specify IFormatProvider", Justification = "<Pending>")]
         private static int CountProcesses()
         {
-            int s = 0;
-            var cp = Process.GetCurrentProcess();
-            var n = cp.ProcessName;
+            int count = 0;
+            var processName = Process.GetCurrentProcess().ProcessName;
 
-            var processes = System.Diagnostics.Process.GetProcesses();
-            foreach (var p in processes)
+            foreach (var p in System.Diagnostics.Process.GetProcesses())
             {
                 // Need to match windows image name as process may be running as galmevo.shotplus3
                 // and image name will not include the version number.
                 try
                 {
-                    if (p.ProcessName.Contains(n))
+                    if (p.ProcessName.Contains(processName))
                     {
-                        s++;
+                        count++;
                     }
                 }
                 catch (InvalidOperationException)
@@ -459,7 +457,7 @@ namespace Galmevo.ShotPlus
                     // The process exited while the list was read.
                 }
             }
-            return s;
+            return count;
         }
 
         private void frmMain_Shown(object sender, EventArgs e)

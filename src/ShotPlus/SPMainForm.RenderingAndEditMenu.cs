@@ -43,8 +43,7 @@ namespace Galmevo.ShotPlus
             {
                 // A new summary block is built on each render, so it always reflects the current
                 // project.
-                SPSummaryBlock summaryBlock = new SPSummaryBlock(_Project);
-                summaryBlock.Draw(glControl1);
+                new SPSummaryBlock(_Project).Draw(glControl1);
             }
         }
 
@@ -73,8 +72,7 @@ namespace Galmevo.ShotPlus
             if (_Project != null && _DisplaySurface != null)
             {
                 // A new mesh is built from the surface on each render.
-                SimpleMesh surface = new SimpleMesh(_DisplaySurface);
-                surface.Render(glControl, _DisplaySurfaceColor);
+                new SimpleMesh(_DisplaySurface).Render(glControl, _DisplaySurfaceColor);
             }
         }
 
@@ -140,11 +138,11 @@ namespace Galmevo.ShotPlus
 
         private SPVolumeInstance.VolumeCalculationDepthType GetVolumeCalculatorMode()
         {
-            int tagValue = radioVolumeCalculatorMode.SelectedIndex;
+            int selectedIndex = radioVolumeCalculatorMode.SelectedIndex;
             // SelectedIndex is -1 when no radio item is selected. In that case the mode with value
             // 0 is returned.
-            if(tagValue!= -1)
-                return (SPVolumeInstance.VolumeCalculationDepthType)tagValue;
+            if(selectedIndex!= -1)
+                return (SPVolumeInstance.VolumeCalculationDepthType)selectedIndex;
             else
                 return 0;
         }
@@ -250,7 +248,7 @@ namespace Galmevo.ShotPlus
         {
             // CheckedChanged fires for items being unchecked as well. Only the item that became
             // checked is acted on.
-            if (((object)e.Item as BarCheckItem)?.Checked ?? false)
+            if ((e.Item as BarCheckItem)?.Checked ?? false)
             {
                 // An item without a string tag falls back to "en".
                 string language = e.Item.Tag as string ?? "en";
@@ -268,7 +266,7 @@ namespace Galmevo.ShotPlus
 
         private void mnuDisplayUnits_CheckedChanged(object sender, ItemClickEventArgs e)
         {
-            if (((object)e.Item as BarCheckItem)?.Checked ?? false)
+            if ((e.Item as BarCheckItem)?.Checked ?? false)
             {
                 // Any checked item other than the metric item means imperial.
                 bool metric = e.Item == mnuDisplayUnitsMetric;
