@@ -50,7 +50,7 @@ namespace Galmevo.ShotPlus
                 _Project.RefreshViews();
                 _VisualiseTimingWindow.ZoomAll();
                 _VisualiseTimingWindow.InvalidateView();
-                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(_VisualiseTimingWindow.Viewer as Galmevo.EVLibrary.EVOpenGLControl));
+                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(_VisualiseTimingWindow.Viewer));
             }
             else
                 if (!_VisualiseTimingWindow.Visible)
@@ -75,7 +75,7 @@ namespace Galmevo.ShotPlus
                 _Project.RefreshViews();
                 _BurdenReliefWindow.ZoomAll();
                 _BurdenReliefWindow.InvalidateView();
-                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(                    _BurdenReliefWindow.Viewer as Galmevo.EVLibrary.EVOpenGLControl));
+                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(                    _BurdenReliefWindow.Viewer));
             }
             else
                 if (!_BurdenReliefWindow.Visible)
@@ -101,7 +101,7 @@ namespace Galmevo.ShotPlus
                 _Project.RefreshViews();
                 _TimingContourWindow.ZoomAll();
                 _TimingContourWindow.InvalidateView();
-                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(_TimingContourWindow.Viewer as Galmevo.EVLibrary.EVOpenGLControl));
+                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(_TimingContourWindow.Viewer));
             }
             else
                 if(!_TimingContourWindow.Visible)
@@ -125,7 +125,7 @@ namespace Galmevo.ShotPlus
                 _Project.Invalidate(SPInvalidationSet.INVLD_TIMING);
                 _FirstMovementWindow.ZoomAll();
                 _Project.RefreshViews();
-                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(_FirstMovementWindow.Viewer as Galmevo.EVLibrary.EVOpenGLControl));
+                NotificationMgr.PostNotification(new NotifyImmediateRefreshGLControl(_FirstMovementWindow.Viewer));
             }
             else
                 if (!_FirstMovementWindow.Visible)
@@ -324,14 +324,14 @@ namespace Galmevo.ShotPlus
 
         private void mnuToolsProductsReadFreshData_ItemClick(object sender, ItemClickEventArgs e)
         {
-            (BlastContext.Context.Resources as RMLibrary.RMResourceMgr).RefreshResources();
+            BlastContext.Context.Resources.RefreshResources();
             BlastContext.Context.Resources.UpdateResources();
             BlastContext.Context.PickLists.InvalidateLists();
         }
 
         private void mnuToolsProductsRefreshProductList_ItemClick(object sender, ItemClickEventArgs e)
         {
-            ((RMLibrary.RMLibraryMgr.Instance.DatabaseInterface) as RMLibrary.RMXMLInterface).RefreshCache();
+            RMLibrary.RMLibraryMgr.Instance.DatabaseInterface.RefreshCache();
             BlastContext.Context.PickLists.InvalidateLists();
         }
 
