@@ -228,12 +228,12 @@ namespace Galmevo.ShotPlus
 
             if (_Project.SPDefaultValues.IsDragonDet() && _Project.Leadins.Count > 0)
             {
-                foreach (BaseLeadin oBase in _Project.Leadins)
+                foreach (BaseLeadin leadin in _Project.Leadins)
                 {
-                    if (oBase is SPEBSLeadin)
+                    if (leadin is SPEBSLeadin)
                     {
                         string badDragonIds;
-                        if ((oBase as SPEBSLeadin).ValidEBSIds(out badDragonIds)) break;
+                        if ((leadin as SPEBSLeadin).ValidEBSIds(out badDragonIds)) break;
                         MessageBoxEnh.Show(string.Format(StrResources.stBadDragonIds, badDragonIds));
                         return;
                     }
