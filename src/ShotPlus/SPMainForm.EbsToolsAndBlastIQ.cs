@@ -367,10 +367,9 @@ namespace Galmevo.ShotPlus
             // recent tools list.
             if (e.Item.GetType() == typeof(BarButtonItem) && !string.IsNullOrEmpty(e.Item.Name))
             {
-                var trackEvent = typeof(DevExpress.XtraBars.BarButtonItem);
-                AnalyticsService.Instance.TrackItemClick(this, e.Item.Name, trackEvent);
+                AnalyticsService.Instance.TrackItemClick(this, e.Item.Name, typeof(DevExpress.XtraBars.BarButtonItem));
 
-                AppUtils.LogSession((string)e.Item.Name);
+                AppUtils.LogSession(e.Item.Name);
                 if ((string)e.Item.Tag == "Tool")
                 {
                     AddRecentTools((BarButtonItem)e.Item);
@@ -680,7 +679,7 @@ namespace Galmevo.ShotPlus
                     // Blank input posts nothing.
                     if (!string.IsNullOrWhiteSpace(message))
                     {
-                        var postResult = await CosmosClientFactory.Instance.ProjectService.PostNoteAsync(id, message);
+                        await CosmosClientFactory.Instance.ProjectService.PostNoteAsync(id, message);
                     }
                 }
             }
