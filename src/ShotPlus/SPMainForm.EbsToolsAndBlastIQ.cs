@@ -301,8 +301,8 @@ namespace Galmevo.ShotPlus
                 // makes the glyph the image that is drawn, not an entry from the shared image
                 // list. The items are taken into a list first so the collection isn't walked while
                 // items change.
-                var notNull = barManager1.Items.OfType<BarItem>().Where(x => x.Glyph != null).ToList();
-                foreach (var barItem in notNull)
+                var itemsWithGlyph = barManager1.Items.OfType<BarItem>().Where(x => x.Glyph != null).ToList();
+                foreach (var barItem in itemsWithGlyph)
                 {
                     barItem.ImageIndex = barItem.ImageIndexDisabled = -1;
                 }
@@ -511,8 +511,8 @@ namespace Galmevo.ShotPlus
                 : _Project.Selected().OfType<SPHole>();
             // The sequence is turned into an array once so that Any() and the export don't run the
             // query twice.
-            var spSPBaseHoles = holes as SPHole[] ?? holes.ToArray();
-            if (spSPBaseHoles.Any())
+            var holesToExport = holes as SPHole[] ?? holes.ToArray();
+            if (holesToExport.Any())
             {
                 try
                 {
@@ -523,7 +523,7 @@ namespace Galmevo.ShotPlus
                         saveFileDialog.Filter = Utilities.BuildFilter(Galmevo.ShotPlus.Properties.StrResources.stLeicaFiles, "*.map");
                         if (saveFileDialog.ShowDialog() == DialogResult.OK)
                         {
-                            var exportCount = SPLeicaExporter.ExportToCsv(saveFileDialog.FileName, spSPBaseHoles);
+                            var exportCount = SPLeicaExporter.ExportToCsv(saveFileDialog.FileName, holesToExport);
                             XtraMessageBox.Show(this, string.Format(Galmevo.ShotPlus.Properties.StrResources.stHolesExported, exportCount),
                                              Galmevo.ShotPlus.Properties.StrResources.stExportResults, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
