@@ -268,7 +268,7 @@ namespace Galmevo.ShotPlus
         {
             ILayer newLayer;
             // Stops without clipping if the layer dialog is cancelled.
-            if (!frmGeneratedEntitiesDlg.Execute(this, _Project.LayerManager as BaseLayerManager, out newLayer, out bool currentLayer))
+            if (!frmGeneratedEntitiesDlg.Execute(this, _Project.LayerManager, out newLayer, out bool currentLayer))
             {
                 return;
             }
@@ -516,10 +516,8 @@ namespace Galmevo.ShotPlus
             }
             else if (_Project.Baselines.Count > 0)
             {
-                // The cast uses "as", so a baseline that is not an SPBaseline gives null here and
-                // the next use of it throws.
-                var selectedBaseLine = (_Project.Baselines.FirstOrDefault(x => x.Selected) ??
-                                        _Project.Baselines[0]) as SPBaseline;
+                var selectedBaseLine = _Project.Baselines.FirstOrDefault(x => x.Selected) ??
+                                        _Project.Baselines[0];
                 glControl1.PushTransformer();
                 // A quarter turn is added to the baseline angle so the view looks across the
                 // baseline rather than along it.

@@ -53,8 +53,8 @@ namespace Galmevo.ShotPlus
                     }
                 }
 
-                // This stays null when the header is not a Galmevo.Utils.FileHeader.
-                builder.Add("FileCreatedWithApplicationVersion", (_Project.FileHeader as Galmevo.Utils.FileHeader)?.ApplicationVersion);
+                // This stays null when the project has no file header.
+                builder.Add("FileCreatedWithApplicationVersion", _Project.FileHeader?.ApplicationVersion);
 
                 builder.Add("ActiveHorizon", _Project.ActiveHorizon);
                 builder.Add("AverageDiameter", _Project.AverageDiameter);
