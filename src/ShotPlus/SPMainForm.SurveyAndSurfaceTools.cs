@@ -598,7 +598,7 @@ namespace Galmevo.ShotPlus
                     SourcePolyline.CoordsList);
             // The clone keeps the original coordinates, and each run below starts from a fresh
             // polyline built from those coordinates, so the runs do not affect one another.
-            var TempPolyline2 = (EVPolyline)TempPolyline.Clone();
+            var OriginalPolyline = (EVPolyline)TempPolyline.Clone();
 
             var sb = new System.Text.StringBuilder();
 
@@ -608,7 +608,7 @@ namespace Galmevo.ShotPlus
 
             // Perpendicular Distance Simplification
             TempPolyline = new EVPolyline(SourcePolyline.PolylineType == PolylineClassType.Single,
-                TempPolyline2.CoordsList);
+                OriginalPolyline.CoordsList);
             // All runs use the same tolerance of 0.1; the second argument gives smoothing levels
             // of 5 and 10. Tags 1 to 4 label the outputs on the clipboard.
             TempPolyline.SimplifyPerpendicularDistance(0.1);
@@ -617,14 +617,14 @@ namespace Galmevo.ShotPlus
 
             // Perpendicular Distance Simplification Plus Smooth
             TempPolyline = new EVPolyline(SourcePolyline.PolylineType == PolylineClassType.Single,
-                TempPolyline2.CoordsList);
+                OriginalPolyline.CoordsList);
             TempPolyline.SimplifyPerpendicularDistance(0.1, 5);
             sb.AppendLine(TempPolyline.CopyTextSpecial(3));
             sb.AppendLine();
 
             // Perpendicular Distance Simplification Plus Smooth
             TempPolyline = new EVPolyline(SourcePolyline.PolylineType == PolylineClassType.Single,
-                TempPolyline2.CoordsList);
+                OriginalPolyline.CoordsList);
             TempPolyline.SimplifyPerpendicularDistance(0.1, 10);
             sb.AppendLine(TempPolyline.CopyTextSpecial(4));
             sb.AppendLine();
@@ -648,12 +648,12 @@ namespace Galmevo.ShotPlus
             // Ring radii step by Radius/15, giving 15 rings from about 0.667 up to 10, although
             // floating-point accumulation can leave the last step just above Radius and drop that
             // ring.
-            for (double Angle = Radius / 15; Angle <= Radius; Angle += Radius / 15)
+            for (double RingRadius = Radius / 15; RingRadius <= Radius; RingRadius += Radius / 15)
             {
                 for (double Radians = StartRadians; Radians < TwoPi + StartRadians; Radians += DeltaRadians)
                 {
-                    double x = Angle * Math.Cos(Radians);
-                    double y = Angle * Math.Sin(Radians);
+                    double x = RingRadius * Math.Cos(Radians);
+                    double y = RingRadius * Math.Sin(Radians);
                     // Math.Max keeps the square root argument non-negative when rounding puts x*x
                     // + y*y a hair over Radius*Radius on the outer ring; without it that point's z
                     // would be NaN.
