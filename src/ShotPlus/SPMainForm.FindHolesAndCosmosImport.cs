@@ -252,8 +252,8 @@ namespace Galmevo.ShotPlus {
         /// A hole-only import has no rule, hole-type or tolerance results. Nulls and zero make
         /// those sections of the summary drop out.
         /// </summary>
-        private void CosmosImport(NotifyHolesImported anObject) {
-            CosmosImport(anObject, null, 0, false, null, null);
+        private void CosmosImport(NotifyHolesImported holeImportResult) {
+            CosmosImport(holeImportResult, null, 0, false, null, null);
         }
 
         /// <summary>
@@ -280,21 +280,21 @@ namespace Galmevo.ShotPlus {
             _Project.RefreshViews();
 
             //display the results to the user:
-            List<string> sb = new List<string>();
+            List<string> summaryLines = new List<string>();
 
             // A null result object counts as "no changes". The == true comparison turns the
             // nullable bool from ?. into false.
-            bool b1 = holeImportResult?.AnyChanges() == true;
-            bool b2 = ruleImportResult?.AnyChanges() == true;
+            bool holesChanged = holeImportResult?.AnyChanges() == true;
+            bool rulesChanged = ruleImportResult?.AnyChanges() == true;
             bool hasInvalidPropValue = false;
 
             // The summary lists only categories with a positive count. If nothing changed in any
             // category, the user gets a single "no changes" line instead.
-            if (b1 || b2 || holeTypesModified > 0 || tolerancesImported) {
+            if (holesChanged || rulesChanged || holeTypesModified > 0 || tolerancesImported) {
                 //holes Modified
-                if (b1) {
+                if (holesChanged) {
                     if (holeImportResult.HolesAdded > 0) {
-                        sb.Add(string.Format(StrResources.stCosmosHolesAdded, holeImportResult.HolesAdded));
+                        summaryLines.Add(string.Format(StrResources.stCosmosHolesAdded, holeImportResult.HolesAdded));
 
                         // The collar-Z breakdown is only reported inside the HolesAdded branch. If
                         // holes are missing collar Z but none were added, nothing is said about
@@ -303,69 +303,69 @@ namespace Galmevo.ShotPlus {
                             holeImportResult.HolesMissingCollarZPlane > 0 ||
                             holeImportResult.HolesMissingCollarZNoElevation > 0) {
 
-                            sb.Add(" ");
+                            summaryLines.Add(" ");
                             // The headline total is the sum of the three missing-collar-Z counts.
                             // For example, 2 draped + 1 plane + 3 with no elevation gives "6 ...",
                             // followed by one line for each non-zero category.
-                            sb.Add($"{holeImportResult.HolesMissingCollarZDraped + holeImportResult.HolesMissingCollarZPlane + holeImportResult.HolesMissingCollarZNoElevation} {StrResources.stCosmosImportHolesMissingCollarZ0}");
+                            summaryLines.Add($"{holeImportResult.HolesMissingCollarZDraped + holeImportResult.HolesMissingCollarZPlane + holeImportResult.HolesMissingCollarZNoElevation} {StrResources.stCosmosImportHolesMissingCollarZ0}");
 
                             if (holeImportResult.HolesMissingCollarZDraped > 0) {
-                                sb.Add($"{holeImportResult.HolesMissingCollarZDraped} {StrResources.stCosmosImportHolesMissingCollarZ1}");
+                                summaryLines.Add($"{holeImportResult.HolesMissingCollarZDraped} {StrResources.stCosmosImportHolesMissingCollarZ1}");
                             }
 
                             if (holeImportResult.HolesMissingCollarZPlane > 0) {
-                                sb.Add($"{holeImportResult.HolesMissingCollarZPlane} {StrResources.stCosmosImportHolesMissingCollarZ2}");
+                                summaryLines.Add($"{holeImportResult.HolesMissingCollarZPlane} {StrResources.stCosmosImportHolesMissingCollarZ2}");
                             }
 
                             if (holeImportResult.HolesMissingCollarZNoElevation > 0) {
-                                sb.Add($"{holeImportResult.HolesMissingCollarZNoElevation} {StrResources.stCosmosImportHolesMissingCollarZ3}");
+                                summaryLines.Add($"{holeImportResult.HolesMissingCollarZNoElevation} {StrResources.stCosmosImportHolesMissingCollarZ3}");
                             }
 
-                            sb.Add(StrResources.stCosmosImportHolesMissingCollarZ4);
+                            summaryLines.Add(StrResources.stCosmosImportHolesMissingCollarZ4);
                         }
                     }
                     if (holeImportResult.HolesRemoved > 0) {
-                        sb.Add(string.Format(StrResources.stCosmosHolesRemoved, holeImportResult.HolesRemoved));
+                        summaryLines.Add(string.Format(StrResources.stCosmosHolesRemoved, holeImportResult.HolesRemoved));
                     }
                     if (holeImportResult.HolesModified > 0) {
-                        sb.Add(string.Format(StrResources.stCosmosHolesModified, holeImportResult.HolesModified));
+                        summaryLines.Add(string.Format(StrResources.stCosmosHolesModified, holeImportResult.HolesModified));
                     }
                     if (holeImportResult.HolesGivenInvalidPropertyValues > 0) {
                         hasInvalidPropValue = true;
-                        sb.Add(string.Format(StrResources.stCosmosHolesGivenInvalidPropertyValues, holeImportResult.HolesGivenInvalidPropertyValues));
+                        summaryLines.Add(string.Format(StrResources.stCosmosHolesGivenInvalidPropertyValues, holeImportResult.HolesGivenInvalidPropertyValues));
                     }
                 }
 
                 //hole types modified
                 if (holeTypesModified > 0) {
-                    sb.Add(string.Format(StrResources.stHoleTypesModified, holeTypesModified));
+                    summaryLines.Add(string.Format(StrResources.stHoleTypesModified, holeTypesModified));
                 }
 
                 //rules modified
-                if (b2) {
+                if (rulesChanged) {
                     if (ruleImportResult.RulesAdded > 0) {
-                        sb.Add(string.Format(StrResources.stLoadingRulesAdded, ruleImportResult.RulesAdded));
+                        summaryLines.Add(string.Format(StrResources.stLoadingRulesAdded, ruleImportResult.RulesAdded));
                     }
                     if (ruleImportResult.RulesRemoved > 0) {
-                        sb.Add(string.Format(StrResources.stLoadingRulesRemoved, ruleImportResult.RulesRemoved));
+                        summaryLines.Add(string.Format(StrResources.stLoadingRulesRemoved, ruleImportResult.RulesRemoved));
                     }
                     if (ruleImportResult.RulesModified > 0) {
-                        sb.Add(string.Format(StrResources.stLoadingRulesModified, ruleImportResult.RulesModified));
+                        summaryLines.Add(string.Format(StrResources.stLoadingRulesModified, ruleImportResult.RulesModified));
                     }
                 }
 
                 //tolerances modified
                 if (tolerancesImported) {
-                    sb.Add(StrResources.stTolerancesModified);
+                    summaryLines.Add(StrResources.stTolerancesModified);
                 }
 
             } else {
                 // This line is reached only when no category reported a change.
-                sb.Add(StrResources.stNoChanges);
+                summaryLines.Add(StrResources.stNoChanges);
             }
 
             //if the imports resulted in all the holes in the Project being added (indicating this is a new Project), do a Zoom All
-            if (b1 && holeImportResult.HolesAdded > 0 && _Project.HoleCount == holeImportResult.HolesAdded) {                
+            if (holesChanged && holeImportResult.HolesAdded > 0 && _Project.HoleCount == holeImportResult.HolesAdded) {                
                 // If the number of added holes equals the project's total hole count, every hole
                 // came from this import, so the view is zoomed to fit them. For example, 40 added
                 // into a project that now holds 40 holes triggers ZoomAll; 40 added into a project
@@ -376,16 +376,16 @@ namespace Galmevo.ShotPlus {
             // A warning box is used instead of an information box whenever any hole received
             // invalid property values. The text is the same list of lines either way.
             if (hasInvalidPropValue) {
-                DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsWarning(string.Join(Environment.NewLine, sb), StrResources.stImportResults));
+                DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsWarning(string.Join(Environment.NewLine, summaryLines), StrResources.stImportResults));
             } else {
-                DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsInformation(string.Join(Environment.NewLine, sb), StrResources.stImportResults));
+                DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsInformation(string.Join(Environment.NewLine, summaryLines), StrResources.stImportResults));
             }
             
             #region Prompt the user to reapply the rule on changed or new measurements
             // Reapply prompts are offered only when holes changed and the design's ReapplyRule
             // setting is on. Holes that received measurements take priority over the "no new
             // measurements" notice.
-            if (b1 && _Project.SPDesignData.ReapplyRule) {
+            if (holesChanged && _Project.SPDesignData.ReapplyRule) {
                 // Rules are reapplied only if the user answers Yes. Answering No leaves the
                 // imported loading as it is.
                 if (holeImportResult.HolesReceiveMeasurement.Count > 0) {
@@ -395,13 +395,13 @@ namespace Galmevo.ShotPlus {
                 } else if (holeImportResult.HolesNotReceiveMeasurement.Count > 0) {
                     DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsInformation(StrResources.stCosmosImportHolesNoNewMeasurements));
                 }
-            } else if (b1 && _Project.SPDesignData.ReapplyRule && holeImportResult.HolesExportedAsManuallyLoaded > 0) {
+            } else if (holesChanged && _Project.SPDesignData.ReapplyRule && holeImportResult.HolesExportedAsManuallyLoaded > 0) {
                 DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsInformation(StrResources.stCosmosImportHolesWithManuallyLoadedTrue));
             }
 
             // This check is independent of the measurement prompt above, so the user may be asked
             // twice in one import.
-            if (b1 && _Project.SPDesignData.ReapplyRule && holeImportResult.HolesWithDisableRulesTrue > 0) {
+            if (holesChanged && _Project.SPDesignData.ReapplyRule && holeImportResult.HolesWithDisableRulesTrue > 0) {
                 if (DevExpress.XtraEditors.XtraMessageBox.Show(GetXtraMessageBoxArgsInformation(StrResources.stCosmosImportHolesWithDisableRulesTrue, MessageBoxButtons.YesNo)) == DialogResult.Yes) {
                     _Project.ReapplyRulesCosmosDisableRules(holeImportResult);
                 }

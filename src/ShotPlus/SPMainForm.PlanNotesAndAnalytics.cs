@@ -13,8 +13,8 @@ namespace Galmevo.ShotPlus
 {
     public partial class SPMainForm : XtraForm, ISynchronizeInvoke, INotifyObserver, IProgressStatusControl, IHasToolManager
     {
-        private BaseHole FindHoleById(string x) {
-            return _Project.FindHoleByID(x);
+        private BaseHole FindHoleById(string holeId) {
+            return _Project.FindHoleByID(holeId);
         }
 
         /// <summary>
