@@ -94,69 +94,69 @@ namespace Galmevo.ShotPlus {
                     case NotificationFindHolesRequestType.ReadyForFillIn:
                         // The predicates cast to SPHole without a null check, so every hole in the
                         // project is expected to be an SPHole.
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsDrilled; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsDrilled; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.DrawnButNotDrilled:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsNotDrilled; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsNotDrilled; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.AbandonedHoles:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsAbandoned; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsAbandoned; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.PotentialMisfires:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsPotentialMisfire; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsPotentialMisfire; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.RockDipped:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsDipped; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsDipped; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.RedrillRequired:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsRedrillRequired; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsRedrillRequired; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.Redrilled:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsRedrilled; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsRedrilled; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.RedrillHoles:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.RedrillOf != null; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).RedrillOf != null; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.BackfillRequired:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsBackfillRequired; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsBackfillRequired; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.Backfilled:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsBackfilled; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsBackfilled; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.PartiallyLoaded:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsPartiallyLoaded; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsPartiallyLoaded; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.FullyLoaded:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsFullyLoaded; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsFullyLoaded; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.Stemmed:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsStemmed; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsStemmed; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.Wet:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleStateIsWet; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleStateIsWet; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.HorizonIntercepts:
                         // arg carries the horizon to test for; for ByHoleType and ByMaterialType
                         // it carries the type value to compare.
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.ContainsHorizon(arg); }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).ContainsHorizon(arg); }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.HasCosmosMeas:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.CosmosMeasurements.AddedByCosmos; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).CosmosMeasurements.AddedByCosmos; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.InPolygon:
@@ -166,19 +166,19 @@ namespace Galmevo.ShotPlus {
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.HasCosmosIntercepts:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HasCosmosIntercepts; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HasCosmosIntercepts; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.ByHoleType:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.HoleType == arg; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).HoleType == arg; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.ByMaterialType:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.MaterialType == arg; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).MaterialType == arg; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                     case NotificationFindHolesRequestType.IncompleteActuals:
-                        _Project.SelectRange(_Project.FindMatchingHoles(x => { SPHole SPHole = x as SPHole; return SPHole.IncompleteActuals; }), true, true);
+                        _Project.SelectRange(_Project.FindMatchingHoles(x => { return (x as SPHole).IncompleteActuals; }), true, true);
                         this.glControl1.RefreshViewImmediate();
                         break;
                 }
