@@ -123,25 +123,25 @@ namespace Galmevo.ShotPlus
         private void mnuBlastIQQuarryUploadOverlay_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             if (_Project == null) return;
-            int arcg = 0;
-            int othg = 0;
-            BaseEntity badg = null;
+            int numExportable = 0;
+            int numOther = 0;
+            BaseEntity lastUnsupported = null;
             // Only polylines, points, text and circles can go into an overlay. Other entities are
             // counted, and the last one found is kept for the warning.
-            foreach (BaseEntity beg in _Project.Selected())
+            foreach (BaseEntity entity in _Project.Selected())
             {
-                if (beg is PolylineClass || beg is PointClass || beg is TextClass || beg is CircleClass)
+                if (entity is PolylineClass || entity is PointClass || entity is TextClass || entity is CircleClass)
                 {
-                    ++arcg;
+                    ++numExportable;
                 }
                 else
                 {
-                    ++othg;
-                    badg = beg;
+                    ++numOther;
+                    lastUnsupported = entity;
                 }
             }
             // Nothing exportable is selected, so the export stops here.
-            if (arcg == 0)
+            if (numExportable == 0)
             {
                 XtraMessageBox.Show(this, StrResources.stOverlayNoneSelected, StrResources.stOverlayExport,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -149,9 +149,9 @@ namespace Galmevo.ShotPlus
             }
             // Unlike the POI export, unsupported entities only raise a warning naming one of them,
             // and the export goes on with the rest.
-            if (othg > 0)
+            if (numOther > 0)
             {
-                XtraMessageBox.Show(this, string.Format(StrResources.stOverlayBadExport, badg.GetStatusString()), StrResources.stOverlayExport,
+                XtraMessageBox.Show(this, string.Format(StrResources.stOverlayBadExport, lastUnsupported.GetStatusString()), StrResources.stOverlayExport,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             if (saveBLISOverlayDialog.ShowDialog(this) == DialogResult.OK)
@@ -163,21 +163,21 @@ namespace Galmevo.ShotPlus
         private void mnuBlastIQQuarryExportPOI_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             if (_Project == null) return;
-            int arcg = 0;
-            int othg = 0;
+            int numExportable = 0;
+            int numOther = 0;
             // Only monitor points, points and survey stations count as points of interest.
-            foreach (BaseEntity beg in _Project.Selected())
+            foreach (BaseEntity entity in _Project.Selected())
             {
-                if (beg is SPMonitorPointClass || beg is PointClass || beg is SPSurveyStationClass)
+                if (entity is SPMonitorPointClass || entity is PointClass || entity is SPSurveyStationClass)
                 {
-                    ++arcg;
+                    ++numExportable;
                 }
                 else
                 {
-                    ++othg;
+                    ++numOther;
                 }
             }
-            if (arcg == 0)
+            if (numExportable == 0)
             {
                 XtraMessageBox.Show(this, StrResources.stPOINoneSelected, StrResources.stPOIExport,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -185,7 +185,7 @@ namespace Galmevo.ShotPlus
             }
             // Any other entity in the selection cancels the whole POI export instead of being
             // skipped.
-            if (othg > 0)
+            if (numOther > 0)
             {
                 XtraMessageBox.Show(this, StrResources.stPOIBadExport, StrResources.stPOIExport,
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -472,21 +472,21 @@ namespace Galmevo.ShotPlus
             if (_Project == null) return;
             // A fixed boundary and test point used to run the 2D point-in-polygon check with a
             // 1e-5 tolerance. The result is not used.
-            List<T3DVector> l_bnd = new();
-            l_bnd.Add(new T3DVector( 294424.17, 6426070.78, 150.00));
-            l_bnd.Add(new T3DVector( 295354.67, 6427110.00, 150.00));
-            l_bnd.Add(new T3DVector( 296646.80, 6428584.16, 150.00));
-            l_bnd.Add(new T3DVector( 294128.31, 6429037.94, 150.00));
-            l_bnd.Add(new T3DVector( 293675.12, 6426276.83, 150.00));
-            l_bnd.Add(new T3DVector( 293547.29, 6426199.08, 150.00));
-            l_bnd.Add(new T3DVector( 292972.53, 6425722.77, 150.00));
-            l_bnd.Add(new T3DVector( 293049.62, 6425470.23, 150.00));
-            l_bnd.Add(new T3DVector( 293820.53, 6425544.67, 150.00));
-            l_bnd.Add(new T3DVector( 293892.31, 6425734.74, 150.00));
-            l_bnd.Add(new T3DVector( 294050.48, 6425811.83, 150.00));
-            l_bnd.Add(new T3DVector( 294186.16, 6425782.88, 150.00));
+            List<T3DVector> boundary = new();
+            boundary.Add(new T3DVector( 294424.17, 6426070.78, 150.00));
+            boundary.Add(new T3DVector( 295354.67, 6427110.00, 150.00));
+            boundary.Add(new T3DVector( 296646.80, 6428584.16, 150.00));
+            boundary.Add(new T3DVector( 294128.31, 6429037.94, 150.00));
+            boundary.Add(new T3DVector( 293675.12, 6426276.83, 150.00));
+            boundary.Add(new T3DVector( 293547.29, 6426199.08, 150.00));
+            boundary.Add(new T3DVector( 292972.53, 6425722.77, 150.00));
+            boundary.Add(new T3DVector( 293049.62, 6425470.23, 150.00));
+            boundary.Add(new T3DVector( 293820.53, 6425544.67, 150.00));
+            boundary.Add(new T3DVector( 293892.31, 6425734.74, 150.00));
+            boundary.Add(new T3DVector( 294050.48, 6425811.83, 150.00));
+            boundary.Add(new T3DVector( 294186.16, 6425782.88, 150.00));
             T3DVector pt = new T3DVector () {X = 294322.62, Y =  6426276.84, Z = 117.90};
-            bool ins = EVGeometricAlgor.Is2DPtInside(l_bnd, pt, 1e-5);
+            bool isInside = EVGeometricAlgor.Is2DPtInside(boundary, pt, 1e-5);
         }
 
         #region Repository
