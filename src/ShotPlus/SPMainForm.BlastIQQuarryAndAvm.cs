@@ -544,11 +544,10 @@ namespace Galmevo.ShotPlus
 
             XtraMessageBox.Show(this, StrResources.stBlastIQEditLoadingWarning, StrResources.stBlastIQEditLoading, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
-            var r_clst_ = await SPCosmos.Services.ProductService.GetProducts(_Project.BlastHeader.CosmosSettings.SiteID);
-            var r_stup_ = r_clst_;
+            var products = await SPCosmos.Services.ProductService.GetProducts(_Project.BlastHeader.CosmosSettings.SiteID);
             // Maps the site's product list to Cosmos IDs before the decks are checked for a
             // missing CosmosID.
-            CosmosProductLookup.SetCosmosId(r_stup_);
+            CosmosProductLookup.SetCosmosId(products);
 
             List<string> l_holeIDs = new List<string>();
             Dictionary<string, string> l_ridNames = new Dictionary<string, string>();
