@@ -631,7 +631,7 @@ namespace Galmevo.ShotPlus
       // ApplicationName must be restored before anything else reads it, or later AppData paths
       // would resolve to the old folder.
       AppUtils.ApplicationName = currAppName;
-      var legacyFolderPath = AppUtils.GetAppDataSubfolder("Templates");
+      var currentFolderPath = AppUtils.GetAppDataSubfolder("Templates");
       // Directory.GetFiles throws if the old folder does not exist; only the per-file moves below
       // are guarded.
       var legacyFiles = Directory.GetFiles(oldFolderPath);
@@ -639,7 +639,7 @@ namespace Galmevo.ShotPlus
       {
         try
         {
-          var newFileDest = Path.Combine(legacyFolderPath, Path.GetFileName(oldFile));
+          var newFileDest = Path.Combine(currentFolderPath, Path.GetFileName(oldFile));
           // Existing files in the new folder are never overwritten; a file with the same name
           // stays behind in the old folder.
           if (!File.Exists(newFileDest))
