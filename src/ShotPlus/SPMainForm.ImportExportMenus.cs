@@ -312,7 +312,7 @@ namespace Galmevo.ShotPlus
             int countWarnings = 0;
             int importedEntityCount = 0;
             int entityCount;
-            int nCount = 0;
+            int readEntityCount = 0;
             string log;
 
             // Count the entities before the import; an empty project is zoomed to all afterwards
@@ -336,7 +336,7 @@ namespace Galmevo.ShotPlus
                     // and the distance test never runs.
                     SPDxfReader.ReadDXF(fileName, _Project, use3d, showLog,
                         (_DxfImportMinDist == 0) ? null : new SPDxfReader.DxfPointFilter(ImportDxfPointFilter), out importedEntityCount,
-                        out nCount, out countWarnings);
+                        out readEntityCount, out countWarnings);
                 }
                 else // layers and colours
                 {
@@ -344,7 +344,7 @@ namespace Galmevo.ShotPlus
                     // non-empty log is shown as a warning, but the import still counts as done.
                     SPnetDxfReader.ReadDXF(fileName, _Project, use3d, showLog,
                         (_DxfImportMinDist == 0) ? null : new SPDxfReader.DxfPointFilter(ImportDxfPointFilter), out importedEntityCount,
-                        out nCount, out countWarnings, out log);
+                        out readEntityCount, out countWarnings, out log);
                     if (log != "")
                         DevExpress.XtraEditors.XtraMessageBox.Show(log, StrResources.stWarning);
                 }
@@ -378,7 +378,7 @@ namespace Galmevo.ShotPlus
             // For any other case we should post a dialog giving the option to zoom all or keep the current perspective
             if (entityCount == 0)
             {
-                DevExpress.XtraEditors.XtraMessageBox.Show(this, string.Format(StrResources.stDXFImportResult, Path.GetFileName(fileName), nCount.ToString(), importedEntityCount.ToString(), countWarnings.ToString()));
+                DevExpress.XtraEditors.XtraMessageBox.Show(this, string.Format(StrResources.stDXFImportResult, Path.GetFileName(fileName), readEntityCount.ToString(), importedEntityCount.ToString(), countWarnings.ToString()));
                 glControl1.ZoomAll();
                 return;
             }
@@ -387,7 +387,7 @@ namespace Galmevo.ShotPlus
                 // The dialog's result is 1 for Zoom All and 2 for Keep View. Keep View is the
                 // button flagged true, and only a result of 1 zooms.
                 if (MessageBoxEnh.Show(this,
-                    string.Format(StrResources.stDXFImportResult, Path.GetFileName(fileName), nCount.ToString(),
+                    string.Format(StrResources.stDXFImportResult, Path.GetFileName(fileName), readEntityCount.ToString(),
                     importedEntityCount.ToString(), countWarnings.ToString()), StrResources.stDXFImportCaption, null, MessageBoxIcon.Exclamation, new MessageBoxEnhButton(StrResources.stZoomAll, 1, ""), new MessageBoxEnhButton(StrResources.stKeepView, 2, "", true)) == 1)
                     glControl1.ZoomAll();
             }
@@ -432,7 +432,7 @@ namespace Galmevo.ShotPlus
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
             }
 
-            var hNID = 0;
+            var holesCreated = 0;
 
             // All holes created from the file go into one undo transaction, so a single undo
             // removes the whole import.
@@ -441,10 +441,10 @@ namespace Galmevo.ShotPlus
             {
                 // Only hole-track polylines with exactly two points become holes. Tracks with more
                 // or fewer points are skipped without any message.
-                if (item is PolylineClass crd && crd.PolylineType == PolylineClassType.pctHoleTrack && crd.CoordsList.Count == 2)
+                if (item is PolylineClass holeTrack && holeTrack.PolylineType == PolylineClassType.pctHoleTrack && holeTrack.CoordsList.Count == 2)
                 {
-                    var startP = crd.CoordsList[0];
-                    var endP = crd.CoordsList[1];
+                    var startP = holeTrack.CoordsList[0];
+                    var endP = holeTrack.CoordsList[1];
                     // The higher point becomes the collar, whatever order the file uses. When both
                     // Z values are equal the points are swapped anyway, so the second point then
                     // becomes the start.
@@ -464,12 +464,12 @@ namespace Galmevo.ShotPlus
                     h.MakeSnapshot(HoleUpdateSource.usDXF, null, null, "DXF");
                     // This counts the holes created, and the count decides below whether the
                     // transaction is kept.
-                    hNID++;
+                    holesCreated++;
                 }
             }
 
             // If no holes have been added, don't commit the undo transaction
-            if (hNID == 0)
+            if (holesCreated == 0)
             {
                 // An empty transaction is aborted so that it leaves no undo step, and the method
                 // returns before marking the project as modified.
@@ -679,8 +679,8 @@ namespace Galmevo.ShotPlus
                 Adapa.WinForms.AppUtils.UserData.SetValue("SurpacImport/LastFolder", Path.GetDirectoryName(dlgFile.FileName));
                 fileName = dlgFile.FileName;
             }
-            var importSUrpac = new SPSurpacFiles();
-            if (importSUrpac.ImportDTMFile(fileName, _Project, out var errorMsg))
+            var surpacImporter = new SPSurpacFiles();
+            if (surpacImporter.ImportDTMFile(fileName, _Project, out var errorMsg))
             {
                 // A successful import always zooms to all, even when the project already had
                 // content.
@@ -712,8 +712,8 @@ namespace Galmevo.ShotPlus
                 Adapa.WinForms.AppUtils.UserData.SetValue("SurpacImport/LastFolder", Path.GetDirectoryName(dlgFile.FileName));
                 fileName = dlgFile.FileName;
             }
-            var importSUrpac = new SPSurpacFiles();
-            if (importSUrpac.ImportFile(fileName, _Project, out var errorMsg))
+            var surpacImporter = new SPSurpacFiles();
+            if (surpacImporter.ImportFile(fileName, _Project, out var errorMsg))
             {
                 glControl1.ZoomAll();
                 _Project.IsDirty = true;
