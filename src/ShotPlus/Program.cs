@@ -138,7 +138,7 @@ namespace Galmevo.ShotPlus
             }
             catch
             {
-                // Fail silently on E71
+                // Fail silently
             }
 
             AppUtils.LogInfo("Running web service initialise...");
