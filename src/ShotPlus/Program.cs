@@ -302,10 +302,10 @@ namespace Galmevo.ShotPlus
 
         private static Version GetNETVersion()
         {
-            string[] install = System.Runtime.InteropServices.RuntimeInformation.FrameworkDescription.Split(
+            string[] descriptionWords = System.Runtime.InteropServices.RuntimeInformation.FrameworkDescription.Split(
                 new[] { ' ' },
                 StringSplitOptions.RemoveEmptyEntries);
-            return install.Length < 2 ? null : new Version(install[install.Length - 1]);
+            return descriptionWords.Length < 2 ? null : new Version(descriptionWords[descriptionWords.Length - 1]);
         }
 
         private static bool CheckProtectionIsValid(out bool retry)
