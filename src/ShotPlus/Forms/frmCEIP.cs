@@ -59,7 +59,7 @@ namespace Galmevo.ShotPlus.Forms
 
                 // Otherwise, show the form to the user for their consent.
                 AppUtils.HideSplashFormImmediate(); // hide any visible splash form immediately
-                DialogResult result = form.ShowDialog(parent);
+                form.ShowDialog(parent);
                 // This runs whether the user agreed or not, so either answer is not asked again
                 // until the text changes. The dialog can only close through Continue.
                 AppUtils.UserData.SetInteger("CEIP/" + culture + "/Crc", newCrc);
@@ -82,7 +82,7 @@ namespace Galmevo.ShotPlus.Forms
             using (frmCEIP form = new frmCEIP())
             {
                 form.richEditControl1.LoadDocument(file);
-                DialogResult result = form.ShowDialog(parent);
+                form.ShowDialog(parent);
                 return form.HasAcceptedCEIP;
             }
         }
