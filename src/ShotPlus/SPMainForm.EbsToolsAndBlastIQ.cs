@@ -66,7 +66,7 @@ namespace Galmevo.ShotPlus
             {
                 for (double j = 0.0; j < 10.0; j++)
                 {
-                    var txt = new TextClass(new T3DVector(120, i, j), direction, normal, _Project.LayerManager.LayerByID(7));
+                    var txt = new TextClass(new T3DVector(120, i, j), direction, normal, _Project.LayerManager.LayerByID(SPBaseBlast.LAYER_TEXT));
                     txt.Text = "text " + i;
                     _Project.AddEntity(txt, false);
                     txt.InvalidateDisplay();

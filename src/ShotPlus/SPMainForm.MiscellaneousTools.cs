@@ -28,7 +28,7 @@ namespace Galmevo.ShotPlus
       if (_Project == null)
         return;
 
-      var terrain = _Project.LayerManager.LayerByID(5) as BaseLayer;
+      var terrain = _Project.LayerManager.LayerByID(SPBaseBlast.LAYER_TERRAIN) as BaseLayer;
       if (terrain == null)
         return;
 
