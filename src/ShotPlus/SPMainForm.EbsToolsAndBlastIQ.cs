@@ -395,7 +395,7 @@ namespace Galmevo.ShotPlus
             if (!_RecentTools.Contains(item))
             {
                 _RecentTools.Insert(0, item);
-                if (_RecentTools.Count > 5)
+                if (_RecentTools.Count > MAX_RECENT_TOOLS)
                 {
                     _RecentTools.RemoveAt(_RecentTools.Count - 1);
                 }
