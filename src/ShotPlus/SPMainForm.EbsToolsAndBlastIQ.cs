@@ -66,7 +66,7 @@ namespace Galmevo.ShotPlus
             {
                 for (double j = 0.0; j < 10.0; j++)
                 {
-                    var txt = new TextClass(new T3DVector(120, i, j), direction, normal, _Project.LayerManager.LayerByID(7));
+                    var txt = new TextClass(new T3DVector(120, i, j), direction, normal, _Project.LayerManager.LayerByID(SPBaseBlast.LAYER_TEXT));
                     txt.Text = "text " + i;
                     _Project.AddEntity(txt, false);
                     txt.InvalidateDisplay();
@@ -301,8 +301,8 @@ namespace Galmevo.ShotPlus
                 // makes the glyph the image that is drawn, not an entry from the shared image
                 // list. The items are taken into a list first so the collection isn't walked while
                 // items change.
-                var notNull = barManager1.Items.OfType<BarItem>().Where(x => x.Glyph != null).ToList();
-                foreach (var barItem in notNull)
+                var itemsWithGlyph = barManager1.Items.OfType<BarItem>().Where(x => x.Glyph != null).ToList();
+                foreach (var barItem in itemsWithGlyph)
                 {
                     barItem.ImageIndex = barItem.ImageIndexDisabled = -1;
                 }
@@ -367,10 +367,9 @@ namespace Galmevo.ShotPlus
             // recent tools list.
             if (e.Item.GetType() == typeof(BarButtonItem) && !string.IsNullOrEmpty(e.Item.Name))
             {
-                var trackEvent = typeof(DevExpress.XtraBars.BarButtonItem);
-                AnalyticsService.Instance.TrackItemClick(this, e.Item.Name, trackEvent);
+                AnalyticsService.Instance.TrackItemClick(this, e.Item.Name, typeof(DevExpress.XtraBars.BarButtonItem));
 
-                AppUtils.LogSession((string)e.Item.Name);
+                AppUtils.LogSession(e.Item.Name);
                 if ((string)e.Item.Tag == "Tool")
                 {
                     AddRecentTools((BarButtonItem)e.Item);
@@ -396,7 +395,7 @@ namespace Galmevo.ShotPlus
             if (!_RecentTools.Contains(item))
             {
                 _RecentTools.Insert(0, item);
-                if (_RecentTools.Count > 5)
+                if (_RecentTools.Count > MAX_RECENT_TOOLS)
                 {
                     _RecentTools.RemoveAt(_RecentTools.Count - 1);
                 }
@@ -512,8 +511,8 @@ namespace Galmevo.ShotPlus
                 : _Project.Selected().OfType<SPHole>();
             // The sequence is turned into an array once so that Any() and the export don't run the
             // query twice.
-            var spSPBaseHoles = holes as SPHole[] ?? holes.ToArray();
-            if (spSPBaseHoles.Any())
+            var holesToExport = holes as SPHole[] ?? holes.ToArray();
+            if (holesToExport.Any())
             {
                 try
                 {
@@ -524,7 +523,7 @@ namespace Galmevo.ShotPlus
                         saveFileDialog.Filter = Utilities.BuildFilter(Galmevo.ShotPlus.Properties.StrResources.stLeicaFiles, "*.map");
                         if (saveFileDialog.ShowDialog() == DialogResult.OK)
                         {
-                            var exportCount = SPLeicaExporter.ExportToCsv(saveFileDialog.FileName, spSPBaseHoles);
+                            var exportCount = SPLeicaExporter.ExportToCsv(saveFileDialog.FileName, holesToExport);
                             XtraMessageBox.Show(this, string.Format(Galmevo.ShotPlus.Properties.StrResources.stHolesExported, exportCount),
                                              Galmevo.ShotPlus.Properties.StrResources.stExportResults, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
@@ -680,7 +679,7 @@ namespace Galmevo.ShotPlus
                     // Blank input posts nothing.
                     if (!string.IsNullOrWhiteSpace(message))
                     {
-                        var postResult = await CosmosClientFactory.Instance.ProjectService.PostNoteAsync(id, message);
+                        await CosmosClientFactory.Instance.ProjectService.PostNoteAsync(id, message);
                     }
                 }
             }
