@@ -172,7 +172,7 @@ namespace Galmevo.SPCommon
 
 		public void Draw(EVOpenGLControl view)
 		{
-			int position = (_Project as SPBaseBlast)?.UserSettings.SummaryBlockPosition ?? 0;
+			int position = _Project?.UserSettings.SummaryBlockPosition ?? 0;
 			if (position == SummaryBlockPosition.None)
 				return;
 			RectangleF area = view.ClientRectangle;

@@ -84,7 +84,7 @@ namespace Galmevo.SPCommon.Forms
                 _Grid.Columns.Add("E" + i, (c.X + i * 100).ToString("0", CultureInfo.CurrentCulture));
             for (int j = 4; j >= -4; j--)
                 _Grid.Rows.Add(new object[] { (c.Y + j * 100).ToString("0", CultureInfo.CurrentCulture) }
-                    .Concat(Enumerable.Range(-4, 9).Select(i => (object)LevelAt(new T3DVector(c.X + i * 100, c.Y + j * 100, c.Z)).ToString("0.0", CultureInfo.CurrentCulture))).ToArray());
+                    .Concat(Enumerable.Range(-4, 9).Select(i => LevelAt(new T3DVector(c.X + i * 100, c.Y + j * 100, c.Z)).ToString("0.0", CultureInfo.CurrentCulture))).ToArray());
         }
 
         protected static void Run(IWin32Window owner, frmLocalPredictionBase form)
