@@ -253,7 +253,7 @@ namespace Galmevo.SPCommon
 			List<Tuple<double, double>> charges = Holes().Select(h => Tuple.Create(h.FiringTime, h.Loading.ExplosiveMass(h.Diameter))).Where(c => c.Item2 > 0).OrderBy(c => c.Item1).ToList();
 			double max = 0.0;
 			for (int i = 0; i < charges.Count; i++)
-				max = Math.Max(max, charges.Skip(i).TakeWhile(c => c.Item1 < charges[i].Item1 + 8.0).Sum(c => c.Item2));
+				max = Math.Max(max, charges.Skip(i).TakeWhile(c => c.Item1 < charges[i].Item1 + Forms.BlastFigures.DefaultWindowMs).Sum(c => c.Item2));
 			return max;
 		}
 
