@@ -115,7 +115,7 @@ namespace Galmevo.SPCommon.Forms
             double[] scale, tie;
             using (BitMiracle.LibTiff.Classic.Tiff tiff = BitMiracle.LibTiff.Classic.Tiff.Open(imageFile, "r"))
             {
-                BitMiracle.LibTiff.Classic.FieldValue[] s = tiff?.GetField((BitMiracle.LibTiff.Classic.TiffTag)33550), t = tiff?.GetField((BitMiracle.LibTiff.Classic.TiffTag)33922);
+                BitMiracle.LibTiff.Classic.FieldValue[] s = tiff?.GetField(BitMiracle.LibTiff.Classic.TiffTag.GEOTIFF_MODELPIXELSCALETAG), t = tiff?.GetField(BitMiracle.LibTiff.Classic.TiffTag.GEOTIFF_MODELTIEPOINTTAG);
                 scale = s == null ? null : s[1].ToDoubleArray();
                 tie = t == null ? null : t[1].ToDoubleArray();
             }
