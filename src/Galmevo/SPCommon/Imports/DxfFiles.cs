@@ -132,7 +132,7 @@ namespace Galmevo.SPCommon.Imports.DXF
 			List<DxfEntity> entities = DxfParser.Parse(fileName);
 			var sb = new StringBuilder();
 			var project = owner as SPBaseBlast;
-			var layerIds = new Dictionary<string, ILayer>();
+			var layersByName = new Dictionary<string, ILayer>();
 			importedEntityCount = 0;
 			countWarnings = 0;
 			entityCount = entities.Count;
@@ -186,7 +186,7 @@ namespace Galmevo.SPCommon.Imports.DXF
 				if (layers && project != null)
 				{
 					ILayer layer;
-					if (!layerIds.TryGetValue(e.Layer, out layer))
+					if (!layersByName.TryGetValue(e.Layer, out layer))
 					{
 						layer = project.LayerManager.Layers.FirstOrDefault(l => l.Name == e.Layer);
 						if (layer == null)
@@ -194,7 +194,7 @@ namespace Galmevo.SPCommon.Imports.DXF
 							int id = project.LayerManager.Layers.Max(l => l.ID) + 1;
 							layer = project.LayerManager.AddLayer(id, e.Layer, DxfParser.AciColour(e.Color));
 						}
-						layerIds[e.Layer] = layer;
+						layersByName[e.Layer] = layer;
 					}
 					made.Layer = layer;
 				}
