@@ -319,7 +319,7 @@ namespace Galmevo.ShotPlus
 
                 _LastTaskbarNotifierCaption = title;
                 _LastTaskbarNotifierMessage = msg;
-                _LastTaskbatNotifierTime = DateTime.Now;
+                _LastTaskbarNotifierTime = DateTime.Now;
 
                 // When alerts are turned off, the message goes to the status bar. The notification
                 // button and timer are enabled in both cases.

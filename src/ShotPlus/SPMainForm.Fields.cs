@@ -118,7 +118,7 @@ namespace Galmevo.ShotPlus
         private TaskbarNotifier frmTaskbarNotifier;
         private string _LastTaskbarNotifierCaption;
         private string _LastTaskbarNotifierMessage;
-        private DateTime _LastTaskbatNotifierTime;
+        private DateTime _LastTaskbarNotifierTime;
         private bool _PopulatingLayers;
         private bool _PopulatingHorizons;
         private bool _ManualSet;

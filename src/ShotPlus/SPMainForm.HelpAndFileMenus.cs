@@ -725,7 +725,7 @@ namespace Galmevo.ShotPlus
             // Seconds is only the seconds component of the elapsed time, not the total, so it
             // wraps every minute; the notification stays enabled while that component is 20 or
             // less.
-            if (DateTime.Now.Subtract(_LastTaskbatNotifierTime).Seconds > 20)
+            if (DateTime.Now.Subtract(_LastTaskbarNotifierTime).Seconds > 20)
             {
                 timerNotificationMsg.Enabled = false;
                 barButtonNotification.Enabled = false;
