@@ -40,13 +40,10 @@ namespace Galmevo.ShotPlus
                     return;
                 }
 
-                // Completion is checked inside ContinueWith, so a faulted dialog task does not
-                // rethrow here; only a clean true result marks the design changed for undo.
-                await Galmevo.SPCommon.Cosmos.XApi.frmManageCosmosPlanNotes.ExecuteAsync(this, _Project).ContinueWith(t => {
-                    if (t.Exception == null && t.Result) {
-                        UndoStateChanged();
-                    }
-                }, TaskScheduler.FromCurrentSynchronizationContext());
+                // Completion is checked in OnPlanNotesTaskCompleted, which ContinueWith runs on the UI
+                // thread, so a faulted dialog task does not rethrow here; only a clean true result
+                // marks the design changed for undo.
+                await Galmevo.SPCommon.Cosmos.XApi.frmManageCosmosPlanNotes.ExecuteAsync(this, _Project).ContinueWith(OnPlanNotesTaskCompleted, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
 
